@@ -1,0 +1,31 @@
+using System;
+using ProtoBuf.Message;
+
+namespace MelviNor.Client.MeetingController.EventArguments
+{
+    /// <summary>
+    /// 結束問卷回應事件參數
+    /// </summary>
+    public class EndSurveyResponseEventArgs : EventArgs
+    {
+        /// <summary>
+        /// 依據給的操作結果參數成員
+        /// </summary>
+        /// <param name="operationResult">操作結果</param>
+        public EndSurveyResponseEventArgs(EndSurveyResponse.EndSurveyRequestResult operationResult)
+        {
+            // The outcome is the nested result type of EndSurveyResponse, stored unchanged for the
+            // handler to interpret.
+            OperationResult = operationResult;
+        }
+
+        #region Properties
+
+        /// <summary>
+        /// 操作結果
+        /// </summary>
+        public EndSurveyResponse.EndSurveyRequestResult OperationResult { get; private set; }
+
+        #endregion
+    }
+}

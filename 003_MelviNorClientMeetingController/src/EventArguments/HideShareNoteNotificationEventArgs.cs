@@ -1,0 +1,16 @@
+using System;
+
+namespace MelviNor.Client.MeetingController.EventArguments
+{
+    /// <summary>
+    /// 隱藏共編註解通知事件參數
+    /// </summary>
+    public class HideShareNoteNotificationEventArgs : EventArgs
+    {
+        /// <summary>
+        /// Carries no data. Raising the event is itself the signal.
+        /// </summary>
+        public HideShareNoteNotificationEventArgs()
+        { }
+    }
+}

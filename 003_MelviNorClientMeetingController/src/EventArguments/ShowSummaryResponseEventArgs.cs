@@ -1,0 +1,31 @@
+using System;
+using ProtoBuf.Message;
+
+namespace MelviNor.Client.MeetingController.EventArguments
+{
+    /// <summary>
+    /// 顯示快速統計結果回應事件參數
+    /// </summary>
+    public class ShowSummaryResponseEventArgs : EventArgs
+    {
+        /// <summary>
+        /// 依據給的操作結果參數成員
+        /// </summary>
+        /// <param name="operationResult">操作結果</param>
+        public ShowSummaryResponseEventArgs(ShowSummaryResponse.ShowSummaryRequestResult operationResult)
+        {
+            // The outcome is the nested result type of ShowSummaryResponse, passed through without
+            // any mapping.
+            this.OperationResult = operationResult;
+        }
+
+        #region Properties
+
+        /// <summary>
+        /// 操作結果
+        /// </summary>
+        public ShowSummaryResponse.ShowSummaryRequestResult OperationResult { get; private set; }
+
+        #endregion
+    }
+}

@@ -1,0 +1,4 @@
+namespace NamedPipes
+{
+    public delegate void MessageEventHandler(object sender, MessageEventArgs args);
+}

@@ -1,0 +1,36 @@
+using System;
+using ProtoBuf;
+using System.ComponentModel;
+
+namespace ProtoBuf.Message
+{
+    [Serializable, ProtoContract(Name = @"SwitchAppSharingNotification")]
+    public partial class SwitchAppSharingNotification : IExtensible
+    {
+        /// <summary>
+        /// Tag 1, matching the request so a handler can copy width and height across.
+        /// </summary>
+        private int _DesktopWidth;
+        [ProtoMember(1, IsRequired = false, Name=@"DesktopWidth", DataFormat = DataFormat.TwosComplement)]
+        [DefaultValue(default(int))]
+        public int DesktopWidth
+        {
+            get { return _DesktopWidth; }
+            set { _DesktopWidth = value; }
+        }
+        /// <summary>
+        /// Zero is the default and is never written.
+        /// </summary>
+        private int _DesktopHeight;
+        [ProtoMember(2, IsRequired = false, Name=@"DesktopHeight", DataFormat = DataFormat.TwosComplement)]
+        [DefaultValue(default(int))]
+        public int DesktopHeight
+        {
+            get { return _DesktopHeight; }
+            set { _DesktopHeight = value; }
+        }
+        private IExtension extensionObject;
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+          => Extensible.GetExtensionObject(ref extensionObject, createIfMissing);
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Runtime.Serialization;
+using MelviNor.Utilities.JsonHelper;
+namespace MelviNor.Client.RestApiClient.MetaData
+{
+    /// <summary>
+    /// 会議室の会議種別更新メタデータ クラス
+    /// </summary>
+    [DataContract]
+    public class MeetingConferenceTypeMeta : BaseMetaData
+    {
+        /// <summary>会議種別</summary>
+        [DataMember(Name = "type", IsRequired = false)]
+        public string Type;
+
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Windows.Data;
+using System.Globalization;
+
+namespace MelviNor.Client.Desktop.Application.Converter
+{
+    [ValueConversion(typeof(object), typeof(bool), ParameterType = typeof(object))]
+    public class IsNotEqualConverter : IValueConverter
+    {
+        #region IValueConverter Members
+
+        /// <summary>
+        /// Both null gives true, the same as IsEqualConverter, so this is not its plain negation.
+        /// </summary>
+        public object Convert(object value, Type t, object parameter, CultureInfo c)
+        {
+            if(value!=null)
+                return !value.Equals(parameter);
+            else if(parameter==null)
+                return true;
+            return false;
+        }
+
+        public object ConvertBack(object value, Type targetTypes, object parameter, System.Globalization.CultureInfo culture)
+        {
+            // Returns the bool unchanged rather than inverting it.
+            if(value != null && value.GetType() == typeof(bool))
+                return (bool)value;
+            return false;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,107 @@
+namespace MelviNor.Client.Desktop.Application.Model.Data
+{
+    /// <summary>
+    /// Activity log categories. Values follow declaration order, so adding or moving entries shifts
+    /// every later number.
+    /// </summary>
+    public enum ActivityType
+    {
+        /// <summary>
+        /// Unknown is zero, the default for an unset value.
+        /// </summary>
+        Unknown,
+        C000_ConfigurationUpdate,
+        C001_LoginFailed,
+        C002_LoginSuccessful,
+        C003_JoinMeeting,
+        C004_Logout,
+        C005_LoginFailedDeviceLocked,
+        C006_JoinMeetingRoom,
+        /// <summary>
+        /// Some codes carry no name and are kept as bare code names.
+        /// </summary>
+        C007,
+        C009,
+        C010,
+        C011,
+        C012,
+        C013,
+        C014,
+        /// <summary>
+        /// The letter prefix groups related activities into families.
+        /// </summary>
+        C100_StartMeeting,
+        C200,
+        C900_EndingofMeeting,
+        C901_LeaveMeeting,
+        C903_MeetingDeleted,
+        C904_DurationEndMeeting,
+        C905_MeetingRoomDeleted,
+        C906,
+        D001_DeviceRegistration,
+        M101_CreateMeeting,
+        M102_EditMeeting,
+        M103_AttachFileToMeeting,
+        M104_RemoveFileFromMeeting,
+        M105,
+        M201_CreateMeetingRoom,
+        M202_EditMeetingRoom,
+        M203_AttachFileToMeetingRoom,
+        M204_RemoveFileFromMeetingRoom,
+        M205,
+        M206,
+        M301_FileDownload,
+        M302_FileUpload,
+        M303_FileDelete,
+        M304_FileCopy,
+        M305_FilePreview,
+        M306_FileGuestUpload,
+        M307,
+        M308,
+        N001,
+        Q001,
+        Q002,
+        Q003,
+        Q004,
+        S001_APIAccessKeyCreated,
+        S002_APIAccessKeyReset,
+        S003_APIAccessKeyDeleted,
+        SG001,
+        SG002,
+        SG003,
+        SG004,
+        SG005,
+        SG006,
+        SG007,
+        SG008,
+        SG009,
+        SG010,
+        SG011,
+        U001_UserCreation,
+        U002_UserUpdate,
+        U003_UserActivation,
+        U004_UserDeactivation,
+        U005_UserPasswordChange,
+        V001_VidyoUserCreated,
+        V002_VidyoUserDeleted,
+        V003_VideoConferenceJoin,
+        V101_VoiceConferenceJoin,
+        V102_VideoConferenceLeave,
+        V103_TVConferenceCall,
+        V104_TVConferenceJoin,
+        V105_TVConferenceLeave,
+        V106_VideoRecordStart,
+        V107_VideoRecordEnd,
+        V108,
+        V109,
+        V110,
+        V111,
+        SB001,
+        SB002,
+        SB003,
+        SB004,
+        SB005,
+        SB006,
+        SB007
+    }
+}

@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+
+namespace MelviNor.Utilities.Linq
+{
+    [Serializable]
+    public class ObservableCollectionNontStaticExtension<T> : ObservableCollection<T>
+    {
+
+        public ObservableCollectionNontStaticExtension() : base() { }
+
+        public ObservableCollectionNontStaticExtension(List<T> l) : base(l) { }
+
+        public ObservableCollectionNontStaticExtension(IEnumerable<T> l) : base(l) { }
+
+        /// <summary>
+        /// Sorts in place through Move calls so observers see moves rather than a reset; OrderBy is
+        /// stable, so equal keys keep their order.
+        /// </summary>
+        public void Sort<TKey>(Func<T, TKey> keySelector)
+        {
+            InternalSort(this.Items.OrderBy(keySelector));
+        }
+
+        public void SortDescending<TKey>(Func<T, TKey> keySelector)
+        {
+            InternalSort(this.Items.OrderByDescending(keySelector));
+        }
+
+        public void Sort<TKey>(Func<T, TKey> keySelector, IComparer<TKey> comparer)
+        {
+            InternalSort(this.Items.OrderBy(keySelector, comparer));
+        }
+
+        private void InternalSort(IEnumerable<T> sortedItems)
+        {
+            // Materialized first because Move mutates Items, which the deferred OrderBy would
+            // otherwise read mid-sort.
+            var sortedItemsList = sortedItems.ToList();
+
+            foreach (var item in sortedItemsList)
+            {
+                // IndexOf finds the first equal item, so duplicates may be placed wrongly.
+                Move(IndexOf(item), sortedItemsList.IndexOf(item));
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace MelviNor.Client.UIFramework.View.Controls.Dialogs
+{
+    /// <summary>
+    /// Negative is zero, so default(MessageDialogResult) is Negative, not Affirmative.
+    /// </summary>
+    public enum MessageDialogResult
+    {
+        Negative,
+        Affirmative,
+        FirstAuxiliary,
+        SecondAuxiliary,
+    }
+}

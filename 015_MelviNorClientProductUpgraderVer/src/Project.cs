@@ -1,0 +1,9 @@
+namespace MelviNor.Client.ProductUpgrader.VersionUpgrader
+{
+    public enum Project
+    {
+        DESKTOP,
+        KIOSK,
+        GUEST
+    }
+}

@@ -1,0 +1,46 @@
+using System;
+using System.Threading;
+
+namespace MelviNor.Client.ProductUpgrader.VersionUpgrader.Threading
+{
+    internal static class DownloadLocker
+    {
+        private static readonly object _locker = new object();
+
+        /// <summary>
+        /// Blocks until the handler is invoked. If the handler is already set, no watchdog is
+        /// added, so nothing can release this wait.
+        /// </summary>
+        internal static void WaitForCompletion(ref EventHandler eventhandler)
+        {
+            lock (_locker)
+            {
+
+                AutoResetEvent waitHandle = new AutoResetEvent(false);
+
+                EventHandler watchdog = (object lock_sender, EventArgs lock_e) =>
+                {
+                    waitHandle.Set();
+                };
+
+                if (eventhandler == null)
+                {
+                    eventhandler += watchdog;
+                }
+                try
+                {
+                    waitHandle.WaitOne();
+                }
+                catch (ThreadInterruptedException)
+                {
+                }
+
+                if (eventhandler != null)
+                {
+                    eventhandler -= watchdog;
+                }
+
+            }
+        }
+    }
+}
