@@ -172,13 +172,13 @@ namespace MelviNor.Utilities
             if (timeSpan == TimeSpan.MaxValue)
             {
                 ticks = 1;
-                scale = Bcl.TimeSpan.TimeSpanScale.MAX;
+                scale = Bcl.TimeSpan.TimeSpanScale.MINMAX;
             }
             else if (timeSpan == TimeSpan.MinValue)
             {
                 ticks = -1;
 
-                scale = Bcl.TimeSpan.TimeSpanScale.MAX;
+                scale = Bcl.TimeSpan.TimeSpanScale.MINMAX;
             }
             else if (ticks % TimeSpan.TicksPerDay == 0)
             {
@@ -259,13 +259,13 @@ namespace MelviNor.Utilities
             if (timeSpan == TimeSpan.MaxValue)
             {
                 ticks = 1;
-                scale = Bcl.DateTime.TimeSpanScale.MAX;
+                scale = Bcl.DateTime.TimeSpanScale.MINMAX;
             }
             else if (timeSpan == TimeSpan.MinValue)
             {
                 ticks = -1;
 
-                scale = Bcl.DateTime.TimeSpanScale.MAX;
+                scale = Bcl.DateTime.TimeSpanScale.MINMAX;
             }
             else if (ticks % TimeSpan.TicksPerDay == 0)
             {
@@ -361,7 +361,7 @@ namespace MelviNor.Utilities
                     return offset * TimeSpan.TicksPerMillisecond;
                 case Bcl.DateTime.TimeSpanScale.TICKS:
                     return offset;
-                case Bcl.DateTime.TimeSpanScale.MAX:
+                case Bcl.DateTime.TimeSpanScale.MINMAX:
                     switch (offset)
                     {
                         case 1:
@@ -398,7 +398,7 @@ namespace MelviNor.Utilities
                     return offset * TimeSpan.TicksPerMillisecond;
                 case Bcl.TimeSpan.TimeSpanScale.TICKS:
                     return offset;
-                case Bcl.TimeSpan.TimeSpanScale.MAX:
+                case Bcl.TimeSpan.TimeSpanScale.MINMAX:
                     switch (offset)
                     {
                         case 1:

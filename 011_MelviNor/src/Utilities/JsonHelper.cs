@@ -2,7 +2,7 @@ using System.IO;
 using System.Runtime.Serialization.Json;
 using System.Text;
 
-namespace MelviNor.Utilities
+namespace MelviNor.Utilities.JsonHelper
 {
     public static class JsonHelper
     {

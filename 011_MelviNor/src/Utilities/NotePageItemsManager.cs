@@ -226,7 +226,7 @@ namespace MelviNor.Utilities
                 NoteOperation undo = null;
                 switch (operation.Type)
                 {
-                    case NoteOperation.OperationType.Add:
+                    case NoteOperation.OperationType.Insert:
                         if (AddItem(operation.NoteItem, operation.ZIndex, out undo))
                         {
                             // The reported z-index is the item's real position after the insert,
@@ -253,7 +253,7 @@ namespace MelviNor.Utilities
                         }
 
                         break;
-                    case NoteOperation.OperationType.Move:
+                    case NoteOperation.OperationType.MoveZIndex:
                         if (MoveItem(operation.NoteItem, operation.ZIndex, out undo))
                         {
                             operation.ZIndex = NoteItemCollection.Items.FindIndex(x => x.Id.GetSystemGuid() == operation.NoteItem.Id.GetSystemGuid());
@@ -292,7 +292,7 @@ namespace MelviNor.Utilities
 
             // The inverse of an add is always a delete of the same item, even when an existing
             // item was replaced.
-            undo = GetUndoRedoOperation(NoteOperation.OperationType.Add, item);
+            undo = GetUndoRedoOperation(NoteOperation.OperationType.Insert, item);
             NoteItemCollection.Items.Insert(position, item);
             return true;
         }
@@ -345,7 +345,7 @@ namespace MelviNor.Utilities
                 return false;
             }
 
-            undo = GetUndoRedoOperation(NoteOperation.OperationType.Move, item, refItem);
+            undo = GetUndoRedoOperation(NoteOperation.OperationType.MoveZIndex, item, refItem);
             NoteItemCollection.Items.RemoveAll(x => x.Id.GetSystemGuid() == item.Id.GetSystemGuid());
             // The stored instance is reinserted, so other fields sent with the move are not
             // applied.
@@ -428,7 +428,7 @@ namespace MelviNor.Utilities
 
             switch (operationType)
             {
-                case NoteOperation.OperationType.Add:
+                case NoteOperation.OperationType.Insert:
                     return new NoteOperation() { NoteItem = newNoteItem, Type = NoteOperation.OperationType.Delete };
 
                 case NoteOperation.OperationType.Modify:
@@ -446,8 +446,8 @@ namespace MelviNor.Utilities
                     }
 
                     // The restored item goes back to the index it had before the delete.
-                    NoteOperation op = new NoteOperation() { NoteItem = originalNoteItem, Type = NoteOperation.OperationType.Add, ZIndex = position };
-                    if (newNoteItem.Type == NoteItem.NoteItemType.TEXT)
+                    NoteOperation op = new NoteOperation() { NoteItem = originalNoteItem, Type = NoteOperation.OperationType.Insert, ZIndex = position };
+                    if (newNoteItem.Type == NoteItem.NoteItemType.Text)
                     {
                         // For text items, the text sent with the delete request is written into
                         // the restored item.
@@ -456,13 +456,13 @@ namespace MelviNor.Utilities
 
                     return op;
 
-                case NoteOperation.OperationType.Move:
+                case NoteOperation.OperationType.MoveZIndex:
                     if (originalNoteItem == null)
                     {
                         throw new System.InvalidOperationException();
                     }
 
-                    return new NoteOperation() { NoteItem = originalNoteItem, Type = NoteOperation.OperationType.Move, ZIndex = position };
+                    return new NoteOperation() { NoteItem = originalNoteItem, Type = NoteOperation.OperationType.MoveZIndex, ZIndex = position };
             }
 
             // Reached only for an operation type not handled above.
