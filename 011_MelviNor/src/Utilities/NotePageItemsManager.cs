@@ -336,9 +336,6 @@ namespace MelviNor.Utilities
         private bool MoveItem(NoteItem item, int position, out NoteOperation undo)
         {
             undo = null;
-            // The position is clamped against the count that still includes the moved item, so
-            // after removal it can be one past the end.
-            position = GetValidPosition(position);
             NoteItem refItem = this.NoteItemCollection.Items.FirstOrDefault(x => x.Id.GetSystemGuid() == item.Id.GetSystemGuid());
             if (refItem == null)
             {
@@ -347,6 +344,9 @@ namespace MelviNor.Utilities
 
             undo = GetUndoRedoOperation(NoteOperation.OperationType.MoveZIndex, item, refItem);
             NoteItemCollection.Items.RemoveAll(x => x.Id.GetSystemGuid() == item.Id.GetSystemGuid());
+            // The position is clamped against the count without the moved item, so it stays
+            // within the list.
+            position = GetValidPosition(position);
             // The stored instance is reinserted, so other fields sent with the move are not
             // applied.
             NoteItemCollection.Items.Insert(position, refItem);
