@@ -9,8 +9,6 @@ using log4net;
 using System.Reflection;
 using System.Collections.Generic;
 using MelviNor.Client.NetworkFramework.EnumTypes;
-using ErrorEventArgs = MelviNor.Client.NetworkFramework.EnumTypes.ErrorEventArgs;
-using ErrorEventHandler = MelviNor.Client.NetworkFramework.EnumTypes.ErrorEventHandler;
 using System.Threading;
 using MelviNor.Client.NetworkFramework.Sockets;
 using System.Threading.Tasks;
