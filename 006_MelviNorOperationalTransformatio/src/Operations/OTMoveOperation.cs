@@ -56,7 +56,7 @@ namespace MelviNor.OperationalTransformation.Operations
                 if (remoteMove.OriginalPosition == OriginalPosition)
                 {
                     if (isClientOperation)
-                        return remoteMove;
+                        return new OTMoveOperation<TKey, TValue>(Position, remoteMove.Position, remoteMove.Key, remoteMove.Value, IsUnique);
                     else
                         return OTNoOperation.NOOPERATION; // we dont do here any move, another site did that already
                 }

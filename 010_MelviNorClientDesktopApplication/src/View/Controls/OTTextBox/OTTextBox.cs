@@ -13,6 +13,7 @@ using MelviNor.Common.Utilities.ExceptionMonitor;
 using MelviNor.OperationalTransformation;
 using MelviNor.OperationalTransformation.Operations;
 using MelviNor.Utilities;
+using MelviNor.Utilities.Runner;
 
 namespace MelviNor.Client.Desktop.Application.View.Controls.OTTextBox
 {
@@ -752,18 +753,5 @@ namespace MelviNor.Client.Desktop.Application.View.Controls.OTTextBox
 			}
 		}
 
-	}
-
-	public class ReceivedArgs : EventArgs
-	{
-		/// <summary>
-		/// 処理を進行しても良いか否か
-		/// </summary>
-		public bool canProcessReceive { get; set; }
-
-		public ReceivedArgs()
-		{
-
-		}
 	}
 }

@@ -8,9 +8,10 @@ using System.Threading.Tasks;
 using MelviNor.OperationalTransformation;
 using MelviNor.OperationalTransformation.Operations;
 using MelviNor.Utilities;
+using MelviNor.Utilities.Runner;
 using log4net;
 
-namespace MelviNor.Client.Desktop.Application.View.Controls.OTTextBox
+namespace MelviNor.OperationalTransformation
 {
 	/// <summary>
 	/// <h1>OperationalTransformation TransformManager</h1><br/>

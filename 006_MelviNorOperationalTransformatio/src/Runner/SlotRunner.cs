@@ -4,10 +4,8 @@ using System.Collections.Concurrent;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
-using MelviNor.Common.Utilities.ApplicationEx;
-using MelviNor.Common.Utilities.ExceptionMonitor;
 
-namespace MelviNor.Client.Desktop.Application.View.Controls.OTTextBox
+namespace MelviNor.Utilities.Runner
 {
 	public class SlotRunner : IDisposable
 	{
@@ -18,7 +16,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls.OTTextBox
 		private readonly AutoResetEvent completeEvent = new AutoResetEvent(false);
 
 		public event EventHandler<ReceivedArgs> OnReceived;
-		private ManualResetEvent canProcessReceiveSignal;
+		private ManualResetEvent canProcessReceiveSignal = new ManualResetEvent(true);
 
 		private class RetryableFunctionQueueItem
 		{
@@ -116,8 +114,8 @@ namespace MelviNor.Client.Desktop.Application.View.Controls.OTTextBox
 		{
 			RetryableFunctionQueueItem retryableFunction;
 			logger.Debug("SlotRunner waiting for one");
-			// SetCanProcessReceiveSignal has to be called before the first Enqueue, because this
-			// wait uses that signal.
+			// Until SetCanProcessReceiveSignal hands in another signal, the runner's own set signal
+			// lets every item through.
 			_pool.WaitOne();
 			logger.Debug("SlotRunner waiting for imeLockEvent");
 			while (!isDisposed)
