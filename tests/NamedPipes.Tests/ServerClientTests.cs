@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using NamedPipeClient;
+using NamedPipeServer;
+using Xunit;
+
+namespace NamedPipes.Tests
+{
+    /// <summary>
+    /// Server and Client list pipes under \\.\pipe\ and create them with a Windows ACL in message
+    /// mode; Mono on Linux has none of the three, so these run on Windows only.
+    /// </summary>
+    public sealed class WindowsFactAttribute : FactAttribute
+    {
+        public WindowsFactAttribute()
+        {
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+            {
+                Skip = "Windows named pipes: \\\\.\\pipe\\ listing, PipeSecurity and message mode";
+            }
+        }
+    }
+
+    public class ServerClientTests
+    {
+        private class Receiver
+        {
+            internal readonly BlockingCollection<string> Notes = new BlockingCollection<string>();
+
+            private string customreceiver_join(string[] args)
+            {
+                return string.Join(" ", args);
+            }
+
+            private void customreceiver_note(string text)
+            {
+                Notes.Add(text);
+            }
+        }
+
+        private static string NewRoot()
+        {
+            return "npt" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        }
+
+        [WindowsFact]
+        public void ClientMessageReachesServerHandlerAndItsAnswerComesBack()
+        {
+            string root = NewRoot();
+            using (Server server = new Server())
+            using (Client client = new Client())
+            {
+                server.Connect(new Receiver(), root);
+                client.Connect(new Receiver(), root);
+
+                object answer = client.SendMessageSync(new List<object> { new[] { "join", "meeting" } }, "customreceiver_join");
+
+                Assert.Equal("join meeting", answer);
+            }
+        }
+
+        [WindowsFact]
+        public void SecondClientIsHeardToo()
+        {
+            string root = NewRoot();
+            Receiver receiver = new Receiver();
+            using (Server server = new Server())
+            using (Client first = new Client())
+            using (Client second = new Client())
+            {
+                server.Connect(receiver, root);
+                first.Connect(new Receiver(), root);
+                second.Connect(new Receiver(), root);
+
+                Assert.True(first.SendMessageAsync(new List<object> { "one" }, "customreceiver_note"));
+                Assert.True(second.SendMessageAsync(new List<object> { "two" }, "customreceiver_note"));
+
+                string a, b;
+                Assert.True(receiver.Notes.TryTake(out a, 5000));
+                Assert.True(receiver.Notes.TryTake(out b, 5000));
+                Assert.Equal(new[] { "one", "two" }, new[] { a, b }.OrderBy(x => x));
+            }
+        }
+    }
+}
