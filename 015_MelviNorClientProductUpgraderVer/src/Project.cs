@@ -2,7 +2,8 @@ namespace MelviNor.Client.ProductUpgrader.VersionUpgrader
 {
     public enum Project
     {
-        DESKTOP,
+        TOD,
+        TOD_Auto,
         KIOSK,
         GUEST
     }

@@ -248,20 +248,20 @@ namespace MelviNor.Client.ProductUpgrader.VersionUpgrader
         private VersionCheckResult versionObjectsComparison ()
         {
             if (IsForceUpdateByProtocolVersion)
-                return VersionCheckResult.MAJORUPGRADE;
+                return VersionCheckResult.Force_Upgrade;
             
             if (ServerVersion == null)
-                return VersionCheckResult.NOANSWER;
+                return VersionCheckResult.Unknown;
             
             // System.Version ordering: 2.1 is above 2.0.9, and 1.2 is below 1.2.0 because missing
             // parts count as -1.
             if (this.ServerVersion > this.InstalledVersion)
-                return VersionCheckResult.MINORUPGRADE;
+                return VersionCheckResult.Optional_Upgrade;
  
             if (this.ServerVersion < this.InstalledVersion)
-                return VersionCheckResult.MINORDOWNGRADE;
+                return VersionCheckResult.DownwardUpgrader;
 
-            return VersionCheckResult.UPTODATE;
+            return VersionCheckResult.UpToDate;
         }
 
         public void Dispose()
@@ -304,12 +304,12 @@ namespace MelviNor.Client.ProductUpgrader.VersionUpgrader
 
         public enum VersionCheckResult
         {
-            UPTODATE,
-            MINORUPGRADE,
-            MINORDOWNGRADE,
-            MAJORUPGRADE,
-            MAJORDOWNGRADE,
-            NOANSWER
+            UpToDate,
+            Optional_Upgrade,
+            DownwardUpgrader,
+            Force_Upgrade,
+            NotDownwardUpgrader,
+            Unknown
         }
 
         public Step CurrentStep { get; 

@@ -7,7 +7,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Web;
 using System.IO.Compression;
-using MelviNor.Client.ProductUpgrader.VersionUpgrader.WorkerObject;
 using MelviNor.Client.ProductUpgrader.VersionUpgrader.ScenarioSteps;
 using MelviNor.Client.ProductUpgrader.VersionUpgrader.Connections;
 using MelviNor.Client.ProductUpgrader.VersionUpgrader.VersionObject;

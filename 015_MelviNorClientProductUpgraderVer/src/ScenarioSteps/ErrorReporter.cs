@@ -1,5 +1,4 @@
 using System;
-using MelviNor.Client.ProductUpgrader.VersionUpgrader.WorkerObject;
 
 namespace MelviNor.Client.ProductUpgrader.VersionUpgrader.ScenarioSteps
 {

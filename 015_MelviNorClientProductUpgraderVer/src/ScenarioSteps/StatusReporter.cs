@@ -1,5 +1,3 @@
-using MelviNor.Client.ProductUpgrader.VersionUpgrader.WorkerObject;
-
 namespace MelviNor.Client.ProductUpgrader.VersionUpgrader.ScenarioSteps
 {
     internal static class StatusReporter

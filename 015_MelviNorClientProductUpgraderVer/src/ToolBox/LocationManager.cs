@@ -15,7 +15,8 @@ namespace MelviNor.Client.ProductUpgrader.VersionUpgrader.ToolBox
     {
         internal readonly Dictionary<Project, string> Mapping = new Dictionary<Project, string>
         {
-            { Project.DESKTOP, "MelviNor Desktop" },
+            { Project.TOD, "MelviNor Desktop" },
+            { Project.TOD_Auto, "MelviNor Desktop" },
             { Project.KIOSK, "MelviNor Kiosk" },
             { Project.GUEST, "MelviNor Guest" }
         };

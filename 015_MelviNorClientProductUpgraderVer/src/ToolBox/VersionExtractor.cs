@@ -21,12 +21,12 @@ namespace MelviNor.Client.ProductUpgrader.VersionUpgrader.ToolBox
 
             // Opening a response first surfaces connection or proxy errors as WebException before
             // any download.
-            using (HttpWebResponse response = ProxyHandler.webresponse(textFileUri))
+            using (WebResponse response = ProxyHandler.webresponse(textFileUri))
             { }
 
             string temppath;
 
-            if (textFileUri.Scheme != UriScheme.File)
+            if (textFileUri.Scheme != Uri.UriSchemeFile)
             {
                 WebClient client = ProxyHandler.webclient(textFileUri);
                 string filename = Guid.NewGuid().ToString() + ".txt";
@@ -57,10 +57,10 @@ namespace MelviNor.Client.ProductUpgrader.VersionUpgrader.ToolBox
             string VersionKeyword = "Current=";
             char separator = '=';
 
-            using (HttpWebResponse response = ProxyHandler.webresponse(uri))
+            using (WebResponse response = ProxyHandler.webresponse(uri))
             { }
 
-            if (uri.Scheme != UriScheme.File)
+            if (uri.Scheme != Uri.UriSchemeFile)
             {
                 WebClient client = ProxyHandler.webclient(uri);
                 byte[] versionDataBytes = await client.DownloadDataTaskAsync(uri);

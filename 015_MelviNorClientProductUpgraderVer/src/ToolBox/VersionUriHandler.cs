@@ -12,7 +12,8 @@ namespace MelviNor.Client.ProductUpgrader.VersionUpgrader.ToolBox
 
         internal readonly Dictionary<Project, string> Mapping = new Dictionary<Project, string>
         {
-            { Project.DESKTOP, "MelviNorDesktopVersion.txt" },
+            { Project.TOD, "MelviNorDesktopVersion.txt" },
+            { Project.TOD_Auto, "MelviNorDesktopVersion.txt" },
             { Project.KIOSK, "MelviNorKioskVersion.txt" },
             { Project.GUEST, "MelviNorGuestVersion.txt" }
         };

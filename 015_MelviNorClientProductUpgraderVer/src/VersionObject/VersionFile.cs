@@ -19,6 +19,7 @@ namespace MelviNor.Client.ProductUpgrader.VersionUpgrader.VersionObject
         internal string projectName { get; private set; }
         internal Version version { get; private set; }
         internal List<FileSpecs> dependencies { get; private set; }
+        internal LauncherSpecs launcher { get; private set; }
 
 
         internal long remoteTotalSize 
