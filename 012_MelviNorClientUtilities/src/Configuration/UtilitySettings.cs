@@ -7,7 +7,7 @@ using log4net;
 
 namespace MelviNor.Client.Utilities.Configuration
 {
-    [SettingsProvider(typeof(SettingsProvider))]
+    [SettingsProvider(typeof(LocalFileSettingsProvider))]
     public sealed class UtilitySettings : ApplicationSettingsBase
     {
         public const string SECTION_NAME = "Utility";
