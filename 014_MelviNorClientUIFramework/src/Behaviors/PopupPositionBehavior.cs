@@ -92,7 +92,7 @@ namespace MelviNor.Client.UIFramework.Behaviors
 			{
 				Point helpPopupPosition = helpPopup.PointToScreenWithDpi(new Point(0.0, 0.0));
 				Point placementTargetPosition = GetPlacementTargetPosition();
-				helpPopup.ActualCalloutDirection = (placementTargetPosition.Y > helpPopupPosition.Y) ? CalloutDirection.Down : CalloutDirection.Up;
+				helpPopup.ActualCalloutDirection = (placementTargetPosition.Y > helpPopupPosition.Y) ? CalloutDirection.Bottom : CalloutDirection.Top;
 				// Clamped to between 10 and width minus 50. Example: target 120 right of popup,
 				// width 300, gives 130, while 400 gives 250.
 				double arrowMargin = Math.Max(10.0, Math.Min(placementTargetPosition.X - helpPopupPosition.X + 10.0, helpPopup.ActualWidth - 50));

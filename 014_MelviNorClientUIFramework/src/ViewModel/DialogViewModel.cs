@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Input;
 using log4net;
-using MelviNor.Client.ViewModel;
 
 namespace MelviNor.Client.UIFramework.ViewModel
 {

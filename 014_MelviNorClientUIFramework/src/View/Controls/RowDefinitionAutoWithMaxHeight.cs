@@ -16,7 +16,7 @@ namespace MelviNor.Client.UIFramework.View.Controls
         }
 
         public static readonly DependencyProperty IsAutoWithMaxHeightProperty =
-            DependencyProperty.Register("IsAutoWithMaxHeight", typeof(bool), typeof(NumericUpDown), new FrameworkPropertyMetadata(false));
+            DependencyProperty.Register("IsAutoWithMaxHeight", typeof(bool), typeof(RowDefinitionAutoWithMaxHeight), new FrameworkPropertyMetadata(false));
 
         public RowDefinitionAutoWithMaxHeight()
         {

@@ -2,8 +2,6 @@ using System;
 
 namespace MelviNor.Client.UIFramework.View.Controls.Dialogs
 {
-    using MahApps.Metro.Controls.Dialogs;
-
     /// <summary>
     /// Base for message dialogs whose result is a date and time, or null.
     /// </summary>

@@ -7,8 +7,6 @@ namespace MelviNor.Client.UIFramework.View.Controls.Dialogs
     using System.Windows.Input;
     using System.Windows.Media;
 
-    using MahApps.Metro.Controls.Dialogs;
-
     /// <summary>
     /// Interaction logic for DateTimePickerDialog.xaml
     /// </summary>

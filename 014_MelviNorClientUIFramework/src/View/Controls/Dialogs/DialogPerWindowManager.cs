@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 
-using MahApps.Metro.Controls.Dialogs;
 
 namespace MelviNor.Client.UIFramework.View.Controls.Dialogs
 {

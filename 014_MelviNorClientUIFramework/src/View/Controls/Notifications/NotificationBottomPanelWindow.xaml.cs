@@ -8,7 +8,6 @@ using System.Windows.Threading;
 using log4net;
 using MelviNor.Client.Utilities;
 using MelviNor.Client.UIFramework.Utilities;
-using MelviNor.Utilities;
 
 namespace MelviNor.Client.UIFramework.View.Controls.Notifications {
     [ContentProperty("NotificationBody")]
