@@ -28,8 +28,7 @@ namespace MelviNor.Client.UIFramework.ViewModel.Calendars
         public int FetchCount()
         {
             // Inclusive month count: Nov 2020 to Feb 2021 gives 12 - 11 + 1 + 2 + 0 = 4. Within
-            // one year this becomes end - start + 1 - 12, so it assumes endYear is greater than
-            // startYear.
+            // one year the last term is -12 and cancels the first, giving end - start + 1.
             return 12 - startMonth + 1 + endMonth + (endYear - startYear - 1) * 12;
         }
 
