@@ -2,6 +2,7 @@ using System;
 using System.IO;
 
 using ProtoBuf;
+using Message = ProtoBuf.Message;
 
 using MelviNor.Client.MeetingController.Helper;
 

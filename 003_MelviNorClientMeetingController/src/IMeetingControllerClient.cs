@@ -9,6 +9,13 @@ namespace MelviNor.Client.MeetingController {
     using MelviNor.Client.MeetingController.EventArguments;
     using System.Runtime.CompilerServices;
     using System.Windows;
+    using MeetingMode = ProtoBuf.Message.MeetingMode;
+    using VideoControlMode = ProtoBuf.Message.VideoControlMode;
+    using RaiseHandResult = MelviNor.Client.MeetingController.Data.RaiseHandResult;
+    using CancelRaiseHandResult = MelviNor.Client.MeetingController.Data.CancelRaiseHandResult;
+    using ApproveRaiseHandResult = MelviNor.Client.MeetingController.Data.ApproveRaiseHandResult;
+    using DirectNominatePresenterResult = MelviNor.Client.MeetingController.Data.DirectNominatePresenterResult;
+    using FinishPresenterRaiseHandResult = MelviNor.Client.MeetingController.Data.FinishPresenterRaiseHandResult;
 
     /// <summary>
     /// This interface represents a client for controlling meeting.

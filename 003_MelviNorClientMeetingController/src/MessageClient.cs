@@ -255,7 +255,7 @@ namespace MelviNor.Client.MeetingController
             }
             var meetingId = DataConvertHelper.ToGuid(data.MeetingId);
 
-            var message = new ClientMessage(data, DataType.JoinData);
+            var message = new ClientMessage(data, DataType.Join);
 
             var packedData = message.PackJoinData(meetingId, encryptionKey.ToByteArray());
 

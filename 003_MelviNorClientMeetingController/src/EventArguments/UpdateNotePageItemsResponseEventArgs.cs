@@ -1,6 +1,7 @@
 using ProtoBuf.Message;
 using System.Collections.Generic;
 using MelviNor.Client.MeetingController.Data;
+using UpdateNotePageItemsResult = MelviNor.Client.MeetingController.Data.UpdateNotePageItemsResult;
 
 namespace MelviNor.Client.MeetingController.EventArguments
 {

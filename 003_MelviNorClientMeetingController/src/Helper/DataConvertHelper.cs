@@ -233,7 +233,7 @@ namespace MelviNor.Client.MeetingController.Helper
             {
                 case MediaOperation.Pause: return MediaStreamingOperation.Pause;
                 case MediaOperation.Play: return MediaStreamingOperation.Play;
-                case MediaOperation.Unknown: return MediaStreamingOperation.Unknown;
+                case MediaOperation.Unknown: return MediaStreamingOperation.UnknownOperation;
             }
 
             throw new ArgumentException(operation.ToString());
@@ -249,7 +249,7 @@ namespace MelviNor.Client.MeetingController.Helper
             {
                 case MediaStreamingOperation.Pause: return MediaOperation.Pause;
                 case MediaStreamingOperation.Play: return MediaOperation.Play;
-                case MediaStreamingOperation.Unknown: return MediaOperation.Unknown;
+                case MediaStreamingOperation.UnknownOperation: return MediaOperation.Unknown;
             }
 
             throw new ArgumentException(operation.ToString());
@@ -271,8 +271,7 @@ namespace MelviNor.Client.MeetingController.Helper
                     return CancelRaiseHandResult.InvalidTargetParticipant;
                 case ProtoBuf.Message.CancelRaiseHandResult.HasNoRightToCancel:
                     return CancelRaiseHandResult.HasNoRightToCancel;
-                // Wire and local member names differ here; the mapping is by meaning, not by name.
-                case ProtoBuf.Message.CancelRaiseHandResult.NoExistingRaiseHandRequest:
+                case ProtoBuf.Message.CancelRaiseHandResult.HasNoExistingRaiseHandRequest:
                     return CancelRaiseHandResult.HasNoExistingRaiseHandRequest;
             }
             return CancelRaiseHandResult.Unknown;
@@ -290,8 +289,7 @@ namespace MelviNor.Client.MeetingController.Helper
                     return RaiseHandResult.IsFacilitator;
                 case ProtoBuf.Message.RaiseHandResult.IsPresenter:
                     return RaiseHandResult.IsPresenter;
-                // The wire member ExistingRaiseHandRequest maps to the Has-prefixed local name.
-                case ProtoBuf.Message.RaiseHandResult.ExistingRaiseHandRequest:
+                case ProtoBuf.Message.RaiseHandResult.HasExistingRaiseHandRequest:
                     return RaiseHandResult.HasExistingRaiseHandRequest;
             }
             return RaiseHandResult.Unknown;
@@ -327,7 +325,7 @@ namespace MelviNor.Client.MeetingController.Helper
                     return ApproveRaiseHandResult.InvalidTargetParticipant;
                 case ProtoBuf.Message.ApproveRaiseHandResult.HasNoRightToApprove:
                     return ApproveRaiseHandResult.HasNoRightToApprove;
-                case ProtoBuf.Message.ApproveRaiseHandResult.NoExistingRaiseHandRequest:
+                case ProtoBuf.Message.ApproveRaiseHandResult.HasNoExistingRaiseHandRequest:
                     return ApproveRaiseHandResult.HasNoExistingRaiseHandRequest;
             }
             return ApproveRaiseHandResult.Unknown;
@@ -359,7 +357,7 @@ namespace MelviNor.Client.MeetingController.Helper
                     return AddNoteResult.ServerError;
                 case ProtoBuf.Message.AddNoteResult.Success:
                     return AddNoteResult.Success;
-                case ProtoBuf.Message.AddNoteResult.InvalidOriginalId:
+                case ProtoBuf.Message.AddNoteResult.InvalidOriginalFileId:
                     return AddNoteResult.InvalidOriginalId;
                 case ProtoBuf.Message.AddNoteResult.NoRights:
                     return AddNoteResult.NoRights;
@@ -407,7 +405,7 @@ namespace MelviNor.Client.MeetingController.Helper
             {
                 case ProtoBuf.Message.UpdateNotePageItemsResult.ServerError:
                     return UpdateNotePageItemsResult.ServerError;
-                case ProtoBuf.Message.UpdateNotePageItemsResult.Success:
+                case ProtoBuf.Message.UpdateNotePageItemsResult.SuccessUpdateNotePageItems:
                     return UpdateNotePageItemsResult.Success;
                 case ProtoBuf.Message.UpdateNotePageItemsResult.InvalidParameter:
                     return UpdateNotePageItemsResult.InvalidParameter;
@@ -453,9 +451,9 @@ namespace MelviNor.Client.MeetingController.Helper
         {
             switch (mode)
             {
-                case ProtoBuf.Message.MeetingMode.Normal:
+                case ProtoBuf.Message.MeetingMode.NormalMeetingMode:
                     return MeetingMode.Normal;
-                case ProtoBuf.Message.MeetingMode.Seminar:
+                case ProtoBuf.Message.MeetingMode.SeminarMeetingMode:
                     return MeetingMode.Seminar;
             }
             return MeetingMode.Unknown;

@@ -71,8 +71,8 @@ namespace MelviNor.Client.MeetingController.Helper
             type2DataTypeDictionary.Add(typeof(DisconnectTVConferencesResponse), DataType.DisconnectTVConferencesResponse);
             type2DataTypeDictionary.Add(typeof(DisconnectVideoDeviceRequest), DataType.DisconnectVideoDeviceRequest);
             type2DataTypeDictionary.Add(typeof(DisconnectVideoDeviceResponse), DataType.DisconnectVideoDeviceResponse);
-            type2DataTypeDictionary.Add(typeof(EndMeetingData), DataType.EndMeetingData);
-            type2DataTypeDictionary.Add(typeof(EndMeetingNotificationData), DataType.EndMeetingNotificationData);
+            type2DataTypeDictionary.Add(typeof(EndMeetingData), DataType.EndMeeting);
+            type2DataTypeDictionary.Add(typeof(EndMeetingNotificationData), DataType.EndMeetingNotification);
             type2DataTypeDictionary.Add(typeof(FinishPresenterRaiseHand), DataType.FinishPresenterRaiseHand);
             type2DataTypeDictionary.Add(typeof(FinishPresenterRaiseHandNotification), DataType.FinishPresenterRaiseHandNotification);
             type2DataTypeDictionary.Add(typeof(FinishPresenterRaiseHandResponse), DataType.FinishPresenterRaiseHandResponse);
@@ -80,11 +80,11 @@ namespace MelviNor.Client.MeetingController.Helper
             type2DataTypeDictionary.Add(typeof(GuestJoinRequestCancelled), DataType.GuestJoinRequestCancelled);
             type2DataTypeDictionary.Add(typeof(InviteTVConferenceRequest), DataType.InviteTVConferenceRequest);
             type2DataTypeDictionary.Add(typeof(InviteTVConferenceResponse), DataType.InviteTVConferenceResponse);
-            type2DataTypeDictionary.Add(typeof(JoinData), DataType.JoinData);
-            type2DataTypeDictionary.Add(typeof(JoinNotifyData), DataType.JoinNotifyData);
-            type2DataTypeDictionary.Add(typeof(JoinResponseData), DataType.JoinResponseData);
-            type2DataTypeDictionary.Add(typeof(LeaveData), DataType.LeaveData);
-            type2DataTypeDictionary.Add(typeof(LeaveNotifyData), DataType.LeaveNotifyData);
+            type2DataTypeDictionary.Add(typeof(JoinData), DataType.Join);
+            type2DataTypeDictionary.Add(typeof(JoinNotifyData), DataType.JoinNotify);
+            type2DataTypeDictionary.Add(typeof(JoinResponseData), DataType.JoinResponse);
+            type2DataTypeDictionary.Add(typeof(LeaveData), DataType.Leave);
+            type2DataTypeDictionary.Add(typeof(LeaveNotifyData), DataType.LeaveNotify);
             type2DataTypeDictionary.Add(typeof(KickGuest), DataType.KickGuest);
             type2DataTypeDictionary.Add(typeof(KickNotifyData), DataType.KickNotifyData);
             type2DataTypeDictionary.Add(typeof(MediaStreamingControl), DataType.MediaStreamingControl);
@@ -100,8 +100,8 @@ namespace MelviNor.Client.MeetingController.Helper
             type2DataTypeDictionary.Add(typeof(RequestNavigate), DataType.RequestNavigate);
             type2DataTypeDictionary.Add(typeof(RequestNavigateResponse), DataType.RequestNavigateResponse);
             type2DataTypeDictionary.Add(typeof(NavigateNotification), DataType.NavigateNotification);
-            type2DataTypeDictionary.Add(typeof(StartMeetingData), DataType.StartMeetingData);
-            type2DataTypeDictionary.Add(typeof(StartMeetingNotificationData), DataType.StartMeetingNotificationData);
+            type2DataTypeDictionary.Add(typeof(StartMeetingData), DataType.StartMeeting);
+            type2DataTypeDictionary.Add(typeof(StartMeetingNotificationData), DataType.StartMeetingNotification);
             type2DataTypeDictionary.Add(typeof(PingNotifyData), DataType.PingNotifyData);
             type2DataTypeDictionary.Add(typeof(PingResponseData), DataType.PingResponseData);
             type2DataTypeDictionary.Add(typeof(PlaceLaserPointer), DataType.PlaceLaserPointer);
@@ -111,7 +111,7 @@ namespace MelviNor.Client.MeetingController.Helper
             type2DataTypeDictionary.Add(typeof(RaiseHandResponse), DataType.RaiseHandResponse);
             type2DataTypeDictionary.Add(typeof(RejectJoin), DataType.RejectJoin);
             type2DataTypeDictionary.Add(typeof(RejectJoinResponse), DataType.RejectJoinResponse);
-            type2DataTypeDictionary.Add(typeof(ReLoadNotifyData), DataType.ReLoadNotifyData);
+            type2DataTypeDictionary.Add(typeof(ReLoadNotifyData), DataType.ReLoadNotify);
             type2DataTypeDictionary.Add(typeof(StartAppSharing), DataType.StartAppSharing);
             type2DataTypeDictionary.Add(typeof(StartAppSharingNotification), DataType.StartAppSharingNotification);
             type2DataTypeDictionary.Add(typeof(StepBackNotification), DataType.StepBackNotification);
@@ -122,7 +122,7 @@ namespace MelviNor.Client.MeetingController.Helper
             type2DataTypeDictionary.Add(typeof(StopLaserPointerNotification), DataType.StopLaserPointerNotification);
             type2DataTypeDictionary.Add(typeof(SwitchAppSharing), DataType.SwitchAppSharing);
             type2DataTypeDictionary.Add(typeof(SwitchAppSharingNotification), DataType.SwitchAppSharingNotification);
-            type2DataTypeDictionary.Add(typeof(SysMsgData), DataType.SysMsgData);
+            type2DataTypeDictionary.Add(typeof(SysMsgData), DataType.SystemMsg);
             type2DataTypeDictionary.Add(typeof(SystemNotification), DataType.SystemNotification);
             type2DataTypeDictionary.Add(typeof(UnmuteMicRequest), DataType.UnmuteMicRequest);
             type2DataTypeDictionary.Add(typeof(UnmuteMicResponse), DataType.UnmuteMicResponse);
@@ -374,7 +374,7 @@ namespace MelviNor.Client.MeetingController.Helper
             switch (type)
             {
                 // No write happens for this code, and the method returns normally.
-                case DataType.UNKNOWN:
+                case DataType.None:
                     break;
 
                 // Every case in this first block writes one outgoing request. The cast always
@@ -415,7 +415,7 @@ namespace MelviNor.Client.MeetingController.Helper
                     Serialize<InviteTVConferenceRequest>(destination, (InviteTVConferenceRequest)data);
                     break;
 
-                case DataType.JoinData:
+                case DataType.Join:
                     Serialize<JoinData>(destination, (JoinData)data);
                     break;
 
@@ -439,7 +439,7 @@ namespace MelviNor.Client.MeetingController.Helper
                     Serialize<RequestNavigate>(destination, (RequestNavigate)data);
                     break;
 
-                case DataType.StartMeetingData:
+                case DataType.StartMeeting:
                     Serialize<StartMeetingData>(destination, (StartMeetingData)data);
                     break;
 
@@ -483,15 +483,15 @@ namespace MelviNor.Client.MeetingController.Helper
 
                 // EndMeetingData, LeaveData and SysMsgData are written here. Of these, only
                 // SysMsgData also has a read case in DeserializeMessage.
-                case DataType.EndMeetingData:
+                case DataType.EndMeeting:
                     Serialize<EndMeetingData>(destination, (EndMeetingData)data);
                     break;
 
-                case DataType.LeaveData:
+                case DataType.Leave:
                     Serialize<LeaveData>(destination, (LeaveData)data);
                     break;
 
-                case DataType.SysMsgData:
+                case DataType.SystemMsg:
                     Serialize<SysMsgData>(destination, (SysMsgData)data);
                     break;
 
@@ -500,12 +500,12 @@ namespace MelviNor.Client.MeetingController.Helper
                 // unknown kinds, so callers can tell the two apart. Many newer incoming kinds are
                 // not in this list. Writing one of those reaches the default branch and throws
                 // ArgumentException instead.
-                case DataType.JoinResponseData:
-                case DataType.JoinNotifyData:
-                case DataType.StartMeetingNotificationData:
-                case DataType.EndMeetingNotificationData:
-                case DataType.LeaveNotifyData:
-                case DataType.ReLoadNotifyData:
+                case DataType.JoinResponse:
+                case DataType.JoinNotify:
+                case DataType.StartMeetingNotification:
+                case DataType.EndMeetingNotification:
+                case DataType.LeaveNotify:
+                case DataType.ReLoadNotify:
                 case DataType.PingNotifyData:
                 case DataType.VidyoRequestNotify:
                 case DataType.StartAppSharingNotification:
@@ -853,19 +853,19 @@ namespace MelviNor.Client.MeetingController.Helper
                 case DataType.InviteTVConferenceResponse:
                     return Deserialize<InviteTVConferenceResponse>(source);
 
-                case DataType.JoinResponseData:
+                case DataType.JoinResponse:
                     return Deserialize<JoinResponseData>(source);
 
-                case DataType.JoinNotifyData:
+                case DataType.JoinNotify:
                     return Deserialize<JoinNotifyData>(source);
 
-                case DataType.StartMeetingNotificationData:
+                case DataType.StartMeetingNotification:
                     return Deserialize<StartMeetingNotificationData>(source);
 
-                case DataType.EndMeetingNotificationData:
+                case DataType.EndMeetingNotification:
                     return Deserialize<EndMeetingNotificationData>(source);
 
-                case DataType.LeaveNotifyData:
+                case DataType.LeaveNotify:
                     return Deserialize<LeaveNotifyData>(source);
 
                 case DataType.KickNotifyData:
@@ -903,7 +903,7 @@ namespace MelviNor.Client.MeetingController.Helper
                 case DataType.RejectJoinResponse:
                     return Deserialize<RejectJoinResponse>(source);
 
-                case DataType.ReLoadNotifyData:
+                case DataType.ReLoadNotify:
                     return Deserialize<ReLoadNotifyData>(source);
 
                 case DataType.StartAppSharingNotification:
@@ -925,7 +925,7 @@ namespace MelviNor.Client.MeetingController.Helper
                     return Deserialize<SwitchAppSharingNotification>(source);
 
                 // SysMsgData is also in SerializeMessage, so it is handled in both directions.
-                case DataType.SysMsgData:
+                case DataType.SystemMsg:
                     return Deserialize<SysMsgData>(source);
 
                 case DataType.SystemNotification:
@@ -1212,7 +1212,7 @@ namespace MelviNor.Client.MeetingController.Helper
                     return Deserialize<LocalRecordStatusNotification>(source);
 
                 // Returns null and reads nothing, the same as PingNotifyData.
-                case DataType.UNKNOWN:
+                case DataType.None:
                     return null;
 
                 // These are the kinds the client only sends. Reading one throws
@@ -1220,10 +1220,10 @@ namespace MelviNor.Client.MeetingController.Helper
                 // the default branch. Newer outgoing requests, from VidyoRequestJoin's neighbours
                 // on through StopLocalRecordRequest, are mostly not in this list. Asking to read
                 // one of those reaches the default branch and throws ArgumentException instead.
-                case DataType.JoinData:
-                case DataType.StartMeetingData:
-                case DataType.EndMeetingData:
-                case DataType.LeaveData:
+                case DataType.Join:
+                case DataType.StartMeeting:
+                case DataType.EndMeeting:
+                case DataType.Leave:
                 case DataType.VidyoRequestJoin:
                 case DataType.VidyoLeave:
                 case DataType.StartAppSharing:
