@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
@@ -13,6 +14,8 @@ using MelviNor.Client.MeetingController.EventArguments;
 using MelviNor.Client.MeetingController.Helper;
 using MelviNor.Client.Utilities;
 using MelviNor.Utilities;
+
+[assembly: InternalsVisibleTo("MelviNor.Client.MeetingController.Tests")]
 
 namespace MelviNor.Client.MeetingController
 {

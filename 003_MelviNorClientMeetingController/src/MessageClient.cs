@@ -210,6 +210,8 @@ namespace MelviNor.Client.MeetingController
 
             if (e.BytesTransferred <= 0)
             {
+                // Zero bytes: the server has closed the connection.
+                this.Disconnect();
                 return;
             }
 
