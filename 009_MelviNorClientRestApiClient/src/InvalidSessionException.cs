@@ -1,13 +1,19 @@
-using MelviNor.Client.RestApiClient.Implementation.RESTAPIService;
+using System;
+using static MelviNor.Client.RestApiClient.Implementation.RESTAPIService;
 
 namespace MelviNor.Client.RestApiClient
 {
 	public class InvalidSessionException : APIServiceException
 	{
 		/// <summary>
-		/// With no constructor declared, only the implicit parameterless one exists, and nothing
-		/// here sets this.
+		/// The authorization the failed request was sent with.
 		/// </summary>
 		public IAuthorizationKey SessionID { get; private set; }
+
+		public InvalidSessionException(IAuthorizationKey sessionID, Exception innerException)
+			: base("Invalid Session", innerException)
+		{
+			SessionID = sessionID;
+		}
 	}
 }

@@ -4,7 +4,6 @@ using System.Text;
 using System.Net;
 using Log4NetLogger = log4net.ILog ;
 using MelviNor.Client.NetworkFramework;
-using MelviNor.Client.RestApiClient.Enums;
 using MelviNor.Client.RestApiClient.MetaData;
 
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using MelviNor.Client.Libraries.Utilities;
 using MelviNor.Client.NetworkFramework;
 using MelviNor.Client.RestApiClient.MetaData;
 using System.Text;

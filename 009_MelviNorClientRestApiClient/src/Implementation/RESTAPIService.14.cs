@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using MelviNor.Client.NetworkFramework;
 using MelviNor.Client.RestApiClient.MetaData;
 using MelviNor.Client.Utilities;
+using MelviNor.Utilities;
 
 namespace MelviNor.Client.RestApiClient.Implementation
 {
@@ -334,7 +335,7 @@ namespace MelviNor.Client.RestApiClient.Implementation
             String serverInfoFormat = "<SERVER_INFO_FORMAT>";
             String numberOfSections = "<NUMBER_OF_SECTIONS>";
             String sectionSize = "<SECTION_SIZE>";
-            LoginInfoKey infoKey = new LoginInfoKey(AESEncryptor.EncryptionString(server, serverInfoFormat, numberOfSections, sectionSize));
+            LoginInfoKey infoKey = new LoginInfoKey(AesEncryption.EncryptionString(server, serverInfoFormat, numberOfSections, sectionSize));
             var webClient = this.CreateWebClientEx(infoKey, "application/json");
             webClient.GetDataAsync((args) =>
             {

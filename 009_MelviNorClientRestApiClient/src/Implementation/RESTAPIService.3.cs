@@ -23,7 +23,7 @@ namespace MelviNor.Client.RestApiClient.Implementation
             // Optional fields are added only when present, so the server can tell "not given"
             // apart from a default value.
             if (clientLog.IssueOccurred != null)
-                queries.Add("issueOccurred", ((bool)clientLog.IssueOccurred).ToString());
+                queries.Add("issueOccurred", ((DateTime)clientLog.IssueOccurred).ToString());
             // IssueDetail is always sent, even when null. UrlEncode of null yields null, so the
             // dictionary may hold a null value under this key.
             queries.Add("issueDetail", HttpUtility.UrlEncode(clientLog.IssueDetail));

@@ -6,14 +6,10 @@ using System.Text;
 using System.Threading.Tasks;
 
 using MelviNor.Client.RestApiClient.MetaData;
-using MelviNor.Client.RestApiClient.HTTPModel;
-using MelviNor.Client.RestApiClient.Utility;
 using MelviNor.Client.NetworkFramework;
 
-using Utils = MelviNor.Client.RestApiClient.Utility.Logging.Utils.Utils;
 using System.Net;
 using System.Runtime;
-using MelviNor.Utilities.DotNet.Extensions;
 
 namespace MelviNor.Client.RestApiClient.Implementation
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using MelviNor.Client.RestApiClient.MetaData;
-using MelviNor.Client.RestApiClient.Resources;
 using MelviNor.Client.NetworkFramework;
 using System.Threading.Tasks;
 
