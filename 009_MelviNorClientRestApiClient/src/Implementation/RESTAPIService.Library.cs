@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.IO;
-using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading.Tasks;
@@ -50,11 +48,7 @@ namespace MelviNor.Client.RestApiClient.Implementation
 
         private void AppendFileFilters(StringBuilder sb, string query, DateTime? startCreateTime, DateTime? endCreateTime, string category)
         {
-            sb.Append("userId=").Append(Uri.EscapeDataString(UserID));
-            if (!string.IsNullOrEmpty(query))
-                sb.Append("&query=").Append(Uri.EscapeDataString(query));
-            AppendTime(sb, "start", startCreateTime);
-            AppendTime(sb, "end", endCreateTime);
+            AppendListFilters(sb, query, startCreateTime, endCreateTime);
             if (!string.IsNullOrEmpty(category))
                 sb.Append("&category=").Append(category);
         }
@@ -214,49 +208,11 @@ namespace MelviNor.Client.RestApiClient.Implementation
         /// </summary>
         public Action DownloadFile(Action<AsyncResult<bool>> callback, Uri uri, string filePath, DownloadProgressChangedEventHandler downloadProgressChangedHandler = null)
         {
-            return DownloadFileAsync((AsyncCompletedEventArgs args) =>
-            {
-                try
-                {
-                    if (args.Cancelled)
-                    {
-                        callback(new AsyncResult<bool>(false, true));
-                        return;
-                    }
-                    if (args.Error == null)
-                    {
-                        callback(new AsyncResult<bool>(true));
-                        return;
-                    }
-                    WebException webEx = args.Error as WebException;
-                    if (webEx != null && webEx.Status == WebExceptionStatus.ProtocolError)
-                    {
-                        switch (((HttpWebResponse)webEx.Response).StatusCode)
-                        {
-                            case HttpStatusCode.Unauthorized:
-                                callback(new AsyncResult<bool>(new InvalidSessionException(AuthorizationKey, webEx)));
-                                return;
-                            case HttpStatusCode.Forbidden:
-                                callback(new AsyncResult<bool>(new AuthorizationException(webEx)));
-                                return;
-                            case HttpStatusCode.NotFound:
-                                callback(new AsyncResult<bool>(new NotFoundException(webEx)));
-                                return;
-                        }
-                    }
-                    else if (webEx != null && webEx.InnerException is IOException)
-                    {
-                        // The server answered, but the file could not be written.
-                        callback(new AsyncResult<bool>(new DownloadFailedToSaveException(webEx)));
-                        return;
-                    }
-                    callback(new AsyncResult<bool>(new ServerErrorException(uri.AbsoluteUri, args.Error)));
-                }
-                catch (Exception e)
-                {
-                    callback(new AsyncResult<bool>(new ServerErrorException(uri.AbsoluteUri, e)));
-                }
-            }, uri, filePath, downloadProgressChangedHandler, true, 0);
+            Action<NFDataCompletedEventArgs> completed = OnCompleted(callback, uri.AbsoluteUri, body => true, null);
+            return DownloadFileAsync((AsyncCompletedEventArgs args) => completed(
+                args.Cancelled ? new NFDataCompletedEventArgs(true) :
+                args.Error != null ? new NFDataCompletedEventArgs(args.Error) :
+                new NFDataCompletedEventArgs(new byte[0], HttpStatusCode.OK)), uri, filePath, downloadProgressChangedHandler, true, 0);
         }
 
         public void GetFileConversionStatus(Action<AsyncResult<ConversionStatusMeta>> callback, string fileID)

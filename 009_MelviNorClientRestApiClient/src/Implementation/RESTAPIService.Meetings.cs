@@ -57,11 +57,7 @@ namespace MelviNor.Client.RestApiClient.Implementation
         /// </summary>
         private void AppendMeetingFilters(StringBuilder sb, string query, DateTime? startTime, DateTime? endTime, string roomType, string roomId, List<string> tagIdsList, string participantRole)
         {
-            sb.Append("userId=").Append(Uri.EscapeDataString(UserID));
-            if (!string.IsNullOrEmpty(query))
-                sb.Append("&query=").Append(Uri.EscapeDataString(query));
-            AppendTime(sb, "start", startTime);
-            AppendTime(sb, "end", endTime);
+            AppendListFilters(sb, query, startTime, endTime);
             if (!string.IsNullOrEmpty(roomType))
                 sb.Append("&roomType=").Append(roomType);
             if (!string.IsNullOrEmpty(roomId))
@@ -70,6 +66,18 @@ namespace MelviNor.Client.RestApiClient.Implementation
                 sb.Append("&tagIds=").Append(string.Join(" ", tagIdsList));
             if (!string.IsNullOrEmpty(participantRole))
                 sb.Append("&participantRole=").Append(participantRole);
+        }
+
+        /// <summary>
+        /// The signed-in user, the search text and the time window of a list or count.
+        /// </summary>
+        private void AppendListFilters(StringBuilder sb, string query, DateTime? startTime, DateTime? endTime)
+        {
+            sb.Append("userId=").Append(Uri.EscapeDataString(UserID));
+            if (!string.IsNullOrEmpty(query))
+                sb.Append("&query=").Append(Uri.EscapeDataString(query));
+            AppendTime(sb, "start", startTime);
+            AppendTime(sb, "end", endTime);
         }
 
         private static void AppendTime(StringBuilder sb, string name, DateTime? time)
@@ -154,27 +162,14 @@ namespace MelviNor.Client.RestApiClient.Implementation
         }
 
         /// <summary>
-        /// A 400 carries the server's cause; 404 and 406 describe files the meeting refers to and
-        /// cannot be used; 412 lists the participants already booked at that time.
+        /// Maps as a patch does, except that a 404 (like a 406) describes files the new meeting
+        /// refers to.
         /// </summary>
         private void CreateMeeting(Action<AsyncResult<MeetingMeta>> callback, string url, string requestBody)
         {
-            UploadStringAsync(OnCompleted(callback, url, MeetingMeta.FromJSON, null, (statusCode, webEx) =>
-            {
-                switch (statusCode)
-                {
-                    case HttpStatusCode.RequestEntityTooLarge:
-                        return new TooManyRequestException(webEx);
-                    case HttpStatusCode.LengthRequired:
-                        return new TagNotExistException(webEx);
-                    case HttpStatusCode.NotFound:
-                    case HttpStatusCode.NotAcceptable:
-                        return new FileAccessException(webEx, AccessFilesFailedResponseMeta.FromJSON(Encoding.UTF8.GetString(GetBody(webEx.Response))));
-                    case HttpStatusCode.PreconditionFailed:
-                        return new DoubleBookingException(webEx, DoubleBookingFailedResponseMeta.FromJSONToList(Encoding.UTF8.GetString(GetBody(webEx.Response) ?? new byte[0])));
-                }
-                return BadRequestWithCause(statusCode, webEx);
-            }), url, POST_METHOD, requestBody, true);
+            UploadStringAsync(OnCompleted(callback, url, MeetingMeta.FromJSON, null,
+                (statusCode, webEx) => MapMeetingError(statusCode == HttpStatusCode.NotFound ? HttpStatusCode.NotAcceptable : statusCode, webEx)),
+                url, POST_METHOD, requestBody, true);
         }
 
         /// <summary>
@@ -250,25 +245,32 @@ namespace MelviNor.Client.RestApiClient.Implementation
         }
 
         /// <summary>
-        /// 409: the before side no longer matches the meeting on the server.
+        /// 409 (common): the before side no longer matches the meeting on the server.
         /// </summary>
         private void PatchMeeting(Action<AsyncResult<MeetingMeta>> callback, string url, string meetingId, string requestBody)
         {
-            UploadStringAsync(OnCompleted(callback, url, MeetingMeta.FromJSON, meetingId, (statusCode, webEx) =>
+            UploadStringAsync(OnCompleted(callback, url, MeetingMeta.FromJSON, meetingId, MapMeetingError), url, PATCH_METHOD, requestBody, true);
+        }
+
+        /// <summary>
+        /// The statuses a meeting create or patch answers with beyond the common ones: 400 with
+        /// its cause, 413, 411 (unknown tag), 406 (files that cannot be used, described in the
+        /// body), 412 (participants booked elsewhere at that time, listed in the body).
+        /// </summary>
+        private static Exception MapMeetingError(HttpStatusCode statusCode, WebException webEx)
+        {
+            switch (statusCode)
             {
-                switch (statusCode)
-                {
-                    case HttpStatusCode.RequestEntityTooLarge:
-                        return new TooManyRequestException(webEx);
-                    case HttpStatusCode.LengthRequired:
-                        return new TagNotExistException(webEx);
-                    case HttpStatusCode.NotAcceptable:
-                        return new FileAccessException(webEx, AccessFilesFailedResponseMeta.FromJSON(Encoding.UTF8.GetString(GetBody(webEx.Response))));
-                    case HttpStatusCode.PreconditionFailed:
-                        return new DoubleBookingException(webEx, DoubleBookingFailedResponseMeta.FromJSONToList(Encoding.UTF8.GetString(GetBody(webEx.Response) ?? new byte[0])));
-                }
-                return BadRequestWithCause(statusCode, webEx);
-            }), url, PATCH_METHOD, requestBody, true);
+                case HttpStatusCode.RequestEntityTooLarge:
+                    return new TooManyRequestException(webEx);
+                case HttpStatusCode.LengthRequired:
+                    return new TagNotExistException(webEx);
+                case HttpStatusCode.NotAcceptable:
+                    return new FileAccessException(webEx, AccessFilesFailedResponseMeta.FromJSON(Encoding.UTF8.GetString(GetBody(webEx.Response))));
+                case HttpStatusCode.PreconditionFailed:
+                    return new DoubleBookingException(webEx, DoubleBookingFailedResponseMeta.FromJSONToList(Encoding.UTF8.GetString(GetBody(webEx.Response) ?? new byte[0])));
+            }
+            return BadRequestWithCause(statusCode, webEx);
         }
 
         public Task<bool> DeleteMeetingAsync(string meetingID, bool sendNotification)
