@@ -1,0 +1,571 @@
+// Stand-in for the meeting service's REST API, which cannot be had: a small in-memory
+// HttpListener server on 127.0.0.1, written from the client's side (RESTAPIService of part 009).
+// It serves the calls of sign-in, user, meeting and library file jobs, with request and response
+// bodies shaped as the client's MetaData classes, and keeps what it is sent.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Json;
+using System.Text;
+using System.Threading;
+using MelviNor.Client.RestApiClient.MetaData;
+
+namespace RestApiServer
+{
+    public class RestApiServer : IDisposable
+    {
+        private class User
+        {
+            public string Id, Name, Password, EMail, FirstName, LastName;
+        }
+
+        private class Session
+        {
+            public string UserId;
+            public DateTime Expires;
+        }
+
+        private class StoredFile
+        {
+            public string OwnerId;
+            public FileMeta Meta;
+            public byte[] Bytes;
+        }
+
+        private class Request
+        {
+            public HttpListenerContext Context;
+            public string Method;
+            public string[] Path;
+            public User User;
+
+            public string Query(string name)
+            {
+                return Context.Request.QueryString[name];
+            }
+        }
+
+        private readonly HttpListener listener = new HttpListener();
+        private readonly TimeSpan sessionLifetime;
+        private readonly object sync = new object();
+        private readonly List<User> users = new List<User>();
+        private readonly Dictionary<string, Session> sessions = new Dictionary<string, Session>();
+        private readonly Dictionary<string, MeetingMeta> meetings = new Dictionary<string, MeetingMeta>();
+        private readonly Dictionary<string, StoredFile> files = new Dictionary<string, StoredFile>();
+
+        public int Port { get; private set; }
+
+        /// <summary>
+        /// What the client takes as its ServerName to reach this server.
+        /// </summary>
+        public string ServerName
+        {
+            get { return "http://127.0.0.1:" + Port; }
+        }
+
+        /// <param name="port">0 picks a free port</param>
+        /// <param name="sessionLifetime">how long a session is accepted after sign-in</param>
+        public RestApiServer(int port, TimeSpan sessionLifetime)
+        {
+            if (port == 0)
+            {
+                var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+            }
+            Port = port;
+            this.sessionLifetime = sessionLifetime;
+            listener.Prefixes.Add(ServerName + "/api/");
+        }
+
+        /// <summary>
+        /// Registers a user who can sign in; returns the user's ID.
+        /// </summary>
+        public string AddUser(string name, string password, string email)
+        {
+            var user = new User { Id = Guid.NewGuid().ToString(), Name = name, Password = password, EMail = email, FirstName = name, LastName = "" };
+            lock (sync)
+                users.Add(user);
+            return user.Id;
+        }
+
+        public void Start()
+        {
+            listener.Start();
+            new Thread(() =>
+            {
+                while (listener.IsListening)
+                {
+                    HttpListenerContext context;
+                    try
+                    {
+                        context = listener.GetContext();
+                    }
+                    catch (Exception)
+                    {
+                        return;
+                    }
+                    ThreadPool.QueueUserWorkItem(_ => Handle(context));
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        public void Dispose()
+        {
+            listener.Close();
+        }
+
+        private void Handle(HttpListenerContext context)
+        {
+            try
+            {
+                var request = new Request
+                {
+                    Context = context,
+                    Method = context.Request.HttpMethod,
+                    Path = context.Request.Url.AbsolutePath.Substring("/api/".Length).TrimEnd('/').Split('/')
+                };
+                lock (sync)
+                    Route(request);
+            }
+            catch (SerializationException)
+            {
+                Send(context, HttpStatusCode.BadRequest, new ErrorCauseMeta { Cause = "InvalidBody" }.ToJSON());
+            }
+            catch (Exception e)
+            {
+                Send(context, HttpStatusCode.InternalServerError, e.Message);
+            }
+        }
+
+        private void Route(Request r)
+        {
+            string[] p = r.Path;
+            if (r.Method == "GET" && p[0] == "version")
+            {
+                Send(r.Context, HttpStatusCode.OK, new VersionMeta { Version = "1.0", ProtocolVersion = "1" }.ToJSON());
+                return;
+            }
+            if (r.Method == "POST" && p[0] == "sessions" && p.Length == 1)
+            {
+                SignIn(r);
+                return;
+            }
+            r.User = Authorize(r.Context.Request.Headers["Authorization"]);
+            if (r.User == null)
+            {
+                Send(r.Context, HttpStatusCode.Unauthorized, "");
+                return;
+            }
+            switch (p[0])
+            {
+                case "sessions":
+                    if (r.Method == "DELETE" && p.Length == 2 && sessions.Remove(p[1]))
+                        Send(r.Context, HttpStatusCode.OK, "");
+                    else
+                        Send(r.Context, HttpStatusCode.NotFound, "");
+                    return;
+                case "users":
+                    Users(r);
+                    return;
+                case "meetings":
+                    Meetings(r);
+                    return;
+                case "files":
+                    Files(r);
+                    return;
+            }
+            Send(r.Context, HttpStatusCode.NotFound, "");
+        }
+
+        #region Sign-in and users
+
+        /// <summary>
+        /// A password sign-in opens a session; a wrong user or password is refused with 401.
+        /// </summary>
+        private void SignIn(Request r)
+        {
+            var login = Read<LoginRequestMeta>(r);
+            User user = users.FirstOrDefault(u => u.Name == login.UserName && u.Password == login.Password);
+            if (user == null)
+            {
+                Send(r.Context, HttpStatusCode.Unauthorized, "");
+                return;
+            }
+            string sessionId = Guid.NewGuid().ToString("N");
+            sessions[sessionId] = new Session { UserId = user.Id, Expires = DateTime.UtcNow + sessionLifetime };
+            var response = new LoginResponseMeta
+            {
+                UserId = user.Id,
+                SessionID = sessionId,
+                ActivationStatus = new ActivationStatusMeta { Activated = true, Causes = new List<string>() }
+            };
+            Send(r.Context, HttpStatusCode.OK, response.ToJSON());
+        }
+
+        /// <summary>
+        /// The user of a "MelviNor &lt;session&gt;" header whose session has not expired.
+        /// </summary>
+        private User Authorize(string header)
+        {
+            const string scheme = "MelviNor ";
+            Session session;
+            if (header == null || !header.StartsWith(scheme) || !sessions.TryGetValue(header.Substring(scheme.Length), out session))
+                return null;
+            if (session.Expires < DateTime.UtcNow)
+            {
+                sessions.Remove(header.Substring(scheme.Length));
+                return null;
+            }
+            return users.First(u => u.Id == session.UserId);
+        }
+
+        private void Users(Request r)
+        {
+            string[] p = r.Path;
+            User user = p.Length > 1 ? users.FirstOrDefault(u => u.Id == p[1]) : null;
+            if (user == null)
+            {
+                Send(r.Context, HttpStatusCode.NotFound, "");
+            }
+            else if (r.Method == "GET" && p.Length == 2)
+            {
+                var meta = new UserMeta { UserID = user.Id, FirstName = user.FirstName, LastName = user.LastName, DisplayName = user.Name, EMail = user.EMail };
+                Send(r.Context, HttpStatusCode.OK, meta.ToJSON());
+            }
+            else if (r.Method == "PUT" && p.Length == 3 && p[2] == "password")
+            {
+                var change = Read<ChangePasswordMeta>(r);
+                if (user != r.User)
+                    Send(r.Context, HttpStatusCode.Forbidden, "");
+                else if (change.OldPassword != user.Password || string.IsNullOrEmpty(change.NewPassword))
+                    SendCause(r, HttpStatusCode.BadRequest, "WrongPassword");
+                else
+                {
+                    user.Password = change.NewPassword;
+                    Send(r.Context, HttpStatusCode.OK, "");
+                }
+            }
+            else
+            {
+                Send(r.Context, HttpStatusCode.NotFound, "");
+            }
+        }
+
+        #endregion
+
+        #region Meetings
+
+        private void Meetings(Request r)
+        {
+            string[] p = r.Path;
+            if (p.Length == 1 && r.Method == "POST")
+            {
+                CreateMeeting(r);
+                return;
+            }
+            if (p.Length == 1 && r.Method == "GET")
+            {
+                List<MeetingMeta> list = FindMeetings(r);
+                bool ascending = r.Query("ascending") != "False";
+                list = (ascending ? list.OrderBy(m => m.StartTime) : list.OrderByDescending(m => m.StartTime)).ToList();
+                Send(r.Context, HttpStatusCode.OK, Page(list, r).ToJSON());
+                return;
+            }
+            if (p.Length == 2 && p[1] == "count" && r.Method == "GET")
+            {
+                Send(r.Context, HttpStatusCode.OK, new CountMeta { TotalCount = FindMeetings(r).Count }.ToJSON());
+                return;
+            }
+            MeetingMeta meeting;
+            if (!meetings.TryGetValue(p.Length > 1 ? p[1] : "", out meeting) || !Attends(r.User, meeting))
+            {
+                Send(r.Context, HttpStatusCode.NotFound, "");
+                return;
+            }
+            if (p.Length == 2 && r.Method == "GET")
+            {
+                Send(r.Context, HttpStatusCode.OK, meeting.ToJSON());
+            }
+            else if (p.Length == 2 && r.Method == "PATCH")
+            {
+                PatchMeeting(r, meeting);
+            }
+            else if (p.Length == 2 && r.Method == "DELETE")
+            {
+                if (meeting.OrganizerID != r.User.Id)
+                {
+                    Send(r.Context, HttpStatusCode.Forbidden, "");
+                    return;
+                }
+                meetings.Remove(meeting.MeetingID);
+                Send(r.Context, HttpStatusCode.OK, "");
+            }
+            else
+            {
+                Send(r.Context, HttpStatusCode.NotFound, "");
+            }
+        }
+
+        private void CreateMeeting(Request r)
+        {
+            var meeting = Read<MeetingMeta>(r);
+            if (!CheckMeeting(r, meeting))
+                return;
+            meeting.MeetingID = Guid.NewGuid().ToString();
+            meeting.OrganizerID = r.User.Id;
+            meeting.OrganizerFirstName = r.User.FirstName;
+            meeting.OrganizerLastName = r.User.LastName;
+            meeting.CreatorID = r.User.Id;
+            meeting.Participants = meeting.Participants ?? new List<ParticipantMeta>();
+            meeting.Files = meeting.Files ?? new List<FileMeta>();
+            meeting.ReferenceFiles = meeting.ReferenceFiles ?? new List<FileMeta>();
+            meetings[meeting.MeetingID] = meeting;
+            Send(r.Context, HttpStatusCode.OK, meeting.ToJSON());
+        }
+
+        /// <summary>
+        /// A meeting needs a title and a period that ends after it starts; else 400 with the cause.
+        /// </summary>
+        private bool CheckMeeting(Request r, MeetingMeta meeting)
+        {
+            if (string.IsNullOrEmpty(meeting.Title))
+                SendCause(r, HttpStatusCode.BadRequest, "TitleRequired");
+            else if (meeting.StartTime == null || meeting.EndTime == null || meeting.EndTime.Value.ToUniversalTime() <= meeting.StartTime.Value.ToUniversalTime())
+                SendCause(r, HttpStatusCode.BadRequest, "InvalidPeriod");
+            else
+                return true;
+            return false;
+        }
+
+        /// <summary>
+        /// Applies each field the patch changes; a field whose before value no longer matches the
+        /// stored meeting makes the whole patch a 409.
+        /// </summary>
+        private void PatchMeeting(Request r, MeetingMeta meeting)
+        {
+            var patch = Read<MeetingPatchMeta>(r);
+            MeetingMeta before = patch.Before, after = patch.After;
+            var fields = new List<Func<MeetingMeta, object>>
+            {
+                m => m.Title, m => m.Description, m => m.Type, m => m.StartTime?.ToUniversalTime(), m => m.EndTime?.ToUniversalTime()
+            };
+            if (fields.Any(f => !Equals(f(before), f(after)) && !Equals(f(before), f(meeting))))
+            {
+                Send(r.Context, HttpStatusCode.Conflict, "");
+                return;
+            }
+            MeetingMeta patched = (MeetingMeta)meeting.Clone();
+            if (!Equals(before.Title, after.Title)) patched.Title = after.Title;
+            if (!Equals(before.Description, after.Description)) patched.Description = after.Description;
+            if (!Equals(before.Type, after.Type)) patched.Type = after.Type;
+            if (!Equals(before.StartTime, after.StartTime)) patched.StartTime = after.StartTime;
+            if (!Equals(before.EndTime, after.EndTime)) patched.EndTime = after.EndTime;
+            if (!CheckMeeting(r, patched))
+                return;
+            meetings[meeting.MeetingID] = patched;
+            Send(r.Context, HttpStatusCode.OK, patched.ToJSON());
+        }
+
+        private static bool Attends(User user, MeetingMeta meeting)
+        {
+            return meeting.OrganizerID == user.Id || meeting.Participants.Any(p => p.UserID == user.Id);
+        }
+
+        /// <summary>
+        /// The signed-in user's meetings matching the query text and overlapping the time window
+        /// (start and end are ticks of UTC times).
+        /// </summary>
+        private List<MeetingMeta> FindMeetings(Request r)
+        {
+            string query = r.Query("query");
+            DateTime start = r.Query("start") == null ? DateTime.MinValue : new DateTime(long.Parse(r.Query("start")), DateTimeKind.Utc);
+            DateTime end = r.Query("end") == null ? DateTime.MaxValue : new DateTime(long.Parse(r.Query("end")), DateTimeKind.Utc);
+            return meetings.Values.Where(m => Attends(r.User, m)
+                && (query == null || m.Title.IndexOf(query, StringComparison.CurrentCultureIgnoreCase) >= 0)
+                && m.EndTime.Value.ToUniversalTime() >= start && m.StartTime.Value.ToUniversalTime() <= end).ToList();
+        }
+
+        private static List<T> Page<T>(List<T> list, Request r)
+        {
+            int pageNumber = int.Parse(r.Query("pageNumber") ?? "1");
+            int pageSize = int.Parse(r.Query("pageSize") ?? "20");
+            return list.Skip((pageNumber - 1) * pageSize).Take(pageSize).ToList();
+        }
+
+        #endregion
+
+        #region Files
+
+        private void Files(Request r)
+        {
+            string[] p = r.Path;
+            if (p.Length == 1 && r.Method == "POST")
+            {
+                UploadFile(r);
+                return;
+            }
+            if (p.Length == 1 && r.Method == "GET")
+            {
+                bool ascending = r.Query("ascending") == "True";
+                List<FileMeta> list = FindFiles(r);
+                list = (ascending ? list.OrderBy(f => f.Date) : list.OrderByDescending(f => f.Date)).ToList();
+                Send(r.Context, HttpStatusCode.OK, Page(list, r).ToJSON());
+                return;
+            }
+            if (p.Length == 2 && p[1] == "count" && r.Method == "GET")
+            {
+                Send(r.Context, HttpStatusCode.OK, new CountMeta { TotalCount = FindFiles(r).Count }.ToJSON());
+                return;
+            }
+            StoredFile file;
+            if (!files.TryGetValue(p.Length > 1 ? p[1] : "", out file) || file.OwnerId != r.User.Id)
+            {
+                Send(r.Context, HttpStatusCode.NotFound, "");
+            }
+            else if (p.Length == 2 && r.Method == "GET")
+            {
+                Send(r.Context, HttpStatusCode.OK, file.Meta.ToJSON());
+            }
+            else if (p.Length == 3 && p[2] == "bytes" && r.Method == "GET")
+            {
+                r.Context.Response.AddHeader("Content-Disposition", "attachment; filename=\"" + file.Meta.FileName + "\"");
+                Send(r.Context, HttpStatusCode.OK, file.Bytes, "application/octet-stream");
+            }
+            else
+            {
+                Send(r.Context, HttpStatusCode.NotFound, "");
+            }
+        }
+
+        /// <summary>
+        /// Keeps the "fileData" part of a multipart upload in the signed-in user's library.
+        /// </summary>
+        private void UploadFile(Request r)
+        {
+            string contentType = r.Context.Request.ContentType ?? "";
+            int boundaryAt = contentType.IndexOf("boundary=");
+            if (boundaryAt < 0)
+            {
+                SendCause(r, HttpStatusCode.BadRequest, "NoFile");
+                return;
+            }
+            string fileName;
+            byte[] bytes = FindFilePart(ReadBytes(r), contentType.Substring(boundaryAt + "boundary=".Length), out fileName);
+            if (bytes == null)
+            {
+                SendCause(r, HttpStatusCode.BadRequest, "NoFile");
+                return;
+            }
+            string fileId = Guid.NewGuid().ToString();
+            var meta = new FileMeta
+            {
+                FileID = fileId,
+                FileName = fileName,
+                Date = DateTime.UtcNow,
+                FileSize = bytes.Length,
+                Category = "original",
+                Type = "document",
+                ConversionStatus = "ConversionComplete",
+                OwnerId = r.User.Id,
+                Uri = new Uri(string.Format("{0}/api/files/{1}/bytes", ServerName, fileId))
+            };
+            files[fileId] = new StoredFile { OwnerId = r.User.Id, Meta = meta, Bytes = bytes };
+            Send(r.Context, HttpStatusCode.OK, meta.ToJSON());
+        }
+
+        /// <summary>
+        /// Splits the body at "\r\n--boundary" and returns the content of the part whose headers
+        /// name "fileData", with its file name.
+        /// </summary>
+        private static byte[] FindFilePart(byte[] body, string boundary, out string fileName)
+        {
+            byte[] delimiter = Encoding.ASCII.GetBytes("\r\n--" + boundary);
+            byte[] headerEnd = Encoding.ASCII.GetBytes("\r\n\r\n");
+            int at = IndexOf(body, delimiter, 0);
+            while (at >= 0)
+            {
+                int partStart = at + delimiter.Length;
+                int next = IndexOf(body, delimiter, partStart);
+                int contentStart = IndexOf(body, headerEnd, partStart);
+                if (contentStart < 0)
+                    break;
+                string headers = Encoding.UTF8.GetString(body, partStart, contentStart - partStart);
+                int nameAt = headers.IndexOf("filename=\"");
+                if (headers.Contains("name=\"fileData\"") && nameAt >= 0)
+                {
+                    nameAt += "filename=\"".Length;
+                    fileName = headers.Substring(nameAt, headers.IndexOf('"', nameAt) - nameAt);
+                    contentStart += headerEnd.Length;
+                    int contentEnd = next < 0 ? body.Length : next;
+                    return body.Skip(contentStart).Take(contentEnd - contentStart).ToArray();
+                }
+                at = next;
+            }
+            fileName = null;
+            return null;
+        }
+
+        private static int IndexOf(byte[] data, byte[] pattern, int from)
+        {
+            for (int i = from; i <= data.Length - pattern.Length; i++)
+            {
+                int j = 0;
+                while (j < pattern.Length && data[i + j] == pattern[j])
+                    j++;
+                if (j == pattern.Length)
+                    return i;
+            }
+            return -1;
+        }
+
+        private List<FileMeta> FindFiles(Request r)
+        {
+            string query = r.Query("query");
+            string category = r.Query("category");
+            return files.Values.Where(f => f.OwnerId == r.User.Id
+                && (query == null || f.Meta.FileName.IndexOf(query, StringComparison.CurrentCultureIgnoreCase) >= 0)
+                && (category == null || f.Meta.Category == category)).Select(f => f.Meta).ToList();
+        }
+
+        #endregion
+
+        private static byte[] ReadBytes(Request r)
+        {
+            using (var body = new MemoryStream())
+            {
+                r.Context.Request.InputStream.CopyTo(body);
+                return body.ToArray();
+            }
+        }
+
+        private static T Read<T>(Request r)
+        {
+            using (var body = new MemoryStream(ReadBytes(r)))
+                return (T)new DataContractJsonSerializer(typeof(T)).ReadObject(body);
+        }
+
+        private static void SendCause(Request r, HttpStatusCode status, string cause)
+        {
+            Send(r.Context, status, new ErrorCauseMeta { Cause = cause }.ToJSON());
+        }
+
+        private static void Send(HttpListenerContext context, HttpStatusCode status, string json)
+        {
+            Send(context, status, Encoding.UTF8.GetBytes(json), "application/json; charset=utf-8");
+        }
+
+        private static void Send(HttpListenerContext context, HttpStatusCode status, byte[] body, string contentType)
+        {
+            context.Response.StatusCode = (int)status;
+            context.Response.ContentType = contentType;
+            context.Response.ContentLength64 = body.Length;
+            context.Response.OutputStream.Write(body, 0, body.Length);
+            context.Response.Close();
+        }
+    }
+}
