@@ -1,8 +1,10 @@
 // Console start of the REST API stand-in (see RestApiServer.cs):
 //   mono RestApiServer.exe [--port 8080] [--session-minutes 60] [--user name:password[:email]]...
-// then give the client "http://127.0.0.1:<port>" as its server name. Enter stops it.
+// then give the client "http://127.0.0.1:<port>" as its server name. Enter stops it (without a
+// console to read, it runs until it is killed).
 using System;
 using System.Collections.Generic;
+using System.Threading;
 
 namespace RestApiServer
 {
@@ -37,7 +39,8 @@ namespace RestApiServer
                     Console.WriteLine("user {0}: {1}", user[0], server.AddUser(user[0], user[1], user.Length > 2 ? user[2] : null));
                 server.Start();
                 Console.WriteLine("REST API stand-in at {0}/api/ (server name {0}); Enter stops it.", server.ServerName);
-                Console.ReadLine();
+                if (Console.ReadLine() == null)
+                    Thread.Sleep(Timeout.Infinite);
             }
             return 0;
         }

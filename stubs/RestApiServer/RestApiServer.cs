@@ -268,19 +268,8 @@ namespace RestApiServer
                 CreateMeeting(r);
                 return;
             }
-            if (p.Length == 1 && r.Method == "GET")
-            {
-                List<MeetingMeta> list = FindMeetings(r);
-                bool ascending = r.Query("ascending") != "False";
-                list = (ascending ? list.OrderBy(m => m.StartTime) : list.OrderByDescending(m => m.StartTime)).ToList();
-                Send(r.Context, HttpStatusCode.OK, Page(list, r).ToJSON());
+            if (ListOrCount(r, FindMeetings(r), m => m.StartTime, r.Query("ascending") != "False"))
                 return;
-            }
-            if (p.Length == 2 && p[1] == "count" && r.Method == "GET")
-            {
-                Send(r.Context, HttpStatusCode.OK, new CountMeta { TotalCount = FindMeetings(r).Count }.ToJSON());
-                return;
-            }
             MeetingMeta meeting;
             if (!meetings.TryGetValue(p.Length > 1 ? p[1] : "", out meeting) || !Attends(r.User, meeting))
             {
@@ -390,11 +379,26 @@ namespace RestApiServer
                 && m.EndTime.Value.ToUniversalTime() >= start && m.StartTime.Value.ToUniversalTime() <= end).ToList();
         }
 
-        private static List<T> Page<T>(List<T> list, Request r)
+        /// <summary>
+        /// Answers a GET of a whole collection with the ordered page asked for (pageNumber,
+        /// pageSize) and a GET of "count" with the count; false for any other request.
+        /// </summary>
+        private static bool ListOrCount<T, TKey>(Request r, List<T> found, Func<T, TKey> orderKey, bool ascending)
         {
-            int pageNumber = int.Parse(r.Query("pageNumber") ?? "1");
-            int pageSize = int.Parse(r.Query("pageSize") ?? "20");
-            return list.Skip((pageNumber - 1) * pageSize).Take(pageSize).ToList();
+            if (r.Method == "GET" && r.Path.Length == 1)
+            {
+                int pageNumber = int.Parse(r.Query("pageNumber") ?? "1");
+                int pageSize = int.Parse(r.Query("pageSize") ?? "20");
+                var ordered = ascending ? found.OrderBy(orderKey) : found.OrderByDescending(orderKey);
+                Send(r.Context, HttpStatusCode.OK, ordered.Skip((pageNumber - 1) * pageSize).Take(pageSize).ToList().ToJSON());
+                return true;
+            }
+            if (r.Method == "GET" && r.Path.Length == 2 && r.Path[1] == "count")
+            {
+                Send(r.Context, HttpStatusCode.OK, new CountMeta { TotalCount = found.Count }.ToJSON());
+                return true;
+            }
+            return false;
         }
 
         #endregion
@@ -409,19 +413,8 @@ namespace RestApiServer
                 UploadFile(r);
                 return;
             }
-            if (p.Length == 1 && r.Method == "GET")
-            {
-                bool ascending = r.Query("ascending") == "True";
-                List<FileMeta> list = FindFiles(r);
-                list = (ascending ? list.OrderBy(f => f.Date) : list.OrderByDescending(f => f.Date)).ToList();
-                Send(r.Context, HttpStatusCode.OK, Page(list, r).ToJSON());
+            if (ListOrCount(r, FindFiles(r), f => f.Date, r.Query("ascending") == "True"))
                 return;
-            }
-            if (p.Length == 2 && p[1] == "count" && r.Method == "GET")
-            {
-                Send(r.Context, HttpStatusCode.OK, new CountMeta { TotalCount = FindFiles(r).Count }.ToJSON());
-                return;
-            }
             StoredFile file;
             if (!files.TryGetValue(p.Length > 1 ? p[1] : "", out file) || file.OwnerId != r.User.Id)
             {

@@ -6,6 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using MelviNor.Client.RestApiClient.Implementation;
 using MelviNor.Client.RestApiClient.MetaData;
+using MelviNor.Client.Utilities.Registration;
 using Xunit;
 
 namespace MelviNor.Client.RestApiClient.Tests
@@ -133,6 +134,9 @@ namespace MelviNor.Client.RestApiClient.Tests
         [Fact]
         public async Task ExpiredSessionEndsInInvalidSessionException()
         {
+            // The device ID is kept encrypted for the Windows user; under Mono that step throws
+            // once the ID is made, and later calls return it.
+            try { DeviceId.GetDeviceId(); } catch (NotImplementedException) { }
             using (var shortSessions = new RestApiServiceTests(TimeSpan.FromSeconds(1)))
             {
                 RESTAPIService client = shortSessions.api;
