@@ -19,8 +19,6 @@ using ProtoBuf.Message;
 using BclDateTime = ProtoBuf.Message.bcl.DateTime;
 using Participant = MelviNor.Client.Desktop.Application.Model.Data.Participant;
 using MediaChannelStatus = MelviNor.Client.Desktop.Application.Model.Data.MediaChannelStatus;
-using Chat = MelviNor.Client.Desktop.Application.Model.Data.Chat;
-using ChatParticipant = MelviNor.Client.Desktop.Application.Model.Data.ChatParticipant;
 using NoteTextItem = MelviNor.Client.Desktop.Application.Model.Data.NoteTextItem;
 using NoteImageItem = MelviNor.Client.Desktop.Application.Model.Data.NoteImageItem;
 using MeetingMode = MelviNor.Client.MeetingController.Data.MeetingMode;

@@ -9,7 +9,6 @@ using MelviNor.Client.Desktop.Application.Resources;
 using MelviNor.Client.Desktop.Application.View;
 using MelviNor.Client.Desktop.Application.View.Controls;
 using MelviNor.Client.Desktop.Application.ViewModel;
-using MelviNor.Client.Desktop.Application.View.DataTemplates;
 using MelviNor.Client.Desktop.Application.ViewModel.NotifyMessages;
 
 using MelviNor.Client.UIFramework;

@@ -7,7 +7,6 @@ using MelviNor.Client.Desktop.Application.Model.Data;
 using MelviNor.Client.Desktop.Application.Model.State.PartcipantMode;
 using MelviNor.Client.Desktop.Application.Resources;
 using MelviNor.Client.Desktop.Application.ViewModel;
-using MelviNor.Client.Desktop.View.Controls;
 using MelviNor.Client.RestApiClient;
 using MelviNor.Client.RestApiClient.MetaData;
 using MelviNor.Client.UIFramework;

@@ -1,6 +1,5 @@
 using System;
 using MelviNor.Client.Desktop.Application.ViewModel;
-using MelviNor.Client.Desktop.Application.View.Component;
 
 namespace MelviNor.Client.Desktop.Application.Model
 {

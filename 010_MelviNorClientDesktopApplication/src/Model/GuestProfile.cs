@@ -1,6 +1,5 @@
 using System.Windows;
 using MelviNor.Client.Desktop.Application.Model.Data;
-using RestApiClient;
 
 namespace MelviNor.Client.Desktop.Application.Model
 {

@@ -6,7 +6,6 @@ using MelviNor.Client.Desktop.Application.Helper;
 using MelviNor.Client.Desktop.Application.Properties;
 using MelviNor.Client.Desktop.Application.View;
 using MelviNor.Client.Desktop.Application.ViewModel;
-using MelviNor.Client.ProxyServer;
 
 namespace MelviNor.Client.Desktop.Application.Model
 {

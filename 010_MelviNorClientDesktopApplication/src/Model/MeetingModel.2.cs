@@ -16,59 +16,15 @@ using MelviNor.Client.Utilities;
 using MelviNor.Client.Desktop.Application.Model.Agent;
 using MelviNor.Client.Desktop.Application.Model.Data;
 using MelviNor.Client.Desktop.Application.Model.Repository;
-using MelviNor.Client.Desktop.Application.Model.Services;
-using MelviNor.Client.Desktop.Application.Model.TOStore;
-using MelviNor.Client.Desktop.Application.Model.Services.ContextMenu;
-using MelviNor.Client.Desktop.Application.Model.Services.ContextMenu.Argument;
-using MelviNor.Client.Desktop.Services.ApiServicesClient.ApiServicesEventArgs;
-using MelviNor.Client.ProxyServer.EventArgs;
 using MelviNor.Client.RestApiClient;
-using MelviNor.Client.RestApiClient.APIData;
-using MelviNor.Client.RestApiClient.APIData.Request;
 using MelviNor.Client.SharpCardReader;
-using static MelviNor.Client.Desktop.Application.Model.WebSocketClient.DataStructure.ServerListItem;
-using MelviNor.Client.Utilities.WebSocket.DataStructure;
 using MelviNor.Client.MeetingController.EventArguments;
-using MelviNor.Client.MeetingController.MeetingControllerClient;
-using MelviNor.Client.MeetingController.Model.Enum;
 using MelviNor.Client.UIFramework.View.Controls.Dialogs;
 using MelviNor.Client.UIFramework.View.Controls.Notifications;
 
-using MelviNor.Client.Desktop.Application.Model.CommandMap;
-using MelviNor.Client.Desktop.Application.Model.Managers.Browser;
 
-using MelviNor.Client.Desktop.Application.Model.Notifications;
-using MelviNor.Client.Desktop.Application.Model.Notifications.Experts;
-using MelviNor.Client.Desktop.Application.Model.Notifications.Fullscreen;
-using MelviNor.Client.Desktop.Application.Model.Notifications.HostVM;
-using MelviNor.Client.Desktop.Application.Model.Notifications.Hover;
-using MelviNor.Client.Desktop.Application.Model.Notifications.Launcher;
-using MelviNor.Client.Desktop.Application.Model.Notifications.NotificationCoo;
-using MelviNor.Client.Desktop.Application.Model.Notifications.NotificationServices;
-using MelviNor.Client.Desktop.Application.Model.Notifications.Participant;
-using MelviNor.Client.Desktop.Application.Model.Notifications.Privacy;
-using MelviNor.Client.Desktop.Application.Model.Notifications.Privacy.Audio;
-using MelviNor.Client.Desktop.Application.Model.Notifications.Privacy.Video;
-using MelviNor.Client.Desktop.Application.Model.Notifications.Share;
-using MelviNor.Client.Desktop.Application.Model.Notifications.Show;
-using MelviNor.Client.Desktop.Application.Model.Notifications.Streaming;
-using MelviNor.Client.Desktop.Application.Model.Notifications.Thumbnail;
-using MelviNor.Client.Desktop.Application.Model.Notifications.VoiceMarker;
 
 using MelviNor.Client.Desktop.Application.View.Controls;
-using MelviNor.Client.Desktop.Application.View.Controls.Utils;
-using MelviNor.Client.Desktop.Application.View.NotificationCenterCell;
-using MelviNor.Client.Desktop.Application.View.NotificationCenterCell.Experts;
-using MelviNor.Client.Desktop.Application.View.NotificationCenterCell.Participant;
-using MelviNor.Client.Desktop.Application.View.NotificationCenterCell.PTTService;
-using MelviNor.Client.Desktop.Application.View.NotificationCenterCell.Service;
-using MelviNor.Client.Desktop.Application.View.NotificationCenterCell.Show;
-using MelviNor.Client.Desktop.Application.View.NotificationCenterCell.Stoppage;
-using MelviNor.Client.Desktop.Application.View.NotificationCenterCell.Streaming;
-using MelviNor.Client.Desktop.Application.View.NotificationCenterCell.VoiceMarker;
-using MelviNor.Client.Desktop.Application.View.StreamingCenterCell;
-using MelviNor.Client.Desktop.Common.Net.DSTCommunication.SSP;
-using MelviNor.Client.Desktop.Application.Model.Data.EditorInfo;
 
 
 namespace MelviNor.Client.Desktop.Application.Model

@@ -6,12 +6,8 @@ using MelviNor.Client.RestApiClient;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using MelviNor.Client.Desktop.Application.Utilities;
-using MelviNor.Client.Desktop.Application.Exceptions;
 using System.ComponentModel.Design;
 using System.Windows;
-using MelviNor.Client.Desktop.Application.View.Component;
-using MelviNor.Client.Desktop.Application.Extensions;
-using MelviNor.Client.Desktop.Application.ViewModel.FileProvidedService;
 using MelviNor.Client;
 using MelviNor.Client.Utilities;
 using System.IO;
@@ -20,7 +16,6 @@ using System.Xml;
 using Microsoft.Web.WebView2.Wpf;
 using Microsoft.Web.WebView2.Core;
 using MelviNor.Client.Desktop.Application.ViewModel;
-using MelviNor.Client.Desktop.Application.CustomComponent;
 
 
 namespace MelviNor.Client.Desktop.Application.Model

@@ -7,7 +7,6 @@ using MelviNor.Client.MultimediaDeviceControl;
 using System.Windows;
 using VoiceMeeting = MelviNor.Client.VoicemeetingManaged.VoiceMeeting;
 using MelviNor.Client.Desktop.Application.Properties;
-using MelviNor.Client.ProtoBuf;
 using System.ServiceModel.Description;
 
 namespace MelviNor.Client.Desktop.Application.Model

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Input;
 using MelviNor.Client.Desktop.Application.Resources;
-using MelviNor.Client.MeetingController.Model;
 using MelviNor.Client.UIFramework;
 
 namespace MelviNor.Client.Desktop.Application.Model

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using MelviNor.Client.Desktop.Application.Model.Data;
-using MelviNor.Client.Desktop.Application.Model.Enum;
 using MelviNor.Client.RestApiClient;
 
 namespace MelviNor.Client.Desktop.Application.TestClient

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
 using Winform = System.Windows.Forms;
-using MelviNor.Client.Desktop.Application.Core;
 using MelviNor.Client.Desktop.Application.ViewModel;
 using MelviNor.Client.Desktop.Application.Model;
 using Microsoft.Win32;

@@ -1,12 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using MelviNor.Localizer.Base.Specific;
 using MelviNor.Client.UIFramework.View.Controls;
-using MelviNor.Client.Desktop.Application.View.Common;
-using MelviNor.Client.Desktop.Application.Define;
 using MelviNor.Client.Desktop.Application.ViewModel.State;
-using LS = MelviNor.Client.Desktop.Application.Define.LS;
 using MelviNor.Client.Desktop.Application.ViewModel;
 
 namespace MelviNor.Client.Desktop.Application.View

@@ -1,7 +1,5 @@
 using System.Linq.Expressions;
 using System.Windows;
-using MelviNor.Client.Desktop.Application.Models;
-using MelviNor.Client.Desktop.Utilities;
 
 namespace MelviNor.Client.Desktop.Application.View
 {

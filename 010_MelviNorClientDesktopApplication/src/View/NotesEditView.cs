@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using MelviNor.Client.Desktop.Application.ViewModel;
 using MelviNor.Client.Desktop.Application.ViewModel.State;
-using MelviNor.Client.UIFramework.View.Background;
 
 namespace MelviNor.Client.Desktop.Application.View
 {

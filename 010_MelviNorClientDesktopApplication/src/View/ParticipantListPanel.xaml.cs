@@ -1,9 +1,6 @@
 using System.Windows;
 using System.Windows.Controls.Primitives;
 using MelviNor.Client.Desktop.Application.ViewModel;
-using static MelviNor.Client.Desktop.Application.Define.KeyBindingDefine;
-using static MelviNor.Client.Desktop.Application.Define.ViewActionDefine;
-using static MelviNor.Client.Desktop.Application.Define.ViewActionDefine.UserControlDefine.ParticipantListDefine;
 
 namespace MelviNor.Client.Desktop.Application.View
 {

@@ -2,7 +2,6 @@ namespace MelviNor.Client.Desktop.Application.View
 {
     using System.Windows;
     using System.Windows.Controls;
-    using MelviNor.Client.Desktop.Utilities;
     /// <summary>
     /// ProfileTOBPageViewWV2.xaml에 대한 상호 작용 논리
     /// </summary>

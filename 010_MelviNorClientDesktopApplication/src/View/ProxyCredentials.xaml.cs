@@ -1,6 +1,4 @@
 using System.Windows;
-using MelviNor.Client.Desktop.Application.Models;
-using MelviNor.Client.Desktop.Utilities;
 
 namespace MelviNor.Client.Desktop.Application.View
 {

@@ -3,8 +3,6 @@ namespace MelviNor.Client.Desktop.Application.View
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Controls.Primitives;
-    using MelviNor.Client.Desktop.Application.View.Controls.Premeetingsettings;
-    using MelviNor.Client.Desktop.Utilities;
     using MelviNor.Client.UIFramework.Helper;
 
     /// <summary>

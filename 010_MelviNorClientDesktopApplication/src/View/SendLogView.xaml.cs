@@ -2,7 +2,6 @@ namespace MelviNor.Client.Desktop.Application.View
 {
     using System.Windows;
     using System.Windows.Controls;
-    using MelviNor.Client.Desktop.Application.ViewModel.Login;
     using System.IO.Compression;
 
     /// <summary>

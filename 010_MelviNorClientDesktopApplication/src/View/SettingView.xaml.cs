@@ -4,8 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
-using MelviNor.Client.Desktop.Application.GeneralInfo;
-using MelviNor.Client.Desktop.Application.Presenter;
 using MelviNor.Client.Desktop.Application.ViewModel;
 using System.Windows.Input;
 using System.Windows.Media;

@@ -10,7 +10,6 @@ using MelviNor.Client.Desktop.Application.Model;
 using MelviNor.Client.Desktop.Application.ViewModel;
 using MelviNor.Client.Desktop.Application.Model.Agent;
 using System.Windows.Data;
-using MelviNor.Client.Desktop.Application.Model.CrossThread;
 using System.Windows.Media;
 using MelviNor.Client.UIFramework.Utilities;
 using MelviNor.Client.UIFramework.View.Controls;

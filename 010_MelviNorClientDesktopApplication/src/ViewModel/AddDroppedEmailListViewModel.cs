@@ -7,7 +7,6 @@ using MelviNor.Client.Desktop.Application.Model.Data;
 using MelviNor.Client.Desktop.Application.Model.Repository;
 using MelviNor.Client.Desktop.Application.Resources;
 using MelviNor.Client.UIFramework;
-using MelviNor.Client.UIFramework.Diagnostics;
 using MelviNor.Client.UIFramework.View.Controls.Dialogs;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel

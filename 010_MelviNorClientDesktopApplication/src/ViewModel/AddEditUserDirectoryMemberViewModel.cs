@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Input;
 using MelviNor.Client.Desktop.Application.Model.Data;
 using MelviNor.Client.UIFramework;
-using MelviNor.Client.UIFramework.Diagnostics;
-using MelviNor.Client.UIFramework.View.Controls.Dropdown;
 using MelviNor.Client.Utilities;
 using MelviNor.Utilities;
 

@@ -3,7 +3,6 @@ using MelviNor.Client.Desktop.Application.Model.Repository;
 using MelviNor.Client.Desktop.Application.Resources;
 using MelviNor.Client.Desktop.Application.View;
 using MelviNor.Client.Desktop.Application.ViewModel.Control;
-using MelviNor.Client.Desktop.Application.ViewModel.Dialog;
 using MelviNor.Client.Desktop.Application.ViewModel.EventArg;
 using MelviNor.Client.UIFramework;
 using MelviNor.Client.UIFramework.Utilities;

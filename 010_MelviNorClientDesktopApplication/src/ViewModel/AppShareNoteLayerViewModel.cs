@@ -7,7 +7,6 @@ using MelviNor.Client.Desktop.Application.Model.Repository;
 using MelviNor.Client.Desktop.Application.Properties;
 using MelviNor.Client.Desktop.Application.ViewModel.InkCanvas;
 using MelviNor.Client.MeetingController.EventArguments;
-using MelviNor.Client.PublisherService;
 using MelviNor.Client.UIFramework;
 using MelviNor.Client.Utilities;
 using System;

@@ -9,17 +9,12 @@ using System.Windows.Input;
 using MelviNor.Client.Desktop.Application.Model;
 using MelviNor.Client.Desktop.Application.Model.Data;
 using MelviNor.Client.Desktop.Application.Model.Repository;
-using MelviNor.Client.Desktop.Application.Model.ServiceAction;
-using MelviNor.Client.Desktop.Application.Model.ServiceAction.MCU;
-using MelviNor.Client.Desktop.Application.Model.ServiceModel;
 using MelviNor.Client.Desktop.Application.Resources;
 using MelviNor.Client.Desktop.Application.Utilities;
-using MelviNor.Client.Desktop.Application.View.Controls.MessageDialogs;
 using MelviNor.Client.RestApiClient.MetaData;
 using MelviNor.Client.UIFramework;
 using MelviNor.Client.UIFramework.DragDrop;
 using MelviNor.Client.UIFramework.View.Controls.Dialogs;
-using MelviNor.Client.UIFramework.View.Controls.Notification;
 using MelviNor.Client.Utilities;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel

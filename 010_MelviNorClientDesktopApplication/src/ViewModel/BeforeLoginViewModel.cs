@@ -1,4 +1,3 @@
-using OperationalTransformation;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -11,7 +10,6 @@ using MelviNor.Client.Desktop.Application.Model.ProtocolHandlers.Arguments;
 using MelviNor.Client.Desktop.Application.Model.Repository;
 using MelviNor.Client.Desktop.Application.Properties;
 using MelviNor.Client.Desktop.Application.ViewModel.State;
-using MelviNor.Client.Desktop.SX_Api.Rest.Models.Login;
 using MelviNor.Client.RestApiClient;
 using MelviNor.Client.Utilities;
 using static MelviNor.Client.Desktop.Application.Model.ProtocolHandlers.Arguments.ActionParam;

@@ -1,6 +1,5 @@
 #region << Using >>
 
-using OperationalTransformation;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -15,7 +14,6 @@ using MelviNor.Client.RestApiClient;
 using MelviNor.Client.UIFramework;
 using MelviNor.Client.UIFramework.DragDrop;
 using MelviNor.Client.UIFramework.View.Controls.Dialogs;
-using static MelviNor.Client.Desktop.Application.Model.Data.BookmarkBase;
 
 #endregion << Using >>
 

@@ -24,7 +24,6 @@ using MelviNor.Client.Desktop.Application.Helper;
 using MelviNor.Client.Desktop.Application.View.Controls;
 using MelviNor.Client.UIFramework.Helper;
 using MelviNor.Client.MeetingController;
-using MelviNor.Client.VoiceMeeting;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel
 {

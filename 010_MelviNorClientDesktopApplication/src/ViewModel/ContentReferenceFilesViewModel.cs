@@ -1,9 +1,7 @@
 using System;
-using MelviNor.Client.Desktop.Application.Event;
 using MelviNor.Client.Desktop.Application.Model.Data;
 using MelviNor.Client.Desktop.Application.Model.Repository;
 using MelviNor.Client.Desktop.Application.Resources;
-using MelviNor.Client.Desktop.Application.UIModel;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel
 {

@@ -7,7 +7,6 @@ using MelviNor.Client.Desktop.Application.Properties;
 using MelviNor.Client.Desktop.Application.Resources;
 using MelviNor.Client.MultimediaDeviceControl;
 using MelviNor.Client.UIFramework;
-using MelviNor.Client.UIFramework.DirectX.Vidyo;
 using MelviNor.Client.UIFramework.Utilities;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel

@@ -2,14 +2,10 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using MelviNor.Client.Desktop.Application.Command;
 using MelviNor.Client.Desktop.Application.Model;
 using MelviNor.Client.Desktop.Application.Resources;
 using MelviNor.Client.MultimediaDeviceControl;
 using MelviNor.Client.UIFramework;
-using MelviNor.Client.UIFramework.Command.DelegateCommand;
-using MelviNor.Client.UIFramework.DirectX;
-using MelviNor.Client.UIFramework.DirectX.Vidyo;
 using MelviNor.Client.UIFramework.Utilities;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel

@@ -1,4 +1,3 @@
-using ExceptionContinued;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

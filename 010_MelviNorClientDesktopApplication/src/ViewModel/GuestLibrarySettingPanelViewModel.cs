@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using MelviNor.Client.Desktop.Application.Model.Repository;
 using MelviNor.Client.Desktop.Application.Resources;
 using MelviNor.Client.Desktop.Application.View.Controls;
-using MelviNor.Client.Desktop.Application.View.Pages.MyRoom;
 using MelviNor.Client.UIFramework;
 using MelviNor.Client.UIFramework.View.Controls;
 using MelviNor.Client.UIFramework.View.Controls.Dialogs;

@@ -19,7 +19,6 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 
     using MelviNor.Client.Desktop.Application.Model;
     using MelviNor.Client.Desktop.Application.Model.Data;
-    using MelviNor.Client.Desktop.Application.Model.Enum;
     using MelviNor.Client.Desktop.Application.Resources;
     using MelviNor.Client.Desktop.Application.View.Controls;
     using MelviNor.Client.Desktop.Application.ViewModel.InkCanvas;

@@ -15,14 +15,12 @@ using MelviNor.Client.Desktop.Application.Model.Data;
 using MelviNor.Client.Desktop.Application.Model.Repository;
 using MelviNor.Client.Desktop.Application.Resources;
 using MelviNor.Client.Desktop.Application.View.Controls;
-using MelviNor.Client.Desktop.Application.View.Controls.Bookmark;
 using MelviNor.Client.RestApiClient.MetaData;
 using MelviNor.Client.UIFramework;
 using MelviNor.Client.UIFramework.Helper;
 using MelviNor.Client.UIFramework.Utilities;
 using MelviNor.Client.UIFramework.View.Controls.Dialogs;
 using MelviNor.Client.Utilities;
-using static MelviNor.Client.Desktop.Application.Model.Data.NoteFile;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel
 {

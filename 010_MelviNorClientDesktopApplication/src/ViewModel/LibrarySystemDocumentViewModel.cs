@@ -11,16 +11,13 @@ using MelviNor.Client.Desktop.Application.Helper;
 using MelviNor.Client.Desktop.Application.Model;
 using MelviNor.Client.Desktop.Application.Model.Data;
 using MelviNor.Client.Desktop.Application.Model.Repository;
-using MelviNor.Client.Desktop.Application.Model.Service;
 using MelviNor.Client.Desktop.Application.Resources;
 using MelviNor.Client.Desktop.Application.View;
-using MelviNor.Client.Desktop.Application.ViewModel.Content;
 using MelviNor.Client.Desktop.Application.ViewModel.Control;
 using MelviNor.Client.RestApiClient;
 using MelviNor.Client.RestApiClient.MetaData;
 using MelviNor.Client.UIFramework;
 using MelviNor.Client.UIFramework.Helper;
-using MelviNor.Client.UIFramework.View.Controls.AsyncLayout;
 using MelviNor.Client.UIFramework.View.Controls.Dialogs;
 using MelviNor.Client.Utilities;
 

@@ -22,7 +22,6 @@ using MelviNor.Client.Desktop.Application.Model.ProtocolHandlers.Arguments;
 using MelviNor.Client.Desktop.Application.Model.Repository;
 using MelviNor.Client.Desktop.Application.ViewModel.Window;
 using MelviNor.Client.Desktop.Application.MVVM;
-using MelviNor.Client.Desktop.Application.ViewModel.LibraryViewModel;
 using MelviNor.Client.Desktop.Application.Helper;
 using MelviNor.Client.Desktop.Application.View.Controls;
 using MelviNor.Client.Utilities;

@@ -11,7 +11,6 @@ using System.Windows.Threading;
 using log4net;
 
 using MelviNor.Client.Desktop.Application.Model.Data;
-using MelviNor.Client.Desktop.Application.Model.Data.Changes;
 using MelviNor.Client.Desktop.Application.Model.Repository;
 using MelviNor.Client.Desktop.Application.ViewModel.Control;
 using MelviNor.Client.RestApiClient.MetaData;

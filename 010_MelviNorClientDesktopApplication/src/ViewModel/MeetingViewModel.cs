@@ -10,35 +10,26 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
-using MelviNor.Client.Desktop.Application.Factories;
 using MelviNor.Client.Desktop.Application.Helper;
 using MelviNor.Client.Desktop.Application.Model;
 using MelviNor.Client.Desktop.Application.Model.Data;
-using MelviNor.Client.Desktop.Application.Model.EventArguments;
 using MelviNor.Client.Desktop.Application.Model.Repository;
 using MelviNor.Client.Desktop.Application.Model.State.PartcipantMode;
 using MelviNor.Client.Desktop.Application.Resources;
 using MelviNor.Client.Desktop.Application.View;
 using MelviNor.Client.Desktop.Application.View.Controls;
 using MelviNor.Client.Desktop.Application.ViewModel.Button;
-using MelviNor.Client.Desktop.Application.ViewModel.MeetingContent;
-using MelviNor.Client.Desktop.Application.ViewModel.Message;
 using MelviNor.Client.Desktop.Application.ViewModel.NotifyMessages;
 using MelviNor.Client.Desktop.Application.ViewModels;
-using MelviNor.Client.Desktop.Application.ViewModels.Message;
-using MelviNor.Client.Desktop.Application.ViewModel.Survey;
 using MelviNor.Client.Desktop.Application.ViewModel.Window;
 using MelviNor.Client.MeetingController.Data;
 using MelviNor.Client.MeetingController.EventArguments;
-using MelviNor.Client.Model.SurveyApi;
 using MelviNor.Client.RestApiClient;
 using MelviNor.Client.UIFramework;
-using MelviNor.Client.UIFramework.Model;
 using MelviNor.Client.UIFramework.Utilities;
 using MelviNor.Client.UIFramework.View.Controls;
 using MelviNor.Client.UIFramework.View.Controls.Dialogs;
 using MelviNor.Client.Utilities;
-using MelviNor.Common.Utilities.Logging;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel
 {

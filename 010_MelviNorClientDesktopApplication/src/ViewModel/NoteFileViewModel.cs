@@ -11,7 +11,6 @@ using MelviNor.Client.UIFramework;
 using MelviNor.Client.UIFramework.Utilities;
 using MelviNor.Client.UIFramework.View.Controls.Dialogs;
 using MelviNor.Client.Desktop.Application.Resources;
-using MelviNor.Client.Desktop.Application.Model.Repository.Data;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel
 {

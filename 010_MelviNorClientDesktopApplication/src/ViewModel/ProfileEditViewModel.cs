@@ -21,7 +21,6 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
     using UIFramework.View.Controls.Dialogs;
     using UIFramework;
     using Utilities;
-    using Utility.Common.Helper;
     using Application = System.Windows.Application;
 
     /// <summary>

@@ -7,7 +7,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using MelviNor.Client.Desktop.Application.Model;
 using MelviNor.Client.Desktop.Application.Model.Data;
-using MelviNor.Client.Desktop.Application.Model.EventArguments;
 using MelviNor.Client.Desktop.Application.Model.Repository;
 using MelviNor.Client.Desktop.Application.Resources;
 using MelviNor.Client.Desktop.Application.ViewModel.Control;

@@ -11,7 +11,6 @@ using MelviNor.Client.Desktop.Application.Resources;
 using MelviNor.Client.RestApiClient;
 using MelviNor.Client.RestApiClient.MetaData;
 using MelviNor.Client.UIFramework;
-using MelviNor.Client.UIFramework.Converter;
 using MelviNor.Client.UIFramework.View.Controls;
 using MelviNor.Client.UIFramework.View.Controls.Dialogs;
 

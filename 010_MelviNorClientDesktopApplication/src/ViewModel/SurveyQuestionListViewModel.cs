@@ -14,7 +14,6 @@ using MelviNor.Client.Desktop.Application.Helper;
 using MelviNor.Client.Desktop.Application.Properties;
 using MelviNor.Client.Desktop.Application.Resources;
 using MelviNor.Client.Desktop.Application.Utilities;
-using MelviNor.Client.Desktop.Application.ViewModel.Base;
 using MelviNor.Client.RestApiClient;
 using MelviNor.Client.RestApiClient.MetaData;
 using MelviNor.Client.UIFramework;

@@ -13,7 +13,6 @@ using System.ComponentModel;
 using MelviNor.Client.Desktop.Application.Model.Data;
 using MelviNor.Client.UIFramework;
 using MelviNor.Client.UIFramework.Helper;
-using MelviNor.Client.Desktop.Application.Model.Pdf;
 using System.Linq;
 using System.Drawing;
 using MelviNor.Client.UIFramework.View.Controls.Dialogs;

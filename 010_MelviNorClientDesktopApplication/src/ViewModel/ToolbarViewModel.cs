@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MelviNor.Client.Desktop.Application.Model;
-using MelviNor.Client.Desktop.Application.Model.ApplicationSetting;
 using MelviNor.Client.Desktop.Application.Model.Data;
 using MelviNor.Client.Desktop.Application.Model.Repository;
 using MelviNor.Client.Utilities;

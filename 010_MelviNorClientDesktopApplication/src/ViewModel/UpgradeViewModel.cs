@@ -6,20 +6,15 @@ using System.Threading.Tasks;
 using MelviNor.Client.ProductUpgrader.VersionUpgrader;
 using MelviNor.Client.ProductUpgrader.VersionUpgrader.ScenarioSteps;
 using MelviNor.Client.UIFramework;
-using MelviNor.Client.UIFramework.Utility;
 using System.Windows;
 using MelviNor.Client.Desktop.Application.Properties;
 using System.Diagnostics;
 using MelviNor.Client.UIFramework.View.Controls.Dialogs;
 using MelviNor.Client.Desktop.Application.Resources;
-using MelviNor.Client.Desktop.Application.Services.Api;
 using MelviNor.Client.RestApiClient;
 using System.Windows.Forms;
-using MelviNor.Client.Desktop.Application.Services;
 using MelviNor.Client.Desktop.Application.Model.Repository;
-using MelviNor.Client.Desktop.Application.Services.Configuration;
 using System.ServiceModel;
-using MelviNor.Client.Desktop.Application.Messages;
 using System.Net;
 using MelviNor.Client.Utilities;
 using System.IO;
@@ -27,7 +22,6 @@ using MelviNor.Client.Desktop.Application.ViewModel.NotifyMessages;
 using MelviNor.Client.Desktop.Application.View.Controls;
 using MelviNor.Client.UIFramework.View.Controls.Notifications;
 using System.Windows.Threading;
-using MelviNor.ProtoMessages.ClientServerResponseMessages;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel
 {

@@ -1,6 +1,4 @@
 using System;
-using MelviNor.Client.Desktop.Application.Command;
-using MelviNor.Client.Desktop.Application.Common;
 using MelviNor.Client.Desktop.Application.Helper;
 using MelviNor.Client.Desktop.Application.Model;
 using MelviNor.Client.Desktop.Application.Properties;

@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
-using MelviNor.Client.Desktop.Application.Command;
-using MelviNor.Client.Desktop.Application.Common;
 using MelviNor.Client.Desktop.Application.Helper;
 using MelviNor.Client.Desktop.Application.Model;
 using MelviNor.Client.Desktop.Application.Resources;
-using MelviNor.Client.Desktop.Application.MelviNorServiceRestApiClient;
 using MelviNor.Client.Utilities;
 using MelviNor.Client.UIFramework;
 

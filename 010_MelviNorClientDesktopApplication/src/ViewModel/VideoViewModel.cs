@@ -9,11 +9,8 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
-using MelviNor.Client.Core.Utilities;
 using MelviNor.Client.Desktop.Application.Model;
 using MelviNor.Client.Desktop.Application.Resources;
-using MelviNor.Client.Desktop.Common.Utilities;
-using MelviNor.Client.SDK.Utilities;
 using MelviNor.Client.UIFramework;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel

@@ -2,7 +2,6 @@ using System;
 using MelviNor.Client.RestApiClient.MetaData;
 using MelviNor.Client.UIFramework;
 using MelviNor.Client.Utilities;
-using static MelviNor.Client.Desktop.Application.Model.Data.Constants;
 
 namespace MelviNor.Client.Desktop.Application.Model.Data
 {

@@ -12,7 +12,6 @@ using System.Net;
 using MelviNor.Client.Desktop.Application.Model.Data;
 using MelviNor.Client.Desktop.Application.Properties;
 using MelviNor.Client.Desktop.Application.Helper;
-using MelviNor.Client.Desktop.Application.Service;
 using MelviNor.Client.Desktop.Application.View;
 using MelviNor.Client.UIFramework;
 using MelviNor.Client.Utilities;

@@ -28,7 +28,6 @@ using System.Windows.Threading;
 using log4net;
 using MelviNor.Client.Desktop.Application.Model.Data;
 using MelviNor.Client.Desktop.Application.ViewModel;
-using static MelviNor.Client.UIFramework.Utilities.VisualExtensions;
 
 namespace MelviNor.Client.Desktop.Application.View.Controls
 {

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Interop;
-using MelviNor.Client.Desktop.Application.Service;
 using MelviNor.Client.Desktop.Application.ViewModel.Window;
 using MelviNor.Client.UIFramework.Utilities;
 

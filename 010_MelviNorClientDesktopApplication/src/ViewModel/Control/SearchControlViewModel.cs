@@ -13,8 +13,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using MelviNor.Client.Desktop.Application.Model.Repository;
 using MelviNor.Client.Desktop.Application.Model.Data;
-using MeetingControlClient.DataModel;
-using MelviNor.Utilities.Log;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel.Control
 {

@@ -8,11 +8,9 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using MelviNor.Client.Desktop.Application.Model.Data;
 using MelviNor.Client.Desktop.Application.View.Controls;
-using MelviNor.Client.Desktop.Application.View.Renderer.LibraryList;
 using MelviNor.Client.UIFramework;
 using MelviNor.Client.UIFramework.View.Controls;
 using MelviNor.Client.UIFramework.View.Controls.Dialogs;
-using MelviNor.Common.Constant;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel.Control
 {

@@ -1,4 +1,3 @@
-using MelviNor.Client.Desktop.Application.View.Renderer.LibraryList;
 using MelviNor.Client.UIFramework;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel.Control

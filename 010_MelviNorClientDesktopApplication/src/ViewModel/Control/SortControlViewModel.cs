@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MelviNor.Client.Desktop.Application.Resources;
-using MelviNor.Client.Desktop.Application.View.Renderer.LibraryList;
-using MelviNor.Client.Desktop.Application.View.UserControls.MainPage;
 using MelviNor.Client.UIFramework;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel.Control

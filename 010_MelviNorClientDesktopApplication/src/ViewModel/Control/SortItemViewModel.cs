@@ -1,6 +1,5 @@
 using System;
 using MelviNor.Client.Desktop.Application.Resources;
-using MelviNor.Client.Desktop.Application.View.UserControls.MainPage;
 using MelviNor.Client.UIFramework;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel.Control

@@ -1,5 +1,4 @@
 using System;
-using MelviNor.Client.Desktop.Application.Helpers;
 using MelviNor.Client.Desktop.Application.Model.Data;
 using MelviNor.Client.Desktop.Application.Resources;
 using MelviNor.Client.Utilities;

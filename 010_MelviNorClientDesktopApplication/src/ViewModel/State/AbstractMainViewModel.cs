@@ -4,7 +4,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using MelviNor.Client.Desktop.Application.Model;
 using MelviNor.Client.Desktop.Application.Model.Agent;
-using MelviNor.Client.Desktop.Application.Model.EventArguments;
 using MelviNor.Client.Desktop.Application.Model.Repository;
 using MelviNor.Client.RestApiClient;
 using MelviNor.Client.Utilities;

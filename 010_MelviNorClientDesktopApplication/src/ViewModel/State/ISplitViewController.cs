@@ -1,15 +1,6 @@
 using System;
 using MelviNor.Client.Desktop.Application.ViewModel.Control;
-using MelviNor.Client.Desktop.Framework.Commands;
-using MelviNor.Client.Desktop.Framework;
-using MelviNor.Client.Desktop.Framework.AppData;
-using MelviNor.Client.Desktop.Framework.Request;
-using MelviNor.Client.Desktop.Framework.Services;
-using MelviNor.Client.Desktop.Application.Services;
 using System.Windows.Media.Imaging; //FC6.0
-using MelviNor.Client.Desktop.Application.Model.Content; //FC6.0 MeetingContentClass
-using MelviNor.Client.Desktop.Application.Services.NoticeMessages;
-using MelviNor.Client.Desktop.Application.Libraries;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel.State
 {

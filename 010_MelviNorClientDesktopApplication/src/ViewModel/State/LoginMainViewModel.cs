@@ -15,7 +15,6 @@ using MelviNor.Client.Desktop.Application.Model;
 using MelviNor.Client.Desktop.Application.Model.Data;
 using MelviNor.Client.Desktop.Application.Model.Repository;
 using MelviNor.Client.Desktop.Application.Resources;
-using MelviNor.Client.Desktop.Application.Utils;
 using MelviNor.Client.Desktop.Application.View.Window;
 using SharpCardReader;
 using MelviNor.Client.SharpCardReader;

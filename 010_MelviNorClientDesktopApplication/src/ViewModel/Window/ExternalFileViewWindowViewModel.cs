@@ -7,7 +7,6 @@ using System.Windows.Input;
 using MelviNor.Client.Desktop.Application.Model;
 using MelviNor.Client.Desktop.Application.Model.Data;
 using MelviNor.Client.Desktop.Application.Model.Repository;
-using MelviNor.Client.Desktop.Application.Models.Error;
 using MelviNor.Client.Desktop.Application.View.Window;
 using MelviNor.Client.Desktop.Application.ViewModel.State;
 using MelviNor.Client.RestApiClient;

@@ -7,7 +7,6 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Window
     using System.Windows.Input;
     using MelviNor.Client.Desktop.Application.Model;
     using MelviNor.Client.Desktop.Application.Model.Agent;
-    using MelviNor.Client.Desktop.Application.Model.Agent.EventArgs;
     using MelviNor.Client.Desktop.Application.Model.Repository;
     using MelviNor.Client.Desktop.Application.Properties;
     using MelviNor.Client.MultimediaDeviceControl;

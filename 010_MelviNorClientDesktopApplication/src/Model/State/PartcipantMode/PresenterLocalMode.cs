@@ -4,8 +4,6 @@ using MelviNor.Client.Desktop.Application.Model.Data;
 using MelviNor.Client.Desktop.Application.Model.Repository;
 using MelviNor.Client.Desktop.Application.Resources;
 using MelviNor.Client.MeetingController.Data;
-using MelviNor.Client.MeetingController.Model;
-using MelviNor.Client.MeetingController.Messages.Notifications;
 using MelviNor.Client.UIFramework;
 using static MelviNor.Client.Desktop.Application.Model.MeetingModel;
 using ProtoBuf.Message;

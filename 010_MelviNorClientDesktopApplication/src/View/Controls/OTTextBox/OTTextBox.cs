@@ -8,8 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
-using MelviNor.Common.Utilities.ApplicationEx;
-using MelviNor.Common.Utilities.ExceptionMonitor;
 using MelviNor.OperationalTransformation;
 using MelviNor.OperationalTransformation.Operations;
 using MelviNor.Utilities;
