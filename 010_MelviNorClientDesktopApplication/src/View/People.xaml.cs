@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using DwmDecorator = Microsoft.DwayneNeed.Win32.DirectManipulation.Decorator;
 using SystemTimerForPointerInertia = System.Timers.Timer;
 
 namespace MelviNor.Client.Desktop.Application.View
