@@ -1,5 +1,4 @@
 using System.Drawing;
-using System.Runtime.Remoting.Messaging;
 using System.Windows;
 
 namespace TOZoomCanvas
