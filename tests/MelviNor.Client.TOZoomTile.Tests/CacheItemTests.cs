@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
@@ -49,13 +50,16 @@ namespace MelviNor.Client.TOZoomTile.Tests
         }
 
         [Fact]
-        public async Task WrongKeyThrowsSoNoImageIsMade()
+        public async Task WrongKeyNeverGivesTheTile()
         {
             var path = await PrecacheTile("AAECAwQFBgcICQoLDA0ODw==");
 
             using (var file = File.OpenRead(path))
             {
-                Assert.ThrowsAny<CryptographicException>(() => file.ToDecrypt(Convert.ToBase64String(new byte[16])));
+                // PKCS7 padding under a wrong key is mostly refused, but by chance (about 1 in 256) it passes.
+                byte[] decrypted = null;
+                var error = Record.Exception(() => decrypted = ReadAll(file.ToDecrypt(Convert.ToBase64String(new byte[16]))));
+                Assert.True(error is CryptographicException || !Plain.SequenceEqual(decrypted));
             }
         }
 

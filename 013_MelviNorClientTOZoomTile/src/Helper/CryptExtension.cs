@@ -39,7 +39,7 @@ namespace MelviNor.Client.TOZoomTile.Helper
             var ms = new MemoryTributary();
             var cs = new CryptoStream( ms, decryptor, CryptoStreamMode.Write );
             stream.CopyTo( cs );
-            // FlushFinalBlock removes the padding and throws on a wrong key or damaged data. The
+            // FlushFinalBlock removes the padding and mostly throws on a wrong key or damaged data. The
             // callers catch this and produce no image.
             cs.FlushFinalBlock();
             ms.Position = 0;
