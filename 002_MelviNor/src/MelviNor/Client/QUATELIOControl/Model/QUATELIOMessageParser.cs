@@ -494,6 +494,8 @@ namespace MelviNor.Client.QUATELIOControl.Model
             {
                 EventType = QUATELIOEventType.QUATELIO_EVENT_GOINGKICKALL;
                 this.reason = reason;
+
+                ValidateMessage = true;
             }
             catch (Exception)
             {

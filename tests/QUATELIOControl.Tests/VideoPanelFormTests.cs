@@ -1,0 +1,30 @@
+using System.Windows.Forms;
+using MelviNor.Client.QUATELIOControl.View;
+using Xunit;
+
+namespace QUATELIOControl.Tests
+{
+    /// <summary>
+    /// Needs a display: under Mono, run with xvfb-run.
+    /// </summary>
+    public class VideoPanelFormTests
+    {
+        [Fact]
+        public void VideoPanelForm_IsCreatedShownAndDisposedWithItsForm()
+        {
+            var panel = new VideoPanelForm { Dock = DockStyle.Fill };
+            using (var form = new Form())
+            {
+                form.Controls.Add(panel);
+
+                form.Show();
+                panel.Refresh();
+                Application.DoEvents();
+
+                Assert.True(panel.IsHandleCreated);
+                Assert.True(panel.Visible);
+            }
+            Assert.True(panel.IsDisposed);
+        }
+    }
+}
