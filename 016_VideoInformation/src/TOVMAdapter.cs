@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
+using MelviNor.Client.VoicemeetingManaged;
 
 namespace VideoInformation
 {
+#if VIDEOINFORMATION_OWN_VOICEMEETINGSTATE // one copy is built: 017's MelviNor.Client.VoicemeetingManaged.VoiceMeetingState
     /// <summary>
     /// Voice meeting state TOVM_STATE_XXX definition
     /// </summary>
@@ -39,7 +41,9 @@ namespace VideoInformation
         TOVM_NOTIFY_INFO							,
         TOVM_NOTIFY_APPSHARERUNNING					,
     };
+#endif
 
+#if VIDEOINFORMATION_OWN_NSLEVEL // one copy is built: 017's MelviNor.Client.VoicemeetingManaged.NoiseSuppressionLevel
     /// <summary>
     /// Value limitation setting for video
     /// </summary>
@@ -55,7 +59,9 @@ namespace VideoInformation
         kVeryHigh,
         kOff
     };
+#endif
 
+#if VIDEOINFORMATION_OWN_VLIMITAION // one copy is built: 017's MelviNor.Client.VoicemeetingManaged.VLIMITATION
     /// <summary>
     /// Current values for Noise suppression, echo cancel, video bitrate, framerate...
     /// </summary>
@@ -76,7 +82,9 @@ namespace VideoInformation
         LIMITATION_APL2,
         LIMITATION_APL3
     };
+#endif
 
+#if VIDEOINFORMATION_OWN_TOVMBITRATE // one copy is built: 017's MelviNor.Client.VoicemeetingManaged.TovmBitrate
     /// <summary>
     /// Struct for bitrate and other information.
     /// </summary>
@@ -252,6 +260,7 @@ namespace VideoInformation
         public int plc;	/* (Hybrid)	吸収制御係数	*/	//ver3.18 avq
 
     }
+#endif
 
     /// <summary>
     /// Information for protocol session and receiving messages of Swift Server
@@ -288,7 +297,7 @@ namespace VideoInformation
         /// <summary>
         /// Marshalled as a 4-byte int, followed directly by counter_ctrl_vcq.
         /// </summary>
-        public VLIMITAION last_vcq;
+        public VLIMITATION last_vcq;
         public int counter_ctrl_vcq;
     }
 

@@ -5,6 +5,8 @@ using MelviNor.Client.UIFramework;
 using System.Windows.Input;
 using System.Windows;
 using System.Windows.Controls;
+using MelviNor.Client.VoicemeetingManaged;
+using VideoInformation.Common;
 
 namespace VideoInformation
 {
@@ -376,14 +378,14 @@ namespace VideoInformation
         {
             get
             {
-                return uploadbitrate.fec.ToString();
+                return uploadbitrate.afec.ToString();
             }
         }
         public string PLC
         {
             get
             {
-                return uploadbitrate.plc.ToString();
+                return uploadbitrate.aplc.ToString();
             }
         }
 
@@ -575,15 +577,15 @@ namespace VideoInformation
                 return "none/none";
             switch (dir)
             {
-                case (int)DataDirection.DataDirection_BiDirection:
+                case (int)StreamDirection.TOVM_DIRECTION_SENDRECV:
                     return "send/recv";
-                case (int)DataDirection.DataDirection_ToLocalOnly:
+                case (int)StreamDirection.TOVM_DIRECTOIN_RECVONLY:
                     // The blank halves are padded to the width of "send" and "recv" so the columns
                     // line up in the panel.
                     return "    /recv";
-                case (int)DataDirection.DataDirection_FromLocalOnly:
+                case (int)StreamDirection.TOVM_DIRECTION_SENDONLY:
                     return "send/    ";
-                case (int)DataDirection.DataDirection_Closed:
+                case (int)StreamDirection.TOVM_DIRECTION_INACTIVE:
                     return "    /    ";
                 default:
                     return "none/none";
@@ -1369,18 +1371,18 @@ namespace VideoInformation
             }
         }
 
-        public Dictionary<NSLevel, string> NSItems { get; set; }
+        public Dictionary<NoiseSuppressionLevel, string> NSItems { get; set; }
 
         private void CreateNSItems()
         {
             // Dictionary.Add throws on a duplicate key, so each level may be listed only once; the
             // entries are added in display order.
-            NSItems = new Dictionary<NSLevel, string>();
-            NSItems.Add(NSLevel.kLow, "Low");
-            NSItems.Add(NSLevel.kModerate, "Moderate");
-            NSItems.Add(NSLevel.kHigh, "High");
-            NSItems.Add(NSLevel.kVeryHigh, "VeryHigh");
-            NSItems.Add(NSLevel.kOff, "Off");
+            NSItems = new Dictionary<NoiseSuppressionLevel, string>();
+            NSItems.Add(NoiseSuppressionLevel.kLow, "Low");
+            NSItems.Add(NoiseSuppressionLevel.kModerate, "Moderate");
+            NSItems.Add(NoiseSuppressionLevel.kHigh, "High");
+            NSItems.Add(NoiseSuppressionLevel.kVeryHigh, "VeryHigh");
+            NSItems.Add(NoiseSuppressionLevel.kOff, "Off");
         }
 
         AudioFilterSettings lastAppliedAudioFilterSettings;

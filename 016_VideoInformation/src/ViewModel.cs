@@ -7,10 +7,11 @@ using VideoInformation;
 using System.Windows.Threading;
 using MelviNor.Client.UIFramework;
 using log4net;
+using MelviNor.Client.VoicemeetingManaged;
 
 namespace VideoInformation
 {
-    public class ViewModel : ViewModelBase
+    public class ViewModel : ModelBase
     {
         /// <summary>
         /// アップロード帯域情報
@@ -410,11 +411,11 @@ namespace VideoInformation
         }
         public string FEC
         {
-            get { return uploadbitrate.fec.ToString(); }
+            get { return uploadbitrate.afec.ToString(); }
         }
         public string PLC
         {
-            get { return uploadbitrate.plc.ToString(); }
+            get { return uploadbitrate.aplc.ToString(); }
         }
         public string PeerCount
         {
