@@ -210,6 +210,8 @@ namespace MelviNor.Client.MeetingController
 
             if (e.BytesTransferred <= 0)
             {
+                // Zero bytes: the server has closed the connection.
+                this.Disconnect();
                 return;
             }
 
@@ -255,7 +257,7 @@ namespace MelviNor.Client.MeetingController
             }
             var meetingId = DataConvertHelper.ToGuid(data.MeetingId);
 
-            var message = new ClientMessage(data, DataType.JoinData);
+            var message = new ClientMessage(data, DataType.Join);
 
             var packedData = message.PackJoinData(meetingId, encryptionKey.ToByteArray());
 
