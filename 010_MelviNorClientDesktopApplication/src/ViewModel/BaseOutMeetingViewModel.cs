@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using MelviNor.Client.Desktop.Application.Model;
+using MelviNor.Client.UIFramework;
+
+namespace MelviNor.Client.Desktop.Application.ViewModel
+{
+    /// <summary>
+    /// A screen outside a meeting (a meeting's or a room's edit screen) whose files can be open in
+    /// several viewers at once. It records which viewer has which file open, so that a viewer
+    /// opening a file already open elsewhere reuses its pages instead of loading them again, and
+    /// waits for a note save of the other viewer (ResponseReceived) before reading the notes.
+    /// </summary>
+    internal abstract class BaseOutMeetingViewModel : ModelBase, ILibraryMeetingOrRoomFileViewController
+    {
+        private readonly object fileViewedLock = new object();
+
+        protected List<FileViewList> FileViewedList { get; set; } = new List<FileViewList>();
+
+        public TaskCompletionSource<bool> ResponseReceived { get; set; }
+
+        public void ViewingFile(Guid fileId, int hashCode)
+        {
+            lock (fileViewedLock)
+            {
+                if (FileViewedList != null && !FileViewedList.Any(f => f.FileId == fileId && f.ViewerHashCode == hashCode))
+                {
+                    FileViewedList.Add(new FileViewList() { FileId = fileId, ViewerHashCode = hashCode });
+                }
+            }
+        }
+
+        public void ClosingFileView(Guid fileId, int hashCode)
+        {
+            lock (fileViewedLock)
+            {
+                if (FileViewedList != null)
+                {
+                    FileViewedList.RemoveAll(f => f.FileId == fileId && f.ViewerHashCode == hashCode);
+                }
+            }
+        }
+
+        /// <summary>
+        /// True while some viewer has the file open.
+        /// </summary>
+        public bool IsOpenedInAnotherView(Guid fileGuid)
+        {
+            lock (fileViewedLock)
+            {
+                return FileViewedList != null && FileViewedList.Any(f => f.FileId == fileGuid);
+            }
+        }
+    }
+}
