@@ -23,6 +23,9 @@ using NoteTextItem = MelviNor.Client.Desktop.Application.Model.Data.NoteTextItem
 using NoteImageItem = MelviNor.Client.Desktop.Application.Model.Data.NoteImageItem;
 using MeetingMode = MelviNor.Client.MeetingController.Data.MeetingMode;
 using static System.String;
+using NoteItem = ProtoBuf.Message.NoteItem;
+using NotePage = MelviNor.Client.Desktop.Application.Model.Data.NotePage;
+using StylusPoint = System.Windows.Input.StylusPoint;
 
 namespace MelviNor.Client.Desktop.Application.Helper
 {

@@ -12,6 +12,7 @@ using MelviNor.Client.RestApiClient.MetaData;
 using MelviNor.Client.UIFramework;
 using MelviNor.Client.UIFramework.View.Controls.Dialogs;
 using ProtoBuf.Message;
+using NotePage = MelviNor.Client.Desktop.Application.Model.Data.NotePage;
 
 namespace MelviNor.Client.Desktop.Application.Model
 {

@@ -1,6 +1,7 @@
 using ProtoBuf.Message;
 using System;
 using MelviNor.Client.Desktop.Application.Model.Data;
+using NotePage = MelviNor.Client.Desktop.Application.Model.Data.NotePage;
 
 namespace MelviNor.Client.Desktop.Application.Model
 {

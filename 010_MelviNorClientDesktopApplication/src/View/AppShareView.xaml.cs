@@ -11,7 +11,7 @@ namespace MelviNor.Client.Desktop.Application.View
 {
     public partial class AppShareStartView : UserControl
     {
-        private Window parentWindow;
+        private System.Windows.Window parentWindow;
         /// <summary>
         /// Null means no AppShareToggleButton lay under the last click outside this view.
         /// CheckHitTestResult sets it to true.
@@ -28,7 +28,7 @@ namespace MelviNor.Client.Desktop.Application.View
 
         private void AppShareStartView_Loaded(object sender, RoutedEventArgs e)
         {
-            parentWindow = Window.GetWindow(this);
+            parentWindow = System.Windows.Window.GetWindow(this);
             if (parentWindow != null)
             {
                 // Removing the handler before adding it keeps a single subscription when Loaded

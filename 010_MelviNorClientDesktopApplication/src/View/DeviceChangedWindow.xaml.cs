@@ -7,7 +7,7 @@ using MelviNor.Utilities;
 
 namespace MelviNor.Client.Desktop.Application.View
 {
-	public partial class DeviceChangedWindow : Window
+	public partial class DeviceChangedWindow : System.Windows.Window
     {
         private DeviceModel deviceModel;
         public DeviceChangedWindow(DeviceModel deviceModel)

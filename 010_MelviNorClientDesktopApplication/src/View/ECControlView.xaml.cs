@@ -16,7 +16,7 @@ namespace MelviNor.Client.Desktop.Application.View
     /// <summary>
     /// ECControlView.xaml에 대한 상호 작용 논리
     /// </summary>
-    public partial class ECControlView : Window
+    public partial class ECControlView : System.Windows.Window
     {
         /// <summary>
         /// Kept so Loaded and OnClosed can drive the wizard; it is the same object as DataContext.

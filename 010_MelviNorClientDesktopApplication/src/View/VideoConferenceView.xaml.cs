@@ -52,7 +52,7 @@ namespace MelviNor.Client.Desktop.Application.View
         }
 
         WindowState oWinstate;
-        private Window Oya;
+        private System.Windows.Window Oya;
         WindowState prevWindowState = WindowState.Normal;
         VC_mode mode = VC_mode.normalsmall;
 
@@ -63,7 +63,7 @@ namespace MelviNor.Client.Desktop.Application.View
         private IntPtr _hwnd = IntPtr.Zero;
         private string VideoImageListControlName= "ContentControlVideoImageList";
 
-        public VideoConferenceView(Window oya)
+        public VideoConferenceView(System.Windows.Window oya)
         {
             Oya = oya;
             InitializeComponent();

@@ -165,7 +165,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             // while one is already up.
             if (ecv == null)
             {
-                Window owner = System.Windows.Application.Current.MainWindow;
+                System.Windows.Window owner = System.Windows.Application.Current.MainWindow;
                 ecv = new MelviNor.Client.Desktop.Application.View.ECControlView(this);
                 ecv.Owner = owner;
                 ecv.ShowDialog();

@@ -26,6 +26,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
     using MelviNor.Client.UIFramework.Utilities;
     using MelviNor.Client.UIFramework.View.Controls.Dialogs;
     using MelviNor.Common.Utilities;
+    using Window = System.Windows.Window;
 
     /// <summary>
     /// Class InkViewModel.

@@ -31,6 +31,7 @@ using MelviNor.Client.Desktop.Application.ViewModel;
 
 namespace MelviNor.Client.Desktop.Application.View.Controls
 {
+	using Window = System.Windows.Window;
 	internal class TOInkCanvas : InkCanvas
 	{
 		private static readonly ILog logger;

@@ -9,7 +9,7 @@ namespace MelviNor.Client.Desktop.Application.View.TriggerAction
         protected override void Invoke(object parameter)
         {
             // Closes the window that hosts the associated element.
-            Window.GetWindow(AssociatedObject).Close();
+            System.Windows.Window.GetWindow(AssociatedObject).Close();
         }
     }
 }
