@@ -26,7 +26,6 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
     using MelviNor.Client.UIFramework.Utilities;
     using MelviNor.Client.UIFramework.View.Controls.Dialogs;
     using MelviNor.Common.Utilities;
-    using Window = System.Windows.Window;
 
     /// <summary>
     /// Class InkViewModel.
@@ -2448,7 +2447,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         {
             DebugLogger($"DockToolbarPopupPositionCheck: before computed w/ DpiX: {dpiX}, selectionBoundsToScreen.Location: {selectionBoundsToScreen.Location}");
             // SingleOrDefault throws if more than one matching window is active at once.
-            Window activeWindow = System.Windows.Application.Current.Windows.OfType<Window>().SingleOrDefault(w => w.IsActive && (w is MelviNor.Client.Desktop.Application.View.Window.ExternalFileViewWindow || w is MainWindow));
+            System.Windows.Window activeWindow = System.Windows.Application.Current.Windows.OfType<System.Windows.Window>().SingleOrDefault(w => w.IsActive && (w is MelviNor.Client.Desktop.Application.View.Window.ExternalFileViewWindow || w is MainWindow));
 
             // With no active main or external window there is no screen to fit against, so the
             // popup goes 5 units to the right of the selection.
@@ -2532,7 +2531,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         /// screen and viewport edges, and finally above or below if it still overlaps the
         /// selection.
         /// </summary>
-        private Point GetDockToolSettingsPopupLocation(Rect selectionBoundsToScreen, Rect viewPortRect, Size popupSize, Window activeWindow, double dpiX)
+        private Point GetDockToolSettingsPopupLocation(Rect selectionBoundsToScreen, Rect viewPortRect, Size popupSize, System.Windows.Window activeWindow, double dpiX)
         {
             var screenArea = activeWindow.GetScreen().Bounds;
             DebugLogger($"GetDockToolSettingsPopupLocation, screenArea.Width: {screenArea.Width}, screenArea.Height: {screenArea.Height}, screenArea.Location.X: {screenArea.Location.X}, screenArea.Location.Y: {screenArea.Location.Y}, screenArea.Left: {screenArea.Left}, screenArea.Top: {screenArea.Top}");
