@@ -28,11 +28,6 @@ using MelviNor.Client.Utilities;
 using VideoInformation;
 using Xceed.Wpf.Toolkit;
 using MessageBox = System.Windows.MessageBox;
-using Note = MelviNor.Client.Desktop.Application.Model.Data.Note;
-using NoteItem = MelviNor.Client.Desktop.Application.Model.Data.NoteItem;
-using NotePage = MelviNor.Client.Desktop.Application.Model.Data.NotePage;
-using NoteTextItem = MelviNor.Client.Desktop.Application.Model.Data.NoteTextItem;
-using Color = System.Windows.Media.Color;
 
 namespace MelviNor.Client.Desktop.Application.Model
 {

@@ -13,7 +13,6 @@ using MelviNor.Client.MeetingController.Helper;
 using MelviNor.Client.TOZoomTile;
 using MelviNor.Client.TOZoomTile.Models;
 using MelviNor.Client.Utilities;
-using Participant = ProtoBuf.Message.Participant;
 
 namespace MelviNor.Client.Desktop.Application.Model;
 
