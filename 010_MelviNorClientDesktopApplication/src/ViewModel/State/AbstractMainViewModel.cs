@@ -251,7 +251,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.State
 
             System.Windows.Application.Current.Dispatcher.BeginInvoke((Action)(() =>
             {
-                KernelWrapper.SetThreadExecutionState(ExecutionState.Continuous);
+                KernelWrapper.SetThreadExecutionState(ExecutionState.ES_CONTINUOUS);
             }));
         }
 
