@@ -6,6 +6,7 @@ using MelviNor.Client.MeetingController.Helper;
 using MelviNor.Client.Utilities;
 using MelviNor.OperationalTransformation;
 using MelviNor.Utilities;
+using EventHandlerHelper = MelviNor.Client.Utilities.EventHandlerHelper;
 
 namespace MelviNor.Client.Desktop.Application.Model
 {

@@ -3,6 +3,7 @@ using MelviNor.Client.Desktop.Application.View.Controls.OTTextBox;
 using MelviNor.Client.Utilities;
 using MelviNor.OperationalTransformation;
 using MelviNor.Utilities;
+using EventHandlerHelper = MelviNor.Client.Utilities.EventHandlerHelper;
 
 namespace MelviNor.Client.Desktop.Application.Model
 {

@@ -7,6 +7,7 @@ using MelviNor.Client.Desktop.Application.Model.Data;
 using MelviNor.Client.MeetingController.EventArguments;
 using MelviNor.Client.MeetingController.Helper;
 using MelviNor.Client.RestApiClient;
+using NoteItem = ProtoBuf.Message.NoteItem;
 
 namespace MelviNor.Client.Desktop.Application.TestClient
 {

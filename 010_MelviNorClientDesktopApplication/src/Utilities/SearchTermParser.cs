@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using MelviNor.Client.Desktop.Application.ViewModel;
 
 namespace MelviNor.Client.Desktop.Application.Utilities
 {

@@ -5,6 +5,7 @@ using MelviNor.Client.Desktop.Application.Model.Data;
 using MelviNor.Client.UIFramework;
 using MelviNor.Client.Utilities;
 using MelviNor.Utilities;
+using EventHandlerHelper = MelviNor.Client.Utilities.EventHandlerHelper;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel
 {

@@ -19,6 +19,7 @@ using System.Windows.Data;
 using MelviNor.Client.UIFramework.View.Controls.Dialogs;
 using MelviNor.Utilities;
 using System.Security.Cryptography;
+using EventHandlerHelper = MelviNor.Client.Utilities.EventHandlerHelper;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel
 {

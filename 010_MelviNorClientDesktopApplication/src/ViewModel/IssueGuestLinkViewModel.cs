@@ -15,6 +15,7 @@ using MelviNor.Client.UIFramework;
 using MelviNor.Client.UIFramework.View.Controls.Dialogs;
 using MelviNor.Client.Utilities;
 using MelviNor.Utilities;
+using EventHandlerHelper = MelviNor.Client.Utilities.EventHandlerHelper;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel
 {

@@ -5,6 +5,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel {
     using MelviNor.Client.UIFramework;
     using MelviNor.Client.Utilities;
     using MelviNor.Utilities;
+    using EventHandlerHelper = MelviNor.Client.Utilities.EventHandlerHelper;
     /// <summary>
     /// A selectable entry around one user, with guest editing commands that act on the user passed
     /// as the command parameter.
