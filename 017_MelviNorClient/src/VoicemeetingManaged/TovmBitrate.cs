@@ -58,6 +58,7 @@ namespace MelviNor.Client.VoicemeetingManaged
         public int ffcount;
         public int peercount;
         public int peerloss;
+        public int sipProxyStep;
         public int latecount;
         public int neterrorcount;
 
