@@ -267,7 +267,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         {
             // When guests may be invited without an e-mail, empty text or a valid address enables
             // Done. Otherwise a valid address is required.
-            return repository.ConfigModel.GuestInvitationWithoutEmail != GuestInvitationWithoutEmail.disallow
+            return repository.ConfigModel.GuestInvitationWithoutEmail != GuestInvitationWithoutEmail.NotAllowed
                 ? string.IsNullOrEmpty(GuestPanelEmailText) && string.IsNullOrWhiteSpace(GuestPanelEmailText) ||
                   RegexValidation.IsValidEmailNoASCII(GuestPanelEmailText)
                 : RegexValidation.IsValidEmailNoASCII(GuestPanelEmailText);
@@ -942,7 +942,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 
             // The user lookup runs only when an e-mail is required or one was typed. A guest
             // without an e-mail keeps count at 0 and is always added as a new guest.
-            if (repository.ConfigModel.GuestInvitationWithoutEmail == GuestInvitationWithoutEmail.disallow || !string.IsNullOrEmpty(keyWord))
+            if (repository.ConfigModel.GuestInvitationWithoutEmail == GuestInvitationWithoutEmail.NotAllowed || !string.IsNullOrEmpty(keyWord))
             {
                 if (!RegexValidation.IsValidEmailNoASCII(keyWord))
                 {

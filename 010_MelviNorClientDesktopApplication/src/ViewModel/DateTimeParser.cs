@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Text;
 using MelviNor.Client.Desktop.Application.Resources;
+using MelviNor.Client.Desktop.Application.Utilities;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel
 {

@@ -323,7 +323,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.NotifyMessages
         /// </summary>
         void deviceControl_OnSpeakerMuteChanged(object sender, bool e)
         {
-            if (MeetingModel.ConferenceType == MelviNor.Client.MeetingController.Data.ConferenceType.Voice)
+            if (MeetingModel.ConferenceType == MelviNor.Client.Desktop.Application.Model.ConferenceType.Voice)
             {
                 return;
             }
@@ -356,7 +356,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.NotifyMessages
         /// </summary>
         void deviceControl_OnMicMuteChanged(object sender, bool e)
         {
-            if (MeetingModel.ConferenceType == MelviNor.Client.MeetingController.Data.ConferenceType.Voice)
+            if (MeetingModel.ConferenceType == MelviNor.Client.Desktop.Application.Model.ConferenceType.Voice)
             {
                 return;
             }
