@@ -491,10 +491,10 @@ namespace MelviNor.Client.Desktop.Application.Helper
             // value.
             switch (confrenceType)
             {
-                case ProtoBuf.Message.ConferenceType.Video:
+                case ProtoBuf.Message.ConferenceType.VidyoType:
                     meeting.ConferenceType = Client.Desktop.Application.Model.ConferenceType.Vidyo;
                     break;
-                case ProtoBuf.Message.ConferenceType.Voice:
+                case ProtoBuf.Message.ConferenceType.VoiceType:
                     meeting.ConferenceType = Client.Desktop.Application.Model.ConferenceType.Voice;
                     break;
             }
@@ -562,17 +562,17 @@ namespace MelviNor.Client.Desktop.Application.Helper
             List<OTOperation> otoperation = new List<OTOperation>();
             // Select is lazy, but AddRange runs it at once, so the whole wire list is read here.
             // An operation type this switch does not handle becomes a null entry in the composite.
-            otoperation.AddRange(operations.Select(o =>
+            otoperation.AddRange(operations.Select<TextOperation, OTOperation>(o =>
             {
                 switch (o.Type)
                 {
-                    case TextOperation.OperationType.None:
+                    case TextOperation.OperationType.Ack:
                         return OTNoOperation.NOOPERATION;
-                    case TextOperation.OperationType.Delete:
+                    case TextOperation.OperationType.TextDelete:
                         // Delete and Insert entries must carry their matching sub-message, or this
                         // line throws NullReferenceException.
                         return new OTTextDeleteOperation(o.DeleteOperation.Position, o.DeleteOperation.Length);
-                    case TextOperation.OperationType.Insert:
+                    case TextOperation.OperationType.TextInsert:
                         return new OTTextInsertOperation(o.InsertOperation.Position, o.InsertOperation.Text);
                 }
                 return null;
@@ -628,7 +628,7 @@ namespace MelviNor.Client.Desktop.Application.Helper
         {
             return new TextOperation()
             {
-                Type = TextOperation.OperationType.None
+                Type = TextOperation.OperationType.Ack
             };
         }
 
@@ -642,7 +642,7 @@ namespace MelviNor.Client.Desktop.Application.Helper
         {
             return new TextOperation()
             {
-                Type = TextOperation.OperationType.Insert,
+                Type = TextOperation.OperationType.TextInsert,
                 InsertOperation = new TextInsertOperation()
                 {
                     Position = m.Position,
@@ -661,7 +661,7 @@ namespace MelviNor.Client.Desktop.Application.Helper
         {
             return new TextOperation()
             {
-                Type = TextOperation.OperationType.Delete,
+                Type = TextOperation.OperationType.TextDelete,
                 DeleteOperation = new TextDeleteOperation()
                 {
                     Position = m.Position,
@@ -694,8 +694,8 @@ namespace MelviNor.Client.Desktop.Application.Helper
         {
             switch (fileType)
             {
-                case MeetingFile.MeetingFileType.Docummodified:
-                case MeetingFile.MeetingFileType.Document:
+                case MeetingFile.MeetingFileType.Note:
+                case MeetingFile.MeetingFileType.Original:
                     return FileType.Document;
 
                 case MeetingFile.MeetingFileType.Media:
@@ -920,7 +920,7 @@ namespace MelviNor.Client.Desktop.Application.Helper
             }
             // In shared notes, the text box is marked as connected so that its edits go through
             // the collaborative channel.
-            if (parent.Parent.NoteType == NoteType.ShareNote)
+            if (parent.Parent.NoteType == NoteType.Share)
             {
                 var textBox = returnValue.TextBox as TOOTTextBox;
                 if (textBox != null)
@@ -966,14 +966,14 @@ namespace MelviNor.Client.Desktop.Application.Helper
         {
             switch (meetingMode)
             {
-                case MeetingMode.Slide:
-                    return ProtoBuf.Message.MeetingMode.Slide;
-                case MeetingMode.ShareNote:
-                    return ProtoBuf.Message.MeetingMode.ShareNote;
-                // Empty and any unknown mode map to Empty.
-                case MeetingMode.Empty:
+                case MeetingMode.Normal:
+                    return ProtoBuf.Message.MeetingMode.NormalMeetingMode;
+                case MeetingMode.Seminar:
+                    return ProtoBuf.Message.MeetingMode.SeminarMeetingMode;
+                // Unknown and any other mode map to UnknownMeetingMode.
+                case MeetingMode.Unknown:
                 default:
-                    return ProtoBuf.Message.MeetingMode.Empty;
+                    return ProtoBuf.Message.MeetingMode.UnknownMeetingMode;
             }
         }
 
@@ -1127,7 +1127,7 @@ namespace MelviNor.Client.Desktop.Application.Helper
                     return ConferenceJoinControlType.Leave;
                 // Any other action is sent as None.
                 default:
-                    return ConferenceJoinControlType.None;
+                    return ConferenceJoinControlType.ConferenceJoinControlNone;
             }
         }
 
@@ -1142,16 +1142,16 @@ namespace MelviNor.Client.Desktop.Application.Helper
             switch (videoSize)
             {                
                 case VideoScreenSizeList.Large:
-                    return VideoScreenSizeType.VideoScreenSizeLarge;
+                    return VideoScreenSizeType.Large;
 
                 case VideoScreenSizeList.Medium:
-                    return VideoScreenSizeType.VideoScreenSizeMedium;
+                    return VideoScreenSizeType.Medium;
 
                 case VideoScreenSizeList.MenuOnly:
-                    return VideoScreenSizeType.VideoScreenSizeMenuOnly;
+                    return VideoScreenSizeType.MenuOnly;
 
                 case VideoScreenSizeList.Small:
-                    return VideoScreenSizeType.VideoScreenSizeSmall;
+                    return VideoScreenSizeType.Small;
 
                 // Any other size is sent as VideoScreenSizeNone.
                 default:
@@ -1176,7 +1176,7 @@ namespace MelviNor.Client.Desktop.Application.Helper
 
                 // Any other value is sent as None.
                 default:
-                    return ChatControlType.None;
+                    return ChatControlType.ChatControlNone;
             }
         }
     }

@@ -11,7 +11,7 @@ using System.Runtime.InteropServices;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel
 {
-    class AppointmentViewModel : IdentifiableModelBase<Guid>
+    class AppointmentViewModel : Model.Data.IdentifiableModelBase<Guid>
     {
         public override Guid Identifier => Appointment.MeetingId;
 

@@ -8,7 +8,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
     /// <summary>
     /// One row of a meeting room list; its identity is the room id.
     /// </summary>
-    class MeetingRoomViewViewModel : IdentifiableModelBase<Guid>
+    class MeetingRoomViewViewModel : Model.Data.IdentifiableModelBase<Guid>
     {
         private bool isSelected;
 
