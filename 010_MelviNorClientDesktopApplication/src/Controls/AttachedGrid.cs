@@ -43,14 +43,14 @@ namespace MelviNor.Client.Desktop.Application.Controls
             {
                 return;
             }
-            var grids = d.FindVisualChildren<AttachedGrid>().ToList();
+            var grids = ViewHelper.FindVisualChildren<AttachedGrid>(d).ToList();
             // Before the element has loaded, its visual children may not exist yet, so the update
             // waits for Loaded.
             if (grids == null || grids.Count == 0)
             {
                 element.Loaded += (s2, e2) =>
                 {
-                    grids = d.FindVisualChildren<AttachedGrid>().ToList();
+                    grids = ViewHelper.FindVisualChildren<AttachedGrid>(d).ToList();
                     if (grids == null || grids.Count == 0)
                     {
                         return;
