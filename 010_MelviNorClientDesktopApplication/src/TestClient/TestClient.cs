@@ -221,7 +221,7 @@ namespace MelviNor.Client.Desktop.Application.TestClient
 
                         NoteOperation op = new NoteOperation();
                         op.NoteItem = stokeToModify.ToProtoBufNoteItem();
-                        op.Type = NoteOperation.OperationType.UpdateZIndex;
+                        op.Type = NoteOperation.OperationType.MoveZIndex;
                         op.ZIndex = zize;
                         ops.Add(op);
                         zize = zize + 1;
@@ -255,7 +255,7 @@ namespace MelviNor.Client.Desktop.Application.TestClient
 
                     List<NoteOperation> ops = new List<NoteOperation>();
                     NoteOperation op = new NoteOperation();
-                    op.Type = NoteOperation.OperationType.AddStroke;
+                    op.Type = NoteOperation.OperationType.Insert;
 
                     op.NoteItem = new NoteItem();
                     op.NoteItem.Id = DataConvertHelper.ToProtoGuid(Guid.NewGuid());
@@ -284,7 +284,7 @@ namespace MelviNor.Client.Desktop.Application.TestClient
                     // Position is the stroke's start point, and the stylus points are also
                     // absolute coordinates.
                     op.NoteItem.Position = new TOPoint() { X = x, Y = y };
-                    op.NoteItem.Type = NoteItem.NoteItemType.STROKE;
+                    op.NoteItem.Type = NoteItem.NoteItemType.Stroke;
                     op.ZIndex = 0;
                     ops.Add(op);
                     this.meetingModel.MCClient.UpdateNotePageItems(fId, pId, ops, null, false);
