@@ -41,7 +41,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
             // Clear Document
             this.Document.Blocks.Clear();
 
-            if (this.chatMessage == null || this.chatMessage.message == null)
+            if (this.chatMessage == null || this.chatMessage.Message == null)
             {
                 return;
             }
@@ -51,7 +51,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 
             // The split accepts CRLF, CR and LF endings, and each line becomes a Span followed by
             // a newline, so the result always ends with an extra line break.
-            foreach (string messageSnippet in this.chatMessage.message.Split(new string[] { "\r\n", "\r", "\n" }, System.StringSplitOptions.None).ToList())
+            foreach (string messageSnippet in this.chatMessage.Message.Split(new string[] { "\r\n", "\r", "\n" }, System.StringSplitOptions.None).ToList())
             {
                 Span span = this.FindURLInMessage(messageSnippet);
 
