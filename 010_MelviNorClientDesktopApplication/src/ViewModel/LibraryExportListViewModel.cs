@@ -48,7 +48,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 {
                     // Keeps entries that are still downloading or not yet started, so Clear
                     // removes only entries that have finished, whatever their outcome.
-                    repository.DownloadEntries.Remove((e) => (e.DownloadStatus != DownloadStatusType.Downloading && e.DownloadStatus != DownloadStatusType.NotDownload));
+                    repository.DownloadEntries.Remove((e) => (e.DownloadStatus != DownloadStatusType.Downloading && e.DownloadStatus != DownloadStatusType.NotStarted));
                 }));
             }
         }
