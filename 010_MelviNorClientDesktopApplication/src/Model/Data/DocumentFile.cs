@@ -105,7 +105,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
             {
                 while (true)
                 {
-                    var status = await GetConversionStatusAsync(repository.ApiService);
+                    var status = await FileMetaReader.GetConversionStatusAsync(repository.ApiService, FileGuid);
                     if (status == null || status.Status == ConversionStatusType.Error)
                     {
                         return false;
@@ -122,13 +122,6 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
             {
                 await progress.CloseAsync();
             }
-        }
-
-        private Task<ConversionStatus> GetConversionStatusAsync(IAPIService apiService)
-        {
-            var task = new TaskCompletionSource<ConversionStatus>();
-            apiService.GetFileConversionStatus(r => task.TrySetResult(r.HasError ? null : r.Result.ToConversionStatus()), FileGuid.ToString());
-            return task.Task;
         }
 
         public override FileBase CreatePreviewFile()

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading.Tasks;
 using MelviNor.Client.Desktop.Application.Helper;
 using MelviNor.Client.MeetingController.Helper;
 using MelviNor.Client.RestApiClient;
@@ -88,6 +89,16 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
         public static ObservableCollection<FilePage> ReadPages(IEnumerable<ProtoBuf.Message.PageSplitPoint> pages)
         {
             return new ObservableCollection<FilePage>(pages.Select(FilePage.FromProtoBuf).OrderBy(p => p.PageOrder));
+        }
+
+        /// <summary>
+        /// The conversion state the server reports for a file, or null when it can't be asked.
+        /// </summary>
+        public static Task<ConversionStatus> GetConversionStatusAsync(IAPIService apiService, Guid fileGuid)
+        {
+            var task = new TaskCompletionSource<ConversionStatus>();
+            apiService.GetFileConversionStatus(r => task.TrySetResult(r.HasError ? null : r.Result.ToConversionStatus()), fileGuid.ToString());
+            return task.Task;
         }
 
         public static Guid? ToNullableGuid(string value)
