@@ -5,6 +5,7 @@ using ProtoBuf.Message;
 using MelviNor.Client.Desktop.Application.Model.State.PartcipantMode;
 using System;
 using MelviNor.Client.MeetingController.EventArguments;
+using NotePage = MelviNor.Client.Desktop.Application.Model.Data.NotePage;
 
 namespace MelviNor.Client.Desktop.Application.Model
 {

@@ -79,7 +79,7 @@ namespace MelviNor.Client.Desktop.Application.Model
             // with an empty file id. No dialog is shown.
             if (!repository.ConfigModel.EnableDesktopCaptureAtRemoteSide)
             {
-                await MCClient.DesktopCaptureResultAsync(participant.ParticipantId, Guid.Empty, ProtoBuf.Message.DesktopCaptureNotificationResult.DisabledRemotely);
+                await MCClient.DesktopCaptureResultAsync(participant.ParticipantId, Guid.Empty, ProtoBuf.Message.DesktopCaptureNotificationResult.NoRights);
                 return;
             }
             // The token is stored before the busy check. A request that is rejected as
@@ -89,7 +89,7 @@ namespace MelviNor.Client.Desktop.Application.Model
             // AlreadyCapturing.
             if (IsCurrentlyRemotelyDesktopCapture)
             {
-                await MCClient.DesktopCaptureResultAsync(participant.ParticipantId, Guid.Empty, ProtoBuf.Message.DesktopCaptureNotificationResult.AlreadyCapturing);
+                await MCClient.DesktopCaptureResultAsync(participant.ParticipantId, Guid.Empty, ProtoBuf.Message.DesktopCaptureNotificationResult.OtherUploading);
                 return;
             }
 
@@ -118,7 +118,7 @@ namespace MelviNor.Client.Desktop.Application.Model
                  }
                  else if (result == MessageDialogResult.Negative)
                  {
-                     await MCClient.DesktopCaptureResultAsync(participant.ParticipantId, Guid.Empty, ProtoBuf.Message.DesktopCaptureNotificationResult.RequestRejected);
+                     await MCClient.DesktopCaptureResultAsync(participant.ParticipantId, Guid.Empty, ProtoBuf.Message.DesktopCaptureNotificationResult.Canceled);
                      // On rejection the flag is cleared after the reply is sent, so new requests
                      // are refused until the send completes.
                      IsCurrentlyRemotelyDesktopCapture = false;
@@ -158,8 +158,7 @@ namespace MelviNor.Client.Desktop.Application.Model
 
         /// <summary>
         /// Relays the server's answer to this client's own capture request. Every result is raised
-        /// exactly once, because NoFacilitatorPresent returns right after its raise and the other
-        /// cases fall through to the shared raise below.
+        /// exactly once, as all cases fall through to the shared raise below.
         /// </summary>
         public void RequestDekstopCaptureResponseNotification(ProtoBuf.Message.RequestDesktopCaptureResponse.RequestDesktopCaptureResult result)
         {
@@ -167,12 +166,9 @@ namespace MelviNor.Client.Desktop.Application.Model
             {
                 case ProtoBuf.Message.RequestDesktopCaptureResponse.RequestDesktopCaptureResult.Success:
                     break;
-                case ProtoBuf.Message.RequestDesktopCaptureResponse.RequestDesktopCaptureResult.Failed:
+                case ProtoBuf.Message.RequestDesktopCaptureResponse.RequestDesktopCaptureResult.Unknown:
                     break;
-                case ProtoBuf.Message.RequestDesktopCaptureResponse.RequestDesktopCaptureResult.NoFacilitatorPresent:
-                    EventHandlerHelper.RaiseEvent(RemoteDesktopCaptureNotificationMessage, this, ProtoBuf.Message.RequestDesktopCaptureResponse.RequestDesktopCaptureResult.NoFacilitatorPresent);
-                    return;
-                case ProtoBuf.Message.RequestDesktopCaptureResponse.RequestDesktopCaptureResult.Unauthorized:
+                case ProtoBuf.Message.RequestDesktopCaptureResponse.RequestDesktopCaptureResult.NoRights:
                     break;
             }
             EventHandlerHelper.RaiseEvent(RemoteDesktopCaptureNotificationMessage, this, result);
@@ -184,7 +180,7 @@ namespace MelviNor.Client.Desktop.Application.Model
         /// </summary>
         public void ShowRemoteDesktopCaptureFailedMessage()
         {
-            EventHandlerHelper.RaiseEvent(RemoteDesktopCaptureResultNotificationMessage, this, new DesktopCaptureResultNotificationEventArgs(Guid.Empty, Guid.Empty, ProtoBuf.Message.DesktopCaptureNotificationResult.Failed));
+            EventHandlerHelper.RaiseEvent(RemoteDesktopCaptureResultNotificationMessage, this, new DesktopCaptureResultNotificationEventArgs(Guid.Empty, Guid.Empty, ProtoBuf.Message.DesktopCaptureNotificationResult.DesktopCaptureFailed));
         }
 
         /// <summary>
@@ -213,9 +209,9 @@ namespace MelviNor.Client.Desktop.Application.Model
                     desktopCount = paths.Count;
                     RemoteDesktopCaptureRequester = new RemoteDesktopCaptureRequester();
                     RemoteDesktopCaptureRequester.RequesterParticipant = requestorParticipant;
-                    // The requester record is created pessimistically as FailedWhileCapturing.
+                    // The requester record is created pessimistically as DesktopCaptureFailed.
                     // Only a successful upload below changes it to Success.
-                    RemoteDesktopCaptureRequester.DesktopCaptureResult = ProtoBuf.Message.DesktopCaptureNotificationResult.FailedWhileCapturing;
+                    RemoteDesktopCaptureRequester.DesktopCaptureResult = ProtoBuf.Message.DesktopCaptureNotificationResult.DesktopCaptureFailed;
                     if (paths == null)
                     {
                         RaiseDesktopCaptureResultFailedNotification(0, 0);
@@ -355,7 +351,7 @@ namespace MelviNor.Client.Desktop.Application.Model
 
         /// <summary>
         /// Sends the failure reply. Any failed upload upgrades the result to
-        /// PartiallyFailedWhileCapturing. When none failed, the result stays as set earlier.
+        /// UploadFailed. When none failed, the result stays as set earlier.
         /// </summary>
         public async void RaiseDesktopCaptureResultFailedNotification(int failedUpload, int desktopCount)
         {
@@ -364,7 +360,7 @@ namespace MelviNor.Client.Desktop.Application.Model
             IsCurrentlyRemotelyDesktopCapture = false;
             if (failedUpload > 0)
             {
-                RemoteDesktopCaptureRequester.DesktopCaptureResult = ProtoBuf.Message.DesktopCaptureNotificationResult.PartiallyFailedWhileCapturing;
+                RemoteDesktopCaptureRequester.DesktopCaptureResult = ProtoBuf.Message.DesktopCaptureNotificationResult.UploadFailed;
             }
             await MCClient.DesktopCaptureResultAsync(RemoteDesktopCaptureRequester.RequesterParticipant.ParticipantId, RemoteDesktopCaptureRequester.MainDesktopCapturedGuid, RemoteDesktopCaptureRequester.DesktopCaptureResult);
             EnableDesktopCaptureForRequestedParticipant(RemoteDesktopCaptureRequester.RequesterParticipant.ParticipantId);
@@ -630,7 +626,7 @@ namespace MelviNor.Client.Desktop.Application.Model
             this.localRecordStatus = localRecordStatus;
             this.localVideoRecordSetting = localVideoRecordSetting;
             // Any status other than None counts as recording, for any user.
-            IsLocalRecording = (localRecordStatus != ProtoBuf.Message.LocalRecordStatus.None);
+            IsLocalRecording = (localRecordStatus != ProtoBuf.Message.LocalRecordStatus.Stopped);
 
             App.logger.InfoFormat($"InitLocalRecord, setting: {localRecordSetting}, status: {localRecordStatus}, IsLocalRecording: {IsLocalRecording}, isReconnect: {isReconnect}, IsUserLocalRecording: {IsUserLocalRecording}, videoRecordSetting: {localVideoRecordSetting}");
 
@@ -679,7 +675,7 @@ namespace MelviNor.Client.Desktop.Application.Model
         private void Mc_LocalRecordStatusNotificationReceived(object sender, LocalRecordStatusNotificationEventArgs args)
         {
             localRecordStatus = args.LocalRecordStatus;
-            IsLocalRecording = (localRecordStatus != ProtoBuf.Message.LocalRecordStatus.None);
+            IsLocalRecording = (localRecordStatus != ProtoBuf.Message.LocalRecordStatus.Stopped);
             App.logger.InfoFormat($"LocalRecordStatusNotificationReceived LocalRecordStatus: {args.LocalRecordStatus.ToString()}");
             EventHandlerHelper.RaiseEvent(LocalRecordStatusNotificationReceived, this, args);
         }

@@ -28,6 +28,7 @@ using TOZoomCanvas.Utilities;
 using Application = System.Windows.Application;
 using log4net;
 using MelviNor.Client.Desktop.Application.ViewModel;
+using EventHandlerHelper = MelviNor.Client.Utilities.EventHandlerHelper;
 
 namespace MelviNor.Client.Desktop.Application.Model
 {

@@ -22,6 +22,7 @@ using ProtoBuf.Message;
 using VideoInformation;
 using System.Windows.Controls;
 using System.Windows.Forms;
+using SystemNotificationType = MelviNor.Client.MeetingController.Data.SystemNotificationType;
 
 namespace MelviNor.Client.Desktop.Application.Model
 {
@@ -172,7 +173,7 @@ namespace MelviNor.Client.Desktop.Application.Model
 
             // The client is disconnected only over an IPC connection, and only after the user has
             // seen the message.
-            if (MCClient != null && repository.ConfigModel.MCConnectionType == MCConnectionType.IPC)
+            if (MCClient != null && repository.ConfigModel.MCConnectionType == MCConnectionType.TCP)
             {
                 MCClient.Disconnect();
             }
@@ -229,7 +230,7 @@ namespace MelviNor.Client.Desktop.Application.Model
             {
                 MCClient.EndMeeting(isDeleteData, isObsoleteData);
 
-                if (repository.ConfigModel.MCConnectionType == MCConnectionType.IPC)
+                if (repository.ConfigModel.MCConnectionType == MCConnectionType.TCP)
                 {
                     MCClient.Disconnect();
                 }
@@ -244,7 +245,7 @@ namespace MelviNor.Client.Desktop.Application.Model
                 {
                     // Only a full-text insert is logged: position 0 with both versions at 0. The
                     // log records the text length, not the text itself.
-                    if (o.InsertOperation != null && o.Type == TextOperation.OperationType.Insert && o.InsertOperation.Position == 0 && message.LocalVersion == 0 && message.RemoveVersion == 0)
+                    if (o.InsertOperation != null && o.Type == TextOperation.OperationType.TextInsert && o.InsertOperation.Position == 0 && message.LocalVersion == 0 && message.RemoveVersion == 0)
                     {
                         if (o.InsertOperation.Text != null)
                             logger.Debug(string.Format("OnTextOperationMessageReceived InsertText TextId={0} Text.Length={1}", message.TextId.ToGuid(), o.InsertOperation.Text.Length));

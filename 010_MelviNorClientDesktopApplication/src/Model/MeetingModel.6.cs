@@ -28,6 +28,12 @@ using MelviNor.Client.Utilities;
 using VideoInformation;
 using Xceed.Wpf.Toolkit;
 using MessageBox = System.Windows.MessageBox;
+using Note = MelviNor.Client.Desktop.Application.Model.Data.Note;
+using NoteItem = MelviNor.Client.Desktop.Application.Model.Data.NoteItem;
+using NotePage = MelviNor.Client.Desktop.Application.Model.Data.NotePage;
+using NoteTextItem = MelviNor.Client.Desktop.Application.Model.Data.NoteTextItem;
+using Color = System.Windows.Media.Color;
+using AddNoteResult = MelviNor.Client.MeetingController.Data.AddNoteResult;
 
 namespace MelviNor.Client.Desktop.Application.Model
 {
@@ -206,7 +212,7 @@ namespace MelviNor.Client.Desktop.Application.Model
             {
                 EventHandlerHelper.RaiseEvent(PhotoShootFailedNotification, this, PhotoShootOperationResultFailed.CameraOff);
             }
-            else if (e.OperationResult == PhotoshootNotificationResult.NoPrivilege)
+            else if (e.OperationResult == PhotoshootNotificationResult.NoUploadPrivilege)
             {
                 EventHandlerHelper.RaiseEvent(PhotoShootFailedNotification, this, PhotoShootOperationResultFailed.NoUploadPrivilege);
             }
@@ -214,11 +220,11 @@ namespace MelviNor.Client.Desktop.Application.Model
             {
                 EventHandlerHelper.RaiseEvent(PhotoShootFailedNotification, this, PhotoShootOperationResultFailed.OtherUploading);
             }
-            else if (e.OperationResult == PhotoshootNotificationResult.Failed)
+            else if (e.OperationResult == PhotoshootNotificationResult.UploadFailed)
             {
                 EventHandlerHelper.RaiseEvent(PhotoShootFailedNotification, this, PhotoShootOperationResultFailed.UploadFailed);
             }
-            else if (e.OperationResult == PhotoshootNotificationResult.NotConferencing)
+            else if (e.OperationResult == PhotoshootNotificationResult.NotJoinConferencing)
             {
                 EventHandlerHelper.RaiseEvent(PhotoShootFailedNotification, this, PhotoShootOperationResultFailed.NotJoinConferencing);
             }

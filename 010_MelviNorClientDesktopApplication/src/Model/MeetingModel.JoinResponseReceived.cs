@@ -13,6 +13,8 @@ using MelviNor.Client.MeetingController.Helper;
 using MelviNor.Client.TOZoomTile;
 using MelviNor.Client.TOZoomTile.Models;
 using MelviNor.Client.Utilities;
+using Participant = ProtoBuf.Message.Participant;
+using UserType = ProtoBuf.Message.UserType;
 
 namespace MelviNor.Client.Desktop.Application.Model;
 
@@ -59,7 +61,7 @@ internal partial class MeetingModel
 
     Task JoinResponseReceived(JoinResponseData responseData, bool isReconnect = false)
     {
-        var ts = new TaskCompletionSource();
+        var ts = new TaskCompletionSource<bool>();
         // All model and collection updates run on the UI dispatcher because the bound collections
         // belong to WPF; the returned task completes only after the whole block has run.
         System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
@@ -353,7 +355,7 @@ internal partial class MeetingModel
                 // The task is completed in finally, so callers awaiting the join never hang even
                 // when a step above throws; an exception is logged rather than surfaced to the
                 // caller.
-                ts.TrySetResult();
+                ts.TrySetResult(true);
             }
         }));
 
@@ -395,7 +397,7 @@ internal partial class MeetingModel
             // Participants of other user types are skipped.
             switch (p.UserType)
             {
-                case UserType.User:
+                case UserType.Normal:
                     // TV conference endpoints are never taken as Self.
                     if (p.IsTVConference)
                     {
@@ -460,7 +462,7 @@ internal partial class MeetingModel
         {
             // Only listed users are marked present; participants missing from the list keep their
             // earlier flags.
-            case QUATELIOControl.Model.QUATELIOEventType.ACTIVE_USER_LIST:
+            case QUATELIOControl.Model.QUATELIOEventType.QUATELIO_EVENT_ACTIVEUSERLIST:
                 var userList = (QUATELIOControl.Model.QUATELIOMessageActiveUserList)e.voicemeetingMessage;
                 foreach (var uctMember in participants)
                 {
@@ -475,7 +477,7 @@ internal partial class MeetingModel
                     }
                 }
                 break;
-            case QUATELIOControl.Model.QUATELIOEventType.USER_JOIN:
+            case QUATELIOControl.Model.QUATELIOEventType.QUATELIO_EVENT_CONFBRIDGEJOIN:
                 var joinUser = (QUATELIOControl.Model.QUATELIOMessageConfbridgeJoin)e.voicemeetingMessage;
                 foreach (var uctMember in participants)
                 {
@@ -486,7 +488,7 @@ internal partial class MeetingModel
                     }
                 }
                 break;
-            case QUATELIOControl.Model.QUATELIOEventType.USER_LEAVE:
+            case QUATELIOControl.Model.QUATELIOEventType.QUATELIO_EVENT_CONFBRIDGELEAVE:
                 var leaveUser = (QUATELIOControl.Model.QUATELIOMessageConfbridgeLeave)e.voicemeetingMessage;
                 foreach (var uctMember in participants)
                 {
@@ -499,7 +501,7 @@ internal partial class MeetingModel
                 }
                 break;
 
-            case QUATELIOControl.Model.QUATELIOEventType.USER_TALKING:
+            case QUATELIOControl.Model.QUATELIOEventType.QUATELIO_EVENT_CONFBRIDGETALKING:
                 var talingUser = (QUATELIOControl.Model.QUATELIOMessageConfbridgeTalking)e.voicemeetingMessage;
                 foreach (var uctMember in participants)
                 {
@@ -516,10 +518,6 @@ internal partial class MeetingModel
                         break;
                     }
                 }
-                break;
-            case QUATELIOControl.Model.QUATELIOEventType.BACK_TO_BRIDGE:
-            case QUATELIOControl.Model.QUATELIOEventType.LEAVE_BRIDGE:
-            case QUATELIOControl.Model.QUATELIOEventType.BROADCAST_RESULT:
                 break;
         }
     }

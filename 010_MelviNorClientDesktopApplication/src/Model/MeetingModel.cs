@@ -147,7 +147,7 @@ namespace MelviNor.Client.Desktop.Application.Model
                 // "Review_Share_Note".
                 note.Name = DesktopSnapShotName + "_Share_Note";
 
-                var noteResp = await apiService.CreateAndAttachNoteToMeeting(MeetingId.ToString(), desktopFile.FileGuid.ToString(), note.Name);
+                var noteResp = await apiService.CreateAndAttachNoteToMeeting(MeetingId.ToString(), desktopFile.FileGuid.ToString(), note.Name, false);
                 if (noteResp.HasError)
                 {
                     App.logger.ErrorFormat("AttachNoteToDesktopImage {0}", Strings.Note_CreateFailed);
@@ -680,13 +680,12 @@ namespace MelviNor.Client.Desktop.Application.Model
                 UpdateVideoAutoSwitchingUI(conferenceData.VideoAutoSwitching);
             }
 
-            // When only the facilitator may chat, a maximized size becomes
-            // FacilitatorMaximizedParticipantMSize. Every other combination uses the server size
-            // unchanged.
-            if (conferenceData.ChatControl == ChatControlType.OnlyFacilitatorIsPermitted
-                && conferenceData.VideoScreenSize == VideoScreenSizeType.MaximizedSize)
+            // When only the facilitator may chat (chat off), the large size becomes the medium
+            // size. Every other combination uses the server size unchanged.
+            if (conferenceData.ChatControl == ChatControlType.Off
+                && conferenceData.VideoScreenSize == VideoScreenSizeType.Large)
             {
-                InitialVideoScreenSize = VideoScreenSizeType.FacilitatorMaximizedParticipantMSize;
+                InitialVideoScreenSize = VideoScreenSizeType.Medium;
             }
             else
             {
@@ -732,7 +731,7 @@ namespace MelviNor.Client.Desktop.Application.Model
         {
             switch (e.ConferenceJoinControl)
             {
-                case ConferenceJoinControlType.RequestAllowed:
+                case ConferenceJoinControlType.Join:
                     if (Conferencetype == ConferenceType.NoCTI) return;
                     System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
@@ -740,7 +739,7 @@ namespace MelviNor.Client.Desktop.Application.Model
                     }));
                     break;
 
-                case ConferenceJoinControlType.LeaveRequested:
+                case ConferenceJoinControlType.Leave:
                     if (Conferencetype == ConferenceType.NoCTI) return;
                     System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {

@@ -14,9 +14,14 @@ namespace MelviNor.Client.Desktop.Application.Model.Repository
     public enum MeetingStatusType
     {
         None,
+        Opened,
+        NotStarted,
         Joining,
         Joined,
         Started,
+        StandByPresenter,
+        Presenter,
+        EditWBMaterial,
         Leaving,
         /// <summary>
         /// Ended is last.

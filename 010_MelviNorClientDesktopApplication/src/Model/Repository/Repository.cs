@@ -23,6 +23,7 @@ using System.Globalization;
 using System.Threading.Tasks;
 using MelviNor.Client.Desktop.Application.ViewModel.NotifyMessages;
 using MelviNor.Client.Desktop.Application.HLSPlayer;
+using MelviNor.Utilities.Runner;
 
 namespace MelviNor.Client.Desktop.Application.Model.Repository
 {
