@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using MelviNor.Client.Desktop.Application.Model.Data;
+using MelviNor.Client.Desktop.Application.Model.State;
 using MelviNor.Client.Desktop.Application.Model.State.PartcipantMode;
 using MelviNor.Client.Desktop.Application.Resources;
 using MelviNor.Client.MeetingController.EventArguments;

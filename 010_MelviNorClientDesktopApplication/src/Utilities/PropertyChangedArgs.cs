@@ -1,6 +1,6 @@
 using System;
 
-namespace MelviNor.Client.Desktop.Application.ViewModel
+namespace MelviNor.Client.Utilities
 {
     /// <summary>
     /// A value that changed from OldValue to NewValue, with State telling how the change came
