@@ -590,7 +590,7 @@ namespace MelviNor.Client.Desktop.Application.Model
 
             // Without an active conference there is nothing to leave. The new flag is still stored
             // and announced.
-            if (Conferencetype == Conference.None)
+            if (Conferencetype == ConferenceType.Unknown)
                 return;
 
             if (UseConferencingInMultipleJoin)
