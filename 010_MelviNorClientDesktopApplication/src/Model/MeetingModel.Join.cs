@@ -400,7 +400,8 @@ namespace MelviNor.Client.Desktop.Application.Model
                 DirectNominatePresenter(e.PresenterId, e.PresenterClientId);
                 MeetingStatus = MeetingStatusType.Started;
                 ChangeToNormalMode();
-                if (e.Navigation != null)
+                // The presenter leads the navigation itself; the others go where it starts.
+                if (e.Navigation != null && !ParticipantMode.CanNavigate)
                 {
                     OnNavigateNotificationReceived(e.Navigation);
                 }
