@@ -347,11 +347,11 @@ namespace MelviNor.Client.Desktop.Application.Model
         }
 
         /// <summary>
-        /// Tells the view that everyone was muted; true when the local participant did it.
+        /// Tells the view that everyone's microphone was muted.
         /// </summary>
         public void ShowMuteAllNotification()
         {
-            EventHandlerHelper.RaiseEvent(MuteAllNotification, this, ParticipantMode.CanMuteAll);
+            EventHandlerHelper.RaiseEvent(MuteAllNotification, this, true);
         }
 
         public void ShowSetProfilePictureFailedNotification()
