@@ -124,7 +124,7 @@ namespace MelviNor.Client.Desktop.Application.Model
         /// Both thresholds must lie in [0, 1]; otherwise only a warning is logged and false is
         /// returned. The App-level values change only when the engine accepts the mask.
         /// </summary>
-        public static bool ApplyBgMaskingParams(bool enable, float thresholdForCam, float thresholdForMask, string color, TOVMLinphoneCoreType lcType = TOVMLinphoneCoreType.MAIN)
+        public static bool ApplyBgMaskingParams(bool enable, float thresholdForCam, float thresholdForMask, string color, TOVMLinphoneCoreType lcType = TOVMLinphoneCoreType.TOVM_LINPHONE_CORE_TYPE_MAIN)
         {
             bool ret = false;
 

@@ -230,7 +230,7 @@ internal partial class MeetingModel
                             // joined yet.
                             if (UseConferencingInMultipleJoin && responseData.ConferenceData.IsRequestOn &&
                                 !responseData.ConferenceData.VideoAutoJoin &&
-                                VoiceControlModel.VoicePanelStatus == VoicePanelStatusType.vNotJoined)
+                                VoiceControlModel.VoicePanelStatus == VoicePanelStatusType.vEnded)
                             {
                                 VoiceControlModel.VoicePanelStatus = VoicePanelStatusType.vConfirm;
                             }

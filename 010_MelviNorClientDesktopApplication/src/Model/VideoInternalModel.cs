@@ -102,7 +102,7 @@ namespace MelviNor.Client.Desktop.Application.Model
                         //so add refresh here
                         RefreshAbsLocateWindow();
                     }
-                    else if (voiceControlModel.VoicePanelStatus == VoicePanelStatusType.vStop)
+                    else if (voiceControlModel.VoicePanelStatus == VoicePanelStatusType.vEnded)
                     {
                         StopRenderThread();
                         this.voiceControlViewModel.PanelWidth = 0.0;
@@ -703,7 +703,7 @@ namespace MelviNor.Client.Desktop.Application.Model
         /// </summary>
         private void DecideVideoSortType()
         {
-            if (voiceControlModel.VideoControlMode == VideoControlMode.Speaking)
+            if (voiceControlModel.VideoControlMode == VideoControlMode.FollowTalkerMode)
             {
                 if (currentFavoriteVideo != null && currentFavoriteVideo.UserGuid != Guid.Empty)
                 {
@@ -714,7 +714,7 @@ namespace MelviNor.Client.Desktop.Application.Model
                     SortVideoListFromChannelID();
                 }
             }
-            else if (this.voiceControlViewModel.LayoutChangeButtonViewModel.CurrentLayoutType == LayoutType.Normal)
+            else if (this.voiceControlViewModel.LayoutChangeButtonViewModel.CurrentLayoutType == LayoutType.EqualSizeRegion)
             {
                 SortVideoListFromChannelID();
             }
@@ -1531,7 +1531,7 @@ namespace MelviNor.Client.Desktop.Application.Model
                                 && videoViewModels.ImageVisibility == Visibility.Visible)
                             {
                                 var VideoListDisplayCount = RefreshVideoDisplayCount();
-                                if (this.voiceControlModel.VideoControlMode == VideoControlMode.Speaking)
+                                if (this.voiceControlModel.VideoControlMode == VideoControlMode.FollowTalkerMode)
                                 {
                                     // In Speaking mode, a tile with an empty user Guid is hidden,
                                     // or marked as having no stream, instead of being stepped
@@ -1764,7 +1764,7 @@ namespace MelviNor.Client.Desktop.Application.Model
                 if (voiceControlModel != null
                     && voiceControlModel.VoicePanelStatus == VoicePanelStatusType.vStarted
                     && voiceControlViewModel.LayoutChangeButtonViewModel.CurrentLayoutType == LayoutType.LargerSizeRegion
-                    && voiceControlModel.VideoControlMode == VideoControlMode.VoiceActivated
+                    && voiceControlModel.VideoControlMode == VideoControlMode.FollowTalkerMode
                     && currentFavoriteVideo != null
                     && currentFavoriteVideo.UserGuid == Guid.Empty)
                 {

@@ -192,7 +192,7 @@ namespace MelviNor.Client.Desktop.Application.View
                     // becomes 0x21 bailarge.
                     mode = (VC_mode)(((int)mode & 0xF0) | 0x1);
                     break;
-                case MelviNor.Client.Desktop.Application.Model.Agent.SelfViewStatus.Hide:
+                case MelviNor.Client.Desktop.Application.Model.Agent.SelfViewStatus.Off:
                 default:
                     // Any status other than Small or Large, including an unknown one, is treated
                     // as hidden and sets the size nibble to 2, e.g. 0x40 becomes 0x42.

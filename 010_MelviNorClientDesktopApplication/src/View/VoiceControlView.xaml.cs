@@ -584,7 +584,7 @@ namespace MelviNor.Client.Desktop.Application.View
             {
                 VoiceControlViewModel dataContext = this.voiceControlViewModel = (VoiceControlViewModel)this.DataContext;
 
-                if (dataContext != null && dataContext.ScreenChangeButtonViewModel.CurrentScreenType != SCREEN_MODE.sm_none)
+                if (dataContext != null && dataContext.ScreenChangeButtonViewModel.CurrentScreenType != VPanelSizeType.MenuOnly)
                 {
                     double viewPortWidth = ImageView.ActualWidth - VIEW_MARGIN;
                     double viewPortHeight = ImageView.ActualHeight - VIEW_MARGIN;

@@ -817,7 +817,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Window
             }
 
             // After the meeting ends, the preview takes back the camera it shared.
-            if (this.VoiceControlModel.VoicePanelStatus == VoicePanelStatusType.vStopped)
+            if (this.VoiceControlModel.VoicePanelStatus == VoicePanelStatusType.vEnded)
             {
                 this.VDTControlModel.ResetVideoDevice(this.CreateVDTSettingArgs());
             }
