@@ -103,14 +103,11 @@ namespace MelviNor.Client.Desktop.Application.Model
         private ILocalRecordController localRecordController;
         private IWV2AudioRecordingController wv2AudioRecordingController;
         private Func<ManualSettingInfoArgs> proxyFunction;
-        private AppShareNoteListener appShareNoteListener;
-        private AppShareNoteInfo appShareNoteInfo;
 
         private bool isEngineCreated;
         private bool isLeaving;
         private bool isExtWindowClosing;
         private bool isTurnedMicOnByUser;
-        private bool isRequestOn;
 
         private VoicePanelStatusType voicePanelStatus = VoicePanelStatusType.vEnded;
         private bool isMicOn;
@@ -129,7 +126,6 @@ namespace MelviNor.Client.Desktop.Application.Model
         private int renderTimerInterval;
         private int drawingVideoPanelFrequency;
         private VPanelSizeType currentVideoPanelSize = VPanelSizeType.AutoHide;
-        private int receiveVideoCount;
 
         #region Events
 
@@ -342,6 +338,19 @@ namespace MelviNor.Client.Desktop.Application.Model
         }
 
         /// <summary>
+        /// The facilitator asks the participants to join the conference.
+        /// </summary>
+        public bool IsRequestOn { get; private set; }
+
+        /// <summary>
+        /// The annotation of the share this client watches, and where its events go; null while
+        /// there is none.
+        /// </summary>
+        public AppShareNoteInfo AppShareNoteInfo { get; private set; }
+
+        public AppShareNoteListener AppShareNoteListener { get; private set; }
+
+        /// <summary>
         /// Whether this client joins the conference as soon as the meeting starts.
         /// </summary>
         public bool VideoAutoJoin { get; private set; }
@@ -409,7 +418,7 @@ namespace MelviNor.Client.Desktop.Application.Model
         {
             get
             {
-                return IsShareOn && !IsAppShareHost && appShareNoteInfo != null
+                return IsShareOn && !IsAppShareHost && AppShareNoteInfo != null
                     && voiceEventListener != null && voiceEventListener.CanReceiverDisplayToolbar;
             }
         }
@@ -514,7 +523,7 @@ namespace MelviNor.Client.Desktop.Application.Model
                 return;
             }
 
-            isRequestOn = conference.IsRequestOn;
+            IsRequestOn = conference.IsRequestOn;
             if (conference.IsMutedByDefault && VoicePanelStatus != VoicePanelStatusType.vStarted)
             {
                 IsMicOn = false;
@@ -609,7 +618,7 @@ namespace MelviNor.Client.Desktop.Application.Model
         {
             RunOnUiThread(() =>
             {
-                this.isRequestOn = isRequestOn;
+                IsRequestOn = isRequestOn;
                 if (isRequestOn && VoicePanelStatus == VoicePanelStatusType.vEnded)
                 {
                     VoicePanelStatus = VoicePanelStatusType.vConfirm;
@@ -863,17 +872,33 @@ namespace MelviNor.Client.Desktop.Application.Model
         }
 
         /// <summary>
-        /// Device errors are shown to the user; the other events are only logged.
+        /// Device errors are shown to the user; the other events are only logged. A microphone
+        /// the system refuses turns the microphone off, and is reported only when the user had
+        /// just turned it on (once it opened, a later refusal is reported again).
         /// </summary>
         private void VoiceMeeting_CommonEvent(VoiceMeetingCommonEvent commonEvent)
         {
             logger.InfoFormat("VoiceMeeting common event: {0}", commonEvent);
+            if (commonEvent == VoiceMeetingCommonEvent.LinphoneWasapiCaptureInterfaceInitialized)
+            {
+                isTurnedMicOnByUser = false;
+                return;
+            }
+
             var code = VoiceDeviceProviderStatusCode.FromCommonEvent(commonEvent);
             if (code == null)
             {
                 return;
             }
 
+            if (commonEvent == VoiceMeetingCommonEvent.LinphoneWasapiMicrophoneAccessDeny)
+            {
+                RunOnUiThread(() => IsMicOn = false);
+                if (!isTurnedMicOnByUser)
+                {
+                    return;
+                }
+            }
             LinphoneErrorMessageNotification.RaiseEvent(this, new LinphoneErrorMessageNotificationEventArgs(code.Value, VoiceDeviceProviderStatusCode.MessageOf(commonEvent)));
         }
 
@@ -883,12 +908,18 @@ namespace MelviNor.Client.Desktop.Application.Model
         }
 
         /// <summary>
-        /// Ends the conference when the view's external window closes with the meeting, and takes
-        /// it back when that close was cancelled.
+        /// The main window is closing (true), or its closing was cancelled (false); the external
+        /// video window closes with it.
         /// </summary>
         public void RaisesExtWindowClose(bool isClosing)
         {
-            isExtWindowClosing = isClosing;
+            IsExtWindowClosing = isClosing;
+        }
+
+        public bool IsExtWindowClosing
+        {
+            get { return isExtWindowClosing; }
+            private set { SetProperty(ref isExtWindowClosing, value); }
         }
 
         /// <summary>
@@ -904,7 +935,8 @@ namespace MelviNor.Client.Desktop.Application.Model
         #region Audio
 
         /// <summary>
-        /// Records that the user, not a rule, switched the microphone.
+        /// Records that the user, not a rule, switched the microphone (on: a refusal of the
+        /// microphone is then reported to the user).
         /// </summary>
         public void SetIsTurnedMicOnByUser()
         {
@@ -917,10 +949,6 @@ namespace MelviNor.Client.Desktop.Application.Model
         public void DoSetMicMute()
         {
             voiceMeeting.SetMicMute(!IsMicOn);
-            if (isTurnedMicOnByUser != IsMicOn)
-            {
-                isTurnedMicOnByUser = false;
-            }
             bool micOn = IsMicOn;
             PublishSelfState(async () => (await meetingControllerClient.SetMicrophoneMuteRequestAsync(SelfParticipantId(), micOn)).IsSuccessful,
                              micOn == serverMicOn, Strings.FailedChangeMicMute, "/MelviNor;component/Resources/mic_off.png");
@@ -1189,7 +1217,6 @@ namespace MelviNor.Client.Desktop.Application.Model
 
             lock (subVideoLock)
             {
-                receiveVideoCount = count;
                 int subCount = Math.Max(0, count - 1);
                 for (int index = 0; index < subCount; index++)
                 {
@@ -1550,15 +1577,15 @@ namespace MelviNor.Client.Desktop.Application.Model
         /// </summary>
         public void InitAppShareNote(AppShareNoteListener listener, AppShareNoteInfo info)
         {
-            appShareNoteListener = listener;
-            appShareNoteInfo = info;
+            AppShareNoteListener = listener;
+            AppShareNoteInfo = info;
             OnPropertyChanged("ToDisplayReceiverAppShareToolbar");
         }
 
         public void ClearAppShareNote()
         {
-            appShareNoteListener = null;
-            appShareNoteInfo = null;
+            AppShareNoteListener = null;
+            AppShareNoteInfo = null;
             IsAppShareNoteToolbarShown = false;
             OnPropertyChanged("ToDisplayReceiverAppShareToolbar");
         }

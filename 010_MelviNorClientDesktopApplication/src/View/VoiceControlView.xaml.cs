@@ -306,7 +306,7 @@ namespace MelviNor.Client.Desktop.Application.View
             {
                 if (voiceControlViewModel.VideoPanelPositionType.Equals(VideoPanelPositionType.Floating))
                 {
-                    if(currentElementMouseDirectlyOver != null && TreeHelper.TryFindParent<SettingView>(currentElementMouseDirectlyOver) != null)
+                    if(currentElementMouseDirectlyOver != null && System.Linq.Enumerable.FirstOrDefault(MelviNor.Client.UIFramework.Helper.ViewHelper.GetParent<SettingView>(currentElementMouseDirectlyOver)) != null)
                     {
                         App.logger.InfoFormat($"VoiceControlView: MouseLeave: Mouse.DirectlyOver SettingViewControl");
                         return;

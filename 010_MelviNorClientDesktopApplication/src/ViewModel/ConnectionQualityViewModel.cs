@@ -181,11 +181,11 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                         case ConnectionQuality.Poor:
                             {
                                 FirstSignal = IndicatorColorType.Red;
-                                SecondSignal = IndicatorColorType.Disable;
-                                ThirdSignal = IndicatorColorType.Disable;
-                                FourthSignal = IndicatorColorType.Disable;
-                                FifthSignal = IndicatorColorType.Disable;
-                                SixthSignal = IndicatorColorType.Disable;
+                                SecondSignal = IndicatorColorType.Gray;
+                                ThirdSignal = IndicatorColorType.Gray;
+                                FourthSignal = IndicatorColorType.Gray;
+                                FifthSignal = IndicatorColorType.Gray;
+                                SixthSignal = IndicatorColorType.Gray;
                                 break;
                             }
                         // None lights the first three bars in yellow and disables the rest.
@@ -194,9 +194,9 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                                 FirstSignal = IndicatorColorType.Yellow;
                                 SecondSignal = IndicatorColorType.Yellow;
                                 ThirdSignal = IndicatorColorType.Yellow;
-                                FourthSignal = IndicatorColorType.Disable;
-                                FifthSignal = IndicatorColorType.Disable;
-                                SixthSignal = IndicatorColorType.Disable;
+                                FourthSignal = IndicatorColorType.Gray;
+                                FifthSignal = IndicatorColorType.Gray;
+                                SixthSignal = IndicatorColorType.Gray;
                                 break;
                             }
                     }

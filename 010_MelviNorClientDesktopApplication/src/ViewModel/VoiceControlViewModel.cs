@@ -625,6 +625,10 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 
         private void VoiceControlModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
+            if (e.PropertyName == "IsExtWindowClosing" && VoiceControlModel.IsExtWindowClosing)
+            {
+                IsExtWindowOn = false;
+            }
             if (e.PropertyName != "VoicePanelStatus")
             {
                 return;
