@@ -42,6 +42,7 @@ namespace MelviNor.Client.Desktop.Application.Model
             this.repository = repository;
             this.apiService = repository.ApiService;
             this.VoiceControlModel = voiceControlModel;
+            voiceControlModel.SetVoiceEventListener(this);
             this.notePageItemsEditListener = notePageItemsEditListener;
             this.Participants = new ObservableCollection<ParticipantBase>();
             this.Files = new InterObservable<FileBase>();
