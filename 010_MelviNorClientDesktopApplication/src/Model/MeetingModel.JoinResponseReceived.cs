@@ -225,7 +225,7 @@ internal partial class MeetingModel
                         OnDocumentNavigationChanged(displayFile, navigation.PageId.ToGuid(), navigation.ViewBox.ToRect(), navigation.FreezePane.ToNullableRect());
                         // The video config request is started but not awaited; the join continues
                         // without its result.
-                        this.VoiceControlModel.VideoConfigModel.GetVideoConfig().ConfigureAwait(false);
+                        this.VoiceControlModel.VideoConfigModel.GetVideoConfig();
                         
                             // Ask the user to confirm joining audio only for a multiple-join
                             // client, when requests are on, auto-join is off and audio is not
