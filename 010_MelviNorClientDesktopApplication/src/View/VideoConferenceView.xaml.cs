@@ -52,7 +52,7 @@ namespace MelviNor.Client.Desktop.Application.View
         }
 
         WindowState oWinstate;
-        private Window Oya;
+        private System.Windows.Window Oya;
         WindowState prevWindowState = WindowState.Normal;
         VC_mode mode = VC_mode.normalsmall;
 
@@ -63,7 +63,7 @@ namespace MelviNor.Client.Desktop.Application.View
         private IntPtr _hwnd = IntPtr.Zero;
         private string VideoImageListControlName= "ContentControlVideoImageList";
 
-        public VideoConferenceView(Window oya)
+        public VideoConferenceView(System.Windows.Window oya)
         {
             Oya = oya;
             InitializeComponent();
@@ -192,7 +192,7 @@ namespace MelviNor.Client.Desktop.Application.View
                     // becomes 0x21 bailarge.
                     mode = (VC_mode)(((int)mode & 0xF0) | 0x1);
                     break;
-                case MelviNor.Client.Desktop.Application.Model.Agent.SelfViewStatus.Hide:
+                case MelviNor.Client.Desktop.Application.Model.Agent.SelfViewStatus.Off:
                 default:
                     // Any status other than Small or Large, including an unknown one, is treated
                     // as hidden and sets the size nibble to 2, e.g. 0x40 becomes 0x42.

@@ -306,7 +306,7 @@ namespace MelviNor.Client.Desktop.Application.View
             {
                 if (voiceControlViewModel.VideoPanelPositionType.Equals(VideoPanelPositionType.Floating))
                 {
-                    if(currentElementMouseDirectlyOver != null && TreeHelper.TryFindParent<SettingView>(currentElementMouseDirectlyOver) != null)
+                    if(currentElementMouseDirectlyOver != null && System.Linq.Enumerable.FirstOrDefault(MelviNor.Client.UIFramework.Helper.ViewHelper.GetParent<SettingView>(currentElementMouseDirectlyOver)) != null)
                     {
                         App.logger.InfoFormat($"VoiceControlView: MouseLeave: Mouse.DirectlyOver SettingViewControl");
                         return;
@@ -584,7 +584,7 @@ namespace MelviNor.Client.Desktop.Application.View
             {
                 VoiceControlViewModel dataContext = this.voiceControlViewModel = (VoiceControlViewModel)this.DataContext;
 
-                if (dataContext != null && dataContext.ScreenChangeButtonViewModel.CurrentScreenType != SCREEN_MODE.sm_none)
+                if (dataContext != null && dataContext.ScreenChangeButtonViewModel.CurrentScreenType != VPanelSizeType.MenuOnly)
                 {
                     double viewPortWidth = ImageView.ActualWidth - VIEW_MARGIN;
                     double viewPortHeight = ImageView.ActualHeight - VIEW_MARGIN;
