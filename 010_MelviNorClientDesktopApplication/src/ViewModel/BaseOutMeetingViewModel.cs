@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using MelviNor.Client.Desktop.Application.Model;
+using MelviNor.Client.Desktop.Application.Model.Data;
 using MelviNor.Client.UIFramework;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel
@@ -12,10 +13,26 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
     /// several viewers at once. It records which viewer has which file open, so that a viewer
     /// opening a file already open elsewhere reuses its pages instead of loading them again, and
     /// waits for a note save of the other viewer (ResponseReceived) before reading the notes.
+    /// Notes written on its files are created by the screen, in its meeting or room.
     /// </summary>
-    internal abstract class BaseOutMeetingViewModel : ModelBase, ILibraryMeetingOrRoomFileViewController
+    internal abstract class BaseOutMeetingViewModel : ModelBase, ILibraryMeetingOrRoomFileViewController, INoteEventListener
     {
         private readonly object fileViewedLock = new object();
+        private readonly INotePageEventListener notePageEventListener = new DefaultNotePageEventListener();
+
+        /// <summary>
+        /// Outside a meeting a note page's changes go to nobody else.
+        /// </summary>
+        public INotePageEventListener NotePageEventListener
+        {
+            get { return notePageEventListener; }
+        }
+
+        /// <summary>
+        /// Creates the note on the server, attached to this screen's meeting or room, and reports
+        /// whether it could.
+        /// </summary>
+        public abstract void CreateNote(Note note, Action<bool> callBack);
 
         protected List<FileViewList> FileViewedList { get; set; } = new List<FileViewList>();
 

@@ -4,6 +4,7 @@ using MelviNor.Client.UIFramework;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel
 {
+    using Utilities = MelviNor.Client.Utilities;
     internal class ExportEntryViewModel : ModelBase, MelviNor.Client.Utilities.IDeletable
     {
 

@@ -28,6 +28,7 @@ using MelviNor.Client.Utilities;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel
 {
+	using Utilities = MelviNor.Client.Utilities;
 	class MeetingContentViewModel : ModelBase, ISplitViewInMeetingController
 	{
 		private readonly Model.MeetingModel _meetingModel;

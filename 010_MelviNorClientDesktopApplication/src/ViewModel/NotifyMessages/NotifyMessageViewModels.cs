@@ -6,6 +6,7 @@ using System.Windows;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel.NotifyMessages
 {
+    using Utilities = MelviNor.Client.Utilities;
     /// <summary>
     /// Notice for an incoming chat message. Opening it reports which chat to open and where the
     /// clicked control sits, then closes the notice.

@@ -7,6 +7,7 @@ using MelviNor.Client.UIFramework.View.Controls.Dialogs;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel.State
 {
+    using Utilities = MelviNor.Client.Utilities;
     /// <summary>
     /// View model for the change-password form. It validates the three fields, sends the change to
     /// the server, and reports success or cancel through events.
