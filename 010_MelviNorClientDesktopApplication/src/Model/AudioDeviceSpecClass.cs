@@ -33,17 +33,19 @@ namespace MelviNor.Client.Desktop.Application.Model
         public NoiseSuppressionLevel NSLevel;
         public VoicemeetingManaged.BoolPlusSelectable SpeakerAgc;
         public VoicemeetingManaged.BoolPlusSelectable RNNoise;
+        public NoiseFilterType NoiseFilterType;
    
 
         /// <summary>
-        /// Derived only from MicAnalogLevelControl: true gives AnalogAdaptive, false gives Off.
+        /// Derived only from MicAnalogLevelControl: true gives kAdaptiveAnalog, false gives
+        /// kAdaptiveDigital.
         /// </summary>
         public VoicemeetingManaged.AgcMode MicAgcMode
         {
             get
             {
-                if (MicAnalogLevelControl) return VoicemeetingManaged.AgcMode.AnalogAdaptive;
-                else return VoicemeetingManaged.AgcMode.Off;
+                if (MicAnalogLevelControl) return VoicemeetingManaged.AgcMode.kAdaptiveAnalog;
+                else return VoicemeetingManaged.AgcMode.kAdaptiveDigital;
             }
         }
 
@@ -59,7 +61,7 @@ namespace MelviNor.Client.Desktop.Application.Model
         }
 
         /// <summary>
-        /// No and Yes are fixed by the device entry; Selectable defers to the user's saved
+        /// False and True are fixed by the device entry; Selectable defers to the user's saved
         /// SpeakerAgc setting. Any other value reads as off.
         /// </summary>
         public bool SpeakerAgcValue
@@ -68,9 +70,9 @@ namespace MelviNor.Client.Desktop.Application.Model
             {
                 switch (this.SpeakerAgc)
                 {
-                    case VoicemeetingManaged.BoolPlusSelectable.No:
+                    case VoicemeetingManaged.BoolPlusSelectable.False:
                         return false;
-                    case VoicemeetingManaged.BoolPlusSelectable.Yes:
+                    case VoicemeetingManaged.BoolPlusSelectable.True:
                         return true;
                     case VoicemeetingManaged.BoolPlusSelectable.Selectable:
                         return Properties.Settings.Default.SpeakerAgc;
@@ -89,9 +91,9 @@ namespace MelviNor.Client.Desktop.Application.Model
             {
                 switch (this.RNNoise)
                 {
-                    case VoicemeetingManaged.BoolPlusSelectable.No:
+                    case VoicemeetingManaged.BoolPlusSelectable.False:
                         return false;
-                    case VoicemeetingManaged.BoolPlusSelectable.Yes:
+                    case VoicemeetingManaged.BoolPlusSelectable.True:
                         return true;
                     case VoicemeetingManaged.BoolPlusSelectable.Selectable:
                         return Properties.Settings.Default.RNNoise;
@@ -128,9 +130,9 @@ namespace MelviNor.Client.Desktop.Application.Model
             {
                 switch (this.AdjustMicLevel)
                 {
-                    case VoicemeetingManaged.BoolPlusSelectable.No:
+                    case VoicemeetingManaged.BoolPlusSelectable.False:
                         return false;
-                    case VoicemeetingManaged.BoolPlusSelectable.Yes:
+                    case VoicemeetingManaged.BoolPlusSelectable.True:
                         return true;
                     case VoicemeetingManaged.BoolPlusSelectable.Selectable:
                         return Properties.Settings.Default.MicAgc;
@@ -148,7 +150,7 @@ namespace MelviNor.Client.Desktop.Application.Model
         }
 
         /// <summary>
-        /// Reverse mapping: booleans become Yes or No, never Selectable, so a round trip drops any
+        /// Reverse mapping: booleans become True or False, never Selectable, so a round trip drops any
         /// deferral to user settings.
         /// </summary>
         public static AudioDeviceSpec Create(AudioFilterSettings settings)
@@ -156,12 +158,12 @@ namespace MelviNor.Client.Desktop.Application.Model
             var spec = new AudioDeviceSpec
             {
                 EchoCancel = settings.EC,
-                AdjustMicLevel = settings.MicAgc ? BoolPlusSelectable.Yes : BoolPlusSelectable.No,
+                AdjustMicLevel = settings.MicAgc ? BoolPlusSelectable.True : BoolPlusSelectable.False,
                 MicAnalogLevelControl = settings.MicAgc,
                 NSLevel = settings.NS,
                 MicHP = settings.HP,
-                RNNoise = settings.RNNoise ? BoolPlusSelectable.Yes : BoolPlusSelectable.No,
-                SpeakerAgc = settings.SpeakerAgc ? BoolPlusSelectable.Yes : BoolPlusSelectable.No,
+                RNNoise = settings.RNNoise ? BoolPlusSelectable.True : BoolPlusSelectable.False,
+                SpeakerAgc = settings.SpeakerAgc ? BoolPlusSelectable.True : BoolPlusSelectable.False,
             };
             return spec;
         }

@@ -465,7 +465,7 @@ namespace MelviNor.Client.Desktop.Application.Model
                 return;
 
             //開始錄音
-            ChangeECTestStep(ECanTestStep.REC_TESTING);
+            ChangeECTestStep(ECanTestStep.Recording);
             
 
             //ProgressView setting
@@ -482,17 +482,17 @@ namespace MelviNor.Client.Desktop.Application.Model
             if (IsAdjutedVoiceTestingCanceled())
                 return;
 
-            // Waits 300 ms longer than the 10 s countdown, so the engine can report REC_TEST_DONE
+            // Waits 300 ms longer than the 10 s countdown, so the engine can report RecordDone
             // on its own before it is forced below.
-            await Task.Delay(10300); //make sure that step can be changed to REC_TEST_DONE
+            await Task.Delay(10300); //make sure that step can be changed to RecordDone
             if (IsAdjutedVoiceTestingCanceled())
                 return;
 
             // The step is forced only if the engine is still recording. This avoids moving the
             // engine backwards if it has already moved on.
-            if (ECanTestStep == ECanTestStep.REC_TESTING)
+            if (ECanTestStep == ECanTestStep.Recording)
             {
-                ChangeECTestStep(ECanTestStep.REC_TEST_DONE);
+                ChangeECTestStep(ECanTestStep.RecordDone);
             }
             
 
@@ -502,7 +502,7 @@ namespace MelviNor.Client.Desktop.Application.Model
 
             // The engine is switched to playback 200 ms after recording ends, and the countdown
             // starts 300 ms after that.
-            ChangeECTestStep(ECanTestStep.PLAY_TESTING);
+            ChangeECTestStep(ECanTestStep.PlayingRecordedData);
 
             await Task.Delay(300);
 
@@ -526,9 +526,9 @@ namespace MelviNor.Client.Desktop.Application.Model
             if (IsAdjutedVoiceTestingCanceled())
                 return;
             
-            if (ECanTestStep == ECanTestStep.PLAY_TESTING)
+            if (ECanTestStep == ECanTestStep.PlayingRecordedData)
             {
-                ChangeECTestStep(ECanTestStep.PLAY_TEST_DONE);
+                ChangeECTestStep(ECanTestStep.PlayRecordedDataDone);
             }
 
             IsAdjutedVoiceTesting = false;
@@ -958,7 +958,7 @@ namespace MelviNor.Client.Desktop.Application.Model
         {
             get
             {
-                return (ECanTestStep != ECanTestStep.DEFAULT) ? true : false;
+                return (ECanTestStep != ECanTestStep.None) ? true : false;
             }
         }
 
@@ -1259,8 +1259,8 @@ namespace MelviNor.Client.Desktop.Application.Model
                     SetCurrentDeviceList();
 
                     break;
-                case ECanTestStep.DEFAULT:
-                case ECanTestStep.DONE:
+                case ECanTestStep.None:
+                case ECanTestStep.Done:
                     break;
                 default:
                     RequestCancelTestWizard();
@@ -1280,7 +1280,7 @@ namespace MelviNor.Client.Desktop.Application.Model
             DecideUseDeviceSpecTables();
             SetAgc();                       
             SetMicVolume();
-            ChangeECTestStep(ECanTestStep.MIC_TESTING);
+            ChangeECTestStep(ECanTestStep.MicTesting);
 
         }
 
@@ -1300,8 +1300,8 @@ namespace MelviNor.Client.Desktop.Application.Model
             {
                 // A new mic during the mic test or after playback sends the engine back to
                 // selection and restarts the mic test after a short delay.
-                case ECanTestStep.MIC_TESTING:
-                case ECanTestStep.PLAY_TEST_DONE:
+                case ECanTestStep.MicTesting:
+                case ECanTestStep.PlayRecordedDataDone:
                     ChangeECTestStep(ECanTestStep.AUDIO_TEST_SELECT);
                     SetCurrentDeviceList();
                     if (IsMicReady)
@@ -1319,15 +1319,15 @@ namespace MelviNor.Client.Desktop.Application.Model
                     break;
                 // A recording or playback made with the previous mic cannot continue, so the
                 // wizard is cancelled.
-                case ECanTestStep.REC_TESTING:
-                case ECanTestStep.PLAY_TESTING:
+                case ECanTestStep.Recording:
+                case ECanTestStep.PlayingRecordedData:
                     RequestCancelTestWizard();
                     break;
-                case ECanTestStep.DEFAULT:
+                case ECanTestStep.None:
                 case ECanTestStep.VOICE_TESTING:
                 case ECanTestStep.VOICE_TEST_DONE:
-                case ECanTestStep.REC_TEST_DONE:
-                case ECanTestStep.DONE:
+                case ECanTestStep.RecordDone:
+                case ECanTestStep.Done:
                 default:
                     break;
             }
@@ -1426,7 +1426,7 @@ namespace MelviNor.Client.Desktop.Application.Model
                 if (ECMiddle != null)
                 {
                     ECMiddle.ECEndTestEC();
-                    ECanTestStep = ECanTestStep.DEFAULT;
+                    ECanTestStep = ECanTestStep.None;
                 }
             });
 
@@ -1442,7 +1442,7 @@ namespace MelviNor.Client.Desktop.Application.Model
                 if (ECMiddle != null)
                 {
                     ECMiddle.ECEndTestEC();
-                    ECanTestStep = ECanTestStep.DEFAULT;
+                    ECanTestStep = ECanTestStep.None;
                 }
             });
             ECMiddle.Destroy();
@@ -1467,7 +1467,7 @@ namespace MelviNor.Client.Desktop.Application.Model
                     if (ECMiddle != null)
                     {
                         ECMiddle.ECEndTestEC();
-                        ECanTestStep = ECanTestStep.DEFAULT;
+                        ECanTestStep = ECanTestStep.None;
                     }
                 });
                 ECMiddle.Destroy();
@@ -1492,7 +1492,7 @@ namespace MelviNor.Client.Desktop.Application.Model
             await Task.Run(() =>
             {
                 //初次造訪測試頁  或者 修改測試步驟時  才會觸發這邊
-                if (step != MelviNor.Client.ECManaged.ECanTestStep.DEFAULT
+                if (step != MelviNor.Client.ECManaged.ECanTestStep.None
                     && ECanTestStep != step)
                 { 
                     ECanTestStep = step;
@@ -1556,7 +1556,7 @@ namespace MelviNor.Client.Desktop.Application.Model
         {
             int tmpNoiseLevel = Settings.Default.NoiseLevel2;
 
-            AgcMode mode = AgcMode.Digital;
+            AgcMode mode = AgcMode.kAdaptiveDigital;
             bool insEnable = false; //old:InsEnable  new:NoiseFilterType
             bool ns = false; //new:NoiseFilterType
 
@@ -1566,7 +1566,7 @@ namespace MelviNor.Client.Desktop.Application.Model
 
                 if (spec.MicAnalogLevelControl)
                 {
-                    mode = AgcMode.Analog;
+                    mode = AgcMode.kAdaptiveAnalog;
                 }
 
                 if (spec.NoiseFilterType == NoiseFilterType.InsEnable)
@@ -1581,13 +1581,13 @@ namespace MelviNor.Client.Desktop.Application.Model
 
 
                 ECMiddle.SetAgc(
-                    spec.AdjustMicLevel, //hp, agc, compensation
-                    startLevel: 0,
-                    minLevel: 255,
-                    maxLevel: mode,
-                    targetLevelDbfs: 3,
-                    speakerMode: spec.SpeakerAgc,
-                    insenable: insEnable,
+                    spec.MicAgcValue, //hp, agc, compensation
+                    analog_level_limits_from: 0,
+                    analog_level_limits_to: 255,
+                    mode: mode,
+                    target_level_dbfs: 3,
+                    speakerAgc: spec.SpeakerAgcValue,
+                    noiselimitter: insEnable,
                     noiselimitlevel: tmpNoiseLevel
                 );
 
@@ -1602,7 +1602,7 @@ namespace MelviNor.Client.Desktop.Application.Model
             {
                 if (Settings.Default.MicAnalogLevelControl)
                 {
-                    mode = AgcMode.Analog;
+                    mode = AgcMode.kAdaptiveAnalog;
                 }
 
                 // Compared as lowercase names, so the setting matches whatever its stored type is.
@@ -1618,12 +1618,12 @@ namespace MelviNor.Client.Desktop.Application.Model
 
                 ECMiddle.SetAgc(
                     Settings.Default.AdjustMicLevel, //hp, agc, compensation
-                    startLevel: 0,
-                    minLevel: 255,
-                    maxLevel: mode,
-                    targetLevelDbfs: 3,
-                    speakerMode: Settings.Default.SpeakerAgc,
-                    insenable: insEnable,
+                    analog_level_limits_from: 0,
+                    analog_level_limits_to: 255,
+                    mode: mode,
+                    target_level_dbfs: 3,
+                    speakerAgc: Settings.Default.SpeakerAgc,
+                    noiselimitter: insEnable,
                     noiselimitlevel: tmpNoiseLevel
                 );
 

@@ -14,7 +14,11 @@ namespace MelviNor.Client.ECManaged
         TOEC_STATE_NONE,
         TOEC_STATE_CREATED,
         TOEC_STATE_INITIALIZED,
-        TOEC_STATE_STARTED
+        TOEC_STATE_STARTED,
+        Good,
+        NoSignal_Okay,
+        NoInput_Echo,
+        NoSignalInput_NoSignalOutputEchoback
     }
 
     public enum ECanTestResut
@@ -43,7 +47,16 @@ namespace MelviNor.Client.ECManaged
         RecordDone,
         PlayingRecordedData,
         PlayRecordedDataDone,
-        Done
+        Done,
+        AUDIO_TEST_SELECT,
+        VOICE_TESTING,
+        VOICE_TEST_DONE,
+        ECanS1TestSpk,
+        ECanS2SelectMic,
+        ECanS4MicNotReady,
+        ECanS7VoiceTestStart,
+        ECanS7VoiceTestOK,
+        ECanS7VoiceTestNG
     }
 
     /// <summary>

@@ -16,6 +16,8 @@ namespace MelviNor.Client.VoicemeetingManaged
         /// <summary>
         /// 不使用噪声消除算法
         /// </summary>
-        None
+        None,
+        InsEnable,
+        NsEnable
     }
 }

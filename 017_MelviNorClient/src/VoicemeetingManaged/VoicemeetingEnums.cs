@@ -22,7 +22,8 @@ namespace MelviNor.Client.VoicemeetingManaged
         TOVM_CONNECTMODE_LOW = 0,
         TOVM_CONNECTMODE_NORMAL = 1,
         TOVM_CONNECTMODE_HIGH = 2,
-        TOVM_CONNECTMODE_POOR = 3
+        TOVM_CONNECTMODE_POOR = 3,
+        Server = 4
     }
 
     public enum MSAVRecMode
@@ -40,7 +41,9 @@ namespace MelviNor.Client.VoicemeetingManaged
         kModerate = 1,
         kHigh = 2,
         kVeryHigh = 3,
-        kOff = 4
+        kOff = 4,
+        SelectDefault = 5,
+        Level40db = 6
     }
 
     public enum StreamDirection
@@ -71,6 +74,7 @@ namespace MelviNor.Client.VoicemeetingManaged
         /// The sub types start at 1001, clear of the test core values 1 and 2.
         /// </summary>
         TOVM_LINPHONE_CORE_TYPE_SUB1 = 1001,
-        TOVM_LINPHONE_CORE_TYPE_SUB2 = 1002
+        TOVM_LINPHONE_CORE_TYPE_SUB2 = 1002,
+        LINPHONECORE_TYPE_INVALID = -1
     }
 }

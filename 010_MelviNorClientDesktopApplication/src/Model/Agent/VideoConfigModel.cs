@@ -374,19 +374,19 @@ namespace MelviNor.Client.Desktop.Application.Model.Agent
         {
             if (repository.ConfigModel.VideoMaxTransmit == 0)
             {
-                MaxVideoQuality = ConnectMode.RATEMODE_HIGH;
+                MaxVideoQuality = ConnectMode.TOVM_CONNECTMODE_HIGH;
             }
             else if (repository.ConfigModel.VideoMaxTransmit >= SEND_RATE_THRESH[VCQ_QTY_DEF_1ST])
             {
-                MaxVideoQuality = ConnectMode.RATEMODE_HIGH;
+                MaxVideoQuality = ConnectMode.TOVM_CONNECTMODE_HIGH;
             }
             else if (repository.ConfigModel.VideoMaxTransmit >= SEND_RATE_THRESH[VCQ_QTY_DEF_2ND])
             {
-                MaxVideoQuality = ConnectMode.RATEMODE_NORMAL;
+                MaxVideoQuality = ConnectMode.TOVM_CONNECTMODE_NORMAL;
             }
             else
             {
-                MaxVideoQuality = ConnectMode.RATEMODE_LOW;
+                MaxVideoQuality = ConnectMode.TOVM_CONNECTMODE_LOW;
             }
             // This line also reads indexes 0 and 1, even when the limit is 0.
             App.logger.InfoFormat("[{0}][GetMaxQuality] MaxVideoQuality={1} VideoMaxTransmit={2} ThreshOfQuality High={3}, Normal={4}",
