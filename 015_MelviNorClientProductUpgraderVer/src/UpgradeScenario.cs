@@ -237,10 +237,12 @@ namespace MelviNor.Client.ProductUpgrader.VersionUpgrader
                     }
                 }
                 // Disposing the worker only on cancellation starts scenarioworker_Disposed, which
-                // detaches the handlers and cancels any UpgradeRun.
+                // detaches the handlers and cancels any UpgradeRun. Mono's BackgroundWorker.Dispose
+                // raises no Disposed event, so the cleanup is also called here (a second call is idle).
                 if (scenarioworker.CancellationPending)
                 {
                     scenarioworker.Dispose();
+                    scenarioworker_Disposed(scenarioworker, EventArgs.Empty);
                 }
             }
         }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using MelviNor.Client.ProductUpgrader.VersionUpgrader;
 using MelviNor.Client.ProductUpgrader.VersionUpgrader.ScenarioSteps;
@@ -19,6 +20,15 @@ namespace MelviNor.Client.ProductUpgrader.Tests
         {
             Assert.Same(task, await Task.WhenAny(task, Task.Delay(TimeSpan.FromSeconds(30))));
             return task.Result;
+        }
+
+        /// <summary>
+        /// The worker is static too: Start refuses while the run of the test before is still ending (its end
+        /// is posted). Waits without await, which would let the test go on later inside the upgrader's thread.
+        /// </summary>
+        private static bool StartWhenIdle(Upgrader upgrader)
+        {
+            return SpinWait.SpinUntil(upgrader.Start, TimeSpan.FromSeconds(30));
         }
 
         [Fact]
@@ -41,7 +51,7 @@ namespace MelviNor.Client.ProductUpgrader.Tests
                 upgrader.ErrorEvent += (step, e, failure) => errors.Enqueue(e);
 
                 Assert.Equal(new Version(1, 0, 0, 0), upgrader.InstalledVersion);
-                Assert.True(upgrader.Start());
+                Assert.True(StartWhenIdle(upgrader));
 
                 string installer = await Within(closeRequest.Task);
                 Assert.Empty(errors);
@@ -73,7 +83,7 @@ namespace MelviNor.Client.ProductUpgrader.Tests
                         failed.TrySetResult(true);
                 };
 
-                upgrader.Start();
+                Assert.True(StartWhenIdle(upgrader));
                 await Within(failed.Task);
 
                 Exception corrupted = reported.First();
@@ -97,7 +107,7 @@ namespace MelviNor.Client.ProductUpgrader.Tests
                 };
                 upgrader.DownloadRequest += change => ended.TrySetResult(Step.InitiateDownloadRequest);
 
-                upgrader.Start();
+                Assert.True(StartWhenIdle(upgrader));
                 Assert.Equal(Step.UpToDate, await Within(ended.Task));
                 Assert.DoesNotContain(server.Requests, r => r.StartsWith("GET /setup") || r.StartsWith("GET /readme"));
             }

@@ -83,10 +83,11 @@ namespace MelviNor.Client.ProductUpgrader.VersionUpgrader.LauncherPayload
             this.webclient = ProxyHandler.webclient(targetLocation);
             this.webclient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(webclient_DownloadProgressChanged);
             this.webclient.DownloadFileCompleted += new AsyncCompletedEventHandler(webclient_DownloadFileCompleted);
-            this.webclient.DownloadFileAsync(targetLocation, currentlyDownloadedOject.absoluteLocalLocation.LocalPath);
 
-            // Trigger handler is passed what is to do afterwards
-            DownloadLocker.WaitForCompletion(ref this.DownloadTaskCompleted);
+            // Trigger handler is passed what is to do afterwards; the download starts once it is
+            // subscribed, as a small file can complete before a later subscription.
+            DownloadLocker.WaitForCompletion(ref this.DownloadTaskCompleted,
+                () => this.webclient.DownloadFileAsync(targetLocation, currentlyDownloadedOject.absoluteLocalLocation.LocalPath));
             return this.downloadFileCompleted;
         }
 

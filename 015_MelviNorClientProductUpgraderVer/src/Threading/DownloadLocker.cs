@@ -8,10 +8,11 @@ namespace MelviNor.Client.ProductUpgrader.VersionUpgrader.Threading
         private static readonly object _locker = new object();
 
         /// <summary>
-        /// Blocks until the handler is invoked. If the handler is already set, no watchdog is
-        /// added, so nothing can release this wait.
+        /// Starts the work once the watchdog is subscribed, then blocks until the handler is
+        /// invoked. If the handler is already set, no watchdog is added, so nothing can release
+        /// this wait.
         /// </summary>
-        internal static void WaitForCompletion(ref EventHandler eventhandler)
+        internal static void WaitForCompletion(ref EventHandler eventhandler, Action start)
         {
             lock (_locker)
             {
@@ -27,6 +28,7 @@ namespace MelviNor.Client.ProductUpgrader.VersionUpgrader.Threading
                 {
                     eventhandler += watchdog;
                 }
+                start();
                 try
                 {
                     waitHandle.WaitOne();
