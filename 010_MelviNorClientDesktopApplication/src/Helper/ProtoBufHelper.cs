@@ -26,6 +26,8 @@ using static System.String;
 using NoteItem = ProtoBuf.Message.NoteItem;
 using NotePage = MelviNor.Client.Desktop.Application.Model.Data.NotePage;
 using StylusPoint = System.Windows.Input.StylusPoint;
+using Chat = MelviNor.Client.Desktop.Application.Model.Data.Chat;
+using ChatParticipant = MelviNor.Client.Desktop.Application.Model.Data.ChatParticipant;
 
 namespace MelviNor.Client.Desktop.Application.Helper
 {

@@ -35,7 +35,7 @@ namespace MelviNor.Client.Desktop.Application.Model
         public bool IsExistingChat(Guid participantID)
         { return false; }
 
-        public Chat Chat { get; set; }
+        public Data.Chat Chat { get; set; }
 
         /// <summary>
         /// Returns null, not a completed task, so awaiting this throws.
