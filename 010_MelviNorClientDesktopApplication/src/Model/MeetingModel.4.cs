@@ -24,7 +24,6 @@ using MelviNor.Client.MeetingController.EventArguments;
 using MelviNor.Client.UIFramework;
 using MelviNor.Client.Utilities;
 using MelviNor.Utilities;
-using TOZoomCanvas.Utilities;
 using Application = System.Windows.Application;
 using log4net;
 using MelviNor.Client.Desktop.Application.ViewModel;
