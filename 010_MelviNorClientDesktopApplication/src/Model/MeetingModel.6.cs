@@ -420,7 +420,7 @@ namespace MelviNor.Client.Desktop.Application.Model
                 // A note still waiting for creation only receives the server id and name. This
                 // reuses the pending note instead of adding a second private note for the same
                 // file.
-                if (file.CurrentPrivateNote.CreateStatus == NoteCreateStatus.Waiting)
+                if (file.CurrentPrivateNote.CreateStatus == CreateStatus.Creating)
                 {
                     file.CurrentPrivateNote.NoteId = noteId;
                     file.CurrentPrivateNote.Name = noteMeta.Name;

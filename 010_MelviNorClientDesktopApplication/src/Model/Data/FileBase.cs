@@ -552,7 +552,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
             get
             {
                 return CurrentShareNote != null
-                        && CurrentShareNote.CreateStatus != NoteCreateStatus.NotCreated;
+                        && CurrentShareNote.CreateStatus != CreateStatus.NotCreated;
             }
         }
 
@@ -561,7 +561,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
             get
             {
                 return CurrentPrivateNote != null
-                        && CurrentPrivateNote.CreateStatus != NoteCreateStatus.NotCreated;
+                        && CurrentPrivateNote.CreateStatus != CreateStatus.NotCreated;
             }
         }
 
@@ -800,7 +800,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
             switch (convertStatus)
             {
                 case ConversionStatusType.Converting:
-                case ConversionStatusType.NeedConvert:
+                case ConversionStatusType.Uploaded:
                     return UploadFile.FromMeta(meta, apiService);
                 case ConversionStatusType.Error:
                     return ErrorFile.FromMeta(meta, new Guid(apiService.UserID));
@@ -839,11 +839,11 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
         {
             switch (p.FileType)
             {
-                case MeetingFile.MeetingFileType.Document:
+                case MeetingFile.MeetingFileType.Original:
                     return DocumentFile.FromProtoBuf(p, isFacilitator, apiService, contentEventListener);
                 case MeetingFile.MeetingFileType.Media:
                     return MediaFile.FromProtoBuf(p, isFacilitator, apiService, contentEventListener);
-                case MeetingFile.MeetingFileType.Notes:
+                case MeetingFile.MeetingFileType.Note:
                     return NoteFile.FromProtoBuf(p, isFacilitator, apiService, contentEventListener);
                 default:
                     throw new NotSupportedException(p.FileType.ToString());

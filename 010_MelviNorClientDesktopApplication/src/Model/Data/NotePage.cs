@@ -60,7 +60,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
                             DeleteNoteItem(delta);
                             break;
 
-                        case ProtoBuf.Message.NoteOperation.OperationType.Update:
+                        case ProtoBuf.Message.NoteOperation.OperationType.Modify:
                             switch (delta.NoteItem.Type)
                             {
                                 case ProtoBuf.Message.NoteItem.NoteItemType.Stroke:
@@ -78,7 +78,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
 
                                     break;
 
-                                case ProtoBuf.Message.NoteItem.NoteItemType.TextBox:
+                                case ProtoBuf.Message.NoteItem.NoteItemType.Text:
                                     // An update for an id that is not on this page is ignored. The
                                     // same holds for the stroke and image branches.
                                     var oleItem = InkCanvasItems.FirstOrDefault(i => i is NoteTextItem && ((NoteTextItem)i).Id == delta.NoteItem.Id.ToGuid());
@@ -103,7 +103,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
 
                             break;
 
-                        case ProtoBuf.Message.NoteOperation.OperationType.Zindex:
+                        case ProtoBuf.Message.NoteOperation.OperationType.MoveZIndex:
                             UpdateZindex(delta);
                             break;
                     }
@@ -131,7 +131,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
 
                     break;
 
-                case ProtoBuf.Message.NoteItem.NoteItemType.TextBox:
+                case ProtoBuf.Message.NoteItem.NoteItemType.Text:
                     var textItem = delta.NoteItem.ToTextNoteItem(this, this.eventListener.TextItemEventListener);
                     InsertNoteItem(textItem, delta.ZIndex);
                     break;
@@ -268,7 +268,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
                     System.Windows.Data.BindingOperations.EnableCollectionSynchronization(strokes, new object());
 
                     strokes.StrokesChanged += Strokes_StrokesChanged;
-                    if (this.Parent.NoteControlType == NoteControlType.RestAPIClient)
+                    if (this.Parent.NoteControlType == NoteControlType.Client)
                     {
                         this.LoadNotePageDetails();
                     }
@@ -366,7 +366,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
                 //For Both Annotation and File preview , make sure Note is Loading from server
                 //Because for loading Note pages it will Toggle from of -> on -> off
 
-                if (this.Parent.NoteControlType == NoteControlType.RestAPIClient)
+                if (this.Parent.NoteControlType == NoteControlType.Client)
                 {
                     // For a REST client note, changes are ignored while saving is not allowed or a
                     // file is being previewed. The flag then stays as it was.
@@ -382,7 +382,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
                     // The first change to a note that is new, or whose creation failed, creates
                     // the note on the server. A successful create is followed by a save when the
                     // note uses the REST client.
-                    if (this.Parent.CreateStatus == CreateStatus.New || this.Parent.CreateStatus == CreateStatus.CreateFailed)
+                    if (this.Parent.CreateStatus == CreateStatus.NotCreated || this.Parent.CreateStatus == CreateStatus.CreateFailed)
                     {
                         if (!this.Parent.IsAppShareNote)
                         {
@@ -400,7 +400,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
                                     isModified = false;
                                     App.logger.Error("NotePage: Failed to create Note");
                                 }
-                                else if (r && this.Parent.NoteControlType == NoteControlType.RestAPIClient)
+                                else if (r && this.Parent.NoteControlType == NoteControlType.Client)
                                 {
                                     await Save();
                                 }
@@ -702,7 +702,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
             {
                 switch (noteItem.Type)
                 {
-                    case ProtoBuf.Message.NoteItem.NoteItemType.TextBox:
+                    case ProtoBuf.Message.NoteItem.NoteItemType.Text:
                         notePage.AddNoteItem(noteItem.ToTextNoteItem(notePage, contentEventListener));
                         break;
 
@@ -974,7 +974,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
                 {
                     switch (noteItem.Type)
                     {
-                        case ProtoBuf.Message.NoteItem.NoteItemType.TextBox:
+                        case ProtoBuf.Message.NoteItem.NoteItemType.Text:
                             var noteTextItem = noteItem.ToTextNoteItem(this, this.eventListener.TextItemEventListener); ;
                             AddNoteItem(noteTextItem);
                             ((NoteTextItem)noteTextItem).UpdateMaxSize();
@@ -1034,7 +1034,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
                 return;
             }
 
-            if (Parent.CreateStatus == CreateStatus.New)
+            if (Parent.CreateStatus == CreateStatus.NotCreated)
             {
                 return;
             }
@@ -1083,7 +1083,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
         public void IsNoteItemsMoved(List<ProtoBuf.Message.NoteOperation> noteOperation)
         {
             // Only Update operations from the batch mark the page modified.
-            if (noteOperation.Any(n => n.Type == ProtoBuf.Message.NoteOperation.OperationType.Update))
+            if (noteOperation.Any(n => n.Type == ProtoBuf.Message.NoteOperation.OperationType.Modify))
             {
                 IsModified = true;
             }
