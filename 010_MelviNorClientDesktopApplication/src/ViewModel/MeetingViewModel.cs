@@ -780,7 +780,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 
         /// <summary>
         /// Joins the meeting while a progress dialog is shown, retrying while the join is still
-        /// reported as Ongoing or fails with NotAcceptableException. RoomId and RoomType are stored
+        /// reported as UnknownJoinStatus or fails with NotAcceptableException. RoomId and RoomType are stored
         /// first because the edit-screen handler reads them later.
         /// </summary>
         public async Task Join(Guid meetingId, Guid? roomId = default(Guid?), bool useConferencingInMultipleJoin = true, MeetingRoomType roomType = MeetingRoomType.SingleMeeting)
@@ -790,7 +790,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             var retryCount = 0;
             ProgressDialogController progressController = await DialogManager.ShowProgressAsync(Title, Strings.Joining_Meeting_Message);
 
-            ProtoBuf.Message.JoinStatus joinStatus = ProtoBuf.Message.JoinStatus.Ongoing;
+            ProtoBuf.Message.JoinStatus joinStatus = ProtoBuf.Message.JoinStatus.UnknownJoinStatus;
             Exception exception = null;
             try
             {
@@ -803,7 +803,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                       exception = exp;
                   }),roomType);
 
-                    if (joinStatus == ProtoBuf.Message.JoinStatus.SUCCEEDED)
+                    if (joinStatus == ProtoBuf.Message.JoinStatus.JoinSuccess)
                         break;
 
                     // Any exception other than NotAcceptableException ends the loop at once. Only
@@ -811,18 +811,18 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                     if (exception != null && !(exception is NotAcceptableException))
                         break;
 
-                    // A final status other than Ongoing, with no exception, is a real answer from
+                    // A final status other than UnknownJoinStatus, with no exception, is a real answer from
                     // the server. Retrying would not change it.
-                    if (joinStatus != ProtoBuf.Message.JoinStatus.Ongoing && exception == null)
+                    if (joinStatus != ProtoBuf.Message.JoinStatus.UnknownJoinStatus && exception == null)
                         break;
                     
                     if (retryCount == MAX_RESERVEMEETINGCONTROLLER_RETRY_COUNT)
                         break;
 
-                    // The counter grows only for the two retryable cases, Ongoing or a
+                    // The counter grows only for the two retryable cases, UnknownJoinStatus or a
                     // NotAcceptableException. The checks above mean this condition is met on every
                     // pass that gets here.
-                    if (joinStatus == ProtoBuf.Message.JoinStatus.Ongoing || exception != null)
+                    if (joinStatus == ProtoBuf.Message.JoinStatus.UnknownJoinStatus || exception != null)
                         retryCount++;
                     
                     await Task.Delay(RECONNECT_INTERVAL_RESERVEMEETINGCONTROLLER_RETRY);
@@ -849,7 +849,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 Close();
                 LogoutAfterLeave = false;
             }
-            else if (joinStatus != ProtoBuf.Message.JoinStatus.SUCCEEDED)
+            else if (joinStatus != ProtoBuf.Message.JoinStatus.JoinSuccess)
             { // 還保有 Dialog
                 ParticipantList.UnRegisterEvent();
                 Close();
