@@ -4,6 +4,7 @@ using MelviNor.Client.Desktop.Application.Model;
 using MelviNor.Client.Desktop.Application.Model.Data;
 using MelviNor.Client.Desktop.Application.Properties;
 using MelviNor.Client.MeetingController.EventArguments;
+using MelviNor.Client.UIFramework;
 using MelviNor.Client.Utilities;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel
