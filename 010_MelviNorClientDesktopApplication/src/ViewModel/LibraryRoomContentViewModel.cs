@@ -212,7 +212,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         /// </summary>
         public LibraryRoomContentViewModel(MeetingRoom room, ILibraryControl libraryControl, Repository repository)
         {
-            GetDispatcher().Invoke(() =>
+            this.GetDispatcher().Invoke(() =>
             {
                 this.Files = new InterObservable<SelectableFileViewModel>();
                 // Collection synchronization lets upload callbacks and async continuations add
@@ -222,7 +222,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 this.RoomFiles = CollectionViewSource.GetDefaultView(Files);
             }, DispatcherPriority.DataBind);
 
-            GetDispatcher().Invoke(() =>
+            this.GetDispatcher().Invoke(() =>
             {
                 this.ReferenceFiles = new InterObservable<SelectableFileViewModel>();
                 BindingOperations.EnableCollectionSynchronization(ReferenceFiles, new object());
