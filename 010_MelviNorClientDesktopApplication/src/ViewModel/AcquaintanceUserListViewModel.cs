@@ -653,8 +653,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 				if (ex != null)
 				{
 					// The server cause is compared case-insensitively. Any cause other than the
-					// acquaintance one is reported as already blocked.
-					string errMsg = (ex.ExceptionData.cause.ToLower() == AddUserDirectoryConflictCause.EXISTING_IN_ACQUAINTANCE.ToString().ToLower()) ?
+					// default one (already an acquaintance) is reported as already blocked.
+					string errMsg = (ex.ExceptionData.cause.ToLower() == AddUserDirectoryConflictCause.@default.ToString().ToLower()) ?
 													Strings.UserDirectory_Err_EmailAlreadyInAcquaintance : Strings.UserDirectory_Err_EmailAlreadyInBlock;
 					await DialogManager.ShowMessageAsync(errMsg);
 				}

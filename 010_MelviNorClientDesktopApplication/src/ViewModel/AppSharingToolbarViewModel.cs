@@ -268,7 +268,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             double dPI = GraphicsWrapper.DpiXRatio;
             // TryGetValue resets dPI to 0 when the key is missing, discarding the default set
             // above, so the zero check below restores the system-wide X ratio.
-            PerMonitorDPI.DpiPerMonitorRatio(desktopItem).TryGetValue(DPIKey.X, out dPI);
+            PerMonitorDPI.DpiPerMonitorRatio(desktopItem).TryGetValue(DPIKey.DpiX, out dPI);
             if (dPI == 0)
                 dPI = GraphicsWrapper.DpiXRatio;
 

@@ -187,14 +187,14 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 
             var res = await repository.ApiService.AddBlockedUserDirectoryMember(args.User.ToAddMeta(), userID);
             
-            // A conflict picks its message from the cause: an email cause means the address is
+            // A conflict picks its message from the cause: the default cause means the address is
             // already an acquaintance, any other cause means it is already blocked.
             if (res.Exception is AddUserDirectoryConflictException) 
             {
 				AddUserDirectoryConflictException e = res.Exception as AddUserDirectoryConflictException;
 				if (e != null)
 				{
-					await DialogManager.ShowMessageAsync(e.ExceptionData.cause.ToLower() == AddUserDirectoryConflictCause.EMAIL.ToString().ToLower() ? Strings.UserDirectory_Err_EmailAlreadyInAcquaintance : Strings.UserDirectory_Err_EmailAlreadyInBlock);
+					await DialogManager.ShowMessageAsync(e.ExceptionData.cause.ToLower() == AddUserDirectoryConflictCause.@default.ToString().ToLower() ? Strings.UserDirectory_Err_EmailAlreadyInAcquaintance : Strings.UserDirectory_Err_EmailAlreadyInBlock);
 				}
 
 				hasError = true;

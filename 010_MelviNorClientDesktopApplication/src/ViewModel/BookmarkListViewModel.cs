@@ -19,6 +19,8 @@ using MelviNor.Client.UIFramework.View.Controls.Dialogs;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel
 {
+    using EventHandlerHelper = MelviNor.Client.Utilities.EventHandlerHelper;
+
     /// <summary>
     /// View model for the bookmark panel. It loads one list type (meeting, facilitator or personal)
     /// from the web service, opens, deletes and reorders items, and sends the reordered id sequence
@@ -60,7 +62,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             {
                 // When no dialog host is passed in, the running App's window manager is used,
                 // which assumes Application.Current is an App.
-                _DialogPerWindow = (Application.Current as App).DialogPerWindowManager;
+                _DialogPerWindow = (System.Windows.Application.Current as App).DialogPerWindowManager;
             }
             else
             {
@@ -252,7 +254,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                         }
                         // In the in-viewer screen repeated opens are allowed, so the busy flag is
                         // neither set nor cleared there.
-                        if(BookmarkScreenDisplayed!= BookmarkScreenDisplayed.Inviewer)
+                        if(BookmarkScreenDisplayed!= BookmarkScreenDisplayed.LibraryDocumentViewScreen)
                         {
                             isViewing = true;
                         }
@@ -279,13 +281,13 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                         // Keeps the command disabled for one second after the notification so that
                         // repeated clicks do not open the same position several times.
                         await Task.Delay(1000);
-                        if (BookmarkScreenDisplayed != BookmarkScreenDisplayed.Inviewer)
+                        if (BookmarkScreenDisplayed != BookmarkScreenDisplayed.LibraryDocumentViewScreen)
                         {
                             isViewing = false;
                         }
                         // RelayCommand CanExecute is re-read only on a requery, so one is forced
                         // on the UI thread after the flag changes.
-                        Application.Current.Dispatcher.Invoke((Action)(() =>
+                        System.Windows.Application.Current.Dispatcher.Invoke((Action)(() =>
                         {
                             CommandManager.InvalidateRequerySuggested();
                         }));
@@ -512,7 +514,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         public async void DisplayBookmarkListView()
         {
             IsVisible = true;
-            if (BookmarkScreenDisplayed != BookmarkScreenDisplayed.Inviewer)
+            if (BookmarkScreenDisplayed != BookmarkScreenDisplayed.LibraryDocumentViewScreen)
             {
                 // Each time the panel opens outside the viewer it returns to the meeting list. In
                 // the viewer the last type is kept.
@@ -562,7 +564,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 BookmarkList.Clear();
                 OriginalBookmarkOrderList.Clear();
                 AsyncResult<IEnumerable<MelviNor.Client.RestApiClient.MetaData.BookmarkMeta>> ret = null;
-                if (BookmarkScreenDisplayed != BookmarkScreenDisplayed.Inviewer && BookmarkController.RoomID != null
+                if (BookmarkScreenDisplayed != BookmarkScreenDisplayed.LibraryDocumentViewScreen && BookmarkController.RoomID != null
                     && BookmarkController.RoomType.Equals(Model.Data.MeetingRoomType.SingleMeeting))
                 {
                     // The service takes the list type as the lower-cased enum name, for example
@@ -591,7 +593,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 ex = e;
             }
 
-            Application.Current.Dispatcher.Invoke((Action)(() =>
+            System.Windows.Application.Current.Dispatcher.Invoke((Action)(() =>
             {
                 CommandManager.InvalidateRequerySuggested();
             }));
@@ -655,7 +657,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 App.logger.ErrorFormat("Failed to Delete Bookmark. \r\n\t\t\t{0} \r\n\t\t\t{1}", e.Message, e.StackTrace);
             }
 
-            Application.Current.Dispatcher.Invoke((Action)(() =>
+            System.Windows.Application.Current.Dispatcher.Invoke((Action)(() =>
             {
                 CommandManager.InvalidateRequerySuggested();
             }));

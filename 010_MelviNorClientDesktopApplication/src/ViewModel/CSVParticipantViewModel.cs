@@ -318,7 +318,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         public async void DoExportListFromMeeting(Guid meetingID, string filePath, string csvExportType)
         {
             ProgressDialogController progressController = null;
-            progressController = await DialogManager.ShowProgressAsync(Strings.CSVParticipant_Exporting_Message, "", isCancellable: false);
+            progressController = await DialogManager.ShowProgressAsync(Strings.CSVParticipant_Exporting_Message, "", isCancelable: false);
             await Task.Run(() =>
             {
                 Repository.ApiService.ExportCSVParticipantList(
@@ -351,7 +351,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         public async void DoExportListFromRoom(Guid roomId, string filePath, string csvExportType)
         {
             ProgressDialogController progressController = null;
-            progressController = await DialogManager.ShowProgressAsync(Strings.CSVParticipant_Exporting_Message, "", isCancellable: false);
+            progressController = await DialogManager.ShowProgressAsync(Strings.CSVParticipant_Exporting_Message, "", isCancelable: false);
             await Task.Run(() =>
             {
                 Repository.ApiService.ExportCSVParticipantListFromMeetingRoom(

@@ -16,7 +16,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
     {
         private readonly Func<Guid> getSelfId;
         private bool isChatTabSelected;
-        private bool isPinned;
+        private bool isChatPinned;
         private ChatMessage lastMessageShown;
 
         public ChatTabItemViewModel(ChatList chat, Func<Guid> getSelfId)
@@ -47,12 +47,12 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             }
         }
 
-        public bool IsPinned
+        public bool IsChatPinned
         {
-            get { return isPinned; }
+            get { return isChatPinned; }
             set
             {
-                if (SetProperty(ref isPinned, value))
+                if (SetProperty(ref isChatPinned, value))
                 {
                     OnPropertyChanged(nameof(ChatTabGroupings));
                 }
@@ -105,7 +105,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                     return ChatTabGroupings.All;
                 }
 
-                if (IsPinned)
+                if (IsChatPinned)
                 {
                     return ChatTabGroupings.Pinned;
                 }

@@ -194,10 +194,11 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             int? videoNumberForParticipant)
         {
             // When no action is given, the configured action is used if force-joining is allowed
-            // or the configured action is not None. Otherwise the null is kept, so the choice
-            // stays unset.
+            // or the configured action is not Leave (the server's value for no conferencing, and
+            // what an unknown value reads as). Otherwise the null is kept, so the choice stays
+            // unset.
             if (!videoConferenceControl.HasValue && (repository.ConfigModel.IsConferenceForceJoinAllowed ||
-                repository.ConfigModel.VideoConferenceActionValue != VideoConferenceActions.None))
+                repository.ConfigModel.VideoConferenceActionValue != VideoConferenceActions.Leave))
             {
                 SelectedConferenceAction = repository.ConfigModel.VideoConferenceActionValue;
             }

@@ -572,7 +572,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                             }
                             else if (param is FrameworkElement)
                             {
-                                controlRectRequestingView = (param as FrameworkElement).GetControlRect();
+                                controlRectRequestingView = ViewHelper.GetControlRect(param);
                             }
                         }
 

@@ -540,8 +540,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                     FileViewModel.File.FileGuid.ToString(),
                     SplittingType.NursingCareCertificate.ToString(),
                     null,
-                    fillEmptyChapterName: ToFillChapterName,
-                    chapterDescriptionIncludeUsePeriod: ToFillChapterMemo);
+                    toFillName: ToFillChapterName,
+                    toFillMemo: ToFillChapterMemo);
 
                 AutoSplitProgressPanelVisibility = Visibility.Collapsed;
 

@@ -348,7 +348,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             // Runs after the loop, so the add-guest row is dropped once that guest is a member, or
             // deselected so it can be picked again.
             CleanUpAddGuestOption();
-            if (addedUserToGroup) { RaiseLoadFinishedEvent(); }
+            if (addedUserToGroup) { RaiseLoadFinishedEvent(false); }
 
             await progressController.CloseAsync();
             

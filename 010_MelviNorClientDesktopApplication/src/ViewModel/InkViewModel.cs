@@ -482,7 +482,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             string linkArgs = "";
             // Document and reference pages link as file:page:viewbox separated by colons; media
             // links use semicolons and carry the position and play state instead.
-            if (fileArgs.CurrentNavicateType == NavigateType.Default || fileArgs.CurrentNavicateType == NavigateType.ReferenceFile)
+            if (fileArgs.CurrentNavicateType == NavigateType.DocumentFile || fileArgs.CurrentNavicateType == NavigateType.ReferenceFile)
             {
                 linkType = "navigate";
                 linkArgs = $@"{fileArgs.FileGuid}:{fileArgs.PageGuid}:{fileArgs.Viewbox}";
@@ -495,7 +495,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             // Any other navigate type leaves both strings empty, which writes an empty action just
             // as DeleteLink does.
             var result = UpdateSelectedItemsAction(linkType, linkArgs);
-            this.InkModel.Repository.LinkMessageNotification(result ? LinkMessageItem.SettingSuccessed : LinkMessageItem.SettingFailed);
+            this.InkModel.Repository.LinkMessageNotification(result ? LinkMessageItem.Completed : LinkMessageItem.SettingFailed);
             return result;
         }
 

@@ -563,8 +563,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                         {
                             bookmarkListControllerForViewContentArgs = new BookmarkListController()
                             {
-                                BookmarkScreenDisplayed = CurrentRoom.MeetingRoomType.Equals(MeetingRoomType.MultipleMeetings) ? BookmarkScreenDisplayed.TabListWidth : BookmarkScreenDisplayed.ScreenWidth,
-                                SelectedBookmarkListType = BookmarkListVM == null ? BookmarkListType.Chronological : BookmarkListVM.BookmarkListTypeSelected,
+                                BookmarkScreenDisplayed = CurrentRoom.MeetingRoomType.Equals(MeetingRoomType.MultipleMeetings) ? BookmarkScreenDisplayed.LibraryMultiTypeRoomScreen : BookmarkScreenDisplayed.LibraryDocumentViewScreen,
+                                SelectedBookmarkListType = BookmarkListVM == null ? BookmarkListType.Meeting : BookmarkListVM.BookmarkListTypeSelected,
                                 IsBookmarkListOpened = BookmarkListVM != null && BookmarkListVM.IsVisible,
                                 CanEditShareNote = CanEditShareNotes(),
                                 CanEditPrivateNote = CanEditPrivateNotes(),
@@ -581,7 +581,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                                 {
                                     return;
                                 }
-                                libraryControl.ViewContent(new ViewContentArgs(file, ContentFrom.MeetingContentFiles, CanEditShareNotes(), CanEditPrivateNotes(), isAllowFootnoteEdit: file.IsAllowFootnoteEdit)
+                                libraryControl.ViewContent(new ViewContentArgs(file, ContentFrom.MeetingContentFiles, CanEditShareNotes(), CanEditPrivateNotes(), canEditFootnote: file.IsAllowFootnoteEdit)
                                 {
                                     SourceMeetingRoom = CurrentRoom.MeetingRoomId.ToString(),
                                     MeetingStatus = CurrentRoom.MeetingRoomBaseMeeting.Status,
@@ -610,7 +610,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                                 {
                                     file.SourceMeetingRoom = CurrentRoom.MeetingRoomId;
                                     // Note editing is always off for media.
-                                    var args = new ViewContentArgs(file, ContentFrom.MeetingContentFiles, false, false, mediaFileLinkUrlRefresher, isAllowFootnoteEdit: file.IsAllowFootnoteEdit)
+                                    var args = new ViewContentArgs(file, ContentFrom.MeetingContentFiles, false, false, mediaFileLinkUrlRefresher, canEditFootnote: file.IsAllowFootnoteEdit)
                                     {
                                         SourceMeetingRoom = CurrentRoom.MeetingRoomId.ToString(),                                        
                                         CanViewFootnote = CanViewFootnote,
@@ -727,8 +727,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                     {
                         bookmarkListControllerForViewContentArgs = new BookmarkListController()
                         {
-                            BookmarkScreenDisplayed = CurrentRoom.MeetingRoomType.Equals(MeetingRoomType.MultipleMeetings) ? BookmarkScreenDisplayed.TabListWidth : BookmarkScreenDisplayed.ScreenWidth,
-                            SelectedBookmarkListType = BookmarkListVM == null ? BookmarkListType.Chronological : BookmarkListVM.BookmarkListTypeSelected,
+                            BookmarkScreenDisplayed = CurrentRoom.MeetingRoomType.Equals(MeetingRoomType.MultipleMeetings) ? BookmarkScreenDisplayed.LibraryMultiTypeRoomScreen : BookmarkScreenDisplayed.LibraryDocumentViewScreen,
+                            SelectedBookmarkListType = BookmarkListVM == null ? BookmarkListType.Meeting : BookmarkListVM.BookmarkListTypeSelected,
                             IsBookmarkListOpened = BookmarkListVM != null && BookmarkListVM.IsVisible,
                             CanEditShareNote = CanEditShareNotes(),
                             CanEditPrivateNote = CanEditPrivateNotes(),
@@ -745,7 +745,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                             }
                             // External views never allow footnote edits, whatever the file's own
                             // setting.
-                            libraryControl.ViewContent(new ViewContentArgs(file, ContentFrom.MeetingContentFiles, CanEditShareNotes(), CanEditPrivateNotes(), isAllowFootnoteEdit: false)
+                            libraryControl.ViewContent(new ViewContentArgs(file, ContentFrom.MeetingContentFiles, CanEditShareNotes(), CanEditPrivateNotes(), canEditFootnote: false)
                             {
                                 SourceMeetingRoom = CurrentRoom.MeetingRoomId.ToString(),
                                 MeetingStatus = CurrentRoom.MeetingRoomBaseMeeting.Status,
@@ -764,7 +764,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                                 // This sets SourceMeeting to the room id, where the inline media
                                 // path sets SourceMeetingRoom.
                                 file.SourceMeeting = CurrentRoom.MeetingRoomId;
-                                var viewContentArgs = new ViewContentArgs(file, ContentFrom.MeetingContentFiles, false, false, isAllowFootnoteEdit: false)
+                                var viewContentArgs = new ViewContentArgs(file, ContentFrom.MeetingContentFiles, false, false, canEditFootnote: false)
                                 {
                                     SourceMeetingRoom = CurrentRoom.MeetingRoomId.ToString(),                                    
                                     MeetingTitle = currentRoom.MeetingRoomBaseMeeting.MeetingTitle,

@@ -1112,7 +1112,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             if (IsLoggedIn())
             {
                 e.Handled = true;
-                if (await TrySelectMeetingRoom(isFromProtocolHandler: false) && Guid.TryParse(s: e.Args.Room, result: out Guid roomId))
+                if (await TrySelectMeetingRoom(isFromProtocolHandler: false) && Guid.TryParse(e.Args.Room, out Guid roomId))
                 {
                     (MeetingState as MainViewModel).MeetingRoomViewModel.EditRoom(roomId);
                 }

@@ -386,7 +386,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 		private void inkModel_OnNavigateRequested(object sender, NavigateArgs e)
 		{
 			DebugLogger("inkModel_OnNavigateRequested");
-			if (e.CurrentNavicateType == NavigateType.File)
+			if (e.CurrentNavicateType == NavigateType.DocumentFile)
 			{
 				this.ChangeFile(e.FileGuid, e.Viewbox, e.PageGuid);
 			}
@@ -935,7 +935,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 				viewbox = args.Viewbox;
 			}
 
-			if (args == null || args.CurrentNavicateType == NavigateType.File)
+			if (args == null || args.CurrentNavicateType == NavigateType.DocumentFile)
 			{
 				this.ChangeFile(fileGuid, viewbox, pageGuid);
 			}
@@ -1345,7 +1345,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 				},
 				p =>
 				{
-					if (_meetingModel.MeetingMode == MeetingMode.WhiteBoard)
+					if (_meetingModel.MeetingMode == MeetingMode.Seminar)
 					{
 						return false;
 					}
@@ -1384,7 +1384,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 				},
 				p =>
 				{
-					if (_meetingModel.MeetingMode == MeetingMode.WhiteBoard)
+					if (_meetingModel.MeetingMode == MeetingMode.Seminar)
 					{
 						return false;
 					}
@@ -1418,7 +1418,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 					this.PrepareWebPageCaptureWindow();
 					// The capture window title falls back to a default string when the meeting
 					// title is empty; the room and meeting cases use different defaults.
-					Model.ScreenRequester requester = this.ContentPanelWindowIsOpened ? ScreenRequester.MeetingContentSelectPanelWindow : ScreenRequester.MeetingContentSelect;
+					Model.ScreenRequester requester = this.ContentPanelWindowIsOpened ? ScreenRequester.InMeetingContentWindowMode : ScreenRequester.InMeeting;
 					
 					string title;
 					if (MeetingModel.RoomID != null)
@@ -1452,7 +1452,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 						var guestLibraryInfo = await _repository.ApiService.GetGuestLibraryURL(_meetingModel.Appointment.MeetingId.ToString(), _repository.ProfileModel.GuestProfile.GuestId.ToString());
 						if (guestLibraryInfo.HasError)
 						{
-							await DialogManager.ShowMessageAsync(Strings.Guest_FailedAccessToLibrary, MessageDialogStyle.Default);
+							await DialogManager.ShowMessageAsync(Strings.Guest_FailedAccessToLibrary, MessageDialogStyle.Affirmative);
 							return;
 						}
 
@@ -1723,12 +1723,12 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 				case "ParticipantMode":
 					// Outside webinar mode, a participant who cannot operate content has the
 					// content panel window hidden; whiteboard mode closes the split view.
-					if (_meetingModel.MeetingMode != MeetingMode.Webinar &&
+					if (_meetingModel.MeetingMode != MeetingMode.Seminar &&
 						!_meetingModel.ParticipantMode.CanOperateContentInSeminarMode)
 					{
 						this.CloseContentPanelWindow();
 					}
-					if (_meetingModel.MeetingMode.Equals(MeetingMode.WhiteBoard))
+					if (_meetingModel.MeetingMode.Equals(MeetingMode.Seminar))
 					{
 						CloseRightSide();
 					}
@@ -2332,7 +2332,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 				},
 				p =>
 				{
-					if (_meetingModel.MeetingMode == MeetingMode.WhiteBoard)
+					if (_meetingModel.MeetingMode == MeetingMode.Seminar)
 					{
 						return false;
 					}

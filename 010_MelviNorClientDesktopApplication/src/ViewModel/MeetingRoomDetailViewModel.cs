@@ -338,7 +338,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         {
             get
             {
-                if (MeetingRoomBase != null && MeetingRoomBase.AllowJoinByMeetingKey && MeetingRoom.MeetingRoomType == MeetingRoomType.NormalMeeting)
+                if (MeetingRoomBase != null && MeetingRoomBase.AllowJoinByMeetingKey && MeetingRoom.MeetingRoomType == MeetingRoomType.SingleMeeting)
                 {
                     return Visibility.Visible;
                 }
@@ -623,7 +623,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                         DebugLogger("SurveyCommand");
                         CheckRoomEditsToDisplayCreateSurvey();
                     },
-                    (p) => isLoaded && MeetingRoom.MeetingRoomType == MeetingRoomType.NormalMeeting && (MeetingRoomBase.Appointment.Organizer.IsCurrentUser || MeetingRoomBase.CurrentUserMeetingRole == MeetingRoleType.Facilitator)));
+                    (p) => isLoaded && MeetingRoom.MeetingRoomType == MeetingRoomType.SingleMeeting && (MeetingRoomBase.Appointment.Organizer.IsCurrentUser || MeetingRoomBase.CurrentUserMeetingRole == MeetingRoleType.Facilitator)));
             }
         }
         /// <summary>
@@ -1675,7 +1675,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         private void AddWhiteboardDisplay()
         {
             if (CurrentViewType == ViewType.Edit && IsVisibleAddParticipant && !MeetingRoomBase.IsReferenceFileListDisplayed
-                && MeetingRoom.MeetingRoomType == MeetingRoomType.NormalMeeting)
+                && MeetingRoom.MeetingRoomType == MeetingRoomType.SingleMeeting)
             {
                 AddWhiteboardButtonVisibility = Visibility.Visible;
             }

@@ -139,7 +139,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             this.RoomID = roomID;
             // The room ID string scopes the appointment list to this room; scheduled counts are
             // fixed at 20 for default and search.
-            AppointmentListViewModel = new AppointmentListViewModel(repository, pageSize, false, RoomID.ToString(), defaultScheduledCount: 20, searchScheduledCount: 20);
+            AppointmentListViewModel = new AppointmentListViewModel(repository, pageSize, false, RoomID.ToString(), searchPageSize: 20, loadPageSize: 20);
         }
 
         internal void Refresh()

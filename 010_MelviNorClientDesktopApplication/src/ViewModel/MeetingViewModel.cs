@@ -188,7 +188,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 
                 // 收到要開，而且 Dock mode 的情況下才開會產生不應有的問題，可以正常回應
                 if (InkModel.IsShowToolbar
-                    && e.ToolbarMode == ToolbarMode.Float)
+                    && e.ToolbarMode == ToolbarMode.Floating)
                 {
                     LogDebug("< ========= MeeitngVM, OnRequestToolbarModeChange, show floating toolbar");
                     ToShowToolbar();
@@ -251,7 +251,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             repository.ToolbarModeNotification += repository_ToolbarModeNotification;
             repository.IsShowToolbarNotification += repository_IsShowToolbarNotification;
 
-            this.SurveyQuestionListViewModel = new SurveyQuestionListViewModel(repository, MeetingModel, Enums.SurveyViewType.Setting);
+            this.SurveyQuestionListViewModel = new SurveyQuestionListViewModel(repository, MeetingModel, SurveyViewType.Setting);
             ParticipantList.PropertyChanged += ParticipantList_PropertyChanged;
             ParticipantList.IssueGuestLinkVM.PropertyChanged += IssueGuestLinkVM_PropertyChanged;
             this.SurveyQuestionListViewModel.SurveyPanelOpened += SurveyQuestionListViewModel_SurveyPanelOpened;
@@ -432,7 +432,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             LogDebug("< ========= MeetingVM, InkModel_RequestShowToolbar");
             // A show request caused by repository_IsShowToolbarNotification is ignored in Float
             // mode. Only requests that come directly from InkModel open the floating toolbar.
-            if (ShowToolbarFiredByEvent && repository.ToolbarMode == ToolbarMode.Float)
+            if (ShowToolbarFiredByEvent && repository.ToolbarMode == ToolbarMode.Floating)
             {
                 return;
             }
@@ -564,10 +564,10 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                     Title = string.Format(Strings.WindowTitle_Meeting, MeetingModel.Appointment.MeetingTitle);
                     MeetingContentViewModel.PrepareView();
                     break;
-                // Switching to participation mode closes any external file window opened from the
+                // Switching to seminar mode closes any external file window opened from the
                 // meeting. A participant does not keep viewing presenter-opened files.
                 case "MeetingMode":
-                    if (MeetingModel.MeetingMode == MeetingMode.Participation)
+                    if (MeetingModel.MeetingMode == MelviNor.Client.MeetingController.Data.MeetingMode.Seminar)
                     {
                         CloseExternalFileWindow();
                     }
@@ -998,7 +998,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                             ToolbarDockVM.DockedModeVisibility = Visibility.Visible;
                             ToolbarDockVM.ContentViewModel = currentContentViewModel;
                         }
-                        else if (repository.ToolbarMode == ToolbarMode.Float)
+                        else if (repository.ToolbarMode == ToolbarMode.Floating)
                         {
                             // 浮動工具列的話，要把按下的按鈕放在 ToolbarButtonViewModel 上面
                             LogDebug($"< ========= MeetingVM, ResetToolbarViewModel, display floating");

@@ -122,7 +122,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 			this.NoteSearchControlViewModel = new SearchControlViewModel(true, 
 				new DateTime(2000, 1, 1),
 				DateTime.Today.AddYears(10),
-				maxRecentItems: 3)
+				minimumBytesToAutoSearch: 3)
 			{
 				InputMemo = Strings.SEARCH_NOTE
 			};

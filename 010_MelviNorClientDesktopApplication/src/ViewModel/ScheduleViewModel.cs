@@ -390,10 +390,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             this.repository = repo;
             this.repository.ReloginEvent += Repository_ReloginEvent;
             this.mainViewModel = mainViewModel;
-            // The list holds up to 500 entries, excludes past meetings, has no status filter, and
-            // uses access level 20 as both the level and the minimum.
-            AppointmentListViewModel = new AppointmentListViewModel(
-                repo, 500, containsPast: false, statusFilter: null, accessLevel: 20, minAccessLevel: 20, isPartnerFilterEnabled: false);
+            // The list holds up to 500 entries.
+            AppointmentListViewModel = new AppointmentListViewModel(repo, 500);
 
             // Called here and again on every relogin, since the limited-user state and library
             // support can change with the profile.
@@ -590,8 +588,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             var defaultList = Enumerable.Empty<MeetingMeta>();
             var progressController = await DialogManager.ShowProgressAsync(Strings.JoinMeeting_GettingMeetings,
                     Strings.PLEASE_WAIT, false, null, settings);
-            // Only one page of one meeting is requested, with rejected and new statuses included.
-            var meetings = await repository.ApiService.GetMeetings(null, null, null, 1, 1, null, statusRejected: true, newStatus: true, myRoom: null, null);
+            // Only one page of one meeting is requested, of the meetings joined.
+            var meetings = await repository.ApiService.GetMeetings(null, null, null, 1, 1, null, joinedOnly: true);
             // The progress dialog is closed before the result is checked, so it never stays open
             // over the error dialog.
             await progressController.CloseAsync();

@@ -88,7 +88,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 			// the source items are not changed.
 			foreach (GroupViewModel groupVM in groups.Where(x => !x.AddGroupFunction && !x.IsSelected))
 			{
-				GroupViewModel newGroupVM = new GroupViewModel(repository, groupVM.GroupId, enableCheckbox: false) { GroupName = groupVM.GroupName };
+				GroupViewModel newGroupVM = new GroupViewModel(repository, groupVM.GroupId) { GroupName = groupVM.GroupName };
 				newGroupVM.SelectionChanged += groupVM_SelectionChanged;
 
 				this.Groups.Add(newGroupVM);
@@ -138,7 +138,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 			if (addGroupEnabled)
 			{
 				// Guid.Empty marks the add entry, which is not a real group.
-				AddGroupVM = new GroupViewModel(repository, Guid.Empty, enableCheckbox: false);
+				AddGroupVM = new GroupViewModel(repository, Guid.Empty);
 				AddGroupVM.GroupName = Strings.PeopleView_AddNewGroup;
 				AddGroupVM.AddGroupFunction = true;
 				AddGroupVM.SelectionChanged += AddGroupVM_SelectionChanged;

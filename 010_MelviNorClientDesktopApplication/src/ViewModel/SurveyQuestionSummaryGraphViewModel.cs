@@ -12,6 +12,8 @@ using MelviNor.Client.MeetingController.EventArguments;
 using MelviNor.Client.RestApiClient;
 using MelviNor.Client.RestApiClient.MetaData;
 using MelviNor.Client.UIFramework;
+using CloseSummaryResult = ProtoBuf.Message.CloseSummaryResponse.CloseSummaryRequestResult;
+using ShowSummaryResult = ProtoBuf.Message.ShowSummaryResponse.ShowSummaryRequestResult;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel
 {
@@ -223,10 +225,10 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                     ShowSummaryResponseEventArgs result = await SurveyClientController.ShowSummaryRequestAsync(SummaryGraph.QuestionId);
                     switch (result.OperationResult)
                     {
-                        case ResponseResult.Other:
-                        case ResponseResult.NoConnection:
-                        case ResponseResult.Failure:
-                        case ResponseResult.NotAllowed:
+                        case ShowSummaryResult.ServerError:
+                        case ShowSummaryResult.Unknown:
+                        case ShowSummaryResult.NoRights:
+                        case ShowSummaryResult.InvalidQuestionGuid:
                             SurveyClientController.RaiseShowSummaryErrorResponseNotification(result);
                             break;
                     }
@@ -242,10 +244,10 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                     CloseSummaryResponseEventArgs result = await SurveyClientController.CloseSummaryRequestAsync(SummaryGraph.QuestionId);
                     switch (result.OperationResult)
                     {
-                        case ResponseResult.Other:
-                        case ResponseResult.NoConnection:
-                        case ResponseResult.Failure:
-                        case ResponseResult.NotAllowed:
+                        case CloseSummaryResult.ServerError:
+                        case CloseSummaryResult.Unknown:
+                        case CloseSummaryResult.NoRights:
+                        case CloseSummaryResult.InvalidQuestionGuid:
                             SurveyClientController.RaiseCloseSummaryErrorResponseNotification(result);
                             break;
                     }

@@ -70,7 +70,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             this.UsersSearchResultCount = -1;
             this.canGetMoreUsers = false;
 
-            var userCountResult = await this.repository.ApiService.GetUserCount(searchText, companyId: this.companyId, departmentId: this.departmentId);
+            var userCountResult = await this.repository.ApiService.GetUserCount(searchText, companyID: this.companyId, departmentID: this.departmentId);
             if (userCountResult.HasError)
             {
                 await TOErrorDialog.ShowError(Title, userCountResult.Exception);
@@ -130,7 +130,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             // next request repeats that page.
             int pageId = (this.GetLockedUserVMList().Count() / this.defaultPageSize) + 1;
     
-            var getUsersResult = await this.repository.ApiService.GetUsers(searchText, companyId: this.companyId, departmentId: this.departmentId, pageId: pageId, maxNumberOfResults: this.defaultPageSize);
+            var getUsersResult = await this.repository.ApiService.GetUsers(searchText, companyID: this.companyId, departmentID: this.departmentId, pageNo: pageId, pageSize: this.defaultPageSize);
             if (getUsersResult.HasError)
             {
                 // The error dialog is queued on the UI dispatcher and not awaited, so null is
