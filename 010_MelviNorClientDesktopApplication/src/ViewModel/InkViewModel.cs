@@ -2343,7 +2343,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         {
             get
             {
-                return this.InkModel.CurrentEditingNoteType == CurrentEditingNoteType.ShareNote
+                return this.InkModel.CurrentEditingNoteType == NoteType.Share
                     ? this.shareNotePage
                     : this.privateNotePage;
             }

@@ -326,7 +326,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 
 		private void InkModel_OnLinkButtonClicked(object sender, EventArgs e)
 		{
-			if (inkModel.CurrentEditingNoteType == NoteType.Shared && !IsShared)
+			if (inkModel.CurrentEditingNoteType == NoteType.Share && !IsShared)
 				return;
 			if (inkModel.CurrentEditingNoteType == NoteType.Private && IsShared)
 				return;
@@ -398,7 +398,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 			}
 
 			App.logger.InfoFormat(string.Format("TOInkCanvas, inkModel_OnPageOperationRequested CurrentEditingNoteType: {0}, IsShared: {1}", inkModel.CurrentEditingNoteType, IsShared));
-			if (inkModel.CurrentEditingNoteType == NoteType.Shared && !IsShared)
+			if (inkModel.CurrentEditingNoteType == NoteType.Share && !IsShared)
 				return;
 			if (inkModel.CurrentEditingNoteType == NoteType.Private && IsShared)
 				return;
