@@ -26,7 +26,7 @@ namespace MelviNor.Client.Desktop.Application.TestClient
         /// </summary>
         private System.Timers.Timer laserPointerjobTimer;
         private System.Timers.Timer annotationjobTimer;
-        public JoinStatus joinStatus = JoinStatus.InProgress;
+        public JoinStatus joinStatus = JoinStatus.UnknownJoinStatus;
         public bool sendLaserpointer;
         public bool sendAnnotation;
         /// <summary>
@@ -123,10 +123,10 @@ namespace MelviNor.Client.Desktop.Application.TestClient
         /// </summary>
         public void TryLeave()
         {
-            if (meetingModel != null && joinStatus == JoinStatus.Success)
+            if (meetingModel != null && joinStatus == JoinStatus.JoinSuccess)
             {
                 meetingModel.LeaveMeeting();
-                joinStatus = JoinStatus.InProgress;
+                joinStatus = JoinStatus.UnknownJoinStatus;
             }
             if (meetingModel != null)
             {
