@@ -33,5 +33,20 @@ namespace MelviNor.Client.Desktop.Application.Model
                 return null;
             }
         }
+
+        /// <summary>
+        /// A picture read whole at once, so its file is not held open, and frozen, so any thread
+        /// may use it.
+        /// </summary>
+        public static System.Windows.Media.ImageSource FromUri(Uri uri)
+        {
+            var image = new System.Windows.Media.Imaging.BitmapImage();
+            image.BeginInit();
+            image.CacheOption = System.Windows.Media.Imaging.BitmapCacheOption.OnLoad;
+            image.UriSource = uri;
+            image.EndInit();
+            image.Freeze();
+            return image;
+        }
     }
 }

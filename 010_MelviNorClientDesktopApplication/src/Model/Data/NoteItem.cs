@@ -279,6 +279,20 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
         #endregion
 
         public NoteItemAction Action { get; set; }
+
+        /// <summary>
+        /// Sets a property the event listener follows; once the value has changed (and the change
+        /// is notified), the listener gets the item with the old and the new value.
+        /// </summary>
+        protected void ChangeProperty<TSender, TValue>(Action<TSender, TValue, TValue> onChanged, TSender sender, ref TValue storage, TValue value, [System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
+        {
+            TValue oldValue = storage;
+            if (SetProperty(ref storage, value, propertyName))
+            {
+                onChanged(sender, oldValue, value);
+            }
+        }
+
         #region Properties
         /// <summary>
         /// Gets or sets the Note ID which uniquely identifies this note.
