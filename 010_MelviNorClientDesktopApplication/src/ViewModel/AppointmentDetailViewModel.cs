@@ -1131,8 +1131,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         {
             get
             {
-                // This is true for every guest invitation setting except AllowEmptyEmailGuest.
-                return this.Repository.ConfigModel.GuestInvitationWithoutEmail != GuestInvitationSettings.AllowEmptyEmailGuest;
+                // True unless guests without an e-mail may not be invited.
+                return this.Repository.ConfigModel.GuestInvitationWithoutEmail != GuestInvitationWithoutEmail.NotAllowed;
             }
         }
 

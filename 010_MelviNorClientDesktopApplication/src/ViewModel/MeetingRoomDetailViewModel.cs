@@ -317,7 +317,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         {
             get
             {
-                if (Repository.ConfigModel.GuestInvitationWithoutEmail == GuestInvitationWithoutEmailState.Enabled)
+                if (Repository.ConfigModel.GuestInvitationWithoutEmail != GuestInvitationWithoutEmail.NotAllowed)
                     return true;
                 else return false;
             }
