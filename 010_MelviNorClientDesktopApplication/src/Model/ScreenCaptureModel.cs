@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.IO;
 using System.Threading.Tasks;
+using MelviNor.Client.Desktop.Application.Helper;
+using MelviNor.Client.Desktop.Application.Utilities;
 using MelviNor.Client.Desktop.Application.View.Window;
 using MelviNor.Client.Desktop.Application.ViewModel.Window;
 using MelviNor.Client.UIFramework;
@@ -108,15 +111,19 @@ namespace MelviNor.Client.Desktop.Application.Model
         }
 
         /// <summary>
-        /// Captures every screen, each into its own temp image file, without any window of the
-        /// capture tool; the callback gets the files' paths in screen order.
+        /// Captures every screen, each into its own temp image file named after the participant
+        /// and the screen's number, without any window of the capture tool; the callback gets the
+        /// files' paths in screen order.
         /// </summary>
-        public void RemoteDesktopCapture(Func<List<string>, Task> callback)
+        public void RemoteDesktopCapture(Func<List<string>, Task> callback, string participantName)
         {
+            string folder = Path.Combine(TempPathHandler.CreateTempPath(TempPathHandler.TempFolderName), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(folder);
             var paths = new List<string>();
             foreach (var screen in AppShareHelper.GetDesktopList())
             {
-                paths.Add(CaptureScreen(screen));
+                string name = FileHelper.CheckForValidFileName(string.Format("{0}_{1}.png", participantName, paths.Count + 1));
+                paths.Add(CaptureScreen(screen, Path.Combine(folder, name)));
             }
 
             callback(paths);
@@ -164,7 +171,7 @@ namespace MelviNor.Client.Desktop.Application.Model
             }
 
             await HideToolWindowAsync();
-            string path = CaptureScreen(screen);
+            string path = CaptureScreen(screen, InkModel.NewImage());
             ShowToolWindow();
             Deliver(new ImageFileArgs()
             {
@@ -208,11 +215,10 @@ namespace MelviNor.Client.Desktop.Application.Model
         }
 
         /// <summary>
-        /// Reads the screen's pixels (its bounds are in device pixels) into a new temp PNG.
+        /// Reads the screen's pixels (its bounds are in device pixels) into a PNG at path.
         /// </summary>
-        private static string CaptureScreen(ApplicationViewModel screen)
+        private static string CaptureScreen(ApplicationViewModel screen, string path)
         {
-            string path = InkModel.NewImage();
             using (var bitmap = new Bitmap((int)screen.Size.Width, (int)screen.Size.Height))
             {
                 using (var graphics = Graphics.FromImage(bitmap))
