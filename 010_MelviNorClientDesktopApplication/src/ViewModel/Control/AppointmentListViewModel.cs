@@ -85,21 +85,21 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
             // panel command.
             if (FromLibrary && string.IsNullOrEmpty(roomID))
             {
-                SearchControlViewModel = new SearchLibraryMeetingListViewModel(allDateEnabled: false, minDate: new DateTime(2000, 1, 1), maxDate: DateTime.Today.AddYears(10), fourthCheckboxDaysCount: 3, isFromAddFileMode)
+                SearchControlViewModel = new SearchLibraryMeetingListViewModel(parseDateTime: false, allowedStartDateTime: new DateTime(2000, 1, 1), allowedEndDateTime: DateTime.Today.AddYears(10), minimumBytesToAutoSearch: 3, isFromAddFileMode)
                 {
                     InputMemo = Strings.PlaceHolderSearchMeetingText
                 };
             }
             else if (!string.IsNullOrEmpty(roomID))
             {
-                SearchControlViewModel = new SearchControlViewModel(allDateEnabled: true, minDate: new DateTime(2000, 1, 1), maxDate: DateTime.Today.AddYears(10), fourthCheckboxDaysCount: 3)
+                SearchControlViewModel = new SearchControlViewModel(parseDateTime: true, allowedStartDateTime: new DateTime(2000, 1, 1), allowedEndDateTime: DateTime.Today.AddYears(10), minimumBytesToAutoSearch: 3)
                 {
                     InputMemo = Strings.PlaceHolderSearchMeetingText
                 };
             }
             else
             {
-                SearchControlViewModel = new SearchPanelControlViewModel(allDateEnabled: false, minDate: new DateTime(2000, 1, 1), maxDate: DateTime.Today.AddYears(10), fourthCheckboxDaysCount: 3, repository: repository);
+                SearchControlViewModel = new SearchPanelControlViewModel(parseDateTime: false, allowedStartDateTime: new DateTime(2000, 1, 1), allowedEndDateTime: DateTime.Today.AddYears(10), minimumBytesToAutoSearch: 3, repo: repository);
             }
 
             SearchControlViewModel.SearchExecuted += MeetingSearchViewModel_SearchExecuted;
@@ -419,7 +419,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
                         IsTodayOrLaterClicked = false;
                         ((SearchPanelControlViewModel)SearchControlViewModel).UpdateTodayOrLaterSearch();
 
-                        SearchInfo = new SearchInfo(term: string.Empty, startTime: DateTime.Today, endTime: null, tagIDs: null)
+                        SearchInfo = new SearchInfo(term: string.Empty, startTime: DateTime.Today, endTime: null, tagIDList: null)
                         {
                             IsAscending = true,
                             IsNewSearch = true
@@ -435,7 +435,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
                         var newMeetings = getMeeting.Result.ToList().Except(appointmentCollection.Select(m => m.Appointment.ToMeta()).ToList(), new MetaEqualityComparer()).ToList();
 
                         ScheduleMode = ScheduleModeType.SearchResults;
-                        var result = newMeetings.Select(a => Appointment.FromMeta(a, repository.ApiService, tagsList: repository.TagsList));
+                        var result = newMeetings.Select(a => Appointment.FromMeta(a, repository.ApiService, tags: repository.TagsList));
 
                         this.AddRange(result, showMore: true);
 
@@ -665,7 +665,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
 
             ScheduleMode = ScheduleModeType.SearchResults;
 
-            var result = searchResult.Result.Select(a => Appointment.FromMeta(a, repository.ApiService, tagsList: repository.TagsList));
+            var result = searchResult.Result.Select(a => Appointment.FromMeta(a, repository.ApiService, tags: repository.TagsList));
             AddRange(result);
         }
 
@@ -843,7 +843,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
                         return;
                     }
 
-                    var results = result.Result.Select(a => Appointment.FromMeta(a, repository.ApiService, tagsList: repository.TagsList));
+                    var results = result.Result.Select(a => Appointment.FromMeta(a, repository.ApiService, tags: repository.TagsList));
 
                     AddRange(results.ToList(), showMore: true);
                 }
@@ -943,7 +943,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
                 return;
             }
 
-            AllAppointments = result.Result.Select(a => Appointment.FromMeta(a, repository.ApiService, tagsList: repository.TagsList));
+            AllAppointments = result.Result.Select(a => Appointment.FromMeta(a, repository.ApiService, tags: repository.TagsList));
 
             AddRange(AllAppointments);
         }
@@ -1035,8 +1035,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
             bool ascending = true, string roomType = null, string roomId = null, List<string> tagIdsList = null, string participantRole = null
             )
         {
-            var result = await repository.ApiService.GetMeetings(searchTerm: searchTerm, startTime: startTime, endTime: endTime,
-                pageNo: pageNo, pageSize: pageSize, fileId: fileId, ascending: ascending, onlyMyMeetings: false,
+            var result = await repository.ApiService.GetMeetings(query: searchTerm, startTime: startTime, endTime: endTime,
+                pageNo: pageNo, pageSize: pageSize, fileId: fileId, ascending: ascending, joinedOnly: false,
                 roomType: roomType, roomId: roomId, tagIdsList: tagIdsList);
 
             // Only a first-page request resets the view's sort order. Later pages are appended
@@ -1068,7 +1068,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
             }
             else if (SearchControlViewModel is SearchLibraryMeetingListViewModel)
             {
-                ((SearchLibraryMeetingListViewModel)SearchControlViewModel).Refresh(roomMeetingEnabled: string.IsNullOrWhiteSpace(RoomID) == false);
+                ((SearchLibraryMeetingListViewModel)SearchControlViewModel).Refresh(forMultipleTypeRoomMeetings: string.IsNullOrWhiteSpace(RoomID) == false);
             }
             else
             {

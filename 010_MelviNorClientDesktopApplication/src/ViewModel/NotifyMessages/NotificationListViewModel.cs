@@ -18,6 +18,7 @@ using MelviNor.Client.UIFramework;
 using MelviNor.Client.UIFramework.View.Controls;
 using MelviNor.Client.UIFramework.Utilities;
 using MelviNor.Utilities.Linq;
+using MelviNor.Client.Desktop.Application.Utilities;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel.NotifyMessages
 {
@@ -452,7 +453,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.NotifyMessages
             }
 
             bool IsControlByFacilitator = MeetingModel.Self.ParticipantRules.ControlVideoMicAndCamera;
-            bool Visible = IsControlByFacilitator && e == ProtoBuf.Message.VideoControlMode.Designated;
+            bool Visible = IsControlByFacilitator && e == ProtoBuf.Message.VideoControlMode.DesignateMode;
             foreach (ShownNotificationList notify in items)
             {
                 RaiseHandNotifyMessageViewModel vm = notify.NotifyMessageVM as RaiseHandNotifyMessageViewModel;
@@ -828,11 +829,11 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.NotifyMessages
             string message = null;
             var icon = "/MelviNor;component/Resources/Menu/present.png";
 
-            if (videoControlMode == ProtoBuf.Message.VideoControlMode.Designated)
+            if (videoControlMode == ProtoBuf.Message.VideoControlMode.DesignateMode)
             {
                 message = Strings.VideoControlModeChangedToDesignated;
             }
-            else if (videoControlMode == ProtoBuf.Message.VideoControlMode.FollowTalk)
+            else if (videoControlMode == ProtoBuf.Message.VideoControlMode.FollowTalkerMode)
             {
                 message = Strings.VideoControlModeChangedToFollowTalk;
             }
@@ -972,7 +973,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.NotifyMessages
             // MeetingModel_VideoControlModeChangedNotification applies the same rule when the mode
             // changes later.
             bool isControlByFacilitator = MeetingModel.Self.ParticipantRules.ControlVideoMicAndCamera;
-            bool isDesignated = MeetingModel.VoiceControlModel.VideoControlMode == ProtoBuf.Message.VideoControlMode.Designated;
+            bool isDesignated = MeetingModel.VoiceControlModel.VideoControlMode == ProtoBuf.Message.VideoControlMode.DesignateMode;
             bool visible = isControlByFacilitator && isDesignated;
             notification.CameraAndMicButtonVisibility = visible ? Visibility.Visible : Visibility.Collapsed;
             ShowNotification(p.ParticipantId, notification);
@@ -1016,13 +1017,13 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.NotifyMessages
             string message = "";
             switch (e.MeetingMode)
             {
-                case MeetingMode.NormalMode:
+                case MeetingMode.Normal:
                     {
                         message = Strings.InformationMessage_ChangedToNormalMode;
                         break;
                     }
 
-                case MeetingMode.SeminarMode:
+                case MeetingMode.Seminar:
                     {
                         message = Strings.InformationMessage_ChangedToSeminarMode;
                         break;
@@ -1131,7 +1132,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.NotifyMessages
 
             bool mute = !notification.Participant.MicOn;
 
-            ParticipantOperationResult ParticipantOperationResult = await MeetingModel.PublishSetMicrophoneMuteRequest(notification.Participant.ParticipantId, mute);
+            var ParticipantOperationResult = await MeetingModel.PublishSetMicrophoneMuteRequest(notification.Participant.ParticipantId, mute);
 
             // In multiple-join mode the same participant can have several raise-hand
             // notifications, one per client, so the button is re-enabled on all of them, not only
@@ -1171,7 +1172,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.NotifyMessages
             RaiseHandNotifyMessageViewModel notification = sender as RaiseHandNotifyMessageViewModel;
             bool cameraOn = !notification.Participant.CameraOn;
 
-            ParticipantOperationResult ParticipantOperationResult = await MeetingModel.PublishSetVideoChannelRequest(notification.Participant.ParticipantId, cameraOn);
+            var ParticipantOperationResult = await MeetingModel.PublishSetVideoChannelRequest(notification.Participant.ParticipantId, cameraOn);
 
             if (MeetingModel.MultipleJoinClientID != null)
             {
@@ -1384,19 +1385,19 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.NotifyMessages
 
             switch (e.OperationResult)
             {
-                case ProtoBuf.Message.PhotoShootOperationResult.Unknown:
-                case ProtoBuf.Message.PhotoShootOperationResult.Failed:
-                case ProtoBuf.Message.PhotoShootOperationResult.Cancelled:
-                case ProtoBuf.Message.PhotoShootOperationResult.Timeout:
+                case ProtoBuf.Message.DesktopCaptureNotificationResult.Unknown:
+                case ProtoBuf.Message.DesktopCaptureNotificationResult.DesktopCaptureFailed:
+                case ProtoBuf.Message.DesktopCaptureNotificationResult.NoRights:
+                case ProtoBuf.Message.DesktopCaptureNotificationResult.OtherError:
                     message = Strings.DesktopCapture_OngoingMeeting_RemoteCapture_Failed;
                     break;
-                case ProtoBuf.Message.PhotoShootOperationResult.UploadFailed:
+                case ProtoBuf.Message.DesktopCaptureNotificationResult.UploadFailed:
                     message = Strings.DesktopCapture_OngoingMeeting_RemoteCapture_Failed_Upload;
                     break;
-                case ProtoBuf.Message.PhotoShootOperationResult.OtherUploading:
+                case ProtoBuf.Message.DesktopCaptureNotificationResult.OtherUploading:
                     message = Strings.DesktopCapture_OngoingMeeting_RemoteCapture_Failed_OtherUploading;
                     break;
-                case ProtoBuf.Message.PhotoShootOperationResult.DesktopCaptureRequestCancelledByUser:
+                case ProtoBuf.Message.DesktopCaptureNotificationResult.Canceled:
                     message = Strings.DesktopCapture_OngoingMeeting_RequestCancelled;
                     break;
             }

@@ -307,7 +307,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.State
                            NegativeButtonText = Strings.ButtonContent_Leave
                        };
 
-                       var progressController = await DialogManager.ShowProgressAsync(Strings.LOGIN, Strings.LOGGING_IN, false, null, settings, isVariant: false);
+                       var progressController = await DialogManager.ShowProgressAsync(Strings.LOGIN, Strings.LOGGING_IN, false, null, settings, showPercentage: false);
 
                        // The format is checked locally first so a malformed address never reaches
                        // the server.
@@ -1017,7 +1017,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.State
 
             System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
-                vdtViewModel = new VideoAudioDeviceSettingsWindowViewModel(repository, isPreviewOnly: true);
+                vdtViewModel = new VideoAudioDeviceSettingsWindowViewModel(repository, isGuest: true);
                 vdtWindow = new VideoAudioDeviceSettingsWindow()
                 {
                     DataContext = vdtViewModel,

@@ -62,7 +62,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.State
             App.logger.Info("Do Guest Join");
             var result = await MeetingVM.MeetingModel.GuestJoinMeeting();
             if (progressController.IsOpen) { await progressController.CloseAsync(); }
-            if (result == JoinStatus.Success)
+            if (result == JoinStatus.JoinSuccess)
             {
                 SelectedSubViewModel = MeetingVM;
                 return;
@@ -129,7 +129,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.State
                                     try
                                     {
                                         var result = await meetingViewModel.MeetingModel.GuestRejoinMeeting();
-                                        if (result == JoinStatus.Success)
+                                        if (result == JoinStatus.JoinSuccess)
                                         {
                                             SelectedSubViewModel = MeetingVM;
                                         }

@@ -281,13 +281,13 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Window
                 case ConnectTVConferenceDeviceResponse.ConnectTVConferenceDeviceResult.AlreadyConnected:
                     message = string.Format(Strings.InviteTVConference_Error_Reason_AlreadyConnected, tvConferenceName);
                     break;
-                case ConnectTVConferenceDeviceResponse.ConnectTVConferenceDeviceResult.LimitOver:
+                case ConnectTVConferenceDeviceResponse.ConnectTVConferenceDeviceResult.MaxConnectCountLimited:
                     message = string.Format(Strings.InviteTVConference_Error_Reason_LimitOver, tvConferenceName);
                     break;
-                case ConnectTVConferenceDeviceResponse.ConnectTVConferenceDeviceResult.NoRight:
+                case ConnectTVConferenceDeviceResponse.ConnectTVConferenceDeviceResult.NoRights:
                     message = string.Format(Strings.InviteTVConference_Error_Reason_NoRight, tvConferenceName);
                     break;
-                case ConnectTVConferenceDeviceResponse.ConnectTVConferenceDeviceResult.Error:
+                case ConnectTVConferenceDeviceResponse.ConnectTVConferenceDeviceResult.ServerError:
                 // Any result not listed, including Error, is reported as a server error.
                 default:
                     message = string.Format(Strings.InviteTVConference_Error_Reason_ServerError, tvConferenceName);

@@ -158,7 +158,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Window
 
                         // The panel stays open while a drawing tool is selected, so it does not
                         // vanish mid-use.
-                        if (InkModel.InkCanvasSelectedType != MelviNor.Client.Desktop.Application.Model.InkCanvasSelectedType.none)
+                        if (InkModel.InkCanvasSelectedType != MelviNor.Client.Desktop.Application.Model.InkCanvasSelectedType.None)
                             return;
 
                         if (ToolsPanelVisibility == Visibility.Visible)
@@ -268,7 +268,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Window
 
 
         /// <summary>
-        /// Selecting Ink, Text, Shape or Erase opens the tools panel as if the mouse entered; none
+        /// Any selection (strokes, text, elements or both) opens the tools panel as if the mouse entered; None
         /// or any other value runs the mouse-leave rules, which may then hide it.
         /// </summary>
         void InkModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -277,14 +277,14 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Window
             {
                 switch (InkModel.InkCanvasSelectedType)
                 {
-                    case MelviNor.Client.Desktop.Application.Model.InkCanvasSelectedType.Ink:
-                    case MelviNor.Client.Desktop.Application.Model.InkCanvasSelectedType.Text:
-                    case MelviNor.Client.Desktop.Application.Model.InkCanvasSelectedType.Shape:
-                    case MelviNor.Client.Desktop.Application.Model.InkCanvasSelectedType.Erase:                    
+                    case MelviNor.Client.Desktop.Application.Model.InkCanvasSelectedType.Stroke:
+                    case MelviNor.Client.Desktop.Application.Model.InkCanvasSelectedType.TextOnly:
+                    case MelviNor.Client.Desktop.Application.Model.InkCanvasSelectedType.Children:
+                    case MelviNor.Client.Desktop.Application.Model.InkCanvasSelectedType.StrokeAndChildren:                    
                         this.MouseEnterCommand.Execute(null);
                         break;
 
-                    case MelviNor.Client.Desktop.Application.Model.InkCanvasSelectedType.none:
+                    case MelviNor.Client.Desktop.Application.Model.InkCanvasSelectedType.None:
                     default:
                         this.MouseLeaveCommand.Execute(null);                        
                         break;

@@ -187,7 +187,7 @@ namespace MelviNor.Client.ViewModel
                 IDictionary<DPIKey, double> unit = PerMonitorDPI.DpiPerMonitorRatio(p);
                 // Zero from the lookup, whether missing or reported as zero, falls back to the
                 // system-wide DPI ratio.
-                unit.TryGetValue(DPIKey.DPIXScaleFactor, out screenDpiX);
+                unit.TryGetValue(DPIKey.DpiX, out screenDpiX);
                 if (screenDpiX == 0)
                     screenDpiX = GraphicsWrapper.DpiXRatio;
                 ApplicationViewModel vm = new ApplicationViewModel(string.Empty, screenDesktopHandler, loc, size, true, screenDpiX, p.Primary);
@@ -268,7 +268,7 @@ namespace MelviNor.Client.ViewModel
                     location = new Point(screenDevice.Bounds.X, screenDevice.Bounds.Y);
                     
                     IDictionary<DPIKey, double> unit = PerMonitorDPI.DpiPerMonitorRatio(screenDevice);
-                    unit.TryGetValue(DPIKey.DPIXScaleFactor, out screenDpiX);
+                    unit.TryGetValue(DPIKey.DpiX, out screenDpiX);
                     if (screenDpiX == 0)
                         screenDpiX = GraphicsWrapper.DpiXRatio;
                 }
