@@ -237,7 +237,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                         && !isEnableDrag
                         && (AppointmentFileViewModels.Count() != 0 || IsReferenceFileListDisplayed == true)
                         && (AppointmentReferenceFileViewModel.Count() != 0 || IsReferenceFileListDisplayed != true)
-                        && CurrentUserMeetingRole == MeetingRoleType.Organizer
+                        && CurrentUserMeetingRole == MeetingRoleType.Facilitator
                         && (IsReferenceFileListDisplayed == false ? this.IsEnableEditMeetingDetails : true))));
             }
         }
@@ -293,10 +293,10 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                     if (!isLoaded)
                         return false;
                     // Conference controls can only be changed before the meeting is started or
-                    // joined, and never for an obsolete meeting. Only the Organizer role passes.
+                    // joined, and never for an obsolete meeting. Only the facilitator role (the organizer's) passes.
                     if (Appointment.Status == AppointmentStatusType.Started || Appointment.Status == AppointmentStatusType.Joined || Appointment.Status == AppointmentStatusType.Obsolete)
                         return false;
-                    if (CurrentUserMeetingRole != MeetingRoleType.Organizer)
+                    if (CurrentUserMeetingRole != MeetingRoleType.Facilitator)
                         return false;
 
                     // When IsLimitedUserCanEditMeeting is false the command is always disabled,
@@ -465,7 +465,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 
                     // The cast to Guest throws InvalidCastException if a GuestParticipant's User
                     // is not a Guest.
-                    var details = new GuestParticipantDetails()
+                    var details = new GuestParticipantInfoDialog.GuestParticipantDetails()
                     {
                         Name = ((Guest)guestP.User).Name,
                         Email = guestP.User.Email,

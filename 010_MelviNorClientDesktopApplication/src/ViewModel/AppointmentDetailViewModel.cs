@@ -403,7 +403,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 // In the edit view the limit comes from the saved appointment, and a missing value
                 // reads as 0. Other views use the server's current limit. Before loading the limit
                 // is always 0.
-                if (this.isLoaded && this.CurrentViewType == ViewType.EditAppointment)
+                if (this.isLoaded && this.CurrentViewType == ViewType.Edit)
                 {
                     return this.Appointment.MaxMeetingParticipants.GetValueOrDefault();
                 }

@@ -910,7 +910,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                         //Discard changes.
                         Close();
                         return true;
-                    case MessageDialogResult.Canceled:
+                    case MessageDialogResult.FirstAuxiliary:
                         return false;
                 }
             }
@@ -976,7 +976,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                     MeetingRoomBase.Appointment.MeetingTitle = originalMeetingRoom.MeetingRoomBaseMeeting.MeetingTitle;
                     return true;
                 }
-                else if (messageResult == MessageDialogResult.Canceled)
+                else if (messageResult == MessageDialogResult.FirstAuxiliary)
                 {
                     return false;
                 }
@@ -1005,7 +1005,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             else
             {
                 var messateResult = await MeetingRoomBase.DoAskSendMailOrNot(Strings.Dialog_AskSendMail);
-                if (messateResult == MessageDialogResult.Canceled)
+                if (messateResult == MessageDialogResult.FirstAuxiliary)
                 {
                     return false;
                 }
