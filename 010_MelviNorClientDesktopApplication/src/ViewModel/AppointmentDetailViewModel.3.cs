@@ -36,6 +36,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         private Guid? meetingIdToLoad;
         private DateTime? roomCreatedEditedTime;
         private bool isRoomBaseMeeting;
+        private Task loadingTask;
 
         /// <summary>
         /// A file of the meeting is to be shown in a window of its own.
@@ -110,22 +111,24 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         }
 
         /// <summary>
-        /// An existing meeting, loaded from the server by LoadCommand.
+        /// An existing meeting, loaded from the server once the screen is up.
         /// </summary>
         public static AppointmentDetailViewModel CreateEdit(Repository repository, Guid meetingId)
         {
             var vm = new AppointmentDetailViewModel(repository, null, ViewType.Edit);
             vm.meetingIdToLoad = meetingId;
+            vm.StartLoading();
             return vm;
         }
 
         /// <summary>
-        /// An existing meeting from a list, its detail loaded by LoadCommand.
+        /// An existing meeting from a list, its detail loaded once the screen is up.
         /// </summary>
         public static AppointmentDetailViewModel CreateEdit(Repository repository, Appointment appointment)
         {
             var vm = new AppointmentDetailViewModel(repository, appointment, ViewType.Edit);
             vm.meetingIdToLoad = appointment.MeetingId;
+            vm.StartLoading();
             return vm;
         }
 
@@ -139,7 +142,25 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         /// </summary>
         public ICommand LoadCommand
         {
-            get { return loadCommand ?? (loadCommand = new RelayCommand(async p => await Load(), p => !isLoaded)); }
+            get { return loadCommand ?? (loadCommand = new RelayCommand(async p => await LoadOnce(), p => !isLoaded)); }
+        }
+
+        /// <summary>
+        /// The meeting is loaded once however often it is asked for (by the factory and by the
+        /// view's LoadCommand).
+        /// </summary>
+        private Task LoadOnce()
+        {
+            return loadingTask ?? (loadingTask = Load());
+        }
+
+        private void StartLoading()
+        {
+            var application = System.Windows.Application.Current;
+            if (application != null)
+            {
+                application.Dispatcher.BeginInvoke(new Action(async () => await LoadOnce()));
+            }
         }
 
         private async Task Load()
