@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using MelviNor.Client.Desktop.Application.Model.Data;
-using MelviNor.Client.Desktop.Application.Model.State;
 using MelviNor.Client.Desktop.Application.Model.State.PartcipantMode;
 using MelviNor.Client.Desktop.Application.Resources;
 using MelviNor.Client.MeetingController.EventArguments;
@@ -52,7 +51,7 @@ namespace MelviNor.Client.Desktop.Application.Model
         /// </summary>
         public void ChangeToStandByPresenterMode()
         {
-            ParticipantMode = new PresenterLocalMode(this, new SyncMode(this));
+            ParticipantMode = new PresenterLocalMode(this, null);
         }
 
         public void ChangeToEndMode()

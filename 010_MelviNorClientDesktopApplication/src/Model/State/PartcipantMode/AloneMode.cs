@@ -14,6 +14,8 @@ namespace MelviNor.Client.Desktop.Application.Model.State.PartcipantMode
             this.CanSeeNotifications = false;
         }
 
+        public override bool CanNavigate => true;
+
         public override bool IsIndependentMode => true;
 
         public override void UserOperate(bool isPan = false)

@@ -64,9 +64,9 @@ namespace MelviNor.Client.Desktop.Application.Model.State.PartcipantMode
 
         /// <summary>
         /// True when this client drives the navigation itself, so navigations from the server
-        /// are not applied to its view.
+        /// are not applied to its view: while the mode's presenter function is active.
         /// </summary>
-        public virtual bool CanNavigate => true;
+        public virtual bool CanNavigate => this.IsActivated;
 
         public virtual bool IsIndependentMode => this.SubMode.IsIndependentMode;
 
@@ -189,12 +189,20 @@ namespace MelviNor.Client.Desktop.Application.Model.State.PartcipantMode
         #endregion rights
 
         /// <summary>
-        /// Shows the presenter's function of this mode as presenting or as ready to present.
+        /// Shows the presenter's function of this mode as presenting or as ready to present. A
+        /// presenter who takes presenting back asks the server to end the turn of the raise-hand
+        /// presenter who has it.
         /// </summary>
         protected void UpdatePresenterFunctionRequest(bool isPresenting)
         {
             this.IsActivated = isPresenting;
             this.ModelDisplayName = isPresenting ? Resources.Strings.Menu_PresenterPresenting : Resources.Strings.Menu_PresenterPresent;
+
+            var presenterId = this.meetingModel.GetPresenterParticipantId();
+            if (isPresenting && presenterId != Guid.Empty && presenterId != this.meetingModel.Self.ParticipantId)
+            {
+                this.meetingModel.RequestFinishRaiseHand(presenterId);
+            }
         }
 
         /// <summary>
