@@ -2,6 +2,7 @@ using mshtml;
 using System;
 using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
@@ -69,6 +70,19 @@ namespace MelviNor.Client.Desktop.Application.View
 
                     webBrowser_HTMLViewer.NavigateToString(content);
                 }
+            }
+        }
+
+        private static readonly ComAwareEventInfo ContextMenuEvent = new ComAwareEventInfo(typeof(HTMLDocumentEvents2_Event), "oncontextmenu");
+
+        private void WebBrowser_HTMLViewer_LoadCompleted(object sender, NavigationEventArgs e)
+        {
+            App.logger.Debug("<===== MessageNotificationBodyViewer, WebBrowser_HTMLViewer_LoadCompleted");
+            // Each loaded document answers a right click with false, so the browser's own menu
+            // (back, refresh, open in a new window) never opens over the notification.
+            if (webBrowser_HTMLViewer.Document != null)
+            {
+                ContextMenuEvent.AddEventHandler(webBrowser_HTMLViewer.Document, new HTMLDocumentEvents2_oncontextmenuEventHandler(pEvtObj => false));
             }
         }
 

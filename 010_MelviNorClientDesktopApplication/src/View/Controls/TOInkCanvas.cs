@@ -133,7 +133,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 				return;
 			}
 
-			Popup parentPopup = TreeHelper.TryFindParent<Popup>(e.NewFocus as UIElement);
+			Popup parentPopup = ViewHelper.GetParent<Popup>(e.NewFocus as UIElement).FirstOrDefault();
 
 			if (parentPopup != null)
 			{
@@ -486,7 +486,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 			{
 				if (this.toPageViewer == null)
 				{
-					this.toPageViewer = TreeHelper.TryFindParent<TOPageViewer>(this);
+					this.toPageViewer = ViewHelper.GetParent<TOPageViewer>(this).FirstOrDefault();
 				}
 				return this.toPageViewer;
 			}
@@ -540,7 +540,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 		{
 			if (vm.InkModel.OperationMode == OperationMode.Mouse)
 			{
-				clickScreenPosition = PointToScreenWithDpi(this, position);
+				clickScreenPosition = DpiExtensions.PointToScreenWithDpi(this, position);
 			}
 
 			if (IsDraging)
@@ -927,7 +927,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 			Point eventPosition = e.GetPosition(this);
 			if (vm.InkModel.OperationMode == OperationMode.Mouse)
 			{
-				if (IsDraging && !AreCloseInDistance(PointToScreenWithDpi(this, eventPosition), clickScreenPosition))
+				if (IsDraging && !AreCloseInDistance(DpiExtensions.PointToScreenWithDpi(this, eventPosition), clickScreenPosition))
 				{
 					// It's not clicked, it's dragged or swiped
 					isDragOrSwip = true;
@@ -976,7 +976,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 
 				if (vm.InkModel.OperationMode == OperationMode.Mouse)
 				{
-					if (IsDraging && !AreCloseInDistance(PointToScreenWithDpi(this, eventPosition), clickScreenPosition))
+					if (IsDraging && !AreCloseInDistance(DpiExtensions.PointToScreenWithDpi(this, eventPosition), clickScreenPosition))
 					{
 						// It's not clicked, it's dragged or swiped
 						isDragOrSwip = true;
@@ -1007,7 +1007,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 								return;
 							}
 						}
-						Point pointToScreen = PointToScreenWithoutDpi(this, eventPosition);
+						Point pointToScreen = DpiExtensions.PointToScreenWithoutDpi(this, eventPosition);
 						if (lastEraserHandledStylusMovePoint == null ||
 							Math.Abs(lastEraserHandledStylusMovePoint.Value.X - pointToScreen.X) >= eraserTouchMoveThresholdSize ||
 							Math.Abs(lastEraserHandledStylusMovePoint.Value.Y - pointToScreen.Y) >= eraserTouchMoveThresholdSize)
@@ -1167,7 +1167,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 			}
 			if (TOImageNotePage != null)
 			{
-				List<ContentControl> list = TreeHelper.FindChildren<ContentControl>(TOImageNotePage, false).ToList();
+				List<ContentControl> list = ViewHelper.FindVisualChildren<ContentControl>(TOImageNotePage).ToList();
 				if (list == null)
 				{
 					return rectViewPort;
@@ -1234,8 +1234,8 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 			Rect rectViewPortToScreen = GetViewPortRectToScreen();
 
 			Rect selectionBound = GetSelectionBounds();
-			Point screenPosition = PointToScreenWithoutDpi(this, selectionBound.Location);
-			Point screenPositionBottomRight = PointToScreenWithoutDpi(this, selectionBound.BottomRight);
+			Point screenPosition = DpiExtensions.PointToScreenWithoutDpi(this, selectionBound.Location);
+			Point screenPositionBottomRight = DpiExtensions.PointToScreenWithoutDpi(this, selectionBound.BottomRight);
 
 			Rect rectSelectionToScreen = new Rect(screenPosition, screenPositionBottomRight);
 
@@ -1351,8 +1351,8 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 			Rect rectViewPortToScreen = GetViewPortRectToScreen();
 			Rect selectionBound = GetSelectionBounds();
 
-			Point screenPosition = PointToScreenWithoutDpi(this, selectionBound.Location);
-			Point screenPositionBottomRight = PointToScreenWithoutDpi(this, selectionBound.BottomRight);
+			Point screenPosition = DpiExtensions.PointToScreenWithoutDpi(this, selectionBound.Location);
+			Point screenPositionBottomRight = DpiExtensions.PointToScreenWithoutDpi(this, selectionBound.BottomRight);
 			Rect rectSelectionToScreen = new Rect(screenPosition, screenPositionBottomRight);
 
 			if (!rectViewPortToScreen.IntersectsWith(rectSelectionToScreen))
@@ -1570,7 +1570,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 
 			foreach (var item in list)
 			{
-				TextBox tb = item.FindVisualChildren<TextBox>().FirstOrDefault();
+				TextBox tb = ViewHelper.FindVisualChildren<TextBox>(item).FirstOrDefault();
 				if (tb != null)
 				{
 					tb.ScrollToVerticalOffset(0);
@@ -1585,7 +1585,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 				if ((item as ContentControl).Content is NoteTextItem
 					 && ((item as ContentControl).Content as NoteTextItem).Id == noteTextItem.Id)
 				{
-					return (item as ContentControl).FindVisualChildren<TextBox>().FirstOrDefault();
+					return ViewHelper.FindVisualChildren<TextBox>(item as ContentControl).FirstOrDefault();
 				}
 			}
 			return null;
@@ -1667,7 +1667,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 				ContentControl contentControl = item as ContentControl;
 				if (contentControl.Content is NoteTextItem)
 				{
-					TextBox textBox = contentControl.FindVisualChildren<TextBox>().FirstOrDefault();
+					TextBox textBox = ViewHelper.FindVisualChildren<TextBox>(contentControl).FirstOrDefault();
 					if (textBox != null)
 					{
 						textBox.IsHitTestVisible = false;
@@ -2053,8 +2053,8 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 					 {
 						 if (cc.Content is NoteTextItem)
 						 {
-							 cc.FindVisualChildren<TextBox>().FirstOrDefault().Focus();
-							 cc.FindVisualChildren<TextBox>().FirstOrDefault().TextChanged += NoteTextBox_TextChanged;
+							 ViewHelper.FindVisualChildren<TextBox>(cc).FirstOrDefault().Focus();
+							 ViewHelper.FindVisualChildren<TextBox>(cc).FirstOrDefault().TextChanged += NoteTextBox_TextChanged;
 						 }
 					 }));
 				}
@@ -2578,7 +2578,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 				if (inkModel.OperationMode == OperationMode.Eraser)
 				{
 					OutputLog("TOInkCanvas > OnTouchEnter, OperationMode == OperationMode.Eraser");
-					Point pointToScreen = PointToScreenWithDpi(this, touchPoint.Position);
+					Point pointToScreen = DpiExtensions.PointToScreenWithDpi(this, touchPoint.Position);
 					if (App.BigPadAccessor.IsPenDown((uint)e.TouchDevice.Id, pointToScreen)
 						  && IsToolWindowActive == false)
 					{
@@ -2640,7 +2640,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 					{
 						return;
 					}
-					Point pointToScreen = PointToScreenWithoutDpi(this, e.GetPosition(this));
+					Point pointToScreen = DpiExtensions.PointToScreenWithoutDpi(this, e.GetPosition(this));
 					if (App.BigPadAccessor.IsPenDown((uint)e.StylusDevice.Id, pointToScreen)
 						&& IsToolWindowActive == false)
 					{
