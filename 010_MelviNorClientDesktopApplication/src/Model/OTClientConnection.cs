@@ -88,7 +88,7 @@ namespace MelviNor.Client.Desktop.Application.Model
                 {
                     // Logs only an insert at position zero with both versions zero, so ordinary
                     // typing does not flood the log.
-                    if (op.InsertOperation != null && op.Type == TextOperation.OperationType.InsertType && op.InsertOperation.Position == 0 && e.Args.LocalVersion == 0 && e.Args.RemoveVersion == 0)
+                    if (op.InsertOperation != null && op.Type == TextOperation.OperationType.TextInsert && op.InsertOperation.Position == 0 && e.Args.LocalVersion == 0 && e.Args.RemoveVersion == 0)
                     {
                         // 初回のテキスト発言コマンド以外はログが膨大に出るので、初回コマンドのみを出力する。
                         if (op.InsertOperation.Text != null)
