@@ -4,6 +4,7 @@ using System;
 using System.Collections.Specialized;
 using System.Reflection;
 using System.Windows;
+using System.Windows.Markup;
 
 namespace Microsoft.Xaml.Behaviors
 {
@@ -125,9 +126,22 @@ namespace Microsoft.Xaml.Behaviors
         }
     }
 
+    [ContentProperty("Actions")]
     public abstract class TriggerBase : System.Windows.Media.Animation.Animatable, IAttachable
     {
+        private static readonly DependencyPropertyKey ActionsPropertyKey =
+            DependencyProperty.RegisterReadOnly("Actions", typeof(TriggerActionCollection), typeof(TriggerBase), new PropertyMetadata(null));
+
         private readonly TriggerActionCollection actions = new TriggerActionCollection();
+
+        /// <summary>
+        /// Held in a dependency property so the actions are in the element's inheritance context:
+        /// their bindings find its DataContext.
+        /// </summary>
+        protected TriggerBase()
+        {
+            SetValue(ActionsPropertyKey, actions);
+        }
 
         public TriggerActionCollection Actions
         {
