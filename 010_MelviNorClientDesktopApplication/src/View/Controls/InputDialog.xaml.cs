@@ -22,8 +22,8 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 		public InputDialog(TOWindow owningWindow, InputOption inputOption)
 			: base(owningWindow, new MetroDialogSettings())
 		{
-			InitializeComponent();
 			this.InputOption = inputOption;
+			InitializeComponent();
 		}
 
 		/// <summary>
