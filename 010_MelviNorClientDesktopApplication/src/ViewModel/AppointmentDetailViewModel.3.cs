@@ -724,13 +724,13 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             var result = await DialogManager.ShowMessageAsync(window, new MailRecipientDialog(window));
             switch (result)
             {
-                case MessageDialogResult.Affirmative:
+                case MessageDialogResult.AllParticipant:
                     Appointment.SendNotification = MailNotificationType.Yes;
                     return true;
-                case MessageDialogResult.FirstAuxiliary:
+                case MessageDialogResult.UpdatedParticipant:
                     Appointment.SendNotification = MailNotificationType.OnlyUpdated;
                     return true;
-                case MessageDialogResult.Negative:
+                case MessageDialogResult.DoNotSend:
                     Appointment.SendNotification = MailNotificationType.No;
                     return true;
                 default:

@@ -1868,8 +1868,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 MeetingRoomUpdateOwnerVM.PrepareParticipantList(currentParticipantsWithoutGuests, MeetingRoomBase.Appointment.Organizer);
                 var ownerParent = System.Windows.Application.Current.MainWindow as TOWindow;
                 var ownerUpdateResult = await DialogManager.ShowMessageAsync(ownerParent, new MeetingRoomUpdateOwnerDialog(ownerParent, MeetingRoomUpdateOwnerVM));
-                // Any result other than Negative counts as a confirmation, including Canceled.
-                if (!ownerUpdateResult.Equals(MessageDialogResult.Negative))
+                if (ownerUpdateResult.Equals(MessageDialogResult.UpdateNewOwner))
                 {
                     progress = await DialogManager.ShowProgressAsync(Strings.Content_WaitMigrate, string.Empty, false, null, progressDialogSettings);
                     var changeOwnerResult = await Repository.ApiService.UpdateMeetingRoomOwner(MeetingRoom.MeetingRoomId.ToString(), MeetingRoomUpdateOwnerVM.SelectedNewOwner.User.ID.ToString(), currentUserId.ToString());

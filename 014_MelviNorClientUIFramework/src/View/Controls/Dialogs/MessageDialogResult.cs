@@ -9,5 +9,18 @@ namespace MelviNor.Client.UIFramework.View.Controls.Dialogs
         Affirmative,
         FirstAuxiliary,
         SecondAuxiliary,
+        OK,
+        OkButton,
+        Cancel,
+        AllParticipant,
+        UpdatedParticipant,
+        DoNotSend,
+        SubmitSendMailResultAndDeleteMeeting,
+        SubmitCommentSendMailDeleteMeeting,
+        DeleteMeetingAffirmative,
+        DeleteMeetingNegative,
+        CloseMeetingKeyPanel,
+        UpdateNewOwner,
+        CancelUpdateNewOwner,
     }
 }
