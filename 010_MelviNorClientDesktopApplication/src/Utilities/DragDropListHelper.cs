@@ -111,7 +111,7 @@ namespace MelviNor.Client.Desktop.Application.Utilities
                 )
                 {
                     // for Presenter Sync mode, change the local order after receiving server response
-                    PublishRequestResponse response = await source.MeetingModel.PublishPresenterSyncModeRequest((uint)(targetIdx + 1));
+                    PresenterSyncModeResponseEventArgs response = await source.MeetingModel.PublishPresenterSyncModeRequest((uint)(targetIdx + 1));
                     // The server takes a 1-based position, so targetIdx 0 is sent as 1.
                     if (response.IsSuccessful)
                     {
