@@ -283,6 +283,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             if (freezePane.HasValue)
             {
                 pageViewModel.FreezePane = freezePane.Value;
+                this.File.FreezePane = freezePane.Value;
             }
         }
 

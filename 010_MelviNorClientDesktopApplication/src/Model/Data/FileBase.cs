@@ -331,6 +331,24 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
             }
         }
 
+        private Rect freezePane;
+        /// <summary>
+        /// The frozen pane the last navigation brought to a page of this file; the page view
+        /// models read their own pane again when it changes.
+        /// </summary>
+        public Rect FreezePane
+        {
+            get
+            {
+                return freezePane;
+            }
+            set
+            {
+                freezePane = value;
+                OnPropertyChanged("FreezePane");
+            }
+        }
+
         public virtual bool CanAccess
         {
             get { return false; }

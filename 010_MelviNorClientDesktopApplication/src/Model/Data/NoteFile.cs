@@ -46,6 +46,29 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
             return file;
         }
 
+        /// <summary>
+        /// A note listed as a file of its own: the note's id and name stand as the file's.
+        /// </summary>
+        public static NoteFile FromMeta(NoteMeta meta, Guid currentUserId)
+        {
+            var file = new NoteFile(currentUserId)
+            {
+                FileGuid = new Guid(meta.NoteId),
+                FileName = meta.Name,
+                FileCategory = FileCategory.Notes,
+                IsPersonal = meta.IsPersonal,
+                FileSize = meta.FileSize,
+                OwnerId = FileMetaReader.ToNullableGuid(meta.OwnerId),
+                OwnerFirstName = meta.OwnerFirstName,
+                OwnerLastName = meta.OwnerLastName
+            };
+            if (meta.CreateDate.HasValue)
+            {
+                file.UploadAt = meta.CreateDate.Value.ToLocalTime();
+            }
+            return file;
+        }
+
         public static NoteFile FromProtoBuf(ProtoBuf.Message.MeetingFile p, bool isFacilitator, IAPIService apiService, IContentEventListener contentEventListener)
         {
             var file = FileMetaReader.Read(new NoteFile(new Guid(apiService.UserID)), p);

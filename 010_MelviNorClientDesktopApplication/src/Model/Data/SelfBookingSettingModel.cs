@@ -13,19 +13,19 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
     public class SelfBookingSettingModel : ModelBase, ICloneable
     {
         private DateTime? meetingStartTime;
-        private int guestCapacity;
+        private int? guestCapacity;
         private DateTime? bookingStartDateTime;
         private DateTime? bookingEndDateTime;
         private DateTime? cancellationDueDateTime;
         private bool cancellationDueDateSameWithEndDate;
-        private BookedMailNotificationRecipient bookedMailNotificationRecipient;
+        private BookedMailNotificationRecipient? bookedMailNotificationRecipient;
         private string bookingURL;
         private bool toOpenStartEndDateErrorPopupMessage;
         private bool toOpenCancelDueDateErrorPopupMessage;
         private string startEndDateErrorMessage;
         private string cancelDueDateErrorMessage;
 
-        public int GuestCapacity
+        public int? GuestCapacity
         {
             get => guestCapacity;
             set => SetProperty(ref guestCapacity, value);
@@ -87,7 +87,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
             }
         }
 
-        public BookedMailNotificationRecipient BookedMailNotificationRecipient
+        public BookedMailNotificationRecipient? BookedMailNotificationRecipient
         {
             get => bookedMailNotificationRecipient;
             set => SetProperty(ref bookedMailNotificationRecipient, value);
@@ -126,7 +126,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
         /// <summary>
         /// True when the meeting has no self-booking setting.
         /// </summary>
-        public bool IsEmptyValues => GuestCapacity == 0 && !BookingStartDateTime.HasValue && !BookingEndDateTime.HasValue && !CancellationDueDateTime.HasValue;
+        public bool IsEmptyValues => (GuestCapacity ?? 0) == 0 && !BookingStartDateTime.HasValue && !BookingEndDateTime.HasValue && !CancellationDueDateTime.HasValue;
 
         /// <summary>
         /// Sets the dates as they are, without the checks and links of their setters.
@@ -152,7 +152,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
             GuestCapacity = 0;
             UpdateDatesWithoutTriggeringSetter(null, null, null);
             UpdateCancellationDueDateSameWithEndDateWithoutTriggeringSetter(false);
-            BookedMailNotificationRecipient = BookedMailNotificationRecipient.None;
+            BookedMailNotificationRecipient = Data.BookedMailNotificationRecipient.None;
             ToOpenStartEndDateErrorPopupMessage = false;
             ToOpenCancelDueDateErrorPopupMessage = false;
         }
@@ -202,12 +202,14 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
             {
                 return model;
             }
-            model.GuestCapacity = meta.GuestCapacity ?? 0;
+            model.GuestCapacity = meta.GuestCapacity;
             model.UpdateDatesWithoutTriggeringSetter(meta.BookingStartDate?.ToLocalTime(), meta.BookingEndDate?.ToLocalTime(), meta.CancelDueDate?.ToLocalTime());
             model.UpdateCancellationDueDateSameWithEndDateWithoutTriggeringSetter(model.BookingEndDateTime.HasValue && model.BookingEndDateTime == model.CancellationDueDateTime);
-            // An unknown recipient keeps None.
-            Enum.TryParse(meta.BookedMailNotificationRecipient, true, out BookedMailNotificationRecipient recipient);
-            model.BookedMailNotificationRecipient = recipient;
+            // A missing or unknown recipient stays null.
+            if (Enum.TryParse(meta.BookedMailNotificationRecipient, true, out BookedMailNotificationRecipient recipient))
+            {
+                model.BookedMailNotificationRecipient = recipient;
+            }
             return model;
         }
 
@@ -219,7 +221,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
                 BookingStartDate = BookingStartDateTime?.ToUniversalTime(),
                 BookingEndDate = BookingEndDateTime?.ToUniversalTime(),
                 CancelDueDate = CancellationDueDateTime?.ToUniversalTime(),
-                BookedMailNotificationRecipient = BookedMailNotificationRecipient.ToString()
+                BookedMailNotificationRecipient = BookedMailNotificationRecipient?.ToString()
             };
         }
 

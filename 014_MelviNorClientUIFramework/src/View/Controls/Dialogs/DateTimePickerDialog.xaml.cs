@@ -13,6 +13,12 @@ namespace MelviNor.Client.UIFramework.View.Controls.Dialogs
     public partial class DateTimePickerDialog : BaseDateTimePickerDialog
     {
         /// <summary>
+        /// Identifies the <see cref="Title"/> dependency property.
+        /// </summary>
+        public static readonly DependencyProperty TitleProperty =
+            DependencyProperty.Register("Title", typeof(string), typeof(DateTimePickerDialog), new PropertyMetadata(string.Empty));
+
+        /// <summary>
         /// Identifies the <see cref="Value"/> dependency property.
         /// </summary>
         public static readonly DependencyProperty ValueProperty =
@@ -95,6 +101,15 @@ namespace MelviNor.Client.UIFramework.View.Controls.Dialogs
         /// </summary>
         public static readonly DependencyProperty LowlightForegroundColorProperty =
             DependencyProperty.Register("LowlightForegroundColor", typeof(Color), typeof(DateTimePickerDialog), new FrameworkPropertyMetadata(Colors.LightGray));
+
+        /// <summary>
+        /// Gets or sets the title shown above the pickers.
+        /// </summary>
+        public string Title
+        {
+            get { return (string)this.GetValue(TitleProperty); }
+            set { this.SetValue(TitleProperty, value); }
+        }
 
         /// <summary>
         /// Gets or sets the selected date and time.
