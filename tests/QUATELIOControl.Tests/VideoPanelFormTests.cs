@@ -12,6 +12,9 @@ namespace QUATELIOControl.Tests
         [Fact]
         public void VideoPanelForm_IsCreatedShownAndDisposedWithItsForm()
         {
+            // Mono: WinForms opens its X connection first. GDI+ starts by opening and closing one of its
+            // own; left without a client, Xvfb resets and can refuse the connection WinForms opens next.
+            _ = Screen.PrimaryScreen;
             var panel = new VideoPanelForm { Dock = DockStyle.Fill };
             using (var form = new Form())
             {
