@@ -403,7 +403,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 // In the edit view the limit comes from the saved appointment, and a missing value
                 // reads as 0. Other views use the server's current limit. Before loading the limit
                 // is always 0.
-                if (this.isLoaded && this.CurrentViewType == ViewType.EditAppointment)
+                if (this.isLoaded && this.CurrentViewType == ViewType.Edit)
                 {
                     return this.Appointment.MaxMeetingParticipants.GetValueOrDefault();
                 }
@@ -1131,8 +1131,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         {
             get
             {
-                // This is true for every guest invitation setting except AllowEmptyEmailGuest.
-                return this.Repository.ConfigModel.GuestInvitationWithoutEmail != GuestInvitationSettings.AllowEmptyEmailGuest;
+                // True unless guests without an e-mail may not be invited.
+                return this.Repository.ConfigModel.GuestInvitationWithoutEmail != GuestInvitationWithoutEmail.NotAllowed;
             }
         }
 

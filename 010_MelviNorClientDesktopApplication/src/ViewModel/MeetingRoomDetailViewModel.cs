@@ -317,7 +317,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         {
             get
             {
-                if (Repository.ConfigModel.GuestInvitationWithoutEmail == GuestInvitationWithoutEmailState.Enabled)
+                if (Repository.ConfigModel.GuestInvitationWithoutEmail != GuestInvitationWithoutEmail.NotAllowed)
                     return true;
                 else return false;
             }
@@ -338,7 +338,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         {
             get
             {
-                if (MeetingRoomBase != null && MeetingRoomBase.AllowJoinByMeetingKey && MeetingRoom.MeetingRoomType == MeetingRoomType.NormalMeeting)
+                if (MeetingRoomBase != null && MeetingRoomBase.AllowJoinByMeetingKey && MeetingRoom.MeetingRoomType == MeetingRoomType.SingleMeeting)
                 {
                     return Visibility.Visible;
                 }
@@ -623,7 +623,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                         DebugLogger("SurveyCommand");
                         CheckRoomEditsToDisplayCreateSurvey();
                     },
-                    (p) => isLoaded && MeetingRoom.MeetingRoomType == MeetingRoomType.NormalMeeting && (MeetingRoomBase.Appointment.Organizer.IsCurrentUser || MeetingRoomBase.CurrentUserMeetingRole == MeetingRoleType.Facilitator)));
+                    (p) => isLoaded && MeetingRoom.MeetingRoomType == MeetingRoomType.SingleMeeting && (MeetingRoomBase.Appointment.Organizer.IsCurrentUser || MeetingRoomBase.CurrentUserMeetingRole == MeetingRoleType.Facilitator)));
             }
         }
         /// <summary>
@@ -910,7 +910,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                         //Discard changes.
                         Close();
                         return true;
-                    case MessageDialogResult.Canceled:
+                    case MessageDialogResult.FirstAuxiliary:
                         return false;
                 }
             }
@@ -976,7 +976,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                     MeetingRoomBase.Appointment.MeetingTitle = originalMeetingRoom.MeetingRoomBaseMeeting.MeetingTitle;
                     return true;
                 }
-                else if (messageResult == MessageDialogResult.Canceled)
+                else if (messageResult == MessageDialogResult.FirstAuxiliary)
                 {
                     return false;
                 }
@@ -1005,7 +1005,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             else
             {
                 var messateResult = await MeetingRoomBase.DoAskSendMailOrNot(Strings.Dialog_AskSendMail);
-                if (messateResult == MessageDialogResult.Canceled)
+                if (messateResult == MessageDialogResult.FirstAuxiliary)
                 {
                     return false;
                 }
@@ -1675,7 +1675,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         private void AddWhiteboardDisplay()
         {
             if (CurrentViewType == ViewType.Edit && IsVisibleAddParticipant && !MeetingRoomBase.IsReferenceFileListDisplayed
-                && MeetingRoom.MeetingRoomType == MeetingRoomType.NormalMeeting)
+                && MeetingRoom.MeetingRoomType == MeetingRoomType.SingleMeeting)
             {
                 AddWhiteboardButtonVisibility = Visibility.Visible;
             }
@@ -1868,8 +1868,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 MeetingRoomUpdateOwnerVM.PrepareParticipantList(currentParticipantsWithoutGuests, MeetingRoomBase.Appointment.Organizer);
                 var ownerParent = System.Windows.Application.Current.MainWindow as TOWindow;
                 var ownerUpdateResult = await DialogManager.ShowMessageAsync(ownerParent, new MeetingRoomUpdateOwnerDialog(ownerParent, MeetingRoomUpdateOwnerVM));
-                // Any result other than Negative counts as a confirmation, including Canceled.
-                if (!ownerUpdateResult.Equals(MessageDialogResult.Negative))
+                if (ownerUpdateResult.Equals(MessageDialogResult.UpdateNewOwner))
                 {
                     progress = await DialogManager.ShowProgressAsync(Strings.Content_WaitMigrate, string.Empty, false, null, progressDialogSettings);
                     var changeOwnerResult = await Repository.ApiService.UpdateMeetingRoomOwner(MeetingRoom.MeetingRoomId.ToString(), MeetingRoomUpdateOwnerVM.SelectedNewOwner.User.ID.ToString(), currentUserId.ToString());

@@ -331,6 +331,24 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
             }
         }
 
+        private Rect freezePane;
+        /// <summary>
+        /// The frozen pane the last navigation brought to a page of this file; the page view
+        /// models read their own pane again when it changes.
+        /// </summary>
+        public Rect FreezePane
+        {
+            get
+            {
+                return freezePane;
+            }
+            set
+            {
+                freezePane = value;
+                OnPropertyChanged("FreezePane");
+            }
+        }
+
         public virtual bool CanAccess
         {
             get { return false; }
@@ -552,7 +570,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
             get
             {
                 return CurrentShareNote != null
-                        && CurrentShareNote.CreateStatus != NoteCreateStatus.NotCreated;
+                        && CurrentShareNote.CreateStatus != CreateStatus.NotCreated;
             }
         }
 
@@ -561,7 +579,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
             get
             {
                 return CurrentPrivateNote != null
-                        && CurrentPrivateNote.CreateStatus != NoteCreateStatus.NotCreated;
+                        && CurrentPrivateNote.CreateStatus != CreateStatus.NotCreated;
             }
         }
 
@@ -800,7 +818,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
             switch (convertStatus)
             {
                 case ConversionStatusType.Converting:
-                case ConversionStatusType.NeedConvert:
+                case ConversionStatusType.Uploaded:
                     return UploadFile.FromMeta(meta, apiService);
                 case ConversionStatusType.Error:
                     return ErrorFile.FromMeta(meta, new Guid(apiService.UserID));
@@ -839,11 +857,11 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
         {
             switch (p.FileType)
             {
-                case MeetingFile.MeetingFileType.Document:
+                case MeetingFile.MeetingFileType.Original:
                     return DocumentFile.FromProtoBuf(p, isFacilitator, apiService, contentEventListener);
                 case MeetingFile.MeetingFileType.Media:
                     return MediaFile.FromProtoBuf(p, isFacilitator, apiService, contentEventListener);
-                case MeetingFile.MeetingFileType.Notes:
+                case MeetingFile.MeetingFileType.Note:
                     return NoteFile.FromProtoBuf(p, isFacilitator, apiService, contentEventListener);
                 default:
                     throw new NotSupportedException(p.FileType.ToString());

@@ -65,7 +65,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
 
             // The collection and its default view are created on the dispatcher, so the view
             // belongs to the UI thread that binds it.
-            GetDispatcher().Invoke(() =>
+            this.GetDispatcher().Invoke(() =>
             {
                 appointmentCollection = new ObservableCollection<AppointmentViewModel>();
                 // The collection is filled from dispatcher callbacks and cleared from async
@@ -85,21 +85,21 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
             // panel command.
             if (FromLibrary && string.IsNullOrEmpty(roomID))
             {
-                SearchControlViewModel = new SearchLibraryMeetingListViewModel(allDateEnabled: false, minDate: new DateTime(2000, 1, 1), maxDate: DateTime.Today.AddYears(10), fourthCheckboxDaysCount: 3, isFromAddFileMode)
+                SearchControlViewModel = new SearchLibraryMeetingListViewModel(parseDateTime: false, allowedStartDateTime: new DateTime(2000, 1, 1), allowedEndDateTime: DateTime.Today.AddYears(10), minimumBytesToAutoSearch: 3, isFromAddFileMode)
                 {
                     InputMemo = Strings.PlaceHolderSearchMeetingText
                 };
             }
             else if (!string.IsNullOrEmpty(roomID))
             {
-                SearchControlViewModel = new SearchControlViewModel(allDateEnabled: true, minDate: new DateTime(2000, 1, 1), maxDate: DateTime.Today.AddYears(10), fourthCheckboxDaysCount: 3)
+                SearchControlViewModel = new SearchControlViewModel(parseDateTime: true, allowedStartDateTime: new DateTime(2000, 1, 1), allowedEndDateTime: DateTime.Today.AddYears(10), minimumBytesToAutoSearch: 3)
                 {
                     InputMemo = Strings.PlaceHolderSearchMeetingText
                 };
             }
             else
             {
-                SearchControlViewModel = new SearchPanelControlViewModel(allDateEnabled: false, minDate: new DateTime(2000, 1, 1), maxDate: DateTime.Today.AddYears(10), fourthCheckboxDaysCount: 3, repository: repository);
+                SearchControlViewModel = new SearchPanelControlViewModel(parseDateTime: false, allowedStartDateTime: new DateTime(2000, 1, 1), allowedEndDateTime: DateTime.Today.AddYears(10), minimumBytesToAutoSearch: 3, repo: repository);
             }
 
             SearchControlViewModel.SearchExecuted += MeetingSearchViewModel_SearchExecuted;
@@ -419,7 +419,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
                         IsTodayOrLaterClicked = false;
                         ((SearchPanelControlViewModel)SearchControlViewModel).UpdateTodayOrLaterSearch();
 
-                        SearchInfo = new SearchInfo(term: string.Empty, startTime: DateTime.Today, endTime: null, tagIDs: null)
+                        SearchInfo = new SearchInfo(term: string.Empty, startTime: DateTime.Today, endTime: null, tagIDList: null)
                         {
                             IsAscending = true,
                             IsNewSearch = true
@@ -435,7 +435,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
                         var newMeetings = getMeeting.Result.ToList().Except(appointmentCollection.Select(m => m.Appointment.ToMeta()).ToList(), new MetaEqualityComparer()).ToList();
 
                         ScheduleMode = ScheduleModeType.SearchResults;
-                        var result = newMeetings.Select(a => Appointment.FromMeta(a, repository.ApiService, tagsList: repository.TagsList));
+                        var result = newMeetings.Select(a => Appointment.FromMeta(a, repository.ApiService, tags: repository.TagsList));
 
                         this.AddRange(result, showMore: true);
 
@@ -476,7 +476,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
         /// <param name="filterMeetingName"></param>
         public void SetMeetingNameFilter(string filterMeetingName = null)
         {
-            GetDispatcher().BeginInvoke((Action)(() =>
+            this.GetDispatcher().BeginInvoke((Action)(() =>
             {
                 MeetingCollectionView.Filter = meeting =>
                 {
@@ -509,7 +509,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
         /// <param name="between"></param>
         public void FilterMeeting(DateTime? from = null, DateTime? to = null, DateTime? between = null)
         {
-            GetDispatcher().BeginInvoke((Action)(() =>
+            this.GetDispatcher().BeginInvoke((Action)(() =>
             {
                 // Setting Filter replaces any name filter, so only one of the two filters is in
                 // effect at a time. The from bound is inclusive and to is exclusive. When only
@@ -665,7 +665,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
 
             ScheduleMode = ScheduleModeType.SearchResults;
 
-            var result = searchResult.Result.Select(a => Appointment.FromMeta(a, repository.ApiService, tagsList: repository.TagsList));
+            var result = searchResult.Result.Select(a => Appointment.FromMeta(a, repository.ApiService, tags: repository.TagsList));
             AddRange(result);
         }
 
@@ -843,7 +843,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
                         return;
                     }
 
-                    var results = result.Result.Select(a => Appointment.FromMeta(a, repository.ApiService, tagsList: repository.TagsList));
+                    var results = result.Result.Select(a => Appointment.FromMeta(a, repository.ApiService, tags: repository.TagsList));
 
                     AddRange(results.ToList(), showMore: true);
                 }
@@ -867,7 +867,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
             {
                 // The error is caught off the dispatcher and shown through it, so the dialog opens
                 // on the UI thread.
-                await GetDispatcher().BeginInvoke((Action)(async () =>
+                await this.GetDispatcher().BeginInvoke((Action)(async () =>
                 {
                     await TOErrorDialog.ShowError(Strings.Dialog_MeetingLoad, error);
                 }));
@@ -943,7 +943,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
                 return;
             }
 
-            AllAppointments = result.Result.Select(a => Appointment.FromMeta(a, repository.ApiService, tagsList: repository.TagsList));
+            AllAppointments = result.Result.Select(a => Appointment.FromMeta(a, repository.ApiService, tags: repository.TagsList));
 
             AddRange(AllAppointments);
         }
@@ -961,7 +961,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
             // Items are added in batches of 50 at Background priority, so the UI stays responsive
             // while a large result is inserted. This call returns before any item is added, which
             // means DisplayMeetingCount lags behind until the batches run.
-            GetDispatcher().BeginInvoke((Action)(async () =>
+            this.GetDispatcher().BeginInvoke((Action)(async () =>
             {
                 var buffer = new List<Appointment>();
                 var batchSize = 50;
@@ -985,7 +985,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
 
         private async Task batchAction(List<Appointment> results)
         {
-            await GetDispatcher().BeginInvoke((Action)(() =>
+            await this.GetDispatcher().BeginInvoke((Action)(() =>
             {
                 foreach (var m in results)
                 {
@@ -1035,8 +1035,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
             bool ascending = true, string roomType = null, string roomId = null, List<string> tagIdsList = null, string participantRole = null
             )
         {
-            var result = await repository.ApiService.GetMeetings(searchTerm: searchTerm, startTime: startTime, endTime: endTime,
-                pageNo: pageNo, pageSize: pageSize, fileId: fileId, ascending: ascending, onlyMyMeetings: false,
+            var result = await repository.ApiService.GetMeetings(query: searchTerm, startTime: startTime, endTime: endTime,
+                pageNo: pageNo, pageSize: pageSize, fileId: fileId, ascending: ascending, joinedOnly: false,
                 roomType: roomType, roomId: roomId, tagIdsList: tagIdsList);
 
             // Only a first-page request resets the view's sort order. Later pages are appended
@@ -1044,7 +1044,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
             // not keep server order across pages.
             if (pageNo == 1)
             {
-                GetDispatcher().Invoke(() =>
+                this.GetDispatcher().Invoke(() =>
                 {
                     // The property paths start with Appointment. because the view items are
                     // AppointmentViewModel. The fields nameSortDescription and dateSortDescription
@@ -1068,7 +1068,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
             }
             else if (SearchControlViewModel is SearchLibraryMeetingListViewModel)
             {
-                ((SearchLibraryMeetingListViewModel)SearchControlViewModel).Refresh(roomMeetingEnabled: string.IsNullOrWhiteSpace(RoomID) == false);
+                ((SearchLibraryMeetingListViewModel)SearchControlViewModel).Refresh(forMultipleTypeRoomMeetings: string.IsNullOrWhiteSpace(RoomID) == false);
             }
             else
             {
