@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization;
 using System.Security.Cryptography;
 using System.Text;
@@ -53,7 +54,10 @@ namespace MelviNor.Utilities.Tests
             byte[] encrypted = AesEncryption.Encrypt(new MemoryStream(plain), key);
 
             Assert.Equal(plain, AesEncryption.Decrypt(encrypted, key));
-            Assert.Throws<CryptographicException>(() => AesEncryption.Decrypt(encrypted, new Guid("0a3bb8a2-24b0-4f24-8d2a-6b0a8f1d9e01")));
+            // The IV is random: PKCS7 padding under a wrong key is mostly refused, but by chance (about 1 in 256) it passes.
+            byte[] decrypted = null;
+            var error = Record.Exception(() => decrypted = AesEncryption.Decrypt(encrypted, new Guid("0a3bb8a2-24b0-4f24-8d2a-6b0a8f1d9e01")));
+            Assert.True(error is CryptographicException || !plain.SequenceEqual(decrypted));
         }
 
         [Fact]
