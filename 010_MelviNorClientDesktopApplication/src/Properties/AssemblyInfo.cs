@@ -10,6 +10,9 @@ using System.Windows;
 [assembly: AssemblyProduct("MelviNor")]
 [assembly: AssemblyCopyright("Copyright © DALTETEC")]
 [assembly: ComVisible(false)]
+// log4net takes its configuration from the log4net section of MelviNor.exe.config when App asks for
+// the first logger.
+[assembly: log4net.Config.XmlConfigurator(Watch = true)]
 [assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
 [assembly: AssemblyVersion("1.0.0.0")]
 [assembly: AssemblyFileVersion("1.0.0.0")]
