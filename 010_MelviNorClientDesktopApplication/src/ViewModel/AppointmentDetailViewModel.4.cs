@@ -319,6 +319,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 {
                     var existing = isReferenceFileListDisplayed ? Appointment.ReferenceFiles : Appointment.Files;
                     AddFilesFromContentViewModel.ResetFile(existing, true, Appointment.IsNew ? (Guid?)null : Appointment.MeetingId);
+                    AddFilesFromContentViewModel.IsVisible = true;
                 }, p => IsAddFile && IsVisibleAddFilesFromContent));
             }
         }

@@ -23,6 +23,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 
         public event EventHandler<RequestJoinMeetingEventArgs> RequestJoinMeeting;
         public event EventHandler<ViewContentArgs> RequestViewContentExternal;
+        public event EventHandler<GroupViewModel> AddParticipantToGroupDone;
+        public event EventHandler AcquaintanceUserListUpdate;
 
         public MeetingRoomViewModel(Repository repository)
         {
@@ -136,6 +138,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             RoomDetail = detail;
             RoomDetail.Closed += RoomDetail_Closed;
             RoomDetail.RequestViewContentExternal += RoomDetail_RequestViewContentExternal;
+            RoomDetail.AddParticipantToGroupDone += RoomDetail_AddParticipantToGroupDone;
+            RoomDetail.AcquaintanceUserListUpdate += RoomDetail_AcquaintanceUserListUpdate;
         }
 
         private void CloseDetail()
@@ -147,6 +151,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 
             RoomDetail.Closed -= RoomDetail_Closed;
             RoomDetail.RequestViewContentExternal -= RoomDetail_RequestViewContentExternal;
+            RoomDetail.AddParticipantToGroupDone -= RoomDetail_AddParticipantToGroupDone;
+            RoomDetail.AcquaintanceUserListUpdate -= RoomDetail_AcquaintanceUserListUpdate;
             RoomDetail = null;
         }
 
@@ -161,6 +167,16 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         private void RoomDetail_RequestViewContentExternal(object sender, ViewContentArgs e)
         {
             EventHandlerHelper.RaiseEvent(RequestViewContentExternal, this, e);
+        }
+
+        private void RoomDetail_AddParticipantToGroupDone(object sender, GroupViewModel e)
+        {
+            EventHandlerHelper.RaiseEvent(AddParticipantToGroupDone, this, e);
+        }
+
+        private void RoomDetail_AcquaintanceUserListUpdate(object sender, EventArgs e)
+        {
+            EventHandlerHelper.RaiseEvent(AcquaintanceUserListUpdate, this);
         }
     }
 }

@@ -37,6 +37,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         private RelayCommand pinMenuCommand;
         private RelayCommand leaveCommand;
         private RelayCommand chatBadgeCountCommand;
+        private RelayCommand hideDesktopSharePanelCommand;
 
         public event EventHandler<bool> IsLeaveClicked;
         public event EventHandler<bool> IsLeavingMeeting;
@@ -185,6 +186,14 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         public ICommand LeaveCommand
         {
             get { return leaveCommand ?? (leaveCommand = new RelayCommand(async p => await OnClosing())); }
+        }
+
+        /// <summary>
+        /// Closes the desktop share panel (its close button, and a click outside it).
+        /// </summary>
+        public ICommand HideDesktopSharePanelCommand
+        {
+            get { return hideDesktopSharePanelCommand ?? (hideDesktopSharePanelCommand = new RelayCommand(p => HideDesktopSharePanel())); }
         }
 
         public void ToggleMenuStatus()

@@ -56,6 +56,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.State
             MeetingRoomViewModel = new MeetingRoomViewModel(repo);
             MeetingRoomViewModel.RequestJoinMeeting += SubViewModel_RequestJoinMeeting;
             MeetingRoomViewModel.RequestViewContentExternal += SubViewModel_RequestViewContentExternal;
+            MeetingRoomViewModel.AcquaintanceUserListUpdate += ScheduleViewModel_AcquaintanceUserListUpdate;
+            MeetingRoomViewModel.AddParticipantToGroupDone += ScheduleViewModel_AddParticipantToGroupDone;
 
             ScheduleViewModel.UpdateViewBeforeDisplay();
             SelectedSubViewModel = ScheduleViewModel;
@@ -652,6 +654,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.State
             LibraryViewModel.RequestViewContent -= LibraryViewModel_RequestViewContent;
             MeetingRoomViewModel.RequestJoinMeeting -= SubViewModel_RequestJoinMeeting;
             MeetingRoomViewModel.RequestViewContentExternal -= SubViewModel_RequestViewContentExternal;
+            MeetingRoomViewModel.AcquaintanceUserListUpdate -= ScheduleViewModel_AcquaintanceUserListUpdate;
+            MeetingRoomViewModel.AddParticipantToGroupDone -= ScheduleViewModel_AddParticipantToGroupDone;
             tryCloseSendLogView();
 
             ScheduleViewModel.Dispose();
