@@ -1,9 +1,12 @@
+using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using MelviNor.Client.Desktop.Application.Model.Repository;
 using MelviNor.Client.Desktop.Application.Resources;
 using MelviNor.Client.UIFramework;
+using MelviNor.Client.UIFramework.View.Controls.Dialogs;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel
 {
@@ -44,6 +47,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             }
 
             GroupListViewModel = new GroupListViewModel(repo, true, true);
+            GroupListViewModel.RequestAddNewGroup += GroupListViewModel_RequestAddNewGroup;
             selectedList = AllUserListViewModel;
         }
 
@@ -129,6 +133,10 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             {
                 await FaveViewModel.SearchFavorites(SearchText);
             }
+            else if (SelectedList is GroupViewModel)
+            {
+                await ((GroupViewModel)SelectedList).SearchGroupMembers(SearchText);
+            }
             else
             {
                 var userList = SelectedList as UserListViewModel;
@@ -142,6 +150,36 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         private async void SearchSelectedListAndForget()
         {
             await SearchSelectedList();
+        }
+
+        /// <summary>
+        /// "Add a new group": a group is created with the default name and opened for renaming.
+        /// </summary>
+        private async void GroupListViewModel_RequestAddNewGroup(object sender, EventArgs e)
+        {
+            Exception error = null;
+            RestApiClient.MetaData.GroupMeta created = null;
+            try
+            {
+                created = await repository.ApiService.CreateGroupAsync(Strings.PeopleView_Group_DefaultName);
+            }
+            catch (Exception ex)
+            {
+                error = ex;
+            }
+
+            if (error != null)
+            {
+                await DialogManager.ShowMessageAsync(Strings.Group_ErrorInAddingNewGroups);
+                return;
+            }
+
+            await ReloadGroups();
+            var group = GroupListViewModel.Groups.FirstOrDefault(g => g.GroupId == new Guid(created.ID));
+            if (group != null)
+            {
+                group.EditMode = true;
+            }
         }
     }
 }
