@@ -856,7 +856,7 @@ namespace MelviNor.Client.Desktop.Application.Model
                     var formatConfig = string.Format("{0} ({1})|{1}", key, sbCh);
                     supportedExtensionList.Append(formatConfig);
 
-                    if (key == "Image")
+                    if (key == MelviNor.Client.Desktop.Application.Resources.Strings.AddContents_ImageFiles)
                     {
                         this.ImageFilter = formatConfig;
                     }
