@@ -1,7 +1,8 @@
 // Stand-in for the meeting service's REST API, which cannot be had: a small in-memory
 // HttpListener server on 127.0.0.1, written from the client's side (RESTAPIService of part 009).
-// It serves the calls of sign-in, user, meeting and library file jobs, with request and response
-// bodies shaped as the client's MetaData classes, and keeps what it is sent.
+// It serves the calls of sign-in, user, meeting, meeting controller reservation and library file
+// jobs, with request and response bodies shaped as the client's MetaData classes, and keeps what it
+// is sent.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -55,8 +56,23 @@ namespace RestApiServer
         private readonly Dictionary<string, Session> sessions = new Dictionary<string, Session>();
         private readonly Dictionary<string, MeetingMeta> meetings = new Dictionary<string, MeetingMeta>();
         private readonly Dictionary<string, StoredFile> files = new Dictionary<string, StoredFile>();
+        private readonly Dictionary<string, Guid> encryptionKeys = new Dictionary<string, Guid>();
 
         public int Port { get; private set; }
+
+        /// <summary>
+        /// Where the meeting controller runs (a setting the starter gives); a reservation answers
+        /// with it, and while it is unset a reservation is refused as not ready yet (406).
+        /// </summary>
+        public string MeetingControllerHost { get; set; }
+
+        public int MeetingControllerPort { get; set; }
+
+        /// <summary>
+        /// Told of a meeting when it is first reserved (meeting id, encryption key, title), as the
+        /// service tells its meeting controller which meetings to hold.
+        /// </summary>
+        public Action<Guid, Guid, string> MeetingControllerReserved { get; set; }
 
         /// <summary>
         /// What the client takes as its ServerName to reach this server.
@@ -177,6 +193,9 @@ namespace RestApiServer
                     return;
                 case "files":
                     Files(r);
+                    return;
+                case "meetingcontrollers":
+                    ReserveMeetingController(r);
                     return;
             }
             Send(r.Context, HttpStatusCode.NotFound, "");
@@ -399,6 +418,45 @@ namespace RestApiServer
                 return true;
             }
             return false;
+        }
+
+        #endregion
+
+        #region Meeting controller
+
+        /// <summary>
+        /// GET meetingcontrollers/{meetingId}: the meeting controller of a meeting the user attends,
+        /// with the meeting's encryption key (made on the first reservation and kept after it).
+        /// </summary>
+        private void ReserveMeetingController(Request r)
+        {
+            MeetingMeta meeting;
+            if (r.Method != "GET" || r.Path.Length != 2 || !meetings.TryGetValue(r.Path[1], out meeting) || !Attends(r.User, meeting))
+            {
+                Send(r.Context, HttpStatusCode.NotFound, "");
+                return;
+            }
+            if (MeetingControllerHost == null)
+            {
+                Send(r.Context, HttpStatusCode.NotAcceptable, "");
+                return;
+            }
+            Guid key;
+            if (!encryptionKeys.TryGetValue(meeting.MeetingID, out key))
+            {
+                key = Guid.NewGuid();
+                encryptionKeys[meeting.MeetingID] = key;
+                MeetingControllerReserved?.Invoke(new Guid(meeting.MeetingID), key, meeting.Title);
+            }
+            var controller = new MeetingControllerMeta
+            {
+                Host = MeetingControllerHost,
+                Port = MeetingControllerPort.ToString(),
+                MeetingId = meeting.MeetingID,
+                EncryptionKey = key.ToString(),
+                ProxyUrl = ""
+            };
+            Send(r.Context, HttpStatusCode.OK, controller.ToJSON());
         }
 
         #endregion

@@ -55,6 +55,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             chatController.ChatParticipantChangeReceived += ChatController_ChatParticipantChangeReceived;
             chatController.ChatIndividualReceived += ChatController_ChatIndividualReceived;
             chatController.ChatIsLoaded += ChatController_ChatIsLoaded;
+            chatController.ChatSendMessageStateChangeReceived += ChatController_ChatSendMessageStateChangeReceived;
         }
 
         public ObservableCollection<ChatTabItemViewModel> ChatTabsList { get; private set; }
@@ -139,7 +140,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         {
             get
             {
-                return !isReadOnly && isInMeeting && ChatTabSelected != null && chatController.IsChatEnabled && chatController.CanChatSendAndEditOption &&
+                return !isReadOnly && isInMeeting && ChatTabSelected != null && chatController.IsChatEnabled &&
                        ChatTabSelected.Chat.ChatSendMessageState != ProtoBuf.Message.ChatSendMessageState.ForbidSend;
             }
         }
@@ -321,12 +322,27 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             }));
         }
 
+        /// <summary>
+        /// The facilitator changed who may write in some chats (all of them when none is named):
+        /// the box to write in follows. The meeting raises this on the UI thread.
+        /// </summary>
+        private void ChatController_ChatSendMessageStateChangeReceived(object sender, ChatSendMessageStateNotificationEventArgs e)
+        {
+            foreach (var chat in chatController.Chat.ChatList.Where(c => e.ChatIds.Count == 0 || e.ChatIds.Contains(c.ChatId)))
+            {
+                chat.ChatSendMessageState = e.ChatSendMessageState;
+            }
+
+            RefreshSendState();
+        }
+
         protected override void OnDispose()
         {
             chatController.ChatMessageReceived -= ChatController_ChatMessageReceived;
             chatController.ChatParticipantChangeReceived -= ChatController_ChatParticipantChangeReceived;
             chatController.ChatIndividualReceived -= ChatController_ChatIndividualReceived;
             chatController.ChatIsLoaded -= ChatController_ChatIsLoaded;
+            chatController.ChatSendMessageStateChangeReceived -= ChatController_ChatSendMessageStateChangeReceived;
             foreach (var tab in ChatTabsList)
             {
                 tab.Dispose();

@@ -1721,9 +1721,9 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 					break;
 				case "MeetingMode":
 				case "ParticipantMode":
-					// Outside webinar mode, a participant who cannot operate content has the
-					// content panel window hidden; whiteboard mode closes the split view.
-					if (_meetingModel.MeetingMode != MeetingMode.Seminar &&
+					// In seminar mode, a participant who cannot operate content has the content
+					// panel window hidden, and the split view closes.
+					if (_meetingModel.MeetingMode == MeetingMode.Seminar &&
 						!_meetingModel.ParticipantMode.CanOperateContentInSeminarMode)
 					{
 						this.CloseContentPanelWindow();

@@ -30,7 +30,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         /// <summary>
         /// The chat panel of the meeting.
         /// </summary>
-        public ChatPanelViewModel chatPanelViewModel;
+        public ChatPanelViewModel chatPanelViewModel { get; private set; }
 
         public event EventHandler AddParticipantPanelIsShown;
 

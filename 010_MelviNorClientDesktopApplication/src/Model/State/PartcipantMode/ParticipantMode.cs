@@ -22,6 +22,7 @@ namespace MelviNor.Client.Desktop.Application.Model.State.PartcipantMode
         private bool canSeeNotifications;
         private SubMode subMode;
         private ICommand syncCommand;
+        private ICommand requestCommand;
 
         protected ParticipantMode(MeetingModel meeting)
         {
@@ -77,6 +78,17 @@ namespace MelviNor.Client.Desktop.Application.Model.State.PartcipantMode
             get
             {
                 return this.syncCommand ?? (this.syncCommand = new RelayCommand(p => this.Sync(), p => true));
+            }
+        }
+
+        /// <summary>
+        /// The mode's own button (its ModelDisplayName): raise the hand, or present.
+        /// </summary>
+        public ICommand RequestCommand
+        {
+            get
+            {
+                return this.requestCommand ?? (this.requestCommand = new RelayCommand(p => this.Request(), p => this.IsEnabled));
             }
         }
 
