@@ -231,7 +231,9 @@ namespace MeetingControllerServer
                             MessageNo = request.MessageNo,
                             OperationResult = request.Navigation == null ? RequestNavigateResult.InvalidNavigationValue : RequestNavigateResult.RequestNavigateSuccess,
                         });
-                        if (request.Navigation != null && request.sync)
+                        // The presenter's ordinary moves (sync false) and its sync button's (sync
+                        // true) are both passed on: the notification carries no flag.
+                        if (request.Navigation != null)
                         {
                             meeting.Navigation = request.Navigation;
                             SendOthers(session, new NavigateNotification { Navigation = request.Navigation });

@@ -102,6 +102,17 @@ namespace MelviNor.Desktop.Tests
             return (client, response);
         }
 
+        /// <summary>
+        /// Alice (who organizes) and Bob signed in and joined to the same meeting.
+        /// </summary>
+        private async Task<(IAPIService alice, IAPIService bob, MeetingControllerClient aliceClient, MeetingControllerClient bobClient)> JoinBoth()
+        {
+            IAPIService alice = await SignIn("alice");
+            IAPIService bob = await SignIn("bob");
+            Guid meetingId = await CreateMeeting(alice, bob);
+            return (alice, bob, (await Join(alice, meetingId)).client, (await Join(bob, meetingId)).client);
+        }
+
         private static T Wait<T>(TaskCompletionSource<T> source)
         {
             Assert.True(source.Task.Wait(Timeout), "no " + typeof(T).Name + " arrived");
@@ -132,11 +143,7 @@ namespace MelviNor.Desktop.Tests
         [Fact]
         public async Task ChatMessageReachesTheOtherParticipant()
         {
-            IAPIService alice = await SignIn("alice");
-            IAPIService bob = await SignIn("bob");
-            Guid meetingId = await CreateMeeting(alice, bob);
-            MeetingControllerClient sender = (await Join(alice, meetingId)).client;
-            MeetingControllerClient receiver = (await Join(bob, meetingId)).client;
+            var (alice, bob, sender, receiver) = await JoinBoth();
             var created = new TaskCompletionSource<ChatInfoNotificationEventArgs>();
             var received = new TaskCompletionSource<ChatMessage>();
             sender.ChatCreateNotificationReceived += (s, e) => created.TrySetResult(e);
@@ -149,6 +156,23 @@ namespace MelviNor.Desktop.Tests
             Assert.Equal("hello", message.Message);
             Assert.Equal(new Guid(alice.UserID), message.Sender.ParticipantID);
             Assert.Equal("alice", message.Sender.DisplayName);
+        }
+
+        /// <summary>
+        /// MeetingModel.UserNavigated sends the presenter's ordinary moves with sync off; the
+        /// others follow them (MCClient_NavigateNotificationReceived) as they do a sync.
+        /// </summary>
+        [Fact]
+        public async Task PresentersOrdinaryMoveReachesTheOthers()
+        {
+            var (_, _, presenter, follower) = await JoinBoth();
+            var navigated = new TaskCompletionSource<NavigateNotificationEventArgs>();
+            follower.NavigateNotificationReceived += (s, e) => navigated.TrySetResult(e);
+            Guid pageId = Guid.NewGuid();
+
+            await presenter.SendNavigationAsync(new Navigation { FileId = Guid.NewGuid().ToProtoGuid(), PageId = pageId.ToProtoGuid() }, false);
+
+            Assert.Equal(pageId, Wait(navigated).PageId);
         }
     }
 }

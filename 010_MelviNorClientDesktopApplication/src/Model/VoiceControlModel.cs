@@ -1657,6 +1657,17 @@ namespace MelviNor.Client.Desktop.Application.Model
         {
             localRecordController = controller;
             LocalRecordPanelVM = new LocalRecordPanelViewModel(controller, appointment);
+            controller.LocalRecordingReconnectedStopped += LocalRecordController_LocalRecordingReconnectedStopped;
+        }
+
+        /// <summary>
+        /// This user's recording ended with the lost connection: it is stopped here and on the
+        /// server, and the user is told.
+        /// </summary>
+        private void LocalRecordController_LocalRecordingReconnectedStopped(object sender, EventArgs e)
+        {
+            StoppingLocalRecordingWhenLeavingMeeting();
+            localRecordController.ShowLocalRecordMessageNotification(isDisconnected: true);
         }
 
         public void SetWV2AudioRecordingController(IWV2AudioRecordingController controller)

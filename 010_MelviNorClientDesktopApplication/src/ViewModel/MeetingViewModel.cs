@@ -232,6 +232,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             MeetingContentViewModel.GoToLibraryEvent += MeetingContentViewModel_GoToLibraryEvent;
             MeetingContentViewModel.GoToEditScreenEvent += MeetingContentViewModel_GoToEditScreenEvent;
             MeetingContentViewModel.SplitViewActiveViewChangedEvent += MeetingContentViewModel_SplitViewActiveViewChanged;
+            MeetingContentViewModel.SplitViewInMeetingOnChanged += MeetingContentViewModel_SplitViewInMeetingOnChanged;
 
             toolbarButtonViewModel = new ToolbarButtonViewModel();
 
@@ -703,6 +704,18 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         /// The toolbar content is updated first, so ToolbarDisplayForVideo checks the newly active
         /// side.
         /// </summary>
+        /// <summary>
+        /// The split view closed elsewhere (the right side closed, seminar mode): the floating
+        /// toolbar releases its split view button.
+        /// </summary>
+        private void MeetingContentViewModel_SplitViewInMeetingOnChanged(object sender, bool isOn)
+        {
+            if (!isOn)
+            {
+                UpdateSplitViewStateInFloatingToolbar();
+            }
+        }
+
         private void MeetingContentViewModel_SplitViewActiveViewChanged(object sender, bool isMediaFile) 
         {
             UpdateToolbarContentViewModel();
@@ -760,6 +773,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             MeetingContentViewModel.GoToLibraryEvent -= MeetingContentViewModel_GoToLibraryEvent;
             MeetingContentViewModel.GoToEditScreenEvent -= MeetingContentViewModel_GoToEditScreenEvent;
             MeetingContentViewModel.SplitViewActiveViewChangedEvent -= MeetingContentViewModel_SplitViewActiveViewChanged;
+            MeetingContentViewModel.SplitViewInMeetingOnChanged -= MeetingContentViewModel_SplitViewInMeetingOnChanged;
             ParticipantList.PropertyChanged -= ParticipantList_PropertyChanged;
             ParticipantList.IssueGuestLinkVM.PropertyChanged -= IssueGuestLinkVM_PropertyChanged;
             SurveyQuestionListViewModel.SurveyPanelOpened -= SurveyQuestionListViewModel_SurveyPanelOpened;

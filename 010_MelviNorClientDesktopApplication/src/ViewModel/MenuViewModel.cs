@@ -26,6 +26,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         private readonly MeetingModel meetingModel;
         private readonly AppShareStartViewModel appShareStart;
         private readonly ParticipantListViewModel participantList;
+        private readonly MeetingContentViewModel meetingContentViewModel;
 
         private MenuStateViewModel menuStateViewModel;
         private MenuType currentMenu = MenuType.None;
@@ -54,6 +55,14 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 
             // The menu starts shown; it hides by itself only when not pinned.
             MenuStateViewModel = new ShowMenuState(ChangeMenuState);
+
+            // The contents panel (the page guide) starts open. It goes while the contents panel
+            // window shows the same list, and comes back with the menu when asked for (the page
+            // guide button, the window closed).
+            IsContentChecked = true;
+            this.meetingContentViewModel = meetingContentViewModel;
+            meetingContentViewModel.ShowPageGuidePanelNotification += MeetingContentViewModel_ShowPageGuidePanelNotification;
+            meetingContentViewModel.ContentPanelWindowNotification += MeetingContentViewModel_ContentPanelWindowNotification;
         }
 
         public ToolbarButtonViewModel ToolbarButtonViewModel { get; private set; }
@@ -282,9 +291,25 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             }
         }
 
+        private void MeetingContentViewModel_ShowPageGuidePanelNotification(object sender, EventArgs e)
+        {
+            MenuStateViewModel.Show();
+            IsContentChecked = true;
+        }
+
+        private void MeetingContentViewModel_ContentPanelWindowNotification(object sender, EventArgs e)
+        {
+            if (meetingContentViewModel.ContentPanelWindowIsOpened)
+            {
+                IsContentChecked = false;
+            }
+        }
+
         protected override void OnDispose()
         {
             participantList.chatPanelViewModel.PropertyChanged -= ChatPanelViewModel_PropertyChanged;
+            meetingContentViewModel.ShowPageGuidePanelNotification -= MeetingContentViewModel_ShowPageGuidePanelNotification;
+            meetingContentViewModel.ContentPanelWindowNotification -= MeetingContentViewModel_ContentPanelWindowNotification;
             base.OnDispose();
         }
     }

@@ -51,7 +51,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             chatPanelViewModel.ToHideChatPanel += ChatPanelViewModel_ToHideChatPanel;
             meetingModel.OpenChatMessageReceivedEvent += MeetingModel_OpenChatMessageReceivedEvent;
 
-            IssueGuestLinkVM = new IssueGuestLinkViewModel(repository);
+            IssueGuestLinkVM = new IssueGuestLinkViewModel(repository) { AddGuestVisibility = Visibility.Collapsed };
         }
 
         public ConvertedObservableCollection<ParticipantBase, ParticipantViewModel> Participants { get; private set; }
@@ -117,6 +117,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 return showAddGuestPanelCommand ?? (showAddGuestPanelCommand = new RelayCommand(p =>
                 {
                     IssueGuestLinkVM.MeetingId = meetingModel.MeetingId.ToString();
+                    IssueGuestLinkVM.ClearGuestInfo();
                     IssueGuestLinkVM.AddGuestVisibility = Visibility.Visible;
                     EventHandlerHelper.RaiseEvent(AddParticipantPanelIsShown, this);
                 }));

@@ -79,6 +79,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         private Point currentTouchPoint;
         private VideoConferenceView videoConferenceView;
         private RelayCommand settingCommand;
+        private RelayCommand micCommand;
+        private RelayCommand speakerCommand;
 
         /// <summary>
         /// The settings button of the panel was pressed.
@@ -374,6 +376,37 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 {
                     IsSettingControlOpen = !IsSettingControlOpen;
                     SettingClicked?.Invoke(this, EventArgs.Empty);
+                }));
+            }
+        }
+
+        /// <summary>
+        /// The microphone button: mutes or unmutes the microphone, as the user's own choice.
+        /// </summary>
+        public ICommand MicCommand
+        {
+            get
+            {
+                return micCommand ?? (micCommand = new RelayCommand(p =>
+                {
+                    VoiceControlModel.IsMicOn = !VoiceControlModel.IsMicOn;
+                    VoiceControlModel.SetIsTurnedMicOnByUser();
+                    VoiceControlModel.DoSetMicMute();
+                }));
+            }
+        }
+
+        /// <summary>
+        /// The speaker button: mutes or unmutes the speaker.
+        /// </summary>
+        public ICommand SpeakerCommand
+        {
+            get
+            {
+                return speakerCommand ?? (speakerCommand = new RelayCommand(p =>
+                {
+                    VoiceControlModel.IsSpeakerOn = !VoiceControlModel.IsSpeakerOn;
+                    VoiceControlModel.DoSetSpeakerMute();
                 }));
             }
         }

@@ -94,6 +94,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.NotifyMessages
             MeetingModel.WarningBeforeMeetingTimeLimitNotification += MeetingModel_WarningBeforeMeetingTimeLimitNotification;
             MeetingModel.ChangeMeetingModeNotificationReceived += MeetingModel_ChangeMeetingModeNotificationReceived;
             MeetingModel.SyncAllNotificationReceived += MeetingModel_SyncAllNotificationReceived;
+            // The presenter who asked everyone to follow sees the same notice.
+            MeetingModel.SyncNotification += MeetingModel_SyncAllNotificationReceived;
             MeetingModel.SettingFailedNotification += MeetingModel_SettingFailedNotification;
             MeetingModel.VideoControlModeChangedNotification += MeetingModel_VideoControlModeChangedNotification;
             MeetingModel.SetMicrophoneMuteNotification += MeetingModel_SetMicrophoneMuteNotification;
@@ -125,6 +127,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.NotifyMessages
             MeetingModel.LocalRecordStoppedNotification += MeetingModel_LocalRecordStoppedNotification;
             MeetingModel.LocalRecordErrorNotification += MeetingModel_LocalRecordErrorNotification;
             deviceControl = DeviceControl.GetInstance();
+            deviceControl.OnSpeakerMuteChanged += deviceControl_OnSpeakerMuteChanged;
+            deviceControl.OnMicMuteChanged += deviceControl_OnMicMuteChanged;
         }
 
         private void MeetingModel_ClosePhotoShootEvent(object sender, EventArgs e)
@@ -513,6 +517,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.NotifyMessages
             MeetingModel.WarningBeforeMeetingTimeLimitNotification -= MeetingModel_WarningBeforeMeetingTimeLimitNotification;
             MeetingModel.ChangeMeetingModeNotificationReceived -= MeetingModel_ChangeMeetingModeNotificationReceived;
             MeetingModel.SyncAllNotificationReceived -= MeetingModel_SyncAllNotificationReceived;
+            MeetingModel.SyncNotification -= MeetingModel_SyncAllNotificationReceived;
             MeetingModel.SettingFailedNotification -= MeetingModel_SettingFailedNotification;
             MeetingModel.VideoControlModeChangedNotification -= MeetingModel_VideoControlModeChangedNotification;
             MeetingModel.SetMicrophoneMuteNotification -= MeetingModel_SetMicrophoneMuteNotification;
@@ -546,6 +551,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.NotifyMessages
             voiceControlModel.LinphoneErrorMessageNotification -= VoiceControlModel_LinphoneErrorMessageNotification;
             MeetingModel.LocalRecordStoppedNotification -= MeetingModel_LocalRecordStoppedNotification;
             MeetingModel.LocalRecordErrorNotification -= MeetingModel_LocalRecordErrorNotification;
+            deviceControl.OnSpeakerMuteChanged -= deviceControl_OnSpeakerMuteChanged;
+            deviceControl.OnMicMuteChanged -= deviceControl_OnMicMuteChanged;
 
             // Must stay after the unsubscribes; otherwise an event raised in between could add a
             // notification after the clear.
