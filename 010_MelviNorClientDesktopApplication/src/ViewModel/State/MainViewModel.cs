@@ -52,6 +52,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.State
 
             LibraryViewModel = new LibraryViewModel(repo);
             LibraryViewModel.RequestViewContent += LibraryViewModel_RequestViewContent;
+            repo.ExportNotifyMessageViewModel.OpenExportListNotificationEvent += ExportNotifyMessageViewModel_OpenExportListNotificationEvent;
 
             MeetingRoomViewModel = new MeetingRoomViewModel(repo);
             MeetingRoomViewModel.RequestJoinMeeting += SubViewModel_RequestJoinMeeting;
@@ -480,6 +481,15 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.State
             SelectedSubViewModel = contentVM;
         }
 
+        /// <summary>
+        /// The export notice's link shows the library's list of exports.
+        /// </summary>
+        private async void ExportNotifyMessageViewModel_OpenExportListNotificationEvent(object sender, EventArgs e)
+        {
+            await SelectAsync(LibraryViewModel);
+            LibraryViewModel.SelectedMenu = LibraryViewModel.ExportMenu;
+        }
+
         private void SubViewModel_RequestViewContentExternal(object sender, ViewContentArgs args)
         {
             OpenExternalFileView(args);
@@ -652,6 +662,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.State
             ScheduleViewModel.AcquaintanceUserListUpdate -= ScheduleViewModel_AcquaintanceUserListUpdate;
             ScheduleViewModel.AddParticipantToGroupDone -= ScheduleViewModel_AddParticipantToGroupDone;
             LibraryViewModel.RequestViewContent -= LibraryViewModel_RequestViewContent;
+            Repository.ExportNotifyMessageViewModel.OpenExportListNotificationEvent -= ExportNotifyMessageViewModel_OpenExportListNotificationEvent;
             MeetingRoomViewModel.RequestJoinMeeting -= SubViewModel_RequestJoinMeeting;
             MeetingRoomViewModel.RequestViewContentExternal -= SubViewModel_RequestViewContentExternal;
             MeetingRoomViewModel.AcquaintanceUserListUpdate -= ScheduleViewModel_AcquaintanceUserListUpdate;
