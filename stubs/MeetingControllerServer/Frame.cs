@@ -27,6 +27,7 @@ namespace MeetingControllerServer
             typeof(JoinData), typeof(LeaveData), typeof(PingResponseData), typeof(RequestNavigate),
             typeof(UpdateNotePageItems), typeof(ChatCreateRequest), typeof(ChatSendMessageRequest),
             typeof(PresenterRaiseHand), typeof(ApproveRaiseHand), typeof(RequestChangeMeetingMode),
+            typeof(StartLocalRecordRequest), typeof(StopLocalRecordRequest),
         }.ToDictionary(KindOf);
 
         /// <summary>

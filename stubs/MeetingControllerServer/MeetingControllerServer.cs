@@ -2,7 +2,8 @@
 // commands the meetings; the real one cannot be had. A small TCP server on 127.0.0.1 speaking the
 // client's framing, session-key encryption and protobuf messages. It answers a join with the
 // meeting's participants and relays between the joined clients what the meeting jobs need: join
-// and leave, chat, navigation, note page items, raise hand and its approval, meeting mode. What it
+// and leave, chat, navigation, note page items, raise hand and its approval, meeting mode, local
+// recording (its meetings allow it, as a file on the device or in the meeting's documents). What it
 // sends follows from what the clients sent; the meetings and users it knows are given at start.
 using System;
 using System.Collections.Generic;
@@ -182,6 +183,8 @@ namespace MeetingControllerServer
                     ClientID = session.ClientId.GetBclGuid(),
                     MultipleJoin = join.MultipleJoin,
                     Chat = new Chat { CreateState = ChatCreateState.AllowCreate },
+                    LocalRecordSetting = LocalRecordSetting.Both,
+                    LocalRecordStatus = RecordStatusOf(meeting),
                 };
                 response.ParticipantList.AddRange(meeting.Members.Select(m => ToParticipant(meeting, m)));
                 response.RaiseHandParticipantList.AddRange(meeting.RaisedHands.Keys.Select(p => p.GetBclGuid()));
@@ -209,6 +212,10 @@ namespace MeetingControllerServer
                 foreach (var other in meeting.Sessions)
                 {
                     Send(other, new LeaveNotifyData { SenderUserId = session.Member.Id.GetBclGuid() });
+                }
+                if (meeting.Recordings.Remove(session))
+                {
+                    SendAll(meeting, new LocalRecordStatusNotification { LocalRecordStatus = RecordStatusOf(meeting) });
                 }
             }
         }
@@ -293,6 +300,27 @@ namespace MeetingControllerServer
                         }
                         break;
 
+                    case StartLocalRecordRequest request:
+                        // A meeting file is uploaded later with the token given here.
+                        meeting.Recordings[session] = request.IsMeetingFile ? LocalRecordStatus.RecordingAsMeetingFile : LocalRecordStatus.RecordingAsLocalFile;
+                        Send(session, new StartLocalRecordResponse
+                        {
+                            MessageNo = request.MessageNo,
+                            IsSuccessful = true,
+                            AccessToken = request.IsMeetingFile ? Guid.NewGuid().GetBclGuid() : null,
+                        });
+                        SendAll(meeting, new LocalRecordStatusNotification { LocalRecordStatus = RecordStatusOf(meeting) });
+                        break;
+
+                    case StopLocalRecordRequest request:
+                        bool wasRecording = meeting.Recordings.Remove(session);
+                        Send(session, new StopLocalRecordResponse { MessageNo = request.MessageNo, IsSuccessful = wasRecording });
+                        if (wasRecording)
+                        {
+                            SendAll(meeting, new LocalRecordStatusNotification { LocalRecordStatus = RecordStatusOf(meeting) });
+                        }
+                        break;
+
                     case PingResponseData _:
                         break;
                 }
@@ -358,6 +386,14 @@ namespace MeetingControllerServer
             return participant;
         }
 
+        /// <summary>
+        /// The meeting is recorded while anyone records it (as one of the recordings still going).
+        /// </summary>
+        private static LocalRecordStatus RecordStatusOf(Meeting meeting)
+        {
+            return meeting.Recordings.Values.DefaultIfEmpty(LocalRecordStatus.Stopped).First();
+        }
+
         private static ChatParticipant ToChatParticipant(Member member)
         {
             return new ChatParticipant { ParticipantId = member.Id.GetBclGuid(), FirstName = member.Name };
@@ -418,6 +454,7 @@ namespace MeetingControllerServer
             public readonly List<Session> Sessions = new List<Session>();
             public readonly Dictionary<Guid, Guid> RaisedHands = new Dictionary<Guid, Guid>();
             public readonly Dictionary<Guid, ChatInfo> Chats = new Dictionary<Guid, ChatInfo>();
+            public readonly Dictionary<Session, LocalRecordStatus> Recordings = new Dictionary<Session, LocalRecordStatus>();
         }
 
         private class Member

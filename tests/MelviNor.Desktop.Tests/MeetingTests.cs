@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -173,6 +174,31 @@ namespace MelviNor.Desktop.Tests
             await presenter.SendNavigationAsync(new Navigation { FileId = Guid.NewGuid().ToProtoGuid(), PageId = pageId.ToProtoGuid() }, false);
 
             Assert.Equal(pageId, Wait(navigated).PageId);
+        }
+
+        /// <summary>
+        /// The record button of LocalRecordPanelViewModel: MeetingModel.StartLocalRecordRequestAsync
+        /// asks the meeting controller before the engine records (a meeting file gets the token its
+        /// upload uses), everyone hears the meeting is recorded (Mc_LocalRecordStatusNotificationReceived,
+        /// LocalRecordPanelViewModel.IsRecording), and after StopLocalRecordRequestAsync that it is not.
+        /// </summary>
+        [Fact]
+        public async Task LocalRecordingIsToldToTheMeeting()
+        {
+            var (_, _, recorder, other) = await JoinBoth();
+            var statuses = new BlockingCollection<LocalRecordStatus>();
+            other.LocalRecordStatusNotificationReceived += (s, e) => statuses.Add(e.LocalRecordStatus);
+            LocalRecordStatus status;
+
+            StartLocalRecordResponseEventArgs started = await recorder.StartLocalRecordRequestAsync(true);
+            Assert.True(started.IsSuccessful);
+            Assert.NotEqual(Guid.Empty, started.AccessToken);
+            Assert.True(statuses.TryTake(out status, Timeout));
+            Assert.Equal(LocalRecordStatus.RecordingAsMeetingFile, status);
+
+            Assert.True((await recorder.StopLocalRecordRequestAsync()).IsSuccessful);
+            Assert.True(statuses.TryTake(out status, Timeout));
+            Assert.Equal(LocalRecordStatus.Stopped, status);
         }
     }
 }

@@ -205,6 +205,13 @@ namespace MelviNor.Client.Desktop.Application.Model
         /// </summary>
         public event EventHandler<string> ChangeToCombinationDevice;
 
+        /// <summary>
+        /// The conference started while the system's speaker (master volume), or the microphone
+        /// in use, is muted.
+        /// </summary>
+        public event EventHandler MaterSpeakerMuted;
+        public event EventHandler CurrentMicDeviceMuted;
+
         public event EventHandler<LinphoneErrorMessageNotificationEventArgs> LinphoneErrorMessageNotification;
 
         public event EventHandler<SettingFailedNotificationEventArgs> SettingFailedNotificationEvent;
@@ -833,6 +840,14 @@ namespace MelviNor.Client.Desktop.Application.Model
                             SetAudioDirection();
                             SetMainVideoDirection(IsCameraOn);
                             SetVideoReceiveStatus(CurrentMainVideoReceiveStatus, false);
+                            if (DeviceControl.GetInstance().GetSpeakerMute())
+                            {
+                                MaterSpeakerMuted.RaiseEvent(this);
+                            }
+                            if (DeviceControl.GetInstance().GetMicMute())
+                            {
+                                CurrentMicDeviceMuted.RaiseEvent(this);
+                            }
                         }
                         break;
                     case VoiceMeetingState.TOVM_STATE_TERMINATED:
@@ -1656,7 +1671,8 @@ namespace MelviNor.Client.Desktop.Application.Model
         public void SetLocalRecordController(ILocalRecordController controller, Appointment appointment)
         {
             localRecordController = controller;
-            LocalRecordPanelVM = new LocalRecordPanelViewModel(controller, appointment);
+            LocalRecordPanelVM = new LocalRecordPanelViewModel(this, controller, appointment);
+            OnPropertyChanged("LocalRecordPanelVM");
             controller.LocalRecordingReconnectedStopped += LocalRecordController_LocalRecordingReconnectedStopped;
         }
 
@@ -1696,7 +1712,8 @@ namespace MelviNor.Client.Desktop.Application.Model
         }
 
         /// <summary>
-        /// Stops this user's local recording because the meeting is left.
+        /// Stops this user's local recording (the user's stop, a reconnect, the meeting left) and
+        /// hands its file on.
         /// </summary>
         public void StoppingLocalRecordingWhenLeavingMeeting()
         {
@@ -1716,6 +1733,7 @@ namespace MelviNor.Client.Desktop.Application.Model
             {
                 localRecordController.StopLocalRecordRequestAsync();
             }
+            LocalRecordPanelVM.OnRecordingStopped();
         }
 
         #endregion

@@ -61,6 +61,14 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         public IssueGuestLinkViewModel IssueGuestLinkVM { get; private set; }
 
         /// <summary>
+        /// The conference of the meeting, whose local recording panel the panel's record buttons use.
+        /// </summary>
+        public VoiceControlModel VoiceControlModel
+        {
+            get { return meetingModel.VoiceControlModel; }
+        }
+
+        /// <summary>
         /// Shows or hides the chat panel.
         /// </summary>
         public bool IsChatChecked

@@ -77,6 +77,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.NotifyMessages
             this.voiceControlModel.OverVideoMaxCountEvent += voiceControlModel_OverVideoMaxCountEvent;
             this.voiceControlModel.DeviceNotOptimisationNotification += voiceControlModel_DeviceNotOptimisationNotification;
             voiceControlModel.LinphoneErrorMessageNotification += VoiceControlModel_LinphoneErrorMessageNotification;
+            voiceControlModel.MaterSpeakerMuted += voiceControlModel_MaterSpeakerMuted;
+            voiceControlModel.CurrentMicDeviceMuted += voiceControlModel_CurrentMicDeviceMuted;
             MeetingModel.StartedMeetingNotification += MeetingModel_StartedMeetingNotification;
             MeetingModel.GuestJoinRequestNotification += MeetingModel_GuestJoinRequestNotification;
             MeetingModel.GuestJoinRequestCancelledNotification += MeetingModel_GuestJoinRequestCancelledNotification;
@@ -549,6 +551,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.NotifyMessages
             voiceControlModel.DeviceNotOptimisationNotification -= voiceControlModel_DeviceNotOptimisationNotification;
             voiceControlModel.OverVideoMaxCountEvent -= voiceControlModel_OverVideoMaxCountEvent;
             voiceControlModel.LinphoneErrorMessageNotification -= VoiceControlModel_LinphoneErrorMessageNotification;
+            voiceControlModel.MaterSpeakerMuted -= voiceControlModel_MaterSpeakerMuted;
+            voiceControlModel.CurrentMicDeviceMuted -= voiceControlModel_CurrentMicDeviceMuted;
             MeetingModel.LocalRecordStoppedNotification -= MeetingModel_LocalRecordStoppedNotification;
             MeetingModel.LocalRecordErrorNotification -= MeetingModel_LocalRecordErrorNotification;
             deviceControl.OnSpeakerMuteChanged -= deviceControl_OnSpeakerMuteChanged;
