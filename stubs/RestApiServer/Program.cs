@@ -1,10 +1,14 @@
 // Console start of the REST API stand-in (see RestApiServer.cs):
 //   mono RestApiServer.exe [--port 8080] [--session-minutes 60] [--user name:password[:email]]...
-// then give the client "http://127.0.0.1:<port>" as its server name. Enter stops it (without a
-// console to read, it runs until it is killed).
+//       [--config CATEGORY:KEY=value]... [--filetypes extension:Category,...]
+// (--config sets one configuration value over the built-in ones; --filetypes replaces the supported
+// file types), then give the client "http://127.0.0.1:<port>" as its server name. Enter stops it
+// (without a console to read, it runs until it is killed).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
+using MelviNor.Client.RestApiClient.MetaData;
 
 namespace RestApiServer
 {
@@ -15,6 +19,8 @@ namespace RestApiServer
             int port = 8080;
             double sessionMinutes = 60;
             var users = new List<string[]>();
+            var configurations = new List<string>();
+            string fileTypes = null;
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 switch (args[i])
@@ -28,6 +34,12 @@ namespace RestApiServer
                     case "--user":
                         users.Add(args[i + 1].Split(':'));
                         break;
+                    case "--config":
+                        configurations.Add(args[i + 1]);
+                        break;
+                    case "--filetypes":
+                        fileTypes = args[i + 1];
+                        break;
                     default:
                         Console.Error.WriteLine("unknown option " + args[i]);
                         return 1;
@@ -37,6 +49,17 @@ namespace RestApiServer
             {
                 foreach (string[] user in users)
                     Console.WriteLine("user {0}: {1}", user[0], server.AddUser(user[0], user[1], user.Length > 2 ? user[2] : null));
+                foreach (string configuration in configurations)
+                {
+                    int colon = configuration.IndexOf(':'), equals = configuration.IndexOf('=');
+                    server.Configure(configuration.Substring(0, colon), configuration.Substring(colon + 1, equals - colon - 1), configuration.Substring(equals + 1));
+                }
+                if (fileTypes != null)
+                {
+                    server.FileTypes.Clear();
+                    foreach (string[] fileType in fileTypes.Split(',').Select(t => t.Split(':')))
+                        server.FileTypes.Add(new UploadFileTypeMeta { extension = fileType[0], extensionCategory = fileType[1] });
+                }
                 server.Start();
                 Console.WriteLine("REST API stand-in at {0}/api/ (server name {0}); Enter stops it.", server.ServerName);
                 if (Console.ReadLine() == null)

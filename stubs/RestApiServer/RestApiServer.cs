@@ -1,8 +1,8 @@
 // Stand-in for the meeting service's REST API, which cannot be had: a small in-memory
 // HttpListener server on 127.0.0.1, written from the client's side (RESTAPIService of part 009).
-// It serves the calls of sign-in, user, meeting, meeting controller reservation and library file
-// jobs, with request and response bodies shaped as the client's MetaData classes, and keeps what it
-// is sent.
+// It serves the calls of sign-in, user, meeting, meeting controller reservation, configuration and
+// library file jobs, with request and response bodies shaped as the client's MetaData classes, and
+// keeps what it is sent.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,6 +36,12 @@ namespace RestApiServer
             public byte[] Bytes;
         }
 
+        private class FormPart
+        {
+            public string FileName;
+            public byte[] Content;
+        }
+
         private class Request
         {
             public HttpListenerContext Context;
@@ -59,6 +65,18 @@ namespace RestApiServer
         private readonly Dictionary<string, Guid> encryptionKeys = new Dictionary<string, Guid>();
 
         public int Port { get; private set; }
+
+        /// <summary>
+        /// The server's configuration values, by category and key (GET configurations); a category
+        /// with no value is unknown to the server. Starts with the plainest working values.
+        /// </summary>
+        public List<ServerConfigurationMeta> Configurations { get; private set; }
+
+        /// <summary>
+        /// The file extensions the server takes for upload, each with its category (Document,
+        /// Video, Image or another) (GET configurations/filetypes).
+        /// </summary>
+        public List<UploadFileTypeMeta> FileTypes { get; private set; }
 
         /// <summary>
         /// Where the meeting controller runs (a setting the starter gives); a reservation answers
@@ -96,6 +114,43 @@ namespace RestApiServer
             Port = port;
             this.sessionLifetime = sessionLifetime;
             listener.Prefixes.Add(ServerName + "/api/");
+            Configurations = new List<ServerConfigurationMeta>
+            {
+                // English; the library kept until its owner deletes it; chat on; the meeting
+                // controller reached over TCP; one client per user; no multimedia conference.
+                // The client takes its own defaults for every other key.
+                NewConfiguration("CTG_PUBLIC", "LANGUAGES", "en-US"),
+                NewConfiguration("CTG_DEFAULT", "MEETING_DATA_STORAGE_RULE", "Manual"),
+                NewConfiguration("CTG_DEFAULT", "UPLOAD_FILESIZE_LIMIT", "104857600"),
+                NewConfiguration("CTG_DEFAULT", "CHAT_ENABLE", "true"),
+                NewConfiguration("CTG_TOC", "MC_CONNECTION_TYPE_WIN", "TCP"),
+                NewConfiguration("CTG_MEETING", "MAX_CLIENT_PER_USER", "1"),
+                NewConfiguration("CTG_CONFERENCE_CONFIG", "MULTIMEDIA_CONFERENCE_TYPE", "")
+            };
+            FileTypes = new List<UploadFileTypeMeta>
+            {
+                new UploadFileTypeMeta { extension = "pdf", extensionCategory = "Document" },
+                new UploadFileTypeMeta { extension = "png", extensionCategory = "Image" },
+                new UploadFileTypeMeta { extension = "jpg", extensionCategory = "Image" },
+                new UploadFileTypeMeta { extension = "mp4", extensionCategory = "Video" }
+            };
+        }
+
+        /// <summary>
+        /// Sets a configuration value, replacing the one stored under the same category and key.
+        /// </summary>
+        public void Configure(string categoryId, string key, string value)
+        {
+            lock (sync)
+            {
+                Configurations.RemoveAll(c => c.CategoryID == categoryId && c.Key == key);
+                Configurations.Add(NewConfiguration(categoryId, key, value));
+            }
+        }
+
+        private static ServerConfigurationMeta NewConfiguration(string categoryId, string key, string value)
+        {
+            return new ServerConfigurationMeta { CategoryID = categoryId, Key = key, Value = value, Description = "" };
         }
 
         /// <summary>
@@ -196,6 +251,9 @@ namespace RestApiServer
                     return;
                 case "meetingcontrollers":
                     ReserveMeetingController(r);
+                    return;
+                case "configurations":
+                    Configuration(r);
                     return;
             }
             Send(r.Context, HttpStatusCode.NotFound, "");
@@ -461,6 +519,32 @@ namespace RestApiServer
 
         #endregion
 
+        #region Configuration
+
+        /// <summary>
+        /// GET configurations/filetypes: the supported file types. GET configurations?categoryId=:
+        /// the category's values, only those of the keys asked for when "keys" names some (joined
+        /// with '+', which the query reads as a space); 404 for a category the server lacks.
+        /// </summary>
+        private void Configuration(Request r)
+        {
+            if (r.Method == "GET" && r.Path.Length == 2 && r.Path[1] == "filetypes")
+            {
+                Send(r.Context, HttpStatusCode.OK, FileTypes.ToJSON());
+                return;
+            }
+            string[] keys = (r.Query("keys") ?? "").Split(new[] { ' ', '+' }, StringSplitOptions.RemoveEmptyEntries);
+            List<ServerConfigurationMeta> category = Configurations.Where(c => c.CategoryID == r.Query("categoryId")).ToList();
+            if (r.Method != "GET" || r.Path.Length != 1 || category.Count == 0)
+            {
+                Send(r.Context, HttpStatusCode.NotFound, "");
+                return;
+            }
+            Send(r.Context, HttpStatusCode.OK, category.Where(c => keys.Length == 0 || keys.Contains(c.Key)).ToList().ToJSON());
+        }
+
+        #endregion
+
         #region Files
 
         private void Files(Request r)
@@ -494,7 +578,9 @@ namespace RestApiServer
         }
 
         /// <summary>
-        /// Keeps the "fileData" part of a multipart upload in the signed-in user's library.
+        /// Keeps the "fileData" part of a multipart upload in the signed-in user's library, as a
+        /// system document, a reference file or an original, as its "isSystemFile" and
+        /// "isReferenceFile" parts tell.
         /// </summary>
         private void UploadFile(Request r)
         {
@@ -505,21 +591,22 @@ namespace RestApiServer
                 SendCause(r, HttpStatusCode.BadRequest, "NoFile");
                 return;
             }
-            string fileName;
-            byte[] bytes = FindFilePart(ReadBytes(r), contentType.Substring(boundaryAt + "boundary=".Length), out fileName);
-            if (bytes == null)
+            Dictionary<string, FormPart> parts = ReadParts(ReadBytes(r), contentType.Substring(boundaryAt + "boundary=".Length));
+            FormPart file;
+            if (!parts.TryGetValue("fileData", out file) || file.FileName == null)
             {
                 SendCause(r, HttpStatusCode.BadRequest, "NoFile");
                 return;
             }
+            byte[] bytes = file.Content;
             string fileId = Guid.NewGuid().ToString();
             var meta = new FileMeta
             {
                 FileID = fileId,
-                FileName = fileName,
+                FileName = file.FileName,
                 Date = DateTime.UtcNow,
                 FileSize = bytes.Length,
-                Category = "original",
+                Category = IsTrue(parts, "isSystemFile") ? "systemoriginal" : IsTrue(parts, "isReferenceFile") ? "referencefile" : "original",
                 Type = "document",
                 ConversionStatus = "ConversionComplete",
                 OwnerId = r.User.Id,
@@ -530,11 +617,12 @@ namespace RestApiServer
         }
 
         /// <summary>
-        /// Splits the body at "\r\n--boundary" and returns the content of the part whose headers
-        /// name "fileData", with its file name.
+        /// Splits the body at "\r\n--boundary" into its parts by name, each with its file name
+        /// (null for a plain field) and content.
         /// </summary>
-        private static byte[] FindFilePart(byte[] body, string boundary, out string fileName)
+        private static Dictionary<string, FormPart> ReadParts(byte[] body, string boundary)
         {
+            var parts = new Dictionary<string, FormPart>();
             byte[] delimiter = Encoding.ASCII.GetBytes("\r\n--" + boundary);
             byte[] headerEnd = Encoding.ASCII.GetBytes("\r\n\r\n");
             int at = IndexOf(body, delimiter, 0);
@@ -546,19 +634,31 @@ namespace RestApiServer
                 if (contentStart < 0)
                     break;
                 string headers = Encoding.UTF8.GetString(body, partStart, contentStart - partStart);
-                int nameAt = headers.IndexOf("filename=\"");
-                if (headers.Contains("name=\"fileData\"") && nameAt >= 0)
+                string name = HeaderValue(headers, " name=\"");
+                if (name != null)
                 {
-                    nameAt += "filename=\"".Length;
-                    fileName = headers.Substring(nameAt, headers.IndexOf('"', nameAt) - nameAt);
                     contentStart += headerEnd.Length;
                     int contentEnd = next < 0 ? body.Length : next;
-                    return body.Skip(contentStart).Take(contentEnd - contentStart).ToArray();
+                    parts[name] = new FormPart { FileName = HeaderValue(headers, "filename=\""), Content = body.Skip(contentStart).Take(contentEnd - contentStart).ToArray() };
                 }
                 at = next;
             }
-            fileName = null;
-            return null;
+            return parts;
+        }
+
+        private static string HeaderValue(string headers, string prefix)
+        {
+            int at = headers.IndexOf(prefix);
+            if (at < 0)
+                return null;
+            at += prefix.Length;
+            return headers.Substring(at, headers.IndexOf('"', at) - at);
+        }
+
+        private static bool IsTrue(Dictionary<string, FormPart> parts, string name)
+        {
+            FormPart part;
+            return parts.TryGetValue(name, out part) && Encoding.UTF8.GetString(part.Content) == bool.TrueString;
         }
 
         private static int IndexOf(byte[] data, byte[] pattern, int from)
@@ -574,13 +674,27 @@ namespace RestApiServer
             return -1;
         }
 
+        /// <summary>
+        /// The stored categories of the filters among the client's file categories ("All" takes
+        /// every file); any other category the client sends is a stored category's name.
+        /// </summary>
+        private static readonly Dictionary<string, string[]> CategoryFilters = new Dictionary<string, string[]>
+        {
+            { "OriginalOnly", new[] { "original", "copiedfile" } },
+            { "NoteOnly", new[] { "notes" } },
+            { "SystemOnly", new[] { "systemoriginal" } }
+        };
+
         private List<FileMeta> FindFiles(Request r)
         {
             string query = r.Query("query");
             string category = r.Query("category");
+            string[] categories = null;
+            if (category != null && category != "All" && !CategoryFilters.TryGetValue(category, out categories))
+                categories = new[] { category.ToLowerInvariant() };
             return files.Values.Where(f => f.OwnerId == r.User.Id
                 && (query == null || f.Meta.FileName.IndexOf(query, StringComparison.CurrentCultureIgnoreCase) >= 0)
-                && (category == null || f.Meta.Category == category)).Select(f => f.Meta).ToList();
+                && (categories == null || categories.Contains(f.Meta.Category))).Select(f => f.Meta).ToList();
         }
 
         #endregion

@@ -97,6 +97,10 @@ namespace MelviNor.Client.RestApiClient.Tests
             Assert.Empty((await api.GetMeetings()).Result);
         }
 
+        /// <summary>
+        /// An original and a reference file uploaded: the library's list of originals (the
+        /// category it sends) holds the original, which downloads as it was sent.
+        /// </summary>
         [Fact]
         public async Task UploadedFileIsListedAndDownloaded()
         {
@@ -110,10 +114,14 @@ namespace MelviNor.Client.RestApiClient.Tests
                 var uploaded = new TaskCompletionSource<AsyncResult<string>>();
                 api.UploadFile(result => uploaded.TrySetResult(result), source);
                 string fileId = (await uploaded.Task).Result;
+                var referenceUploaded = new TaskCompletionSource<AsyncResult<string>>();
+                api.UploadFile(result => referenceUploaded.TrySetResult(result), target, isReferenceFile: true);
+                await referenceUploaded.Task;
 
-                FileMeta listed = (await api.GetFiles()).Single();
+                FileMeta listed = (await api.GetFiles(category: "OriginalOnly")).Single();
                 Assert.Equal(fileId, listed.FileID);
                 Assert.Equal(Path.GetFileName(source), listed.FileName);
+                Assert.Equal(1, await api.GetFileCount(category: "ReferenceFile"));
 
                 var downloaded = new TaskCompletionSource<AsyncResult<bool>>();
                 api.DownloadFile(result => downloaded.TrySetResult(result), listed.Uri, target);
@@ -125,6 +133,20 @@ namespace MelviNor.Client.RestApiClient.Tests
                 File.Delete(source);
                 File.Delete(target);
             }
+        }
+
+        /// <summary>
+        /// The profile editor's languages: the one key it asks for of the public category.
+        /// </summary>
+        [Fact]
+        public async Task ConfigurationKeysNarrowTheCategory()
+        {
+            server.Configure("CTG_PUBLIC", "PROTOCOL_VERSION", "11");
+            await SignIn(Password);
+
+            AsyncResult<IEnumerable<ServerConfigurationMeta>> languages = await api.GetServerConfigurations("CTG_PUBLIC", new List<string> { "LANGUAGES" });
+
+            Assert.Equal("LANGUAGES", languages.Result.Single().Key);
         }
 
         /// <summary>

@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Net;
 using System.Reflection;
 using System.Resources;
-using System.Text;
 using System.Threading.Tasks;
 using MelviNor.Client.Desktop.Application.Model;
 using MelviNor.Client.Desktop.Application.Resources;
 using MelviNor.Client.RestApiClient;
+using MelviNor.Client.RestApiClient.MetaData;
 using MelviNor.Client.Utilities.Registration;
 using Xunit;
 
@@ -24,11 +23,13 @@ namespace MelviNor.Desktop.Tests
     /// </summary>
     public class MainViewTests : IDisposable
     {
-        private readonly List<IDisposable> servers = new List<IDisposable>();
+        private readonly RestApiServer.RestApiServer server = new RestApiServer.RestApiServer(0, TimeSpan.FromMinutes(5));
         private readonly IAPIService api;
 
         public MainViewTests()
         {
+            server.AddUser("alice", "secret", "alice@example.test");
+            server.Start();
             // DeviceId (part 012), whose id the sign-in sends, encrypts it with the Windows user's SID
             // (WindowsIdentity.User), which Mono lacks: its first call throws after keeping the new id.
             try
@@ -49,27 +50,24 @@ namespace MelviNor.Desktop.Tests
 
         public void Dispose()
         {
-            servers.ForEach(s => s.Dispose());
+            server.Dispose();
         }
 
         /// <summary>
         /// The upload dialogs' filters: all the extensions the server supports, then one section per
         /// category (known ones under their captions), the videos left out of the system documents',
-        /// the images' section kept for the profile picture.
+        /// the images' section kept for the profile picture. The categories' values load alongside.
         /// </summary>
         [Fact]
         public async Task ExtensionCategoriesBuildTheUploadFilters()
         {
-            // The REST stand-in has no configuration calls: this one answers the supported file types
-            // (GET configurations/filetypes) and nothing else, as a server without the other
-            // categories would.
-            var listener = new HttpListener();
-            int port = FreePort();
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/api/");
-            listener.Start();
-            servers.Add(listener);
-            Task.Run(() => ServeFileTypes(listener));
-            api.ServerName = "http://127.0.0.1:" + port;
+            server.Configure("CTG_DEFAULT", "UPLOAD_FILESIZE_LIMIT", "1048576");
+            server.FileTypes.Clear();
+            server.FileTypes.Add(new UploadFileTypeMeta { extension = "pdf", extensionCategory = "Document" });
+            server.FileTypes.Add(new UploadFileTypeMeta { extension = "mp4", extensionCategory = "Video" });
+            server.FileTypes.Add(new UploadFileTypeMeta { extension = "png", extensionCategory = "Image" });
+            server.FileTypes.Add(new UploadFileTypeMeta { extension = "dwg", extensionCategory = "Drawing" });
+            await api.Login(server.ServerName, "alice", "secret", null, null);
             var config = new ConfigModel(api);
 
             await config.GetServerConfigurations();
@@ -82,6 +80,7 @@ namespace MelviNor.Desktop.Tests
                 config.SupportedSystemDocumentExtension);
             Assert.Equal(image + " (*.png)|*.png", config.ImageFilter);
             Assert.Contains(new KeyValuePair<string, string>("dwg", "Drawing"), config.ExtensionCategoryPairs);
+            Assert.Equal(1048576, config.UploadFileSizeLimit);
         }
 
         /// <summary>
@@ -90,10 +89,6 @@ namespace MelviNor.Desktop.Tests
         [Fact]
         public async Task ProfileIsTheSignedInUser()
         {
-            var server = new RestApiServer.RestApiServer(0, TimeSpan.FromMinutes(5));
-            servers.Add(server);
-            server.AddUser("alice", "secret", "alice@example.test");
-            server.Start();
             await api.Login(server.ServerName, "alice", "secret", null, null);
             var profile = new ProfileModel(api);
 
@@ -116,45 +111,6 @@ namespace MelviNor.Desktop.Tests
             public override string GetString(string name, CultureInfo culture)
             {
                 return strings.GetString(name);
-            }
-        }
-
-        private static int FreePort()
-        {
-            var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
-        }
-
-        private static void ServeFileTypes(HttpListener listener)
-        {
-            while (listener.IsListening)
-            {
-                HttpListenerContext context;
-                try
-                {
-                    context = listener.GetContext();
-                }
-                catch (HttpListenerException)
-                {
-                    return;
-                }
-                catch (ObjectDisposedException)
-                {
-                    return;
-                }
-                bool fileTypes = context.Request.Url.AbsolutePath.TrimEnd('/') == "/api/configurations/filetypes";
-                byte[] body = Encoding.UTF8.GetBytes(fileTypes
-                    ? "[{\"extension\":\"pdf\",\"extensionCategory\":\"Document\"},{\"extension\":\"mp4\",\"extensionCategory\":\"Video\"},"
-                      + "{\"extension\":\"png\",\"extensionCategory\":\"Image\"},{\"extension\":\"dwg\",\"extensionCategory\":\"Drawing\"}]"
-                    : "");
-                context.Response.StatusCode = fileTypes ? 200 : 404;
-                context.Response.ContentType = "application/json";
-                context.Response.ContentLength64 = body.Length;
-                context.Response.OutputStream.Write(body, 0, body.Length);
-                context.Response.Close();
             }
         }
     }
