@@ -60,25 +60,6 @@ namespace MelviNor.Utilities.Tests
             Assert.True(error is CryptographicException || !plain.SequenceEqual(decrypted));
         }
 
-        [Fact]
-        public void ArgumentParserReportsMissingValueAndMissingMandatorySwitch()
-        {
-            var definitions = new List<ProgramArgumentDefinition>
-            {
-                new ProgramArgumentDefinition("-server", "-server <host>", "server", a => a.Value != null, false),
-                new ProgramArgumentDefinition("-port", "-port <n>", "port", a => int.TryParse(a.Value, out _)),
-                new ProgramArgumentDefinition("-user", "-user <name>", "user", a => a.Value != null, false),
-            };
-            List<ProgramArgumentDefinition> errors;
-
-            var found = ProgramArgument.Parse(new[] { "-SERVER", "-port", "8080" }, definitions, out errors);
-
-            Assert.Equal(new[] { "-SERVER", "-PORT" }, found.ConvertAll(a => a.ArgumentSwitch));
-            Assert.Null(found[0].Value);
-            Assert.Equal("8080", found[1].Value);
-            Assert.Equal(new[] { "-SERVER", "-USER" }, errors.ConvertAll(d => d.ArgumentSwitch));
-        }
-
         [Theory]
         [InlineData(0L)]
         [InlineData(90 * TimeSpan.TicksPerMinute)]

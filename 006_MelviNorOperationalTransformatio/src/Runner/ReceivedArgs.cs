@@ -8,10 +8,5 @@ namespace MelviNor.Utilities.Runner
 		/// 処理を進行しても良いか否か
 		/// </summary>
 		public bool canProcessReceive { get; set; }
-
-		public ReceivedArgs()
-		{
-
-		}
 	}
 }

@@ -1,5 +1,3 @@
-using System;
-
 namespace MelviNor.Utilities
 {
     /// <summary>
@@ -7,14 +5,5 @@ namespace MelviNor.Utilities
     /// </summary>
     public interface IPerformanceCollector
     {
-        int Count { get; }
-
-        TimeSpan Average { get; }
-
-        TimeSpan Min { get; }
-
-        TimeSpan Max { get; }
-
-        void AddTime(TimeSpan time);
     }
 }

@@ -1,7 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
-
 namespace MelviNor.Utilities
 {
     /// <summary>
@@ -24,46 +20,6 @@ namespace MelviNor.Utilities
         {
             this.ArgumentSwitch = argumentSwitch;
             this.Value = value;
-        }
-
-        /// <summary>
-        /// Searches the arguments for each definition's switch, ignoring case. Returns the
-        /// arguments found; errors gets every mandatory definition that is missing and every
-        /// definition whose verifier refuses its argument.
-        /// </summary>
-        public static List<ProgramArgument> Parse(string[] args, IList<ProgramArgumentDefinition> definitions, out List<ProgramArgumentDefinition> errors)
-        {
-            var found = new List<ProgramArgument>();
-            errors = new List<ProgramArgumentDefinition>();
-            foreach (ProgramArgumentDefinition definition in definitions)
-            {
-                int index = Array.FindIndex(args, a => a.ToUpper() == definition.ArgumentSwitch);
-                if (index < 0)
-                {
-                    if (!definition.Optional)
-                    {
-                        errors.Add(definition);
-                    }
-
-                    continue;
-                }
-
-                string value = null;
-                if (index + 1 < args.Length && !definitions.Any(d => d.ArgumentSwitch == args[index + 1].ToUpper()))
-                {
-                    value = args[index + 1];
-                }
-
-                var argument = new ProgramArgument(definition.ArgumentSwitch, value);
-                if (!definition.Verify(argument))
-                {
-                    errors.Add(definition);
-                }
-
-                found.Add(argument);
-            }
-
-            return found;
         }
     }
 }
