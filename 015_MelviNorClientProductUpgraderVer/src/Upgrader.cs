@@ -261,7 +261,7 @@ namespace MelviNor.Client.ProductUpgrader.VersionUpgrader
             if (this.ServerVersion < this.InstalledVersion)
                 return VersionCheckResult.DownwardUpgrader;
 
-            return VersionCheckResult.UpToDate;
+            return VersionCheckResult.UPTODATE;
         }
 
         public void Dispose()
@@ -304,7 +304,7 @@ namespace MelviNor.Client.ProductUpgrader.VersionUpgrader
 
         public enum VersionCheckResult
         {
-            UpToDate,
+            UPTODATE,
             Optional_Upgrade,
             DownwardUpgrader,
             Force_Upgrade,

@@ -116,7 +116,7 @@ namespace MelviNor.Client.ProductUpgrader.Tests
         [Theory]
         [InlineData("1.0", false, true, VersionCheckResult.Optional_Upgrade)]
         [InlineData("3.0", false, true, VersionCheckResult.DownwardUpgrader)]
-        [InlineData("2.0.0.0", false, true, VersionCheckResult.UpToDate)]
+        [InlineData("2.0.0.0", false, true, VersionCheckResult.UPTODATE)]
         [InlineData("2.0.0.0", true, true, VersionCheckResult.Force_Upgrade)]
         [InlineData("1.0", false, false, VersionCheckResult.Unknown)]
         public async Task ServerVersionStatusComparesInstalledWithServer(string installed, bool forcedByProtocol, bool serverAnswers, VersionCheckResult expected)
