@@ -50,14 +50,6 @@ namespace ProtoBuf.Message
     [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"EndMeetingNotificationData")]
     public class EndMeetingNotificationData : global::ProtoBuf.IExtensible
     {
-        private long _CurrentMessageId = default;
-        [global::ProtoBuf.ProtoMember(1, IsRequired = false, Name=@"CurrentMessageId", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
-        [global::System.ComponentModel.DefaultValue(default(long))]
-        public long CurrentMessageId
-        {
-            get { return _CurrentMessageId; }
-            set { _CurrentMessageId = value; }
-        }
         private ProtoBuf.Message.bcl.Guid _SenderUserId = null;
         [global::ProtoBuf.ProtoMember(2, IsRequired = false, Name=@"SenderUserId", DataFormat = global::ProtoBuf.DataFormat.Default)]
         [global::System.ComponentModel.DefaultValue(null)]
@@ -105,14 +97,6 @@ namespace ProtoBuf.Message
     [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"LeaveNotifyData")]
     public class LeaveNotifyData : global::ProtoBuf.IExtensible
     {
-        private long _CurrentMessageId = default;
-        [global::ProtoBuf.ProtoMember(1, IsRequired = false, Name=@"CurrentMessageId", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
-        [global::System.ComponentModel.DefaultValue(default(long))]
-        public long CurrentMessageId
-        {
-            get { return _CurrentMessageId; }
-            set { _CurrentMessageId = value; }
-        }
         private ProtoBuf.Message.bcl.Guid _SenderUserId = null;
         [global::ProtoBuf.ProtoMember(2, IsRequired = false, Name=@"SenderUserId", DataFormat = global::ProtoBuf.DataFormat.Default)]
         [global::System.ComponentModel.DefaultValue(null)]

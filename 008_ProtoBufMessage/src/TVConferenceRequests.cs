@@ -6,14 +6,6 @@ namespace ProtoBuf.Message
     [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"InviteTVConferenceRequest")]
     public class InviteTVConferenceRequest : global::ProtoBuf.IExtensible
     {
-        private uint _MessageNo = default;
-        [global::ProtoBuf.ProtoMember(1, IsRequired = false, Name=@"MessageNo", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
-        [global::System.ComponentModel.DefaultValue(default(uint))]
-        public uint MessageNo
-        {
-            get { return _MessageNo; }
-            set { _MessageNo = value; }
-        }
         private string _InviteID = "";
         [global::ProtoBuf.ProtoMember(2, IsRequired = false, Name=@"InviteID", DataFormat = global::ProtoBuf.DataFormat.Default)]
         [global::System.ComponentModel.DefaultValue("")]
@@ -33,14 +25,6 @@ namespace ProtoBuf.Message
     [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"InviteTVConferenceResponse")]
     public class InviteTVConferenceResponse : global::ProtoBuf.IExtensible
     {
-        private uint _MessageNo = default;
-        [global::ProtoBuf.ProtoMember(1, IsRequired = false, Name=@"MessageNo", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
-        [global::System.ComponentModel.DefaultValue(default(uint))]
-        public uint MessageNo
-        {
-            get { return _MessageNo; }
-            set { _MessageNo = value; }
-        }
         private string _InviteID = "";
         [global::ProtoBuf.ProtoMember(2, IsRequired = false, Name=@"InviteID", DataFormat = global::ProtoBuf.DataFormat.Default)]
         [global::System.ComponentModel.DefaultValue("")]
@@ -68,14 +52,6 @@ namespace ProtoBuf.Message
     [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"DisconnectTVConferencesRequest")]
     public class DisconnectTVConferencesRequest : global::ProtoBuf.IExtensible
     {
-        private uint _MessageNo = default;
-        [global::ProtoBuf.ProtoMember(1, IsRequired = false, Name=@"MessageNo", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
-        [global::System.ComponentModel.DefaultValue(default(uint))]
-        public uint MessageNo
-        {
-            get { return _MessageNo; }
-            set { _MessageNo = value; }
-        }
         private global::ProtoBuf.IExtension extensionObject;
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
             => global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing);
@@ -87,14 +63,6 @@ namespace ProtoBuf.Message
     [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"DisconnectTVConferencesResponse")]
     public class DisconnectTVConferencesResponse : global::ProtoBuf.IExtensible
     {
-        private uint _MessageNo = default;
-        [global::ProtoBuf.ProtoMember(1, IsRequired = false, Name=@"MessageNo", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
-        [global::System.ComponentModel.DefaultValue(default(uint))]
-        public uint MessageNo
-        {
-            get { return _MessageNo; }
-            set { _MessageNo = value; }
-        }
         private bool _IsSuccessful = default;
         [global::ProtoBuf.ProtoMember(2, IsRequired = false, Name=@"IsSuccessful", DataFormat = global::ProtoBuf.DataFormat.Default)]
         [global::System.ComponentModel.DefaultValue(default(bool))]
@@ -114,14 +82,6 @@ namespace ProtoBuf.Message
     [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"DisconnectVideoDeviceRequest")]
     public class DisconnectVideoDeviceRequest : global::ProtoBuf.IExtensible
     {
-        private uint _MessageNo = default;
-        [global::ProtoBuf.ProtoMember(1, IsRequired = false, Name=@"MessageNo", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
-        [global::System.ComponentModel.DefaultValue(default(uint))]
-        public uint MessageNo
-        {
-            get { return _MessageNo; }
-            set { _MessageNo = value; }
-        }
         private int _InviteID = default;
         [global::ProtoBuf.ProtoMember(2, IsRequired = false, Name=@"InviteID", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
         [global::System.ComponentModel.DefaultValue(default(int))]
@@ -141,14 +101,6 @@ namespace ProtoBuf.Message
     [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"DisconnectVideoDeviceResponse")]
     public class DisconnectVideoDeviceResponse : global::ProtoBuf.IExtensible
     {
-        private uint _MessageNo = default;
-        [global::ProtoBuf.ProtoMember(1, IsRequired = false, Name=@"MessageNo", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
-        [global::System.ComponentModel.DefaultValue(default(uint))]
-        public uint MessageNo
-        {
-            get { return _MessageNo; }
-            set { _MessageNo = value; }
-        }
         private int _InviteID = default;
         [global::ProtoBuf.ProtoMember(2, IsRequired = false, Name=@"InviteID", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
         [global::System.ComponentModel.DefaultValue(default(int))]
@@ -176,14 +128,6 @@ namespace ProtoBuf.Message
     [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"MuteMicRequest")]
     public class MuteMicRequest : global::ProtoBuf.IExtensible
     {
-        private uint _MessageNo = default;
-        [global::ProtoBuf.ProtoMember(1, IsRequired = false, Name=@"MessageNo", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
-        [global::System.ComponentModel.DefaultValue(default(uint))]
-        public uint MessageNo
-        {
-            get { return _MessageNo; }
-            set { _MessageNo = value; }
-        }
         private int _InviteID = default;
         [global::ProtoBuf.ProtoMember(2, IsRequired = false, Name=@"InviteID", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
         [global::System.ComponentModel.DefaultValue(default(int))]
@@ -203,14 +147,6 @@ namespace ProtoBuf.Message
     [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"MuteMicResponse")]
     public class MuteMicResponse : global::ProtoBuf.IExtensible
     {
-        private uint _MessageNo = default;
-        [global::ProtoBuf.ProtoMember(1, IsRequired = false, Name=@"MessageNo", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
-        [global::System.ComponentModel.DefaultValue(default(uint))]
-        public uint MessageNo
-        {
-            get { return _MessageNo; }
-            set { _MessageNo = value; }
-        }
         private int _InviteID = default;
         [global::ProtoBuf.ProtoMember(2, IsRequired = false, Name=@"InviteID", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
         [global::System.ComponentModel.DefaultValue(default(int))]
@@ -238,14 +174,6 @@ namespace ProtoBuf.Message
     [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"UnmuteMicRequest")]
     public class UnmuteMicRequest : global::ProtoBuf.IExtensible
     {
-        private uint _MessageNo = default;
-        [global::ProtoBuf.ProtoMember(1, IsRequired = false, Name=@"MessageNo", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
-        [global::System.ComponentModel.DefaultValue(default(uint))]
-        public uint MessageNo
-        {
-            get { return _MessageNo; }
-            set { _MessageNo = value; }
-        }
         private int _InviteID = default;
         [global::ProtoBuf.ProtoMember(2, IsRequired = false, Name=@"InviteID", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
         [global::System.ComponentModel.DefaultValue(default(int))]
@@ -265,14 +193,6 @@ namespace ProtoBuf.Message
     [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"UnmuteMicResponse")]
     public class UnmuteMicResponse : global::ProtoBuf.IExtensible
     {
-        private uint _MessageNo = default;
-        [global::ProtoBuf.ProtoMember(1, IsRequired = false, Name=@"MessageNo", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
-        [global::System.ComponentModel.DefaultValue(default(uint))]
-        public uint MessageNo
-        {
-            get { return _MessageNo; }
-            set { _MessageNo = value; }
-        }
         private int _InviteID = default;
         [global::ProtoBuf.ProtoMember(2, IsRequired = false, Name=@"InviteID", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
         [global::System.ComponentModel.DefaultValue(default(int))]
