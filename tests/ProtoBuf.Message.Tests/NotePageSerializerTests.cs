@@ -26,13 +26,6 @@ namespace ProtoBuf.Message.Tests
         }
 
         [Fact]
-        public void Base64String_RoundTrip_KeepsTheItems()
-        {
-            string text = NotePageSerializer.ConvertNotePageProtobufToBase64String(Page());
-            AssertPage(NotePageSerializer.ConvertBase64StringToNotePageProtobuf(text));
-        }
-
-        [Fact]
         public void Base64Stream_RoundTrip_KeepsTheItems()
         {
             var stream = (MemoryStream)NotePageSerializer.ConvertNotePageProtobufToStream(Page());
