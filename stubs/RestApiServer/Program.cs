@@ -1,9 +1,11 @@
 // Console start of the REST API stand-in (see RestApiServer.cs):
-//   mono RestApiServer.exe [--port 8080] [--session-minutes 60] [--user name:password[:email]]...
+//   mono RestApiServer.exe [--port 8080] [--session-minutes 60] [--user name:password[:email[:cause,...]]]...
 //       [--config CATEGORY:KEY=value]... [--filetypes extension:Category,...]
-// (--config sets one configuration value over the built-in ones; --filetypes replaces the supported
-// file types), then give the client "http://127.0.0.1:<port>" as its server name. Enter stops it
-// (without a console to read, it runs until it is killed).
+// (a user's causes are the activation steps still required, as licenseAgreementRequired; device
+// registration keys are printed as they are made; --config sets one configuration value over the
+// built-in ones; --filetypes replaces the supported file types), then give the client
+// "http://127.0.0.1:<port>" as its server name. Enter stops it (without a console to read, it runs
+// until it is killed).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -47,8 +49,9 @@ namespace RestApiServer
             }
             using (var server = new RestApiServer(port, TimeSpan.FromMinutes(sessionMinutes)))
             {
+                server.RegistrationKeySent = (user, key) => Console.WriteLine("registration key for {0}: {1}", user, key);
                 foreach (string[] user in users)
-                    Console.WriteLine("user {0}: {1}", user[0], server.AddUser(user[0], user[1], user.Length > 2 ? user[2] : null));
+                    Console.WriteLine("user {0}: {1}", user[0], server.AddUser(user[0], user[1], user.Length > 2 ? user[2] : null, user.Length > 3 ? user[3].Split(',') : new string[0]));
                 foreach (string configuration in configurations)
                 {
                     int colon = configuration.IndexOf(':'), equals = configuration.IndexOf('=');

@@ -1,8 +1,8 @@
 // Stand-in for the meeting service's REST API, which cannot be had: a small in-memory
 // HttpListener server on 127.0.0.1, written from the client's side (RESTAPIService of part 009).
-// It serves the calls of sign-in, user, meeting, meeting controller reservation, configuration and
-// library file jobs, with request and response bodies shaped as the client's MetaData classes, and
-// keeps what it is sent.
+// It serves the calls of sign-in (with each user's activation steps), user, device registration,
+// meeting, meeting controller reservation, configuration and library file jobs, with request and
+// response bodies shaped as the client's MetaData classes, and keeps what it is sent.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,8 +20,18 @@ namespace RestApiServer
     {
         private class User
         {
-            public string Id, Name, Password, EMail, FirstName, LastName;
+            public string Id, Name, Password, EMail, FirstName, LastName, RegistrationKey;
+
+            /// <summary>
+            /// The activation steps the user has still to take, in the order sign-in reports them.
+            /// </summary>
+            public List<string> Causes;
         }
+
+        private const string LicenseAgreementRequired = "licenseAgreementRequired";
+        private const string PasswordUpdateRequired = "passwordUpdateRequired";
+        private const string DeviceRegistrationRequired = "deviceRegistrationRequired";
+        private const string SelfAllowedDeviceRegistrationRequired = "selfAllowedDeviceRegistrationRequired";
 
         private class Session
         {
@@ -93,6 +103,12 @@ namespace RestApiServer
         public Action<Guid, Guid, string> MeetingControllerReserved { get; set; }
 
         /// <summary>
+        /// Told of a device registration key made for a user (user name, key), as an administrator
+        /// hands it out or the service mails it.
+        /// </summary>
+        public Action<string, string> RegistrationKeySent { get; set; }
+
+        /// <summary>
         /// What the client takes as its ServerName to reach this server.
         /// </summary>
         public string ServerName
@@ -154,13 +170,20 @@ namespace RestApiServer
         }
 
         /// <summary>
-        /// Registers a user who can sign in; returns the user's ID.
+        /// Registers a user who can sign in, with the activation steps still required of the user
+        /// (licenseAgreementRequired, passwordUpdateRequired, deviceRegistrationRequired: the
+        /// administrator's key is made at once, selfAllowedDeviceRegistrationRequired: the user asks
+        /// for a key); returns the user's ID.
         /// </summary>
-        public string AddUser(string name, string password, string email)
+        public string AddUser(string name, string password, string email, params string[] causes)
         {
-            var user = new User { Id = Guid.NewGuid().ToString(), Name = name, Password = password, EMail = email, FirstName = name, LastName = "" };
+            var user = new User { Id = Guid.NewGuid().ToString(), Name = name, Password = password, EMail = email, FirstName = name, LastName = "", Causes = causes.ToList() };
             lock (sync)
+            {
                 users.Add(user);
+                if (user.Causes.Contains(DeviceRegistrationRequired))
+                    SendRegistrationKey(user);
+            }
             return user.Id;
         }
 
@@ -255,6 +278,9 @@ namespace RestApiServer
                 case "configurations":
                     Configuration(r);
                     return;
+                case "devices":
+                    Devices(r);
+                    return;
             }
             Send(r.Context, HttpStatusCode.NotFound, "");
         }
@@ -262,7 +288,8 @@ namespace RestApiServer
         #region Sign-in and users
 
         /// <summary>
-        /// A password sign-in opens a session; a wrong user or password is refused with 401.
+        /// A password sign-in opens a session, activated when the user has no activation step left;
+        /// a wrong user or password is refused with 401.
         /// </summary>
         private void SignIn(Request r)
         {
@@ -279,7 +306,7 @@ namespace RestApiServer
             {
                 UserId = user.Id,
                 SessionID = sessionId,
-                ActivationStatus = new ActivationStatusMeta { Activated = true, Causes = new List<string>() }
+                ActivationStatus = new ActivationStatusMeta { Activated = user.Causes.Count == 0, Causes = new List<string>(user.Causes) }
             };
             Send(r.Context, HttpStatusCode.OK, response.ToJSON());
         }
@@ -324,13 +351,63 @@ namespace RestApiServer
                 else
                 {
                     user.Password = change.NewPassword;
+                    user.Causes.Remove(PasswordUpdateRequired);
                     Send(r.Context, HttpStatusCode.OK, "");
                 }
+            }
+            else if (r.Method == "PUT" && p.Length == 3 && p[2] == "serviceAgreementAccepted" && user == r.User)
+            {
+                user.Causes.Remove(LicenseAgreementRequired);
+                Send(r.Context, HttpStatusCode.OK, "");
             }
             else
             {
                 Send(r.Context, HttpStatusCode.NotFound, "");
             }
+        }
+
+        /// <summary>
+        /// POST devices/registrationKey mails the signed-in user a new key, when the user may
+        /// register a device without an administrator (else 406); POST devices/registration
+        /// registers the device with the user's key, which ends the device registration step (a
+        /// wrong key: 400).
+        /// </summary>
+        private void Devices(Request r)
+        {
+            string[] p = r.Path;
+            if (r.Method == "POST" && p.Length == 2 && p[1] == "registrationKey")
+            {
+                if (!r.User.Causes.Contains(SelfAllowedDeviceRegistrationRequired))
+                {
+                    Send(r.Context, HttpStatusCode.NotAcceptable, "");
+                    return;
+                }
+                SendRegistrationKey(r.User);
+                Send(r.Context, HttpStatusCode.OK, "");
+            }
+            else if (r.Method == "POST" && p.Length == 2 && p[1] == "registration")
+            {
+                var registration = Read<DeviceRegistrationMeta>(r);
+                if (r.User.RegistrationKey == null || registration.RegistrationKey != r.User.RegistrationKey)
+                {
+                    SendCause(r, HttpStatusCode.BadRequest, "InvalidKey");
+                    return;
+                }
+                r.User.RegistrationKey = null;
+                r.User.Causes.Remove(DeviceRegistrationRequired);
+                r.User.Causes.Remove(SelfAllowedDeviceRegistrationRequired);
+                Send(r.Context, HttpStatusCode.OK, "");
+            }
+            else
+            {
+                Send(r.Context, HttpStatusCode.NotFound, "");
+            }
+        }
+
+        private void SendRegistrationKey(User user)
+        {
+            user.RegistrationKey = Guid.NewGuid().ToString("N").Substring(0, 8);
+            RegistrationKeySent?.Invoke(user.Name, user.RegistrationKey);
         }
 
         #endregion

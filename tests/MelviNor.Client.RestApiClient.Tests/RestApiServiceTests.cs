@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
+using System.Net;
 using System.Threading.Tasks;
 using MelviNor.Client.RestApiClient.Implementation;
 using MelviNor.Client.RestApiClient.MetaData;
@@ -18,16 +18,18 @@ namespace MelviNor.Client.RestApiClient.Tests
     {
         private const string Password = "secret";
 
-        private readonly RestApiServer.RestApiServer server;
+        private readonly RestApiServer.RestApiServer server = new RestApiServer.RestApiServer(0, TimeSpan.FromMinutes(5));
         private readonly RESTAPIService api = new RESTAPIService((credentials, autoDomain, negotiate, tryCount) => null, "tests", "64");
 
-        public RestApiServiceTests() : this(TimeSpan.FromMinutes(5))
+        static RestApiServiceTests()
         {
+            // The device ID is kept encrypted for the Windows user; under Mono that step throws
+            // once the ID is made, and later calls return it.
+            try { DeviceId.GetDeviceId(); } catch (NotImplementedException) { }
         }
 
-        private RestApiServiceTests(TimeSpan sessionLifetime)
+        public RestApiServiceTests()
         {
-            server = new RestApiServer.RestApiServer(0, sessionLifetime);
             server.AddUser("alice", Password, "alice@example.test");
             server.Start();
         }
@@ -38,10 +40,10 @@ namespace MelviNor.Client.RestApiClient.Tests
             server.Dispose();
         }
 
-        private Task<AsyncResult<ActivationStatusMeta>> SignIn(string password)
+        private Task<AsyncResult<ActivationStatusMeta>> SignIn(string password, string userName = "alice")
         {
             var tcs = new TaskCompletionSource<AsyncResult<ActivationStatusMeta>>();
-            api.Login(result => tcs.TrySetResult(result), server.ServerName, "alice", password, null, null, "test-device");
+            api.Login(result => tcs.TrySetResult(result), server.ServerName, userName, password, null, null, "test-device");
             return tcs.Task;
         }
 
@@ -65,6 +67,30 @@ namespace MelviNor.Client.RestApiClient.Tests
             AsyncResult<UserMeta> user = await api.GetUser(api.UserID);
             Assert.Equal("alice@example.test", user.Result.EMail);
             Assert.Equal("alice@example.test", api.UserEmail);
+        }
+
+        /// <summary>
+        /// A user the server still asks to register this device and accept the licence agreement
+        /// signs in not activated, with those steps; once the device is registered with the mailed
+        /// key (not with another) and the agreement accepted, the next sign-in is activated.
+        /// </summary>
+        [Fact]
+        public async Task ActivationStepsActivateTheNextSignIn()
+        {
+            string mailedKey = null;
+            server.RegistrationKeySent = (user, key) => mailedKey = key;
+            server.AddUser("carol", Password, null, "selfAllowedDeviceRegistrationRequired", "licenseAgreementRequired");
+
+            ActivationStatusMeta status = (await SignIn(Password, "carol")).Result;
+            Assert.False(status.Activated);
+            Assert.Equal(new[] { "selfAllowedDeviceRegistrationRequired", "licenseAgreementRequired" }, status.Causes);
+
+            Assert.True((await api.RequestRegistrationKey()).Result);
+            Assert.False((await api.RegisterDevice("wrong", "pc")).Result);
+            Assert.True((await api.RegisterDevice(mailedKey, "pc")).Result);
+            Assert.True((await api.AcceptServiceAgreement()).Result);
+
+            Assert.True((await SignIn(Password, "carol")).Result.Activated);
         }
 
         [Fact]
@@ -150,30 +176,26 @@ namespace MelviNor.Client.RestApiClient.Tests
         }
 
         /// <summary>
-        /// The session expires and renewing it fails, since the password changed meanwhile: the
-        /// call ends in InvalidSessionException and the client signs out.
+        /// The session ends on the server and renewing it fails, since the password changed
+        /// meanwhile: the call ends in InvalidSessionException and the client signs out.
         /// </summary>
         [Fact]
-        public async Task ExpiredSessionEndsInInvalidSessionException()
+        public async Task EndedSessionEndsInInvalidSessionException()
         {
-            // The device ID is kept encrypted for the Windows user; under Mono that step throws
-            // once the ID is made, and later calls return it.
-            try { DeviceId.GetDeviceId(); } catch (NotImplementedException) { }
-            using (var shortSessions = new RestApiServiceTests(TimeSpan.FromSeconds(1)))
-            {
-                RESTAPIService client = shortSessions.api;
-                await shortSessions.SignIn(Password);
-                Assert.False((await client.ChangePassword(Password, "changed")).HasError);
-                bool loggedOut = false;
-                client.LogoutEvent += (sender, e) => loggedOut = true;
-                Thread.Sleep(1500);
+            await SignIn(Password);
+            Assert.False((await api.ChangePassword(Password, "changed")).HasError);
+            bool loggedOut = false;
+            api.LogoutEvent += (sender, e) => loggedOut = true;
+            WebRequest end = WebRequest.Create(server.ServerName + "/api/sessions/" + api.SessionID);
+            end.Method = "DELETE";
+            end.Headers[HttpRequestHeader.Authorization] = "MelviNor " + api.SessionID;
+            end.GetResponse().Close();
 
-                AsyncResult<UserMeta> user = await client.GetUser(client.UserID);
+            AsyncResult<UserMeta> user = await api.GetUser(api.UserID);
 
-                Assert.IsType<InvalidSessionException>(user.Exception);
-                Assert.True(loggedOut);
-                Assert.False(client.IsLogin);
-            }
+            Assert.IsType<InvalidSessionException>(user.Exception);
+            Assert.True(loggedOut);
+            Assert.False(api.IsLogin);
         }
 
         public static IEnumerable<object[]> FailingMeetingCalls()
