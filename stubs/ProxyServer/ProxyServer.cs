@@ -1,30 +1,29 @@
 // Stand-in for the local tunnelling proxy the client starts beside itself: it listens on
-// 127.0.0.1 at the given port and forwards every connection, byte for byte, to the one server
-// it was started for; straight there when the system proxy lets that server through, else
-// through the system proxy with an HTTP CONNECT tunnel (Basic proxy authentication, asking the
-// client for credentials when the proxy refuses them).
+// 127.0.0.1 at the given port and relays every connection, byte for byte, to the one server it
+// was started for, with the network framework's sockets: its TcpClient reaches the server,
+// straight there when the system proxy lets that server through, else through the system proxy's
+// CONNECT tunnel (asking the client for credentials when the proxy refuses them), and a
+// SocketTunnel carries each direction.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Text;
-using System.Threading.Tasks;
+using System.Threading;
+using MelviNor.Client.NetworkFramework.Sockets;
+using TcpClient = MelviNor.Client.NetworkFramework.Sockets.TcpClient;
 
 namespace ProxyServer
 {
     public class ProxyServer
     {
         private const int MAX_CREDENTIAL_TRIES = 3;
-        private const int HTTP_OK = 200;
-        private const int HTTP_PROXY_AUTHENTICATION_REQUIRED = 407;
 
         private readonly Func<ICredentials, bool, bool, int, ICredentials> getCredentials;
         private readonly int port;
         private readonly IWebProxy upstreamProxy;
         private readonly object sync = new object();
-        private readonly List<TcpClient> connections = new List<TcpClient>();
+        private readonly List<Socket> connections = new List<Socket>();
         private ICredentials credentials;
         private TcpListener listener;
         private Uri destination;
@@ -72,159 +71,98 @@ namespace ProxyServer
         {
             while (listener == running)
             {
-                TcpClient client;
+                Socket client;
                 try
                 {
-                    client = await running.AcceptTcpClientAsync();
+                    client = await running.AcceptSocketAsync();
                 }
                 catch (Exception)
                 {
                     return;
                 }
 
-                Forward(client);
-            }
-        }
-
-        private async void Forward(TcpClient client)
-        {
-            TcpClient server = null;
-            Track(client, true);
-            try
-            {
-                server = await ConnectAsync();
-                if (server == null)
-                {
-                    return;
-                }
-
-                Track(server, true);
-                var clientStream = client.GetStream();
-                var serverStream = server.GetStream();
-                await Task.WhenAny(Pump(clientStream, serverStream), Pump(serverStream, clientStream));
-            }
-            catch (Exception)
-            {
-                // A connection that breaks only ends itself.
-            }
-            finally
-            {
-                Close(client);
-                Close(server);
-            }
-        }
-
-        private static async Task Pump(Stream from, Stream to)
-        {
-            try
-            {
-                await from.CopyToAsync(to);
-            }
-            catch (Exception)
-            {
+                ThreadPool.QueueUserWorkItem(_ => Forward(client));
             }
         }
 
         /// <summary>
-        /// A connection to the destination, or a tunnel to it through the system proxy; null
-        /// when the proxy refused every credential given.
+        /// Relays the client's connection both ways once the server is reached; either side
+        /// closing closes both.
         /// </summary>
-        private async Task<TcpClient> ConnectAsync()
+        private void Forward(Socket client)
+        {
+            Track(client, true);
+            Socket server = null;
+            try
+            {
+                server = Connect();
+            }
+            catch (Exception)
+            {
+                // A server that cannot be reached ends only this connection.
+            }
+            if (server == null)
+            {
+                Track(client, false);
+                client.Close();
+                return;
+            }
+
+            var toServer = new SocketTunnel(client, server);
+            toServer.Closed += (sender, e) => Track(client, false);
+            toServer.Start();
+            new SocketTunnel(server, client).Start();
+        }
+
+        /// <summary>
+        /// The socket of a connection to the destination, straight or through the system proxy;
+        /// null when the proxy refused every credential given.
+        /// </summary>
+        private Socket Connect()
         {
             Uri proxy = upstreamProxy == null || upstreamProxy.IsBypassed(destination) ? null : upstreamProxy.GetProxy(destination);
-            if (proxy == null || proxy == destination)
-            {
-                var direct = new TcpClient();
-                await direct.ConnectAsync(destination.Host, destination.Port);
-                return direct;
-            }
-
             for (int tryCount = 0; ; tryCount++)
             {
-                var tunnel = new TcpClient();
-                await tunnel.ConnectAsync(proxy.Host, proxy.Port);
-                var stream = tunnel.GetStream();
-                string target = destination.Host + ":" + destination.Port;
-                var request = new StringBuilder();
-                request.Append("CONNECT ").Append(target).Append(" HTTP/1.1\r\n");
-                request.Append("Host: ").Append(target).Append("\r\n");
-                var basic = credentials == null ? null : credentials.GetCredential(proxy, "Basic");
-                if (basic != null && !string.IsNullOrEmpty(basic.UserName))
+                var server = new TcpClient();
+                if (proxy != null && proxy != destination)
                 {
-                    string user = string.IsNullOrEmpty(basic.Domain) ? basic.UserName : basic.Domain + "\\" + basic.UserName;
-                    string token = Convert.ToBase64String(Encoding.UTF8.GetBytes(user + ":" + basic.Password));
-                    request.Append("Proxy-Authorization: Basic ").Append(token).Append("\r\n");
-                }
-                request.Append("\r\n");
-                byte[] bytes = Encoding.ASCII.GetBytes(request.ToString());
-                await stream.WriteAsync(bytes, 0, bytes.Length);
-
-                var headers = await ReadHeaders(stream);
-                int status = StatusOf(headers);
-                if (status == HTTP_OK)
-                {
-                    return tunnel;
-                }
-
-                tunnel.Close();
-                if (status != HTTP_PROXY_AUTHENTICATION_REQUIRED || tryCount >= MAX_CREDENTIAL_TRIES)
-                {
-                    return null;
-                }
-
-                bool isNegotiateAuth = headers.Any(h => h.StartsWith("Proxy-Authenticate:", StringComparison.OrdinalIgnoreCase)
-                                                         && (h.IndexOf("Negotiate", StringComparison.OrdinalIgnoreCase) >= 0 || h.IndexOf("NTLM", StringComparison.OrdinalIgnoreCase) >= 0));
-                var next = await Task.Run(() => getCredentials(credentials, false, isNegotiateAuth, tryCount));
-                if (next == null)
-                {
-                    return null;
-                }
-                credentials = next;
-            }
-        }
-
-        /// <summary>
-        /// The lines of a response head, up to the empty line that ends it.
-        /// </summary>
-        private static async Task<List<string>> ReadHeaders(Stream stream)
-        {
-            var lines = new List<string>();
-            var line = new StringBuilder();
-            var buffer = new byte[1];
-            while (await stream.ReadAsync(buffer, 0, 1) == 1)
-            {
-                char c = (char)buffer[0];
-                if (c == '\n')
-                {
-                    string text = line.ToString().TrimEnd('\r');
-                    if (text.Length == 0)
+                    server.HttpProxyHostname = proxy.Host;
+                    server.HttpProxyPort = proxy.Port;
+                    NetworkCredential account = credentials == null ? null : credentials.GetCredential(proxy, string.Empty);
+                    if (account != null)
                     {
-                        break;
+                        server.ProxyCredentials = account;
+                        server.HttpProxyUsername = account.UserName;
+                        server.HttpProxyPassword = account.Password;
+                        server.HttpProxyDomain = account.Domain;
                     }
-                    lines.Add(text);
-                    line.Clear();
                 }
-                else
+
+                try
                 {
-                    line.Append(c);
+                    server.Connect(destination.Host, destination.Port);
+                    return server.Client;
+                }
+                catch (AuthenticationException e)
+                {
+                    server.Close();
+                    if (tryCount >= MAX_CREDENTIAL_TRIES)
+                    {
+                        return null;
+                    }
+
+                    bool isNegotiateAuth = e.AuthenticationHeaders.Any(h => h.Method.ToUpper() == "NEGOTIATE");
+                    var next = getCredentials(credentials, e.AuthenticationHeaders[0].Method.ToUpper() == "NTLM", isNegotiateAuth, tryCount);
+                    if (next == null)
+                    {
+                        return null;
+                    }
+                    credentials = next;
                 }
             }
-            return lines;
         }
 
-        private static int StatusOf(List<string> headers)
-        {
-            if (headers.Count == 0)
-            {
-                return 0;
-            }
-
-            var parts = headers[0].Split(' ');
-            int status;
-            return parts.Length > 1 && int.TryParse(parts[1], out status) ? status : 0;
-        }
-
-        private void Track(TcpClient connection, bool add)
+        private void Track(Socket connection, bool add)
         {
             lock (sync)
             {
@@ -237,17 +175,6 @@ namespace ProxyServer
                     connections.Remove(connection);
                 }
             }
-        }
-
-        private void Close(TcpClient connection)
-        {
-            if (connection == null)
-            {
-                return;
-            }
-
-            Track(connection, false);
-            connection.Close();
         }
     }
 }
