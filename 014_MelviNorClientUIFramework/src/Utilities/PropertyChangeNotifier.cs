@@ -5,10 +5,11 @@ using System.Windows.Data;
 namespace MelviNor.Client.UIFramework.Utilities
 {
     /// <summary>
-    /// Raises ValueChanged whenever a dependency property of one object changes, without a
-    /// property changed callback of the object's own. It holds the object weakly.
+    /// Raises ValueChanged, with the notifier as sender, whenever a dependency property of one
+    /// object (PropertySource) changes, without a property changed callback of the object's own.
+    /// It holds the object weakly.
     /// </summary>
-    public sealed class PropertyChangeNotifier : DependencyObject, IDisposable
+    public sealed class PropertyChangeNotifier : DependencyObject
     {
         public static readonly DependencyProperty ValueProperty =
             DependencyProperty.Register("Value", typeof(object), typeof(PropertyChangeNotifier), new FrameworkPropertyMetadata(null, OnValueChanged));
@@ -34,25 +35,14 @@ namespace MelviNor.Client.UIFramework.Utilities
             get { return propertySource.IsAlive ? propertySource.Target as DependencyObject : null; }
         }
 
-        public object Value
-        {
-            get { return GetValue(ValueProperty); }
-            set { SetValue(ValueProperty, value); }
-        }
-
         private static void OnValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var notifier = (PropertyChangeNotifier)d;
             EventHandler handler = notifier.ValueChanged;
             if (handler != null)
             {
-                handler(notifier.PropertySource, EventArgs.Empty);
+                handler(notifier, EventArgs.Empty);
             }
-        }
-
-        public void Dispose()
-        {
-            BindingOperations.ClearBinding(this, ValueProperty);
         }
     }
 }
