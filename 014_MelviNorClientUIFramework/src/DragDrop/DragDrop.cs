@@ -105,7 +105,7 @@ namespace MelviNor.Client.UIFramework.DragDrop
         private static void OnDragSourceMouseDown(object sender, MouseButtonEventArgs e)
         {
             var element = (UIElement)sender;
-            element.SetValue(PendingDragProperty, new DragInfo(element, ItemAt(element, e.OriginalSource), e.GetPosition(element)));
+            element.SetValue(PendingDragProperty, new DragInfo(ItemAt(element, e.OriginalSource), e.GetPosition(element)));
         }
 
         private static void OnDragSourceMouseUp(object sender, MouseButtonEventArgs e)
@@ -126,7 +126,7 @@ namespace MelviNor.Client.UIFramework.DragDrop
             GetDragHandler(element).StartDrag(dragInfo);
             if (dragInfo.InternalData != null)
             {
-                System.Windows.DragDrop.DoDragDrop(element, dragInfo.InternalData, dragInfo.Effects);
+                System.Windows.DragDrop.DoDragDrop(element, dragInfo.InternalData, DragDropEffects.Move | DragDropEffects.Copy);
             }
         }
 
@@ -150,15 +150,9 @@ namespace MelviNor.Client.UIFramework.DragDrop
             }
         }
 
-        private static DropInfo CreateDropInfo(object sender, DragEventArgs e)
-        {
-            var element = (UIElement)sender;
-            return new DropInfo(element, e.Data, ItemAt(element, e.OriginalSource), e.GetPosition(element));
-        }
-
         private static void OnDragOver(object sender, DragEventArgs e)
         {
-            DropInfo dropInfo = CreateDropInfo(sender, e);
+            var dropInfo = new DropInfo(e.Data);
             GetDropHandler((UIElement)sender).DragOver(dropInfo);
             e.Effects = dropInfo.Effects;
             e.Handled = true;
@@ -166,7 +160,7 @@ namespace MelviNor.Client.UIFramework.DragDrop
 
         private static void OnDrop(object sender, DragEventArgs e)
         {
-            DropInfo dropInfo = CreateDropInfo(sender, e);
+            var dropInfo = new DropInfo(e.Data);
             GetDropHandler((UIElement)sender).Drop(dropInfo);
             e.Effects = dropInfo.Effects;
             e.Handled = true;

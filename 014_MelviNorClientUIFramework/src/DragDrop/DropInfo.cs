@@ -3,28 +3,18 @@ using System.Windows;
 namespace MelviNor.Client.UIFramework.DragDrop
 {
     /// <summary>
-    /// What an IDropTarget is told while data is dragged over it and when it is dropped: the data,
-    /// the item under the pointer and the pointer position. The target sets Effects in DragOver to
-    /// accept the drop (None refuses it).
+    /// What an IDropTarget is told while data is dragged over it and when it is dropped: the data.
+    /// The target sets Effects in DragOver to accept the drop (None refuses it).
     /// </summary>
     public class DropInfo
     {
-        public DropInfo(object sender, IDataObject data, object targetItem, Point dropPosition)
+        public DropInfo(IDataObject data)
         {
-            Sender = sender;
             Data = data;
-            TargetItem = targetItem;
-            DropPosition = dropPosition;
             Effects = DragDropEffects.None;
         }
 
-        public object Sender { get; private set; }
-
         public IDataObject Data { get; private set; }
-
-        public object TargetItem { get; private set; }
-
-        public Point DropPosition { get; private set; }
 
         public DragDropEffects Effects { get; set; }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
-using System.ComponentModel;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -14,7 +13,7 @@ namespace MelviNor.Client.UIFramework.Utilities
     /// items is read, which reads as default(T) until the page has arrived. Each arrival raises a
     /// collection reset on the thread that created the collection, so bound views read again.
     /// </summary>
-    public class AsyncVirtualizingCollection<T> : IList<T>, IList, INotifyCollectionChanged, INotifyPropertyChanged
+    public class AsyncVirtualizingCollection<T> : IList, INotifyCollectionChanged
     {
         private readonly IItemsProvider<T> itemsProvider;
         private readonly int pageSize;
@@ -31,32 +30,6 @@ namespace MelviNor.Client.UIFramework.Utilities
         }
 
         public event NotifyCollectionChangedEventHandler CollectionChanged;
-
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        public IItemsProvider<T> ItemsProvider
-        {
-            get { return itemsProvider; }
-        }
-
-        public int PageSize
-        {
-            get { return pageSize; }
-        }
-
-        /// <summary>
-        /// True while a page is being fetched.
-        /// </summary>
-        public bool IsLoading
-        {
-            get
-            {
-                lock (pages)
-                {
-                    return requestedPages.Count > pages.Count;
-                }
-            }
-        }
 
         public int Count
         {
@@ -93,8 +66,6 @@ namespace MelviNor.Client.UIFramework.Utilities
                 RequestPage(pageIndex);
                 return default(T);
             }
-
-            set { throw new NotSupportedException(); }
         }
 
         object IList.this[int index]
@@ -113,7 +84,6 @@ namespace MelviNor.Client.UIFramework.Utilities
                 }
             }
 
-            OnPropertyChanged("IsLoading");
             int startIndex = pageIndex * pageSize;
             int pageCount = Math.Min(pageSize, Count - startIndex);
             Task.Run(() => itemsProvider.FetchRange(startIndex, pageCount)).ContinueWith(task =>
@@ -135,7 +105,6 @@ namespace MelviNor.Client.UIFramework.Utilities
 
                 Post(() =>
                 {
-                    OnPropertyChanged("IsLoading");
                     NotifyCollectionChangedEventHandler handler = CollectionChanged;
                     if (handler != null)
                     {
@@ -157,16 +126,7 @@ namespace MelviNor.Client.UIFramework.Utilities
             }
         }
 
-        private void OnPropertyChanged(string propertyName)
-        {
-            PropertyChangedEventHandler handler = PropertyChanged;
-            if (handler != null)
-            {
-                handler(this, new PropertyChangedEventArgs(propertyName));
-            }
-        }
-
-        public IEnumerator<T> GetEnumerator()
+        public IEnumerator GetEnumerator()
         {
             for (int i = 0; i < Count; i++)
             {
@@ -174,43 +134,20 @@ namespace MelviNor.Client.UIFramework.Utilities
             }
         }
 
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
-        }
-
         /// <summary>
         /// Items are not searched, so an item is never found.
         /// </summary>
-        public int IndexOf(T item)
+        public int IndexOf(object value)
         {
             return -1;
         }
 
-        int IList.IndexOf(object value)
-        {
-            return -1;
-        }
-
-        public bool Contains(T item)
+        public bool Contains(object value)
         {
             return false;
         }
 
-        bool IList.Contains(object value)
-        {
-            return false;
-        }
-
-        public void CopyTo(T[] array, int arrayIndex)
-        {
-            for (int i = 0; i < Count; i++)
-            {
-                array[arrayIndex + i] = this[i];
-            }
-        }
-
-        void ICollection.CopyTo(Array array, int index)
+        public void CopyTo(Array array, int index)
         {
             for (int i = 0; i < Count; i++)
             {
@@ -223,47 +160,32 @@ namespace MelviNor.Client.UIFramework.Utilities
             get { return true; }
         }
 
-        bool IList.IsFixedSize
+        public bool IsFixedSize
         {
             get { return false; }
         }
 
-        object ICollection.SyncRoot
+        public object SyncRoot
         {
             get { return this; }
         }
 
-        bool ICollection.IsSynchronized
+        public bool IsSynchronized
         {
             get { return false; }
         }
 
-        public void Add(T item)
+        public int Add(object value)
         {
             throw new NotSupportedException();
         }
 
-        int IList.Add(object value)
+        public void Insert(int index, object value)
         {
             throw new NotSupportedException();
         }
 
-        public void Insert(int index, T item)
-        {
-            throw new NotSupportedException();
-        }
-
-        void IList.Insert(int index, object value)
-        {
-            throw new NotSupportedException();
-        }
-
-        public bool Remove(T item)
-        {
-            throw new NotSupportedException();
-        }
-
-        void IList.Remove(object value)
+        public void Remove(object value)
         {
             throw new NotSupportedException();
         }

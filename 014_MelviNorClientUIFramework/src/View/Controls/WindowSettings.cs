@@ -25,11 +25,6 @@ namespace MelviNor.Client.UIFramework.View.Controls
         [DllImport("user32.dll")]
         private static extern bool SetWindowPlacement(IntPtr hWnd, [In] ref WINDOWPLACEMENT lpwndpl);
 
-        public static IWindowPlacementSettings GetSave(DependencyObject obj)
-        {
-            return (IWindowPlacementSettings)obj.GetValue(SaveProperty);
-        }
-
         public static void SetSave(DependencyObject obj, IWindowPlacementSettings settings)
         {
             obj.SetValue(SaveProperty, settings);
