@@ -34,8 +34,6 @@ namespace Microsoft.DwayneNeed.Win32
         public enum DpiType
         {
             Effective = 0,
-            Angular = 1,
-            Raw = 2,
         }
 
         [DllImport("gdi32.dll", SetLastError = true)]

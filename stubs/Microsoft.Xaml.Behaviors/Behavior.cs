@@ -21,11 +21,6 @@ namespace Microsoft.Xaml.Behaviors
             get { return associatedObject; }
         }
 
-        protected Type AssociatedType
-        {
-            get { return associatedType; }
-        }
-
         /// <summary>
         /// A behavior serves one element at a time; attaching it to a second one throws.
         /// </summary>
@@ -36,18 +31,14 @@ namespace Microsoft.Xaml.Behaviors
                 return;
             }
 
-            WritePreamble();
             associatedObject = dependencyObject;
-            WritePostscript();
             OnAttached();
         }
 
         public void Detach()
         {
             OnDetaching();
-            WritePreamble();
             associatedObject = null;
-            WritePostscript();
         }
 
         protected virtual void OnAttached()

@@ -208,11 +208,6 @@ namespace Microsoft.Xaml.Behaviors
             EventName = "Loaded";
         }
 
-        public EventTrigger(string eventName)
-        {
-            EventName = eventName;
-        }
-
         public string EventName { get; set; }
 
         protected override void OnAttached()

@@ -23,9 +23,6 @@ namespace Microsoft.Xaml.Behaviors
         public static readonly DependencyProperty EventArgsConverterProperty =
             DependencyProperty.Register("EventArgsConverter", typeof(IValueConverter), typeof(InvokeCommandAction), new PropertyMetadata(null));
 
-        public static readonly DependencyProperty EventArgsConverterParameterProperty =
-            DependencyProperty.Register("EventArgsConverterParameter", typeof(object), typeof(InvokeCommandAction), new PropertyMetadata(null));
-
         public ICommand Command
         {
             get { return (ICommand)GetValue(CommandProperty); }
@@ -42,12 +39,6 @@ namespace Microsoft.Xaml.Behaviors
         {
             get { return (IValueConverter)GetValue(EventArgsConverterProperty); }
             set { SetValue(EventArgsConverterProperty, value); }
-        }
-
-        public object EventArgsConverterParameter
-        {
-            get { return GetValue(EventArgsConverterParameterProperty); }
-            set { SetValue(EventArgsConverterParameterProperty, value); }
         }
 
         public bool PassEventArgsToCommand { get; set; }
@@ -69,7 +60,7 @@ namespace Microsoft.Xaml.Behaviors
             {
                 commandParameter = EventArgsConverter == null
                     ? parameter
-                    : EventArgsConverter.Convert(parameter, typeof(object), EventArgsConverterParameter, CultureInfo.CurrentCulture);
+                    : EventArgsConverter.Convert(parameter, typeof(object), null, CultureInfo.CurrentCulture);
             }
 
             if (command.CanExecute(commandParameter))
