@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Runtime.Remoting.Messaging;
 using System.Windows;
 
 namespace TOZoomCanvas
