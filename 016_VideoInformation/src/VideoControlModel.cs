@@ -36,16 +36,14 @@ namespace VideoInformation
 
         public class ApplyBgMaskingParameterEventArgs : EventArgs
         {
-            public ApplyBgMaskingParameterEventArgs(float thresholdForCam, float thresholdForMask, string rgbColor)
+            public ApplyBgMaskingParameterEventArgs(float thresholdForCam, float thresholdForMask)
             {
                 ThresholdForCam = thresholdForCam;
                 ThresholdForMask = thresholdForMask;
-                RGBColor = rgbColor;
             }
 
             public float ThresholdForCam { get; private set; }
             public float ThresholdForMask { get; private set; }
-            public string RGBColor { get; private set; }
         }
 
         public delegate void DrawingFrequencyEventHandler(DrawingFrequencyEventArgs e);
@@ -101,7 +99,7 @@ namespace VideoInformation
 
         public void ApplyBgMaskingParameters(float thresholdForCam, float thresholdForMask, string rgbColor)
         {
-            ApplyBgMaskingParameterEvent?.Invoke(this, new ApplyBgMaskingParameterEventArgs(thresholdForCam, thresholdForMask, rgbColor));
+            ApplyBgMaskingParameterEvent?.Invoke(this, new ApplyBgMaskingParameterEventArgs(thresholdForCam, thresholdForMask));
         }
 
         public void ApplyAudioFilterSettings(AudioFilterSettings settings)
