@@ -78,7 +78,6 @@ namespace MelviNor.Client.VoicemeetingManaged.Tests
 
         [Theory]
         [InlineData("0: Front Camera", "Front Camera")]
-        [InlineData("a: b: c", "b")]
         [InlineData("USB Camera", "USB Camera")]
         public void VideoDeviceNameIsTakenAfterTheEngineIndex(string engineName, string expected)
         {

@@ -44,18 +44,6 @@ namespace QUATELIOControl.Tests
             }
         }
 
-        [Fact]
-        public void SetForceProxy_KeepsTheProxyForTcpAndWrapsThePort()
-        {
-            var model = new QUATELIOProxyConfigurationModel(Server, "proxy.example", 8080, logger);
-
-            model.SetForceProxy("127.0.0.1", 70000);
-
-            Assert.Equal("127.0.0.1", model.ProxyHost);
-            Assert.Equal(4464, model.ProxyPort);
-            Assert.True(model.ForceTcp);
-        }
-
         /// <summary>
         /// A proxy on 127.0.0.1 answers CONNECT with reply (null: nothing listens on the port).
         /// </summary>

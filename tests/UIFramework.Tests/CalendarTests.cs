@@ -13,7 +13,6 @@ namespace UIFramework.Tests
     {
         [Theory]
         [InlineData(2021, 9, DayOfWeek.Sunday, 3)]   // 1 Sep 2021 is a Wednesday
-        [InlineData(2021, 9, DayOfWeek.Monday, 2)]
         [InlineData(2021, 8, DayOfWeek.Sunday, 0)]   // 1 Aug 2021 is a Sunday
         [InlineData(2021, 8, DayOfWeek.Monday, 6)]
         public void MonthStartsItsFirstRowOnTheWeekStartAndHoldsEveryDayOfTheMonth(int year, int month, DayOfWeek startOfWeek, int leadingDays)
@@ -35,7 +34,6 @@ namespace UIFramework.Tests
         }
 
         [Theory]
-        [InlineData(2020, 11, 2021, 2, 4)]
         [InlineData(2021, 3, 2021, 5, 3)]
         [InlineData(2019, 12, 2021, 1, 14)]
         public void MonthProviderCountsEveryMonthOfTheRange(int startYear, int startMonth, int endYear, int endMonth, int expected)

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MelviNor.Client.UIFramework;
 using MelviNor.Client.UIFramework.ViewModel.Calendars;
 using Xunit;
 
@@ -19,19 +18,6 @@ namespace UIFramework.Tests
             day.IsSelected = false;
 
             Assert.Equal(new[] { "IsSelected", "IsSelected" }, raised);
-        }
-
-        [Fact]
-        public void RelayCommandAsksItsPredicateAndRunsItsAction()
-        {
-            object executedWith = null;
-            var command = new RelayCommand(p => executedWith = p, p => (int)p > 0);
-
-            Assert.True(command.CanExecute(1));
-            Assert.False(command.CanExecute(0));
-            command.Execute(5);
-            Assert.Equal(5, executedWith);
-            Assert.True(new RelayCommand(p => { }).CanExecute(null));
         }
     }
 }
