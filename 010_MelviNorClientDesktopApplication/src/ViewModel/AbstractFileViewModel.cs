@@ -45,7 +45,6 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             this.PageGuideController = pageGuideController;
             this.noteEventListener = noteEventListener;
             this.navigateListener = navigateListener;
-            this.TOPageViewListener = toPageViewListener;
             this.FileOperationListener = fileOperationListener;
             this.DesktopCaptureListener = desktopCaptureListener;
             this.libraryMeetingOrRoomFileViewController = libraryMeetingOrRoomFileViewController;
@@ -79,8 +78,6 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         }
 
         public IPageGuideController PageGuideController { get; private set; }
-
-        public ITOPageViewListener TOPageViewListener { get; private set; }
 
         public IFileOperationModelEventListener FileOperationListener { get; private set; }
 
@@ -133,11 +130,6 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             get { return PageGuideController.CanCreateWBPage; }
         }
 
-        public bool CanDeletePage
-        {
-            get { return PageGuideController.CanDeleteWBPage; }
-        }
-
         /// <summary>
         /// True while a new page is being asked for; no second request starts meanwhile.
         /// </summary>
@@ -176,12 +168,11 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         }
 
         /// <summary>
-        /// The rights to create and delete pages changed: the bound buttons read them again.
+        /// The rights to create pages changed: the bound button reads them again.
         /// </summary>
         public void UpdateEditRights()
         {
             OnPropertyChanged(nameof(CanCreatePage));
-            OnPropertyChanged(nameof(CanDeletePage));
             System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(CommandManager.InvalidateRequerySuggested));
         }
 

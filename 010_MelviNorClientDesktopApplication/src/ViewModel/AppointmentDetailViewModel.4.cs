@@ -566,12 +566,6 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             get { return configModel.EnableBookmark; }
         }
 
-        public bool IsViewing
-        {
-            get { return isViewing; }
-            private set { SetProperty(ref isViewing, value); }
-        }
-
         public BookmarkListViewModel BookmarkListVM
         {
             get { return bookmarkListVM; }
@@ -741,7 +735,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 return;
             }
 
-            IsViewing = true;
+            isViewing = true;
             try
             {
                 MediaFileLinkUrlRefresher refresher = null;
@@ -808,7 +802,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             }
             finally
             {
-                IsViewing = false;
+                isViewing = false;
                 CommandManager.InvalidateRequerySuggested();
             }
         }

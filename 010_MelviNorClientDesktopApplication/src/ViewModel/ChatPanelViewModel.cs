@@ -35,7 +35,6 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         private bool isSending;
         private RelayCommand sendMessageCommand;
         private RelayCommand hideChatPanelCommand;
-        private RelayCommand selectTabCommand;
 
         public event EventHandler<bool> ToHideChatPanel;
 
@@ -172,14 +171,6 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                     CommandManager.InvalidateRequerySuggested();
                 }, p => CanSendMessage && !isSending && !string.IsNullOrWhiteSpace(MessageText)));
             }
-        }
-
-        /// <summary>
-        /// Chooses the tab given as parameter.
-        /// </summary>
-        public ICommand SelectTabCommand
-        {
-            get { return selectTabCommand ?? (selectTabCommand = new RelayCommand(p => ChatTabSelected = p as ChatTabItemViewModel, p => p is ChatTabItemViewModel)); }
         }
 
         public ICommand HideChatPanelCommand

@@ -34,7 +34,6 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             this.repository = repository;
             this.args = args;
             this.dialogPerWindow = dialogPerWindow;
-            IsExternal = isExternal;
 
             bool canEditNotes = args.CanEditShareNote || args.CanEditPrivateNote;
             IToolbarController toolbarController = canEditNotes
@@ -46,11 +45,6 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         }
 
         public InkModel InkModel { get; private set; }
-
-        /// <summary>
-        /// True when the viewer has a window of its own.
-        /// </summary>
-        public bool IsExternal { get; private set; }
 
         public ContentViewModel ContentViewModel
         {
@@ -83,16 +77,6 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         public Task SaveNotes()
         {
             return ContentViewModel == null ? Task.FromResult(true) : ContentViewModel.SaveNotes();
-        }
-
-        /// <summary>
-        /// Shows another file in the viewer (a bookmark of another file, for instance).
-        /// </summary>
-        public async void ChangeContent(FileBase file)
-        {
-            await CloseContentAsync();
-            args.File = file;
-            ShowContent(file);
         }
 
         public async Task CloseAsync()

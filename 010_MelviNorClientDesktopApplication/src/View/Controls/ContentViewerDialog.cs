@@ -22,12 +22,10 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
         public ContentViewerDialog(TOWindow owningWindow, ContentViewModel contentViewModel)
             : base(owningWindow, new MetroDialogSettings())
         {
-            ContentViewModel = contentViewModel;
             closeButton = new Button()
             {
                 Content = Strings.ButtonContent_Close,
                 HorizontalAlignment = HorizontalAlignment.Right,
-                Margin = new Thickness(0, 5, 0, 0),
                 IsCancel = true
             };
             closeButton.Click += (s, e) => tcs.TrySetResult(MessageDialogResult.Affirmative);
@@ -47,8 +45,6 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
             };
             OnRequestForceClosed += (s, result) => tcs.TrySetResult(result);
         }
-
-        public ContentViewModel ContentViewModel { get; private set; }
 
         public override Task<MessageDialogResult> WaitForButtonPressAsync()
         {
