@@ -41,13 +41,13 @@ namespace MelviNor.Client.UIFramework.View.Controls.Dialogs
 
         private readonly ScrollDatePicker datePicker = new ScrollDatePicker();
         private readonly DialTimePicker timePicker;
-        private readonly Button affirmativeButton = new Button() { Margin = new Thickness(0, 0, 5, 0), IsDefault = true };
+        private readonly Button affirmativeButton = new Button() { IsDefault = true };
         private readonly Button negativeButton = new Button() { IsCancel = true };
 
         public DatePickerDialog(TOWindow owningWindow, MetroDialogSettings settings, bool hasSelectableTime)
             : base(owningWindow, settings)
         {
-            var title = new TextBlock() { FontWeight = FontWeights.Bold, Margin = new Thickness(0, 0, 0, 5) };
+            var title = new TextBlock();
             title.SetBinding(TextBlock.TextProperty, new Binding(nameof(Title)) { Source = this });
 
             datePicker.StartOfWeek = System.Globalization.CultureInfo.CurrentUICulture.DateTimeFormat.FirstDayOfWeek;
@@ -60,13 +60,13 @@ namespace MelviNor.Client.UIFramework.View.Controls.Dialogs
             pickers.Children.Add(datePicker);
             if (hasSelectableTime)
             {
-                timePicker = new DialTimePicker() { Margin = new Thickness(5, 0, 0, 0) };
+                timePicker = new DialTimePicker();
                 pickers.Children.Add(timePicker);
             }
 
             affirmativeButton.Content = settings.AffirmativeButtonText;
             negativeButton.Content = settings.NegativeButtonText;
-            var buttons = new StackPanel() { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right, Margin = new Thickness(0, 5, 0, 0) };
+            var buttons = new StackPanel() { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right };
             buttons.Children.Add(affirmativeButton);
             buttons.Children.Add(negativeButton);
 
