@@ -11,7 +11,7 @@ using System.Runtime.InteropServices;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel
 {
-    class AppointmentViewModel : Model.Data.IdentifiableModelBase<Guid>
+    class AppointmentViewModel : IdentifiableModelBase<Guid>
     {
         public override Guid Identifier => Appointment.MeetingId;
 

@@ -14,12 +14,14 @@ using MelviNor.Client.RestApiClient;
 using MelviNor.Client.UIFramework;
 using MelviNor.Client.UIFramework.DragDrop;
 using MelviNor.Client.UIFramework.View.Controls.Dialogs;
+using static MelviNor.Client.Desktop.Application.Model.Data.BookmarkBase;
 
 #endregion << Using >>
 
 namespace MelviNor.Client.Desktop.Application.ViewModel
 {
     using EventHandlerHelper = MelviNor.Client.Utilities.EventHandlerHelper;
+    using Application = System.Windows.Application;
 
     /// <summary>
     /// View model for the bookmark panel. It loads one list type (meeting, facilitator or personal)
@@ -62,7 +64,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             {
                 // When no dialog host is passed in, the running App's window manager is used,
                 // which assumes Application.Current is an App.
-                _DialogPerWindow = (System.Windows.Application.Current as App).DialogPerWindowManager;
+                _DialogPerWindow = (Application.Current as App).DialogPerWindowManager;
             }
             else
             {
@@ -287,7 +289,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                         }
                         // RelayCommand CanExecute is re-read only on a requery, so one is forced
                         // on the UI thread after the flag changes.
-                        System.Windows.Application.Current.Dispatcher.Invoke((Action)(() =>
+                        Application.Current.Dispatcher.Invoke((Action)(() =>
                         {
                             CommandManager.InvalidateRequerySuggested();
                         }));
@@ -593,7 +595,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 ex = e;
             }
 
-            System.Windows.Application.Current.Dispatcher.Invoke((Action)(() =>
+            Application.Current.Dispatcher.Invoke((Action)(() =>
             {
                 CommandManager.InvalidateRequerySuggested();
             }));
@@ -657,7 +659,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 App.logger.ErrorFormat("Failed to Delete Bookmark. \r\n\t\t\t{0} \r\n\t\t\t{1}", e.Message, e.StackTrace);
             }
 
-            System.Windows.Application.Current.Dispatcher.Invoke((Action)(() =>
+            Application.Current.Dispatcher.Invoke((Action)(() =>
             {
                 CommandManager.InvalidateRequerySuggested();
             }));

@@ -21,6 +21,7 @@ using MelviNor.Client.UIFramework.Helper;
 using MelviNor.Client.UIFramework.Utilities;
 using MelviNor.Client.UIFramework.View.Controls.Dialogs;
 using MelviNor.Client.Utilities;
+using static MelviNor.Client.Desktop.Application.Model.Data.NoteFile;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel
 {

@@ -701,10 +701,6 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         }
 
         /// <summary>
-        /// The toolbar content is updated first, so ToolbarDisplayForVideo checks the newly active
-        /// side.
-        /// </summary>
-        /// <summary>
         /// The split view closed elsewhere (the right side closed, seminar mode): the floating
         /// toolbar releases its split view button.
         /// </summary>
@@ -716,6 +712,10 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             }
         }
 
+        /// <summary>
+        /// The toolbar content is updated first, so ToolbarDisplayForVideo checks the newly active
+        /// side.
+        /// </summary>
         private void MeetingContentViewModel_SplitViewActiveViewChanged(object sender, bool isMediaFile) 
         {
             UpdateToolbarContentViewModel();

@@ -9,7 +9,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
     /// Selectable list entry for a tag. Its identifier is the tag's id, so entries for the same tag
     /// share one identifier.
     /// </summary>
-    internal class TagViewModel: Model.Data.IdentifiableModelBase<Guid>
+    internal class TagViewModel: IdentifiableModelBase<Guid>
     {
         private bool isSelected;
 
