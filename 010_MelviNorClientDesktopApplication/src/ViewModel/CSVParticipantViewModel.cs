@@ -418,7 +418,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         /// </summary>
         public void RemoveExistingEmailInInvalidList(String existingGuestEmail)
         {
-            CsvDetails.InvalidUserList.RemoveAll(invalidUser => invalidUser.Email.ToLower() == existingGuestEmail);
+            CsvDetails.InvalidUserList.Remove(invalidUser => invalidUser.Email.ToLower() == existingGuestEmail);
         }
         public int GetInvalidUserListCount()
         {

@@ -484,7 +484,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Window
                         // Settings are saved once at the end. A window passed in p that is not a
                         // Window gives a null reference here.
                         App.SaveSettings();
-                        (p as System.Windows.Window).DialogResult = true;
+                        (p as Window).DialogResult = true;
                     }));
             }
         }
@@ -503,7 +503,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Window
                         // SelectedMaskBackgroundInVideoDeviceTest.
                         this.maskBackgroundWindowViewModel.CancelCommand.Execute(null);
                         this.RemoveEventListeners();
-                        (p as System.Windows.Window).DialogResult = false;
+                        (p as Window).DialogResult = false;
                     }));
             }
         }
