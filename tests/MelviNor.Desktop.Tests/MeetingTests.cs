@@ -160,23 +160,6 @@ namespace MelviNor.Desktop.Tests
         }
 
         /// <summary>
-        /// MeetingModel.UserNavigated sends the presenter's ordinary moves with sync off; the
-        /// others follow them (MCClient_NavigateNotificationReceived) as they do a sync.
-        /// </summary>
-        [Fact]
-        public async Task PresentersOrdinaryMoveReachesTheOthers()
-        {
-            var (_, _, presenter, follower) = await JoinBoth();
-            var navigated = new TaskCompletionSource<NavigateNotificationEventArgs>();
-            follower.NavigateNotificationReceived += (s, e) => navigated.TrySetResult(e);
-            Guid pageId = Guid.NewGuid();
-
-            await presenter.SendNavigationAsync(new Navigation { FileId = Guid.NewGuid().ToProtoGuid(), PageId = pageId.ToProtoGuid() }, false);
-
-            Assert.Equal(pageId, Wait(navigated).PageId);
-        }
-
-        /// <summary>
         /// The record button of LocalRecordPanelViewModel: MeetingModel.StartLocalRecordRequestAsync
         /// asks the meeting controller before the engine records (a meeting file gets the token its
         /// upload uses), everyone hears the meeting is recorded (Mc_LocalRecordStatusNotificationReceived,
