@@ -162,8 +162,8 @@ namespace MelviNor.Desktop.Tests
         /// <summary>
         /// The record button of LocalRecordPanelViewModel: MeetingModel.StartLocalRecordRequestAsync
         /// asks the meeting controller before the engine records (a meeting file gets the token its
-        /// upload uses), everyone hears the meeting is recorded (Mc_LocalRecordStatusNotificationReceived,
-        /// LocalRecordPanelViewModel.IsRecording), and after StopLocalRecordRequestAsync that it is not.
+        /// upload uses), everyone hears the meeting is recorded (Mc_LocalRecordStatusNotificationReceived),
+        /// and after StopLocalRecordRequestAsync that it is not.
         /// </summary>
         [Fact]
         public async Task LocalRecordingIsToldToTheMeeting()

@@ -7,7 +7,6 @@ using MelviNor.Client.Desktop.Application.Model.Data;
 using MelviNor.Client.Desktop.Application.Properties;
 using MelviNor.Client.Desktop.Application.Resources;
 using MelviNor.Client.Desktop.Application.Utilities;
-using MelviNor.Client.MeetingController.EventArguments;
 using MelviNor.Client.UIFramework;
 using MelviNor.Client.VoicemeetingManaged;
 
@@ -15,8 +14,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 {
     /// <summary>
     /// The local recording state of the joined meeting as the conference panel shows it: whether
-    /// this user records, and whether anyone does. It follows the meeting's local record
-    /// controller. The participant panel's record button starts and stops this user's voice
+    /// this user records. The participant panel's record button starts and stops this user's voice
     /// recording; where the file goes (this device's folder or the meeting's documents) is chosen
     /// in the recording settings (AudioRecordType), within what the meeting allows.
     /// </summary>
@@ -32,8 +30,6 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         {
             this.voiceControlModel = voiceControlModel;
             this.localRecordController = localRecordController;
-            Appointment = appointment;
-            localRecordController.LocalRecordStatusNotificationReceived += LocalRecordController_LocalRecordStatusNotificationReceived;
 
             AudioRecordType = new AudioLocalRecordTypeViewModel(localRecordController)
             {
@@ -66,24 +62,11 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         public AudioLocalRecordTypeViewModel AudioRecordType { get; private set; }
 
         /// <summary>
-        /// The meeting being recorded.
-        /// </summary>
-        public Appointment Appointment { get; private set; }
-
-        /// <summary>
         /// This user records the meeting.
         /// </summary>
         public bool IsUserRecording
         {
             get { return localRecordController.IsUserLocalRecording; }
-        }
-
-        /// <summary>
-        /// Someone in the meeting records it.
-        /// </summary>
-        public bool IsRecording
-        {
-            get { return localRecordController.IsLocalRecording; }
         }
 
         /// <summary>
@@ -140,13 +123,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         /// </summary>
         public void OnReConnectedToMeeting()
         {
-            OnPropertyChanged("IsRecording");
             OnPropertyChanged("IsUserRecording");
-        }
-
-        private void LocalRecordController_LocalRecordStatusNotificationReceived(object sender, LocalRecordStatusNotificationEventArgs e)
-        {
-            OnPropertyChanged("IsRecording");
         }
 
         /// <summary>
@@ -168,12 +145,6 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 default:
                     return LocalRecordType.Disable;
             }
-        }
-
-        protected override void OnDispose()
-        {
-            localRecordController.LocalRecordStatusNotificationReceived -= LocalRecordController_LocalRecordStatusNotificationReceived;
-            base.OnDispose();
         }
     }
 }
