@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
+using System.Windows.Threading;
 
 namespace MelviNor.Client.UIFramework
 {
@@ -58,6 +59,16 @@ namespace MelviNor.Client.UIFramework
             }
 
             return member.Member.Name;
+        }
+
+        /// <summary>
+        /// The application's (UI thread's) dispatcher; without an application (a test run), the
+        /// calling thread's.
+        /// </summary>
+        public Dispatcher GetDispatcher()
+        {
+            var application = System.Windows.Application.Current;
+            return application != null ? application.Dispatcher : Dispatcher.CurrentDispatcher;
         }
 
         public void Dispose()

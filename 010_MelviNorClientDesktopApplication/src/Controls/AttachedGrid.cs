@@ -43,14 +43,14 @@ namespace MelviNor.Client.Desktop.Application.Controls
             {
                 return;
             }
-            var grids = ViewHelper.FindVisualChildren<AttachedGrid>(d).ToList();
+            var grids = d.FindVisualChildren<AttachedGrid>().ToList();
             // Before the element has loaded, its visual children may not exist yet, so the update
             // waits for Loaded.
             if (grids == null || grids.Count == 0)
             {
                 element.Loaded += (s2, e2) =>
                 {
-                    grids = ViewHelper.FindVisualChildren<AttachedGrid>(d).ToList();
+                    grids = d.FindVisualChildren<AttachedGrid>().ToList();
                     if (grids == null || grids.Count == 0)
                     {
                         return;

@@ -39,7 +39,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             userID = repo.ProfileModel.UserProfile.ID.ToString();
             // The collection is created on the UI thread and registered for cross-thread binding,
             // since OnActive fills it from a thread-pool task.
-            this.GetDispatcher().Invoke(() =>
+            GetDispatcher().Invoke(() =>
             {
                 UserVMList = new ObservableCollection<UserSelectionViewModel>();
                 BindingOperations.EnableCollectionSynchronization(UserVMList, new object());

@@ -572,7 +572,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                             }
                             else if (param is FrameworkElement)
                             {
-                                controlRectRequestingView = ViewHelper.GetControlRect(param);
+                                controlRectRequestingView = (param as FrameworkElement).GetControlRect();
                             }
                         }
 

@@ -213,7 +213,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         /// </summary>
         public LibraryRoomContentViewModel(MeetingRoom room, ILibraryControl libraryControl, Repository repository)
         {
-            this.GetDispatcher().Invoke(() =>
+            GetDispatcher().Invoke(() =>
             {
                 this.Files = new InterObservable<SelectableFileViewModel>();
                 // Collection synchronization lets upload callbacks and async continuations add
@@ -223,7 +223,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 this.RoomFiles = CollectionViewSource.GetDefaultView(Files);
             }, DispatcherPriority.DataBind);
 
-            this.GetDispatcher().Invoke(() =>
+            GetDispatcher().Invoke(() =>
             {
                 this.ReferenceFiles = new InterObservable<SelectableFileViewModel>();
                 BindingOperations.EnableCollectionSynchronization(ReferenceFiles, new object());

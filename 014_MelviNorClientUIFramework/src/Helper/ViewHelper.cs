@@ -12,7 +12,7 @@ namespace MelviNor.Client.UIFramework.Helper
         /// <summary>
         /// Every descendant of type T, depth first; nothing for a null root.
         /// </summary>
-        public static IEnumerable<T> FindVisualChildren<T>(DependencyObject root) where T : DependencyObject
+        public static IEnumerable<T> FindVisualChildren<T>(this DependencyObject root) where T : DependencyObject
         {
             if (root == null)
             {
@@ -38,7 +38,7 @@ namespace MelviNor.Client.UIFramework.Helper
         /// <summary>
         /// The first descendant of type T, or null.
         /// </summary>
-        public static T GetFirstChildOfType<T>(DependencyObject root) where T : DependencyObject
+        public static T GetFirstChildOfType<T>(this DependencyObject root) where T : DependencyObject
         {
             foreach (T child in FindVisualChildren<T>(root))
             {
@@ -90,7 +90,7 @@ namespace MelviNor.Client.UIFramework.Helper
         /// The element's rectangle on screen in device pixels; Rect.Empty for anything that is not
         /// an element shown on screen.
         /// </summary>
-        public static Rect GetControlRect(object control)
+        public static Rect GetControlRect(this object control)
         {
             var element = control as FrameworkElement;
             if (element == null || PresentationSource.FromVisual(element) == null)

@@ -293,7 +293,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
             {
                 // This uses realized containers that lie in the viewport; the last of them becomes
                 // the remembered position.
-                var visibleChatMessages = ViewHelper.FindVisualChildren<ListBoxItem>(ViewHelper.GetFirstChildOfType<VirtualizingStackPanel>(this)).ToList().Where((lb) => { return lb.IsListBoxItemInViewport(); }).ToList();
+                var visibleChatMessages = this.GetFirstChildOfType<VirtualizingStackPanel>().FindVisualChildren<ListBoxItem>().ToList().Where((lb) => { return lb.IsListBoxItemInViewport(); }).ToList();
                 int lastVisibleChatMessageIndex = visibleChatMessages.Count - 1;
 
                 // No container is in view, so the previous position is left as it was.
@@ -507,7 +507,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
                 this.scrollViewer = null;
             }
 
-            this.scrollViewer = ViewHelper.GetFirstChildOfType<ScrollViewer>(this);
+            this.scrollViewer = this.GetFirstChildOfType<ScrollViewer>();
             if (this.scrollViewer == null)
             {
                 this.DebugLogger("ScrollViewerInit, scrollViewer == null");

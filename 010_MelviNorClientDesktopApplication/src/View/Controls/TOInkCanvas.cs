@@ -28,6 +28,7 @@ using System.Windows.Threading;
 using log4net;
 using MelviNor.Client.Desktop.Application.Model.Data;
 using MelviNor.Client.Desktop.Application.ViewModel;
+using static MelviNor.Client.UIFramework.Utilities.VisualExtensions;
 
 namespace MelviNor.Client.Desktop.Application.View.Controls
 {
@@ -540,7 +541,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 		{
 			if (vm.InkModel.OperationMode == OperationMode.Mouse)
 			{
-				clickScreenPosition = DpiExtensions.PointToScreenWithDpi(this, position);
+				clickScreenPosition = PointToScreenWithDpi(this, position);
 			}
 
 			if (IsDraging)
@@ -927,7 +928,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 			Point eventPosition = e.GetPosition(this);
 			if (vm.InkModel.OperationMode == OperationMode.Mouse)
 			{
-				if (IsDraging && !AreCloseInDistance(DpiExtensions.PointToScreenWithDpi(this, eventPosition), clickScreenPosition))
+				if (IsDraging && !AreCloseInDistance(PointToScreenWithDpi(this, eventPosition), clickScreenPosition))
 				{
 					// It's not clicked, it's dragged or swiped
 					isDragOrSwip = true;
@@ -976,7 +977,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 
 				if (vm.InkModel.OperationMode == OperationMode.Mouse)
 				{
-					if (IsDraging && !AreCloseInDistance(DpiExtensions.PointToScreenWithDpi(this, eventPosition), clickScreenPosition))
+					if (IsDraging && !AreCloseInDistance(PointToScreenWithDpi(this, eventPosition), clickScreenPosition))
 					{
 						// It's not clicked, it's dragged or swiped
 						isDragOrSwip = true;
@@ -1007,7 +1008,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 								return;
 							}
 						}
-						Point pointToScreen = DpiExtensions.PointToScreenWithoutDpi(this, eventPosition);
+						Point pointToScreen = PointToScreenWithoutDpi(this, eventPosition);
 						if (lastEraserHandledStylusMovePoint == null ||
 							Math.Abs(lastEraserHandledStylusMovePoint.Value.X - pointToScreen.X) >= eraserTouchMoveThresholdSize ||
 							Math.Abs(lastEraserHandledStylusMovePoint.Value.Y - pointToScreen.Y) >= eraserTouchMoveThresholdSize)
@@ -1234,8 +1235,8 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 			Rect rectViewPortToScreen = GetViewPortRectToScreen();
 
 			Rect selectionBound = GetSelectionBounds();
-			Point screenPosition = DpiExtensions.PointToScreenWithoutDpi(this, selectionBound.Location);
-			Point screenPositionBottomRight = DpiExtensions.PointToScreenWithoutDpi(this, selectionBound.BottomRight);
+			Point screenPosition = PointToScreenWithoutDpi(this, selectionBound.Location);
+			Point screenPositionBottomRight = PointToScreenWithoutDpi(this, selectionBound.BottomRight);
 
 			Rect rectSelectionToScreen = new Rect(screenPosition, screenPositionBottomRight);
 
@@ -1351,8 +1352,8 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 			Rect rectViewPortToScreen = GetViewPortRectToScreen();
 			Rect selectionBound = GetSelectionBounds();
 
-			Point screenPosition = DpiExtensions.PointToScreenWithoutDpi(this, selectionBound.Location);
-			Point screenPositionBottomRight = DpiExtensions.PointToScreenWithoutDpi(this, selectionBound.BottomRight);
+			Point screenPosition = PointToScreenWithoutDpi(this, selectionBound.Location);
+			Point screenPositionBottomRight = PointToScreenWithoutDpi(this, selectionBound.BottomRight);
 			Rect rectSelectionToScreen = new Rect(screenPosition, screenPositionBottomRight);
 
 			if (!rectViewPortToScreen.IntersectsWith(rectSelectionToScreen))
@@ -1570,7 +1571,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 
 			foreach (var item in list)
 			{
-				TextBox tb = ViewHelper.FindVisualChildren<TextBox>(item).FirstOrDefault();
+				TextBox tb = item.FindVisualChildren<TextBox>().FirstOrDefault();
 				if (tb != null)
 				{
 					tb.ScrollToVerticalOffset(0);
@@ -1585,7 +1586,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 				if ((item as ContentControl).Content is NoteTextItem
 					 && ((item as ContentControl).Content as NoteTextItem).Id == noteTextItem.Id)
 				{
-					return ViewHelper.FindVisualChildren<TextBox>(item as ContentControl).FirstOrDefault();
+					return (item as ContentControl).FindVisualChildren<TextBox>().FirstOrDefault();
 				}
 			}
 			return null;
@@ -1667,7 +1668,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 				ContentControl contentControl = item as ContentControl;
 				if (contentControl.Content is NoteTextItem)
 				{
-					TextBox textBox = ViewHelper.FindVisualChildren<TextBox>(contentControl).FirstOrDefault();
+					TextBox textBox = contentControl.FindVisualChildren<TextBox>().FirstOrDefault();
 					if (textBox != null)
 					{
 						textBox.IsHitTestVisible = false;
@@ -2053,8 +2054,8 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 					 {
 						 if (cc.Content is NoteTextItem)
 						 {
-							 ViewHelper.FindVisualChildren<TextBox>(cc).FirstOrDefault().Focus();
-							 ViewHelper.FindVisualChildren<TextBox>(cc).FirstOrDefault().TextChanged += NoteTextBox_TextChanged;
+							 cc.FindVisualChildren<TextBox>().FirstOrDefault().Focus();
+							 cc.FindVisualChildren<TextBox>().FirstOrDefault().TextChanged += NoteTextBox_TextChanged;
 						 }
 					 }));
 				}
@@ -2578,7 +2579,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 				if (inkModel.OperationMode == OperationMode.Eraser)
 				{
 					OutputLog("TOInkCanvas > OnTouchEnter, OperationMode == OperationMode.Eraser");
-					Point pointToScreen = DpiExtensions.PointToScreenWithDpi(this, touchPoint.Position);
+					Point pointToScreen = PointToScreenWithDpi(this, touchPoint.Position);
 					if (App.BigPadAccessor.IsPenDown((uint)e.TouchDevice.Id, pointToScreen)
 						  && IsToolWindowActive == false)
 					{
@@ -2640,7 +2641,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 					{
 						return;
 					}
-					Point pointToScreen = DpiExtensions.PointToScreenWithoutDpi(this, e.GetPosition(this));
+					Point pointToScreen = PointToScreenWithoutDpi(this, e.GetPosition(this));
 					if (App.BigPadAccessor.IsPenDown((uint)e.StylusDevice.Id, pointToScreen)
 						&& IsToolWindowActive == false)
 					{

@@ -65,7 +65,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
 
             // The collection and its default view are created on the dispatcher, so the view
             // belongs to the UI thread that binds it.
-            this.GetDispatcher().Invoke(() =>
+            GetDispatcher().Invoke(() =>
             {
                 appointmentCollection = new ObservableCollection<AppointmentViewModel>();
                 // The collection is filled from dispatcher callbacks and cleared from async
@@ -476,7 +476,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
         /// <param name="filterMeetingName"></param>
         public void SetMeetingNameFilter(string filterMeetingName = null)
         {
-            this.GetDispatcher().BeginInvoke((Action)(() =>
+            GetDispatcher().BeginInvoke((Action)(() =>
             {
                 MeetingCollectionView.Filter = meeting =>
                 {
@@ -509,7 +509,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
         /// <param name="between"></param>
         public void FilterMeeting(DateTime? from = null, DateTime? to = null, DateTime? between = null)
         {
-            this.GetDispatcher().BeginInvoke((Action)(() =>
+            GetDispatcher().BeginInvoke((Action)(() =>
             {
                 // Setting Filter replaces any name filter, so only one of the two filters is in
                 // effect at a time. The from bound is inclusive and to is exclusive. When only
@@ -867,7 +867,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
             {
                 // The error is caught off the dispatcher and shown through it, so the dialog opens
                 // on the UI thread.
-                await this.GetDispatcher().BeginInvoke((Action)(async () =>
+                await GetDispatcher().BeginInvoke((Action)(async () =>
                 {
                     await TOErrorDialog.ShowError(Strings.Dialog_MeetingLoad, error);
                 }));
@@ -961,7 +961,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
             // Items are added in batches of 50 at Background priority, so the UI stays responsive
             // while a large result is inserted. This call returns before any item is added, which
             // means DisplayMeetingCount lags behind until the batches run.
-            this.GetDispatcher().BeginInvoke((Action)(async () =>
+            GetDispatcher().BeginInvoke((Action)(async () =>
             {
                 var buffer = new List<Appointment>();
                 var batchSize = 50;
@@ -985,7 +985,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
 
         private async Task batchAction(List<Appointment> results)
         {
-            await this.GetDispatcher().BeginInvoke((Action)(() =>
+            await GetDispatcher().BeginInvoke((Action)(() =>
             {
                 foreach (var m in results)
                 {
@@ -1044,7 +1044,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
             // not keep server order across pages.
             if (pageNo == 1)
             {
-                this.GetDispatcher().Invoke(() =>
+                GetDispatcher().Invoke(() =>
                 {
                     // The property paths start with Appointment. because the view items are
                     // AppointmentViewModel. The fields nameSortDescription and dateSortDescription

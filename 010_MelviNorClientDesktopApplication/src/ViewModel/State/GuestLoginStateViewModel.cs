@@ -307,7 +307,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.State
                            NegativeButtonText = Strings.ButtonContent_Leave
                        };
 
-                       var progressController = await DialogManager.ShowProgressAsync(Strings.LOGIN, Strings.LOGGING_IN, false, null, settings, showPercentage: false);
+                       var progressController = await DialogManager.ShowProgressAsync(Strings.LOGIN, Strings.LOGGING_IN, false, null, settings, isVariant: false);
 
                        // The format is checked locally first so a malformed address never reaches
                        // the server.

@@ -95,9 +95,9 @@ namespace MelviNor.Client.UIFramework.View.Controls.Dialogs
         }
 
         public static Task<ProgressDialogController> ShowProgressAsync(string title, string message, bool isCancelable = false,
-            Action cancelCallback = null, MetroDialogSettings settings = null, bool showPercentage = false)
+            Action cancelCallback = null, MetroDialogSettings settings = null, bool isVariant = false)
         {
-            return ShowProgressAsync(MainTOWindow, title, message, isCancelable, cancelCallback, settings, showPercentage);
+            return ShowProgressAsync(MainTOWindow, title, message, isCancelable, cancelCallback, settings, isVariant);
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace MelviNor.Client.UIFramework.Utilities
     /// Screen positions of elements and windows, in device pixels or in device-independent units
     /// of the monitor they are on.
     /// </summary>
-    public static class DpiExtensions
+    public static class VisualExtensions
     {
         /// <summary>
         /// The point in screen device pixels.
@@ -28,6 +28,22 @@ namespace MelviNor.Client.UIFramework.Utilities
             Point pixels = visual.PointToScreen(point);
             DpiScale dpi = VisualTreeHelper.GetDpi(visual);
             return new Point(pixels.X / dpi.DpiScaleX, pixels.Y / dpi.DpiScaleY);
+        }
+
+        /// <summary>
+        /// PointToScreenWithoutDpi called as a plain method (a using static imports no extension method).
+        /// </summary>
+        public static Point PointToScreenWithoutDpi(UIElement element, Point point)
+        {
+            return element.PointToScreenWithoutDpi(point);
+        }
+
+        /// <summary>
+        /// PointToScreenWithDpi called as a plain method (a using static imports no extension method).
+        /// </summary>
+        public static Point PointToScreenWithDpi(UIElement element, Point point)
+        {
+            return element.PointToScreenWithDpi(point);
         }
 
         /// <summary>
