@@ -19,6 +19,8 @@ using ProtoBuf.Message;
 using BclDateTime = ProtoBuf.Message.bcl.DateTime;
 using Participant = MelviNor.Client.Desktop.Application.Model.Data.Participant;
 using MediaChannelStatus = MelviNor.Client.Desktop.Application.Model.Data.MediaChannelStatus;
+using Chat = MelviNor.Client.Desktop.Application.Model.Data.Chat;
+using ChatParticipant = MelviNor.Client.Desktop.Application.Model.Data.ChatParticipant;
 using NoteTextItem = MelviNor.Client.Desktop.Application.Model.Data.NoteTextItem;
 using NoteImageItem = MelviNor.Client.Desktop.Application.Model.Data.NoteImageItem;
 using MeetingMode = MelviNor.Client.MeetingController.Data.MeetingMode;
@@ -26,8 +28,6 @@ using static System.String;
 using NoteItem = ProtoBuf.Message.NoteItem;
 using NotePage = MelviNor.Client.Desktop.Application.Model.Data.NotePage;
 using StylusPoint = System.Windows.Input.StylusPoint;
-using Chat = MelviNor.Client.Desktop.Application.Model.Data.Chat;
-using ChatParticipant = MelviNor.Client.Desktop.Application.Model.Data.ChatParticipant;
 
 namespace MelviNor.Client.Desktop.Application.Helper
 {

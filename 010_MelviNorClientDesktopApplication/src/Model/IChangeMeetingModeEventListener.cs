@@ -1,8 +1,3 @@
-using System;
-using System.Threading.Tasks;
-using MelviNor.Client.MeetingController.EventArguments;
-using MeetingMode = MelviNor.Client.MeetingController.Data.MeetingMode;
-
 namespace MelviNor.Client.Desktop.Application.Model
 {
     /// <summary>
@@ -10,8 +5,5 @@ namespace MelviNor.Client.Desktop.Application.Model
     /// </summary>
     internal interface IChangeMeetingModeEventListener
     {
-        MeetingMode MeetingMode { get; }
-        Task<RequestChangeMeetingModeResponseEventArgs> RequestChangeMeetingModeAsync(MeetingMode meetingMode);
-        event EventHandler<ChangeMeetingModeNotificationEventArgs> ChangeMeetingModeNotificationReceived;
     }
 }

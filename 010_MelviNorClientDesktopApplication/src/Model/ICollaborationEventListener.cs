@@ -1,7 +1,3 @@
-using System;
-using System.Threading.Tasks;
-using MelviNor.Client.MeetingController.EventArguments;
-
 namespace MelviNor.Client.Desktop.Application.Model
 {
     /// <summary>
@@ -10,8 +6,5 @@ namespace MelviNor.Client.Desktop.Application.Model
     /// </summary>
     internal interface ICollaborationEventListener
     {
-        bool CollabMode { get; }
-        Task<RequestCollaborateResponseEventArgs> RequestCollaborateAsync(bool collaborate);
-        event EventHandler<bool> CollaborateNotificationReceived;
     }
 }

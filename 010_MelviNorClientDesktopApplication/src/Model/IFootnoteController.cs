@@ -12,7 +12,6 @@ namespace MelviNor.Client.Desktop.Application.Model
     {
         bool CanViewFootnote { get; }
         bool CanEditFootnote { get; }
-        bool CanSyncFootnote { get; }
         bool CanRequestSyncFootnote { get; }
         bool IsInMeeting { get; }
 

@@ -171,7 +171,7 @@ namespace MelviNor.Client.Desktop.Application.Model
 
             await ShowDoCloseMeetingMessage(message);
 
-            // The client is disconnected only over an IPC connection, and only after the user has
+            // The client is disconnected only over a TCP connection, and only after the user has
             // seen the message.
             if (MCClient != null && repository.ConfigModel.MCConnectionType == MCConnectionType.TCP)
             {
@@ -223,7 +223,7 @@ namespace MelviNor.Client.Desktop.Application.Model
 
         public async Task EndMeeting(bool isDeleteData = false, bool isObsoleteData = false)
         {
-            // Local leave handling runs before the server is told to end the meeting. The IPC
+            // Local leave handling runs before the server is told to end the meeting. The TCP
             // connection is closed last.
             await OnLeaveMeeting();
             if (MCClient != null)

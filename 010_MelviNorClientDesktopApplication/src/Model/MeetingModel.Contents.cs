@@ -6,7 +6,6 @@ using System.Windows;
 using MelviNor.Client.Desktop.Application.Helper;
 using MelviNor.Client.Desktop.Application.Model.Data;
 using MelviNor.Client.Desktop.Application.Model.Repository;
-using MelviNor.Client.Desktop.Application.Properties;
 using MelviNor.Client.Desktop.Application.ViewModel;
 using MelviNor.Client.MeetingController.EventArguments;
 using MelviNor.Client.MeetingController.Helper;
@@ -27,7 +26,6 @@ namespace MelviNor.Client.Desktop.Application.Model
     /// </summary>
     internal partial class MeetingModel
     {
-        private bool showPageNavigateButtons = Settings.Default.ShowChangePageButtonsInDocument;
         private ISplitViewInMeetingController splitViewInMeetingController;
 
         public void SetSplitViewInMeetingController(ISplitViewInMeetingController controller)
@@ -231,12 +229,6 @@ namespace MelviNor.Client.Desktop.Application.Model
 
         public bool IsPannedSyncMode => isPannedSyncMode;
 
-        public bool ShowPageNavigateButtons
-        {
-            get { return showPageNavigateButtons; }
-            set { SetProperty(ref showPageNavigateButtons, value); }
-        }
-
         private void SetIsStretchViewbox()
         {
             IsStretchViewbox = !ParticipantMode.CanNavigate && !ParticipantMode.IsIndependentMode;
@@ -251,16 +243,6 @@ namespace MelviNor.Client.Desktop.Application.Model
             OnPropertyChanged(nameof(CanNavigate));
             OnPropertyChanged(nameof(IsPannedSyncMode));
             EventHandlerHelper.RaiseEvent(OnIsIndependentModeChanged, this);
-        }
-
-        public Task<RequestShowShareNoteResponseEventArgs> RequestShowShareNoteAsync()
-        {
-            return MCClient.RequestShowShareNoteAsync();
-        }
-
-        public Task<RequestHideShareNoteResponseEventArgs> RequestHideShareNoteAsync()
-        {
-            return MCClient.RequestHideShareNoteAsync();
         }
 
         private void mc_ShowShareNoteNotificationReceived(object sender, ShowShareNoteNotificationEventArgs e)
@@ -328,11 +310,6 @@ namespace MelviNor.Client.Desktop.Application.Model
 
         #region ICollaborationEventListener, IChangeMeetingModeEventListener
 
-        public Task<RequestCollaborateResponseEventArgs> RequestCollaborateAsync(bool collaborate)
-        {
-            return MCClient.SendCollaborationAsync(collaborate);
-        }
-
         private void MCClient_CollaborateNotificationReceived(object sender, bool collaborate)
         {
             System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
@@ -340,11 +317,6 @@ namespace MelviNor.Client.Desktop.Application.Model
                 CollabMode = collaborate;
                 EventHandlerHelper.RaiseEvent(CollaborateNotificationReceived, this, collaborate);
             }));
-        }
-
-        public Task<RequestChangeMeetingModeResponseEventArgs> RequestChangeMeetingModeAsync(MelviNor.Client.MeetingController.Data.MeetingMode meetingMode)
-        {
-            return MCClient.RequestChangeMeetingModeAsync(meetingMode.ToProtoBufMeetingMode());
         }
 
         private void mc_ChangeMeetingModeNotificationReceived(object sender, ChangeMeetingModeNotificationEventArgs e)

@@ -642,8 +642,7 @@ namespace MelviNor.Client.Desktop.Application.Model
         #region Conference
 
         /// <summary>
-        /// Starts (isStart) or ends the conference. The rect is the area the video panel opens
-        /// in; an empty rect leaves the panel where it is.
+        /// Starts (isStart) or ends the conference.
         /// </summary>
         public void VoiceMeetingProcess(bool isStart, Rect rect)
         {

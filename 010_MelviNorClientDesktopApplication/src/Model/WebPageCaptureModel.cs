@@ -23,7 +23,6 @@ namespace MelviNor.Client.Desktop.Application.Model
         private readonly IRepository repository;
         private WebView2PageCaptureWindow captureWindow;
         private ScreenRequester requester;
-        private Guid? requesterId;
 
         public WebPageCaptureModel(IRepository repository)
         {

@@ -43,7 +43,5 @@ namespace MelviNor.Client.Desktop.Application.Model.State.PartcipantMode
         public override bool CanAddContent => false;
         public override bool CanUploadFiles => false;
         public override bool CanDirectNominate => false;
-        public override bool CanMuteAll => false;
-        public override bool CanEnableLegacyGateway => false;
     }
 }
