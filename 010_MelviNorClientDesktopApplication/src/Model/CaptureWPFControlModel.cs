@@ -4,7 +4,7 @@ namespace MelviNor.Client.Desktop.Application.Model
 {
     /// <summary>
     /// Single shared model of the capture of WPF controls; the main view model tells it when the
-    /// hidden meeting view is shown again, and the capture side listens to ReShown.
+    /// hidden meeting view is shown again, which it announces through ReShown.
     /// </summary>
     public class CaptureWPFControlModel
     {
