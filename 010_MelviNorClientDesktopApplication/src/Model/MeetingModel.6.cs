@@ -116,6 +116,7 @@ namespace MelviNor.Client.Desktop.Application.Model
         #region Dispose
         protected override void OnDispose()
         {
+            repository.ScreenCaptureModel.Captured -= ScreenCaptureModel_Captured;
             if (VoiceControlModel != null)
             {
                 // The handler is removed before the files are disposed, so voice messages stop

@@ -48,6 +48,19 @@ namespace MelviNor.Client.Desktop.Application.Model
             this.Files = new InterObservable<FileBase>();
             this.AddingFiles = new InterObservable<FileBase>();
             this.SpecialContentsViewerModel = new SpecialContentsViewerModel();
+            repository.ScreenCaptureModel.Captured += ScreenCaptureModel_Captured;
+        }
+
+        /// <summary>
+        /// A part of a screen captured with the capture tool during the meeting; a whole screen is
+        /// told by DesktopShareScreenShotNotification when it is uploaded.
+        /// </summary>
+        private void ScreenCaptureModel_Captured(object sender, ImageFileArgs e)
+        {
+            if (!e.IsDesktop)
+            {
+                EventHandlerHelper.RaiseEvent(ScreenCaptureSuccess, this);
+            }
         }
 
         #region Meeting

@@ -33,6 +33,11 @@ namespace MelviNor.Client.Desktop.Application.Model
         private ScreenCaptureWindow captureWindow;
         private bool isStarted;
 
+        /// <summary>
+        /// Raised after a capture was handed to whoever started the capture.
+        /// </summary>
+        public event EventHandler<ImageFileArgs> Captured;
+
         public ScreenCaptureModel(WindowStateModel windowStateModel)
         {
             this.windowStateModel = windowStateModel;
@@ -212,6 +217,7 @@ namespace MelviNor.Client.Desktop.Application.Model
             }
 
             onCaptured(args);
+            Captured?.Invoke(this, args);
         }
 
         /// <summary>

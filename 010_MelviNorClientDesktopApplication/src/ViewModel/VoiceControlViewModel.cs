@@ -98,6 +98,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             ConnectionQualityViewModel = new ConnectionQualityViewModel();
 
             ScreenChangeButtonViewModel = new VScreenChangeButtonViewModel(this);
+            ScreenONButtonViewModel = new VScreenONButtonViewModel(ScreenChangeButtonViewModel);
             SelfViewButtonViewModel = new VSelfViewButtonViewModel(this);
             LayoutChangeButtonViewModel = new LayoutChangeButtonViewModel(this);
             VideoInternalModel = new VideoInternalModel(this);
@@ -122,6 +123,11 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         internal VideoInternalModel VideoInternalModel { get; private set; }
 
         public VScreenChangeButtonViewModel ScreenChangeButtonViewModel { get; private set; }
+
+        /// <summary>
+        /// The button that folds the panel to its menu and opens it again.
+        /// </summary>
+        public VScreenONButtonViewModel ScreenONButtonViewModel { get; private set; }
 
         public VSelfViewButtonViewModel SelfViewButtonViewModel { get; private set; }
 
@@ -374,8 +380,17 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             {
                 return settingCommand ?? (settingCommand = new RelayCommand(p =>
                 {
-                    IsSettingControlOpen = !IsSettingControlOpen;
-                    SettingClicked?.Invoke(this, EventArgs.Empty);
+                    // The external window has a settings panel of its own (VideoConferenceView
+                    // closes the main window's when it opens); the docked panel's button opens the
+                    // main window's.
+                    if (IsExtWindowOn)
+                    {
+                        IsSettingControlOpen = !IsSettingControlOpen;
+                    }
+                    else
+                    {
+                        SettingClicked?.Invoke(this, EventArgs.Empty);
+                    }
                 }));
             }
         }
@@ -742,6 +757,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             VoiceControlModel.OnMessageReceived -= VoiceControlModel_OnMessageReceived;
             VoiceControlModel.ConnectionQualityStatusChanged -= VoiceControlModel_ConnectionQualityStatusChanged;
             LayoutChangeButtonViewModel.DisposeEvent();
+            ScreenONButtonViewModel.DisposeEvent();
             if (videoConferenceView != null)
             {
                 videoConferenceView.UserClose();

@@ -55,7 +55,8 @@ namespace MelviNor.Client.UIFramework.DragDrop
 
         /// <summary>
         /// The data item under the pointer: the item of the ItemsControl container that holds the
-        /// element, else the element's DataContext.
+        /// element (none outside the items, e.g. on a scroll bar or column header), else the
+        /// element's DataContext.
         /// </summary>
         internal static object ItemAt(UIElement owner, object originalSource)
         {
@@ -64,10 +65,7 @@ namespace MelviNor.Client.UIFramework.DragDrop
             if (itemsControl != null && element != null)
             {
                 DependencyObject container = ItemsControl.ContainerFromElement(itemsControl, element);
-                if (container != null)
-                {
-                    return itemsControl.ItemContainerGenerator.ItemFromContainer(container);
-                }
+                return container == null ? null : itemsControl.ItemContainerGenerator.ItemFromContainer(container);
             }
 
             var frameworkElement = originalSource as FrameworkElement;

@@ -6,9 +6,11 @@ namespace MelviNor.Client.UIFramework.DragDrop
 {
     /// <summary>
     /// Reordering within one list: elements that carry the same group (attached property Group)
-    /// can be dragged onto one another. On a drop the group's DropCommand is given the dragged
-    /// element's and the target element's DataContext and how far the pointer moved, measured in
-    /// ParentDragDropContainer; the command is run with the group as sender when it can execute.
+    /// take drops of one another's items, dragged by the list's DragDrop.DragHandler under
+    /// DragDrop.DefaultDataFormat. On a drop the group's DropCommand is given the dragged item (the
+    /// DataContext of the group's element last pressed), the target element's DataContext and how
+    /// far the pointer moved, measured in ParentDragDropContainer; the command is run with the
+    /// group as sender when it can execute. Other drops pass on to the elements below.
     /// </summary>
     public class DragDropGroup : DependencyObject
     {
@@ -24,7 +26,7 @@ namespace MelviNor.Client.UIFramework.DragDrop
         private static readonly DependencyProperty DragStartProperty =
             DependencyProperty.RegisterAttached("DragStart", typeof(Point?), typeof(DragDropGroup), new PropertyMetadata(null));
 
-        private static readonly string ItemFormat = typeof(DragDropGroup).FullName;
+        private FrameworkElement pressed;
 
         public DropCommand DropCommand
         {
@@ -60,14 +62,12 @@ namespace MelviNor.Client.UIFramework.DragDrop
             }
 
             element.PreviewMouseLeftButtonDown -= OnMouseDown;
-            element.PreviewMouseMove -= OnMouseMove;
             element.DragOver -= OnDragOver;
             element.Drop -= OnDrop;
             if (e.NewValue != null)
             {
                 element.AllowDrop = true;
                 element.PreviewMouseLeftButtonDown += OnMouseDown;
-                element.PreviewMouseMove += OnMouseMove;
                 element.DragOver += OnDragOver;
                 element.Drop += OnDrop;
             }
@@ -81,33 +81,21 @@ namespace MelviNor.Client.UIFramework.DragDrop
         private static void OnMouseDown(object sender, MouseButtonEventArgs e)
         {
             var element = (FrameworkElement)sender;
-            element.SetValue(DragStartProperty, e.GetPosition(GetGroup(element).MeasuringElement(element)));
-        }
-
-        private static void OnMouseMove(object sender, MouseEventArgs e)
-        {
-            var element = (FrameworkElement)sender;
-            var start = (Point?)element.GetValue(DragStartProperty);
             DragDropGroup group = GetGroup(element);
-            if (start == null || e.LeftButton != MouseButtonState.Pressed || !DragDrop.IsDragDistance(start.Value, e.GetPosition(group.MeasuringElement(element))))
-            {
-                return;
-            }
-
-            var data = new DataObject(ItemFormat, element);
-            System.Windows.DragDrop.DoDragDrop(element, data, DragDropEffects.Move);
-            element.ClearValue(DragStartProperty);
+            group.pressed = element;
+            element.SetValue(DragStartProperty, e.GetPosition(group.MeasuringElement(element)));
         }
 
         /// <summary>
         /// The parameter for dropping the dragged element of this group on target, or null when
-        /// the data is not an element of the same group.
+        /// the data is not the item of the group's element last pressed.
         /// </summary>
         private static DropCommandParameter CreateParameter(FrameworkElement target, DragEventArgs e)
         {
-            var source = e.Data.GetData(ItemFormat) as FrameworkElement;
             DragDropGroup group = GetGroup(target);
-            if (source == null || group == null || GetGroup(source) != group || group.DropCommand == null)
+            FrameworkElement source = group == null ? null : group.pressed;
+            object item = e.Data.GetDataPresent(DragDrop.DefaultDataFormat.Name) ? e.Data.GetData(DragDrop.DefaultDataFormat.Name) : null;
+            if (source == null || item == null || source.DataContext != item || group.DropCommand == null)
             {
                 return null;
             }
@@ -122,7 +110,12 @@ namespace MelviNor.Client.UIFramework.DragDrop
         {
             var target = (FrameworkElement)sender;
             DropCommandParameter parameter = CreateParameter(target, e);
-            e.Effects = parameter != null && GetGroup(target).DropCommand.CanExecute(GetGroup(target), parameter) ? DragDropEffects.Move : DragDropEffects.None;
+            if (parameter == null)
+            {
+                return;
+            }
+
+            e.Effects = GetGroup(target).DropCommand.CanExecute(GetGroup(target), parameter) ? DragDropEffects.Move : DragDropEffects.None;
             e.Handled = true;
         }
 
@@ -131,7 +124,12 @@ namespace MelviNor.Client.UIFramework.DragDrop
             var target = (FrameworkElement)sender;
             DropCommandParameter parameter = CreateParameter(target, e);
             DragDropGroup group = GetGroup(target);
-            if (parameter != null && group.DropCommand.CanExecute(group, parameter))
+            if (parameter == null)
+            {
+                return;
+            }
+
+            if (group.DropCommand.CanExecute(group, parameter))
             {
                 group.DropCommand.Execute(group, parameter);
             }

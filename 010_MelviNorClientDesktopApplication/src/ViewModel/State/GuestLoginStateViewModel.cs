@@ -114,7 +114,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.State
         }
         private string _AccessCode;
 
-        public ObservableCollection<CultureInfo> Languages { private get; set; }
+        public ObservableCollection<CultureInfo> Languages { get; set; }
 
         public CultureInfo SelectedLanguage
         {

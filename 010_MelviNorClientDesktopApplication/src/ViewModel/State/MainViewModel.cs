@@ -52,6 +52,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.State
 
             LibraryViewModel = new LibraryViewModel(repo);
             LibraryViewModel.RequestViewContent += LibraryViewModel_RequestViewContent;
+            LibraryViewModel.RoomsMenu.MultipleMeetingRoomShowMeetingListRequest += RoomsMenu_MultipleMeetingRoomShowMeetingListRequest;
             repo.ExportNotifyMessageViewModel.OpenExportListNotificationEvent += ExportNotifyMessageViewModel_OpenExportListNotificationEvent;
 
             MeetingRoomViewModel = new MeetingRoomViewModel(repo);
@@ -490,6 +491,16 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.State
             LibraryViewModel.SelectedMenu = LibraryViewModel.ExportMenu;
         }
 
+        /// <summary>
+        /// The meetings of a room of several meetings, asked for from the library's room list, are
+        /// listed in the room's detail on the meeting room screen.
+        /// </summary>
+        private async void RoomsMenu_MultipleMeetingRoomShowMeetingListRequest(object sender, Model.Data.MeetingRoom room)
+        {
+            await SelectAsync(MeetingRoomViewModel);
+            MeetingRoomViewModel.EditRoom(room.MeetingRoomId);
+        }
+
         private void SubViewModel_RequestViewContentExternal(object sender, ViewContentArgs args)
         {
             OpenExternalFileView(args);
@@ -662,6 +673,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.State
             ScheduleViewModel.AcquaintanceUserListUpdate -= ScheduleViewModel_AcquaintanceUserListUpdate;
             ScheduleViewModel.AddParticipantToGroupDone -= ScheduleViewModel_AddParticipantToGroupDone;
             LibraryViewModel.RequestViewContent -= LibraryViewModel_RequestViewContent;
+            LibraryViewModel.RoomsMenu.MultipleMeetingRoomShowMeetingListRequest -= RoomsMenu_MultipleMeetingRoomShowMeetingListRequest;
             Repository.ExportNotifyMessageViewModel.OpenExportListNotificationEvent -= ExportNotifyMessageViewModel_OpenExportListNotificationEvent;
             MeetingRoomViewModel.RequestJoinMeeting -= SubViewModel_RequestJoinMeeting;
             MeetingRoomViewModel.RequestViewContentExternal -= SubViewModel_RequestViewContentExternal;
