@@ -6,7 +6,9 @@ using System.IO;
 using System.Linq;
 using MelviNor.Client.Desktop.Application.Model.Repository;
 using MelviNor.Client.Desktop.Application.Utilities;
+using System.Windows.Input;
 using MelviNor.Client.Desktop.Application.View.Window;
+using MelviNor.Client.Desktop.Application.ViewModel;
 using MelviNor.Client.UIFramework;
 
 namespace MelviNor.Client.Desktop.Application.Model
@@ -22,6 +24,7 @@ namespace MelviNor.Client.Desktop.Application.Model
 
         private readonly IRepository repository;
         private WebView2PageCaptureWindow captureWindow;
+        private WebView2PageCaptureWindowVieModel captureViewModel;
         private ScreenRequester requester;
 
         public WebPageCaptureModel(IRepository repository)
@@ -57,10 +60,21 @@ namespace MelviNor.Client.Desktop.Application.Model
             if (captureWindow == null)
             {
                 captureWindow = new WebView2PageCaptureWindow();
-                captureWindow.CaptureBtn.Click += CaptureBtn_Click;
+                captureViewModel = new WebView2PageCaptureWindowVieModel
+                {
+                    NavigateWebView2 = captureWindow.WebView2Navigate,
+                    GoBackWebView2 = captureWindow.WebView2GoBack,
+                    GoForwardWebView2 = captureWindow.WebView2GoForward,
+                    CanGoBackWebView2 = captureWindow.WebView2CanGoBack,
+                    CanGoForwardWebView2 = captureWindow.WebView2CanGoForward,
+                    WebPageCapture = captureWindow.WebPageCapture,
+                };
+                captureViewModel.ImagePathNotification += (s, path) => RaiseImagePath(path);
+                captureWindow.NavigationCompletedEvent += (s, e) => CommandManager.InvalidateRequerySuggested();
+                captureWindow.DataContext = captureViewModel;
                 captureWindow.Closed += (s, e) => captureWindow = null;
             }
-            captureWindow.Title = title;
+            captureViewModel.SetMeetingOrRoomTitle(title, screenRequester == ScreenRequester.LibraryMyContents);
             if (!controlRect.IsEmpty)
             {
                 captureWindow.WindowStartupLocation = System.Windows.WindowStartupLocation.Manual;
@@ -69,15 +83,6 @@ namespace MelviNor.Client.Desktop.Application.Model
             }
             captureWindow.Show();
             captureWindow.Activate();
-        }
-
-        private async void CaptureBtn_Click(object sender, System.Windows.RoutedEventArgs e)
-        {
-            var window = captureWindow;
-            var path = await window.WebPageCapture();
-            window.IsEnabled = true;
-            window.ResizeMode = System.Windows.ResizeMode.CanResize;
-            RaiseImagePath(path);
         }
 
         private void RaiseImagePath(string path)
