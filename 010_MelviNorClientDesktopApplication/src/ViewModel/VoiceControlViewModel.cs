@@ -101,6 +101,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             ScreenONButtonViewModel = new VScreenONButtonViewModel(ScreenChangeButtonViewModel);
             SelfViewButtonViewModel = new VSelfViewButtonViewModel(this);
             LayoutChangeButtonViewModel = new LayoutChangeButtonViewModel(this);
+            VoicePanelConfirmationControlViewModel = new VoicePanelConfirmationControlViewModel(voiceControlModel);
             VideoInternalModel = new VideoInternalModel(this);
 
             micVolume = Settings.Default.MicrophoneVolume;
@@ -132,6 +133,11 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         public VSelfViewButtonViewModel SelfViewButtonViewModel { get; private set; }
 
         public LayoutChangeButtonViewModel LayoutChangeButtonViewModel { get; private set; }
+
+        /// <summary>
+        /// Join or decline the conference the server asks this client to join (status vConfirm).
+        /// </summary>
+        public VoicePanelConfirmationControlViewModel VoicePanelConfirmationControlViewModel { get; private set; }
 
         public ConnectionQualityViewModel ConnectionQualityViewModel { get; private set; }
 
