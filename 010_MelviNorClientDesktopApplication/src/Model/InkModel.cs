@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
@@ -95,6 +96,11 @@ namespace MelviNor.Client.Desktop.Application.Model
         private RelayCommand nextPageCommand;
         private RelayCommand zoomInCommand;
         private RelayCommand zoomOutCommand;
+        private RelayCommand penColorCommand;
+        private RelayCommand fontColorCommand;
+        private RelayCommand backgroundColorCommand;
+        private RelayCommand plusFontSizeCommand;
+        private RelayCommand minusFontSizeCommand;
 
         /// <summary>
         /// Only the repository and the toolbar's rights are needed; each listener left out
@@ -323,6 +329,27 @@ namespace MelviNor.Client.Desktop.Application.Model
             set { SetProperty(ref drawingAttributes, value); }
         }
 
+        /// <summary>
+        /// The pen colours the tool settings offer.
+        /// </summary>
+        public ObservableCollection<ColorRectangleViewModel> PenColors { get; } = ColorRectangleViewModel.MakeAllColors(true);
+
+        /// <summary>
+        /// Draws with the colour chosen (parameter: one of PenColors).
+        /// </summary>
+        public ICommand PenColorCommand
+        {
+            get
+            {
+                return penColorCommand ?? (penColorCommand = new RelayCommand(p =>
+                {
+                    var attributes = DrawingAttributes.Clone();
+                    attributes.Color = ((ColorRectangleViewModel)p).Color;
+                    DrawingAttributes = attributes;
+                }, p => p is ColorRectangleViewModel));
+            }
+        }
+
         public bool IsAlwaysShowLaser
         {
             get { return isAlwaysShowLaser; }
@@ -416,6 +443,37 @@ namespace MelviNor.Client.Desktop.Application.Model
         {
             get { return selectedBackgroundColor; }
             set { SetProperty(ref selectedBackgroundColor, value); }
+        }
+
+        /// <summary>
+        /// The font and background colours the text settings offer.
+        /// </summary>
+        public ObservableCollection<ColorRectangleViewModel> FontColors { get; } = ColorRectangleViewModel.MakeAllColors();
+
+        public ObservableCollection<ColorRectangleViewModel> BackgroundColors { get; } = ColorRectangleViewModel.MakeBackgroundColors();
+
+        public ICommand FontColorCommand
+        {
+            get { return fontColorCommand ?? (fontColorCommand = new RelayCommand(p => SelectedFontColor = (ColorRectangleViewModel)p, p => p is ColorRectangleViewModel)); }
+        }
+
+        public ICommand BackgroundColorCommand
+        {
+            get { return backgroundColorCommand ?? (backgroundColorCommand = new RelayCommand(p => SelectedBackgroundColor = (ColorRectangleViewModel)p, p => p is ColorRectangleViewModel)); }
+        }
+
+        /// <summary>
+        /// Enlarge and shrink the font of the selected text boxes (the page views take the
+        /// requests).
+        /// </summary>
+        public ICommand PlusFontSizeCommand
+        {
+            get { return plusFontSizeCommand ?? (plusFontSizeCommand = new RelayCommand(p => EventHandlerHelper.RaiseEvent(RequestPlusSelectedTextBoxFontSize, this))); }
+        }
+
+        public ICommand MinusFontSizeCommand
+        {
+            get { return minusFontSizeCommand ?? (minusFontSizeCommand = new RelayCommand(p => EventHandlerHelper.RaiseEvent(RequestMinusSelectedTextBoxFontSize, this))); }
         }
 
         /// <summary>
