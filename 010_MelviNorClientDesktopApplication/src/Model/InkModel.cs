@@ -133,6 +133,7 @@ namespace MelviNor.Client.Desktop.Application.Model
             this.isShowToolbar = repository.IsShowToolbar;
 
             this.notePageItemsEventListener.PropertyChanged += Listener_PropertyChanged;
+            repository.BigPadInputMessageReceived += Repository_BigPadInputMessageReceived;
             var notifyingLaserPointerEventListener = laserPointerEventListener as INotifyPropertyChanged;
             if (notifyingLaserPointerEventListener != null && !ReferenceEquals(notifyingLaserPointerEventListener, this.notePageItemsEventListener))
             {
@@ -553,6 +554,30 @@ namespace MelviNor.Client.Desktop.Application.Model
         public void ResetEraserSize()
         {
             EraserSize = DEFAULT_ERASER_SIZE;
+        }
+
+        /// <summary>
+        /// The touch panel's eraser: while it is on, the eraser is the tool, in the size the panel
+        /// reports; when it goes off, the pen is the tool again (as on a pen down on the panel).
+        /// </summary>
+        private void Repository_BigPadInputMessageReceived(object sender, BigPadInputMessage e)
+        {
+            if (e.BigPadInputType == BigPadInputType.EraserON)
+            {
+                if (e.EraserSize.HasValue)
+                {
+                    EraserSize = e.EraserSize.Value;
+                }
+                OperationMode = OperationMode.Eraser;
+            }
+            else if (e.BigPadInputType == BigPadInputType.EraserOFF)
+            {
+                ResetEraserSize();
+                if (OperationMode == OperationMode.Eraser)
+                {
+                    OperationMode = OperationMode.Pen;
+                }
+            }
         }
 
         /// <summary>
@@ -1175,6 +1200,7 @@ namespace MelviNor.Client.Desktop.Application.Model
         protected override void OnDispose()
         {
             notePageItemsEventListener.PropertyChanged -= Listener_PropertyChanged;
+            Repository.BigPadInputMessageReceived -= Repository_BigPadInputMessageReceived;
             var notifyingLaserPointerEventListener = laserPointerEventListener as INotifyPropertyChanged;
             if (notifyingLaserPointerEventListener != null)
             {
