@@ -351,7 +351,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 }
                 else
                 {
-                    controller.RequestInMeetingSplitViewCommand.Execute(InMeetingSplitViewOpenedFrom.Toolbar);
+                    controller.RequestInMeetingSplitViewCommand.Execute(new object[] { ContentViewModel, InMeetingSplitViewOpenedFrom.Toolbar });
                 }
 
                 button.SetIsChecked(controller.IsSplitViewInMeetingOn);
