@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
@@ -95,6 +96,11 @@ namespace MelviNor.Client.Desktop.Application.Model
         private RelayCommand nextPageCommand;
         private RelayCommand zoomInCommand;
         private RelayCommand zoomOutCommand;
+        private RelayCommand penColorCommand;
+        private RelayCommand fontColorCommand;
+        private RelayCommand backgroundColorCommand;
+        private RelayCommand plusFontSizeCommand;
+        private RelayCommand minusFontSizeCommand;
 
         /// <summary>
         /// Only the repository and the toolbar's rights are needed; each listener left out
@@ -127,6 +133,7 @@ namespace MelviNor.Client.Desktop.Application.Model
             this.isShowToolbar = repository.IsShowToolbar;
 
             this.notePageItemsEventListener.PropertyChanged += Listener_PropertyChanged;
+            repository.BigPadInputMessageReceived += Repository_BigPadInputMessageReceived;
             var notifyingLaserPointerEventListener = laserPointerEventListener as INotifyPropertyChanged;
             if (notifyingLaserPointerEventListener != null && !ReferenceEquals(notifyingLaserPointerEventListener, this.notePageItemsEventListener))
             {
@@ -323,6 +330,27 @@ namespace MelviNor.Client.Desktop.Application.Model
             set { SetProperty(ref drawingAttributes, value); }
         }
 
+        /// <summary>
+        /// The pen colours the tool settings offer.
+        /// </summary>
+        public ObservableCollection<ColorRectangleViewModel> PenColors { get; } = ColorRectangleViewModel.MakeAllColors(true);
+
+        /// <summary>
+        /// Draws with the colour chosen (parameter: one of PenColors).
+        /// </summary>
+        public ICommand PenColorCommand
+        {
+            get
+            {
+                return penColorCommand ?? (penColorCommand = new RelayCommand(p =>
+                {
+                    var attributes = DrawingAttributes.Clone();
+                    attributes.Color = ((ColorRectangleViewModel)p).Color;
+                    DrawingAttributes = attributes;
+                }, p => p is ColorRectangleViewModel));
+            }
+        }
+
         public bool IsAlwaysShowLaser
         {
             get { return isAlwaysShowLaser; }
@@ -419,6 +447,37 @@ namespace MelviNor.Client.Desktop.Application.Model
         }
 
         /// <summary>
+        /// The font and background colours the text settings offer.
+        /// </summary>
+        public ObservableCollection<ColorRectangleViewModel> FontColors { get; } = ColorRectangleViewModel.MakeAllColors();
+
+        public ObservableCollection<ColorRectangleViewModel> BackgroundColors { get; } = ColorRectangleViewModel.MakeBackgroundColors();
+
+        public ICommand FontColorCommand
+        {
+            get { return fontColorCommand ?? (fontColorCommand = new RelayCommand(p => SelectedFontColor = (ColorRectangleViewModel)p, p => p is ColorRectangleViewModel)); }
+        }
+
+        public ICommand BackgroundColorCommand
+        {
+            get { return backgroundColorCommand ?? (backgroundColorCommand = new RelayCommand(p => SelectedBackgroundColor = (ColorRectangleViewModel)p, p => p is ColorRectangleViewModel)); }
+        }
+
+        /// <summary>
+        /// Enlarge and shrink the font of the selected text boxes (the page views take the
+        /// requests).
+        /// </summary>
+        public ICommand PlusFontSizeCommand
+        {
+            get { return plusFontSizeCommand ?? (plusFontSizeCommand = new RelayCommand(p => EventHandlerHelper.RaiseEvent(RequestPlusSelectedTextBoxFontSize, this))); }
+        }
+
+        public ICommand MinusFontSizeCommand
+        {
+            get { return minusFontSizeCommand ?? (minusFontSizeCommand = new RelayCommand(p => EventHandlerHelper.RaiseEvent(RequestMinusSelectedTextBoxFontSize, this))); }
+        }
+
+        /// <summary>
         /// The size, on the screen, of the text of a new text box.
         /// </summary>
         public SizeRectangleViewModel SelectedFontSize
@@ -495,6 +554,30 @@ namespace MelviNor.Client.Desktop.Application.Model
         public void ResetEraserSize()
         {
             EraserSize = DEFAULT_ERASER_SIZE;
+        }
+
+        /// <summary>
+        /// The touch panel's eraser: while it is on, the eraser is the tool, in the size the panel
+        /// reports; when it goes off, the pen is the tool again (as on a pen down on the panel).
+        /// </summary>
+        private void Repository_BigPadInputMessageReceived(object sender, BigPadInputMessage e)
+        {
+            if (e.BigPadInputType == BigPadInputType.EraserON)
+            {
+                if (e.EraserSize.HasValue)
+                {
+                    EraserSize = e.EraserSize.Value;
+                }
+                OperationMode = OperationMode.Eraser;
+            }
+            else if (e.BigPadInputType == BigPadInputType.EraserOFF)
+            {
+                ResetEraserSize();
+                if (OperationMode == OperationMode.Eraser)
+                {
+                    OperationMode = OperationMode.Pen;
+                }
+            }
         }
 
         /// <summary>
@@ -1117,6 +1200,7 @@ namespace MelviNor.Client.Desktop.Application.Model
         protected override void OnDispose()
         {
             notePageItemsEventListener.PropertyChanged -= Listener_PropertyChanged;
+            Repository.BigPadInputMessageReceived -= Repository_BigPadInputMessageReceived;
             var notifyingLaserPointerEventListener = laserPointerEventListener as INotifyPropertyChanged;
             if (notifyingLaserPointerEventListener != null)
             {
