@@ -175,6 +175,24 @@ namespace MelviNor.Client.Desktop.Application.Model
         }
 
         /// <summary>
+        /// Asks one of the participant's machines for a capture of its desktop. The server's answer
+        /// is shown; a refused request gives the button back. The capture itself comes as a
+        /// DesktopCaptureResultNotification.
+        /// </summary>
+        public void RequestDesktopCapture(ParticipantBase participant, Guid clientId)
+        {
+            participant.PhotoshootButtonIsEnable = false;
+            MCClient.RequestDesktopCapture(participant.ParticipantId, clientId, r =>
+            {
+                if (r.OperationResult != ProtoBuf.Message.RequestDesktopCaptureResponse.RequestDesktopCaptureResult.Success)
+                {
+                    EnableDesktopCaptureForRequestedParticipant(participant.ParticipantId);
+                }
+                RequestDekstopCaptureResponseNotification(r.OperationResult);
+            });
+        }
+
+        /// <summary>
         /// Reports a local failure using the same event as a remote result, with empty participant
         /// and file ids.
         /// </summary>

@@ -265,13 +265,34 @@ namespace MelviNor.Client.Desktop.Application.Model
         private void mc_PhotoshootNotificationReceived(object sender, PhotoshootNotificationEventArgs e)
         {
             // Photo requests from other participants are only expected on another platform, so
-            // this one is logged and otherwise ignored.
+            // this one is logged and the requester is told that no photo will come.
             App.logger.ErrorFormat($"Received PhotoshootNotification, it is not Android");
+            MCClient.PhotoshootResult(e.SenderParticipantId, Guid.Empty, PhotoshootNotificationResult.NoRights);
         }
 
         public void RaiseRequestPhotoshootResponseSuccess()
         {
             EventHandlerHelper.RaiseEvent(RequestPhotoshootResponseSuccessNotification, this);
+        }
+
+        /// <summary>
+        /// Asks the participant's device for a photo. The server's acceptance is shown; a refusal
+        /// gives the button back and shows the failure. The photo itself comes as a
+        /// PhotoshootResultNotification.
+        /// </summary>
+        public void RequestPhotoshoot(ParticipantBase participant)
+        {
+            participant.PhotoshootButtonIsEnable = false;
+            MCClient.RequestPhotoshoot(participant.ParticipantId, r =>
+            {
+                if (r.OperationResult == ProtoBuf.Message.RequestPhotoshootResponse.RequestPhotoshootResult.Success)
+                {
+                    RaiseRequestPhotoshootResponseSuccess();
+                    return;
+                }
+                participant.PhotoshootButtonIsEnable = true;
+                ShowPhotoshootFailedMessage();
+            });
         }
 
         #endregion

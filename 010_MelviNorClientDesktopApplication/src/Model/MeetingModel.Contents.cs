@@ -65,6 +65,12 @@ namespace MelviNor.Client.Desktop.Application.Model
                     }
                     InsertFile(newFiles[i], i);
                 }
+
+                // A remote capture of this desktop is answered once its main image is listed.
+                if (RemoteDesktopCaptureRequester != null && Files.Any(f => f.FileGuid == RemoteDesktopCaptureRequester.MainDesktopCapturedGuid))
+                {
+                    RaiseDesktopCaptureResultSuccessNotification();
+                }
             }));
         }
 

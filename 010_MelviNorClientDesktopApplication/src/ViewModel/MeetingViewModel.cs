@@ -216,6 +216,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             meetingModel.Disconnected += meetingModel_Disconnected;
             MeetingModel.PropertyChanged += MeetingModel_PropertyChanged;
             MeetingModel.ChatControlNotificationReceived += MeetingModel_ChatControlNotificationReceived;
+            MeetingModel.ChatCreateStateChangeReceived += MeetingModel_ChatCreateStateChangeReceived;
             MeetingModel.AppShareNoteInfoReceived += MeetingModel_AppShareNoteInfoReceived;
             MeetingModel.MediaFileUpdateNotification += MeetingModel_MediaFileUpdateNotification;
 
@@ -581,6 +582,14 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             ParticipantList.ChatControlNotif(args);
         }
 
+        /// <summary>
+        /// The facilitator changed who may start chats; the meeting's chats keep it.
+        /// </summary>
+        private void MeetingModel_ChatCreateStateChangeReceived(object sender, ChatCreateStateNotificationEventArgs args)
+        {
+            MeetingModel.Chat.ChatCreateState = args.ChatCreateState;
+        }
+
         public event EventHandler<ViewExternalContentInMeeting> RequestExternalView;
         private void MeetingContentViewModel_RequestExternalFileView(object sender, ViewExternalContentInMeeting e)
         {
@@ -751,6 +760,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             meetingModel.Disconnected -= meetingModel_Disconnected;
             MeetingModel.PropertyChanged -= MeetingModel_PropertyChanged;
             MeetingModel.ChatControlNotificationReceived -= MeetingModel_ChatControlNotificationReceived;
+            MeetingModel.ChatCreateStateChangeReceived -= MeetingModel_ChatCreateStateChangeReceived;
             MeetingModel.MediaFileUpdateNotification -= MeetingModel_MediaFileUpdateNotification;
 
             Menu.IsLeaveClicked -= Menu_IsLeaveClicked;

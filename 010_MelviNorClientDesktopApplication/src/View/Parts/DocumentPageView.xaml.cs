@@ -1,4 +1,6 @@
 using System.Windows.Controls;
+using System.Windows.Input;
+using MelviNor.Client.Desktop.Application.ViewModel;
 
 namespace MelviNor.Client.Desktop.Application.View.Parts
 {
@@ -12,6 +14,23 @@ namespace MelviNor.Client.Desktop.Application.View.Parts
         public DocumentPageView()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// While the page's freeze pane is being placed, a click on the page places it
+        /// (SetFreezePaneCommand: the point in the viewer and the viewer's size, in which the page
+        /// is centred) and goes no further.
+        /// </summary>
+        private void PageViewer_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            var page = PageViewer.SelectedItem as DocumentPageViewModel;
+            if (page == null || !page.IsChangingFreezePane)
+            {
+                return;
+            }
+
+            page.SetFreezePaneCommand.Execute(new object[] { e.GetPosition(PageViewer), PageViewer.ActualWidth, PageViewer.ActualHeight });
+            e.Handled = true;
         }
     }
 }

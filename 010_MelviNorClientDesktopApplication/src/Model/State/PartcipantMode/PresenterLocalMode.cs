@@ -76,7 +76,7 @@ namespace MelviNor.Client.Desktop.Application.Model.State.PartcipantMode
         public override void Request()
         {
             this.meetingModel.ChangeToPresenterMode();
-            this.UpdatePresenterFunctionRequest(true);
+            ((PresenterLocalMode)this.meetingModel.ParticipantMode).UpdatePresenterFunctionRequest(true);
         }
 
         public override void ChangeMeetingStatus(MeetingStatusType meetingStatus)
