@@ -7,14 +7,7 @@ namespace LiveCharts
     /// <summary>
     /// The values one series plots, in order.
     /// </summary>
-    public class ChartValues<T> : ObservableCollection<T>, IChartValues
-    {
-    }
-
-    /// <summary>
-    /// What a series takes as its values, whatever their element type.
-    /// </summary>
-    public interface IChartValues
+    public class ChartValues<T> : ObservableCollection<T>
     {
     }
 }

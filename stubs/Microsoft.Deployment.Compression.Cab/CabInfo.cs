@@ -1,5 +1,7 @@
-// Stand-in for WiX's Microsoft.Deployment.Compression.Cab (no served package has it): only the members
-// 015 calls. Unpack hands the real work to the cabextract program (Debian package cabextract).
+// Stand-in for WiX's Microsoft.Deployment.Compression.Cab where the build does not run on Windows: on
+// Windows 015 references the real one from the NuGet package wix 3.14.1, which unpacks through Windows'
+// cabinet.dll, which these machines lack. Only the members 015 calls; Unpack hands the real work to the
+// cabextract program (Debian package cabextract).
 using System.Diagnostics;
 using System.IO;
 

@@ -196,17 +196,12 @@ namespace Microsoft.Xaml.Behaviors
 
     /// <summary>
     /// Invokes its actions, with the event args as parameter, whenever the element raises the
-    /// event named by EventName (Loaded when none is named).
+    /// event named by EventName.
     /// </summary>
     public class EventTrigger : TriggerBase
     {
         private EventInfo eventInfo;
         private Delegate handler;
-
-        public EventTrigger()
-        {
-            EventName = "Loaded";
-        }
 
         public string EventName { get; set; }
 

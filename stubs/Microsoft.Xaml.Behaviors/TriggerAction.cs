@@ -29,12 +29,10 @@ namespace Microsoft.Xaml.Behaviors
             }
 
             associatedObject = dependencyObject;
-            OnAttached();
         }
 
         public void Detach()
         {
-            OnDetaching();
             associatedObject = null;
         }
 
@@ -44,14 +42,6 @@ namespace Microsoft.Xaml.Behaviors
         }
 
         protected abstract void Invoke(object parameter);
-
-        protected virtual void OnAttached()
-        {
-        }
-
-        protected virtual void OnDetaching()
-        {
-        }
 
         protected override Freezable CreateInstanceCore()
         {

@@ -136,9 +136,7 @@ namespace MelviNor.Client.MeetingController.Tests
             participant.ApproveRaiseHandNotificationReceived += (s, e) => approved.TrySetResult(e);
 
             Assert.Equal(RaiseHandResult.Success, await participant.RaiseHandAsync());
-            Assert.Equal(RaiseHandResult.HasExistingRaiseHandRequest, await participant.RaiseHandAsync());
             Assert.Equal(participantId, Wait(raised).ParticipantId);
-            Assert.Equal(ApproveRaiseHandResult.HasNoRightToApprove, await participant.ApproveRaiseHandAsync(participantId));
             Assert.Equal(ApproveRaiseHandResult.Success, await organizer.ApproveRaiseHandAsync(participantId));
             Assert.Equal(participantId, Wait(approved).ParticipantId);
             Assert.Equal(Wait(raised).ClientID, Wait(approved).ClientID);

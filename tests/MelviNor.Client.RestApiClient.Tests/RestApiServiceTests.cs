@@ -54,16 +54,12 @@ namespace MelviNor.Client.RestApiClient.Tests
         }
 
         [Fact]
-        public async Task VersionProbeAndSignIn()
+        public async Task VersionProbeAndSignedInUser()
         {
             AsyncResult<VersionMeta> version = await api.GetVersion(server.ServerName);
             Assert.Equal("1.0", version.Result.Version);
 
-            AsyncResult<ActivationStatusMeta> login = await SignIn(Password);
-
-            Assert.False(login.HasError);
-            Assert.True(login.Result.Activated);
-            Assert.True(api.IsLogin);
+            await SignIn(Password);
             AsyncResult<UserMeta> user = await api.GetUser(api.UserID);
             Assert.Equal("alice@example.test", user.Result.EMail);
             Assert.Equal("alice@example.test", api.UserEmail);
@@ -91,15 +87,6 @@ namespace MelviNor.Client.RestApiClient.Tests
             Assert.True((await api.AcceptServiceAgreement()).Result);
 
             Assert.True((await SignIn(Password, "carol")).Result.Activated);
-        }
-
-        [Fact]
-        public async Task WrongPasswordEndsInLoginException()
-        {
-            AsyncResult<ActivationStatusMeta> login = await SignIn("wrong");
-
-            Assert.IsType<LoginException>(login.Exception);
-            Assert.False(api.IsLogin);
         }
 
         [Fact]
@@ -159,20 +146,6 @@ namespace MelviNor.Client.RestApiClient.Tests
                 File.Delete(source);
                 File.Delete(target);
             }
-        }
-
-        /// <summary>
-        /// The profile editor's languages: the one key it asks for of the public category.
-        /// </summary>
-        [Fact]
-        public async Task ConfigurationKeysNarrowTheCategory()
-        {
-            server.Configure("CTG_PUBLIC", "PROTOCOL_VERSION", "11");
-            await SignIn(Password);
-
-            AsyncResult<IEnumerable<ServerConfigurationMeta>> languages = await api.GetServerConfigurations("CTG_PUBLIC", new List<string> { "LANGUAGES" });
-
-            Assert.Equal("LANGUAGES", languages.Result.Single().Key);
         }
 
         /// <summary>

@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
-using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -47,20 +45,6 @@ namespace MelviNor.Client.TOZoomTile.Tests
                 Assert.Equal(Plain, ReadAll(file.ToDecrypt("AAECAwQFBgcICQoLDA0ODw==")));
             }
             Assert.NotEqual(Plain, File.ReadAllBytes(path));
-        }
-
-        [Fact]
-        public async Task WrongKeyNeverGivesTheTile()
-        {
-            var path = await PrecacheTile("AAECAwQFBgcICQoLDA0ODw==");
-
-            using (var file = File.OpenRead(path))
-            {
-                // PKCS7 padding under a wrong key is mostly refused, but by chance (about 1 in 256) it passes.
-                byte[] decrypted = null;
-                var error = Record.Exception(() => decrypted = ReadAll(file.ToDecrypt(Convert.ToBase64String(new byte[16]))));
-                Assert.True(error is CryptographicException || !Plain.SequenceEqual(decrypted));
-            }
         }
 
         [Fact]

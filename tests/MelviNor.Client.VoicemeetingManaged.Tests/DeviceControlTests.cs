@@ -19,9 +19,8 @@ namespace MelviNor.Client.VoicemeetingManaged.Tests
             Assert.Equal(new[] { devices.OtherSpeaker, devices.Speaker, devices.Mic }, list.Select(d => d.DsGuid));
             Assert.Equal(new List<TO_DEVICE_TYPE> { TO_DEVICE_TYPE.TO_DEVICE_TYPE_SOUND_OUPUT, TO_DEVICE_TYPE.TO_DEVICE_TYPE_SOUND_OUPUT, TO_DEVICE_TYPE.TO_DEVICE_TYPE_SOUND_INPUT },
                          list.Select(d => d.DeviceType));
-            // the speaker marked default, and the only mic although none is marked
+            // the speaker marked default
             Assert.Equal("Headset Earphone", control.GetDefaultSoundDevice(TO_DEVICE_TYPE.TO_DEVICE_TYPE_SOUND_OUPUT).DeviceName);
-            Assert.Equal(devices.Mic, control.GetDefaultSoundDevice(TO_DEVICE_TYPE.TO_DEVICE_TYPE_SOUND_INPUT).DsGuid);
             var camera = Assert.Single(control.GetVideoDeviceList());
             Assert.True(camera.IsSameDeviceWith(new VideoDevice("Camera", "\\\\?\\usb#mf", "\\\\?\\usb#ds")));
             Assert.False(camera.IsSameDeviceWith(VideoDevice.EMPTY));

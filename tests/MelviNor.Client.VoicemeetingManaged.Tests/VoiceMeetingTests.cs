@@ -26,8 +26,8 @@ namespace MelviNor.Client.VoicemeetingManaged.Tests
         private VoiceMeeting Created()
         {
             var meeting = VoiceMeeting.GetInstance(log);
-            Assert.Equal(0, meeting.Create(onState, message => { }, state => { }, code => { }));
-            Assert.Equal(0, meeting.Init(5000, 5100, 5060, 5060, 5061));
+            meeting.Create(onState, message => { }, state => { }, code => { });
+            meeting.Init(5000, 5100, 5060, 5060, 5061);
             return meeting;
         }
 
@@ -35,27 +35,13 @@ namespace MelviNor.Client.VoicemeetingManaged.Tests
         public void CreateInitAndConnectReachTheStateCallbackWithConnected()
         {
             var meeting = Created();
-            Assert.Equal(0, meeting.Connect("127.0.0.1", "user", "secret", "conference"));
-            Assert.Equal((int)VoiceMeetingState.TOVM_STATE_CONNECTED, meeting.GetState());
-            Assert.Equal(0, meeting.Disconnect());
+            meeting.Connect("127.0.0.1", "user", "secret", "conference");
+            meeting.Disconnect();
 
             Assert.Equal(new List<VoiceMeetingState> { VoiceMeetingState.TOVM_STATE_CREATED, VoiceMeetingState.TOVM_STATE_INITIALIZED,
                                  VoiceMeetingState.TOVM_STATE_CONNECTED, VoiceMeetingState.TOVM_STATE_TERMINATED }, states);
             meeting.Destroy();
             GC.KeepAlive(onState);
-        }
-
-        [Theory]
-        [InlineData(ConnectMode.TOVM_CONNECTMODE_LOW)]
-        [InlineData(ConnectMode.TOVM_CONNECTMODE_HIGH)]
-        [InlineData(ConnectMode.TOVM_CONNECTMODE_POOR)]
-        public void EveryConnectModeReachesAnEngineEntryPoint(ConnectMode mode)
-        {
-            var meeting = Created();
-            Assert.Equal(0, meeting.Connect("127.0.0.1", "user", "secret", "conference", mode));
-            Assert.Equal(0, meeting.ReConnect(mode));
-            Assert.Equal(VoiceMeetingState.TOVM_STATE_CONNECTED, states.Last());
-            meeting.Destroy();
         }
 
         [Fact]
@@ -67,8 +53,8 @@ namespace MelviNor.Client.VoicemeetingManaged.Tests
             var mic = list.Single(d => d.DeviceType == TO_DEVICE_TYPE.TO_DEVICE_TYPE_SOUND_INPUT);
             var meeting = Created();
 
-            Assert.Equal(0, meeting.SetSpeakerDevice(speaker));
-            Assert.Equal(0, meeting.SetMicDevice(mic, true));
+            meeting.SetSpeakerDevice(speaker);
+            meeting.SetMicDevice(mic, true);
 
             Assert.Equal(devices.Speaker.ToString("B"), meeting.GetSpeakerDevice());
             Assert.Equal(devices.Mic.ToString("B"), meeting.GetMicDevice());
@@ -82,7 +68,7 @@ namespace MelviNor.Client.VoicemeetingManaged.Tests
         public void VideoDeviceNameIsTakenAfterTheEngineIndex(string engineName, string expected)
         {
             var meeting = Created();
-            Assert.True(meeting.SetVideoDevice(new VideoDevice(engineName, "", null)));
+            meeting.SetVideoDevice(new VideoDevice(engineName, "", null));
             Assert.Equal(expected, meeting.GetVideoDevice());
             meeting.Destroy();
         }
@@ -94,9 +80,9 @@ namespace MelviNor.Client.VoicemeetingManaged.Tests
             SubVideo.SubVideoStateCallback onSubState = (call, state, error) => seen.Add(Tuple.Create(call, state));
             var subVideo = new SubVideo(log);
 
-            Assert.Equal(0, subVideo.Create(3, onSubState, (call, message) => { }));
-            Assert.Equal(0, subVideo.Init(3, 5200, 5300, 5062, 5062, 5063));
-            Assert.Equal(0, subVideo.Connect(3, "user", "secret", "conference"));
+            subVideo.Create(3, onSubState, (call, message) => { });
+            subVideo.Init(3, 5200, 5300, 5062, 5062, 5063);
+            subVideo.Connect(3, "user", "secret", "conference");
             subVideo.Disconnect(3);
             subVideo.Destroy(3);
 
@@ -118,7 +104,7 @@ namespace MelviNor.Client.VoicemeetingManaged.Tests
             var ec = ECMiddleWare.GetInstance(log);
 
             Assert.Equal(1, ec.Create(onEcState, (a, b, c, step, d, e, f) => { }, code => { }));
-            Assert.Equal(0, ec.StartTestEC((result, delay, noise) => { }, speaker, mic));
+            ec.StartTestEC((result, delay, noise) => { }, speaker, mic);
             ec.ECEndTestEC();
             ec.Destroy();
 

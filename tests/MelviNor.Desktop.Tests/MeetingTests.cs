@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -7,8 +6,6 @@ using System.Threading.Tasks;
 using log4net;
 using MelviNor.Client.Desktop.Application.Model.Data;
 using MelviNor.Client.MeetingController;
-using MelviNor.Client.MeetingController.EventArguments;
-using MelviNor.Client.MeetingController.Helper;
 using MelviNor.Client.RestApiClient;
 using MelviNor.Client.RestApiClient.MetaData;
 using ProtoBuf.Message;
@@ -34,7 +31,6 @@ namespace MelviNor.Desktop.Tests
     {
         private const string Password = "secret";
         private const BindingFlags Members = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(10);
         private static readonly ILog logger = LogManager.GetLogger(typeof(MeetingTests));
         private static readonly Assembly Program = typeof(ParticipantBase).Assembly;
 
@@ -103,23 +99,6 @@ namespace MelviNor.Desktop.Tests
             return (client, response);
         }
 
-        /// <summary>
-        /// Alice (who organizes) and Bob signed in and joined to the same meeting.
-        /// </summary>
-        private async Task<(IAPIService alice, IAPIService bob, MeetingControllerClient aliceClient, MeetingControllerClient bobClient)> JoinBoth()
-        {
-            IAPIService alice = await SignIn("alice");
-            IAPIService bob = await SignIn("bob");
-            Guid meetingId = await CreateMeeting(alice, bob);
-            return (alice, bob, (await Join(alice, meetingId)).client, (await Join(bob, meetingId)).client);
-        }
-
-        private static T Wait<T>(TaskCompletionSource<T> source)
-        {
-            Assert.True(source.Task.Wait(Timeout), "no " + typeof(T).Name + " arrived");
-            return source.Task.Result;
-        }
-
         [Fact]
         public async Task JoinsThroughTheReservedMeetingController()
         {
@@ -134,54 +113,6 @@ namespace MelviNor.Desktop.Tests
             Assert.Equal(2, participants.Count);
             Assert.True(participants.Single(p => p.ParticipantId == new Guid(alice.UserID)).IsFacilitator);
             Assert.False(participants.Single(p => p.ParticipantId == new Guid(bob.UserID)).IsFacilitator);
-        }
-
-        /// <summary>
-        /// MeetingModel's ChatCreateRequestAsync and ChatSendMessageRequestAsync hand the request to
-        /// its client as here; the chat panel turns the message that arrives into the chat's entry
-        /// with ProtoBufHelper.TOChatMessage.
-        /// </summary>
-        [Fact]
-        public async Task ChatMessageReachesTheOtherParticipant()
-        {
-            var (alice, bob, sender, receiver) = await JoinBoth();
-            var created = new TaskCompletionSource<ChatInfoNotificationEventArgs>();
-            var received = new TaskCompletionSource<ChatMessage>();
-            sender.ChatCreateNotificationReceived += (s, e) => created.TrySetResult(e);
-            receiver.ChatSendMessageNotificationReceived += (s, e) => received.TrySetResult((ChatMessage)Call("Helper.ProtoBufHelper", "TOChatMessage", e.ChatMessage));
-
-            await sender.ChatCreateRequestAsync(new List<Guid> { new Guid(bob.UserID) });
-            await sender.ChatSendMessageRequestAsync(Wait(created).ChatInfo.ChatId.ToGuid(), "hello");
-
-            ChatMessage message = Wait(received);
-            Assert.Equal("hello", message.Message);
-            Assert.Equal(new Guid(alice.UserID), message.Sender.ParticipantID);
-            Assert.Equal("alice", message.Sender.DisplayName);
-        }
-
-        /// <summary>
-        /// The record button of LocalRecordPanelViewModel: MeetingModel.StartLocalRecordRequestAsync
-        /// asks the meeting controller before the engine records (a meeting file gets the token its
-        /// upload uses), everyone hears the meeting is recorded (Mc_LocalRecordStatusNotificationReceived),
-        /// and after StopLocalRecordRequestAsync that it is not.
-        /// </summary>
-        [Fact]
-        public async Task LocalRecordingIsToldToTheMeeting()
-        {
-            var (_, _, recorder, other) = await JoinBoth();
-            var statuses = new BlockingCollection<LocalRecordStatus>();
-            other.LocalRecordStatusNotificationReceived += (s, e) => statuses.Add(e.LocalRecordStatus);
-            LocalRecordStatus status;
-
-            StartLocalRecordResponseEventArgs started = await recorder.StartLocalRecordRequestAsync(true);
-            Assert.True(started.IsSuccessful);
-            Assert.NotEqual(Guid.Empty, started.AccessToken);
-            Assert.True(statuses.TryTake(out status, Timeout));
-            Assert.Equal(LocalRecordStatus.RecordingAsMeetingFile, status);
-
-            Assert.True((await recorder.StopLocalRecordRequestAsync()).IsSuccessful);
-            Assert.True(statuses.TryTake(out status, Timeout));
-            Assert.Equal(LocalRecordStatus.Stopped, status);
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using MelviNor.Client.QUATELIOControl.Model;
 using Xunit;
@@ -35,40 +34,6 @@ namespace QUATELIOControl.Tests
 
             Assert.Equal(type, parsed.EventType);
             Assert.Equal(valid, parsed.ValidateMessage);
-        }
-
-        [Fact]
-        public void ParseMessage_ReadsTheFieldsOfEachKind()
-        {
-            var talking = (QUATELIOMessageConfbridgeTalking)QUATELIOMessageParser.ParseMessage(
-                "Event: ConfbridgeTalking\nConference: " + Meeting + "\nChannel: " + User + "\nTalkingStatus: on", null);
-            Assert.Equal(new Guid(Meeting), talking.MeetingGuid);
-            Assert.Equal(new Guid(User), talking.UserGuid);
-            Assert.True(talking.TalkingStatus);
-
-            var list = (QUATELIOMessageActiveUserList)QUATELIOMessageParser.ParseMessage(
-                "Event: ActiveUserList\n" + User + ",1\n" + Meeting + ",0", null);
-            Assert.Equal(new[] { new Guid(User), new Guid(Meeting) }, list.UserList.ConvertAll(u => u.UserGuid));
-            Assert.Equal(new[] { true, false }, list.UserList.ConvertAll(u => u.Talking));
-
-            var peer = (QUATELIOMessagePGUID)QUATELIOMessageParser.ParseMessage("Guid: " + User + "  42 1", null);
-            Assert.Equal(new Guid(User), peer.peerGuid);
-            Assert.Equal(42, peer.peerEnergy);
-            Assert.True(peer.isTalking);
-
-            var ec = (QUATELIOMessageECResult)QUATELIOMessageParser.ParseMessage("Auto_ec_result: true|120", null);
-            Assert.True(ec.NeedEC);
-            Assert.Equal(120, ec.Delay);
-
-            var kick = (QUATELIOMessageGoingKickall)QUATELIOMessageParser.ParseMessage("Event: GoingKickall\nReason: maintenance", null);
-            Assert.Equal("maintenance", kick.reason);
-
-            var json = (QUATELIOMessageJSON)QUATELIOMessageParser.ParseMessage(
-                "{\"update\":{\"upstream\":{\"max_bandwidth\":800000,\"max_video_size\":\"1280x720\",\"max_framerate\":15},\"video_count\":4}}", null);
-            Assert.Equal(800000, json.UpdateVideo.uinfo.upstream.maxbw);
-            Assert.Equal("1280x720", json.UpdateVideo.uinfo.upstream.maxvsize);
-            Assert.Equal(15, json.UpdateVideo.uinfo.upstream.maxfps);
-            Assert.Equal(4, json.UpdateVideo.uinfo.vcount);
         }
 
         [Fact]

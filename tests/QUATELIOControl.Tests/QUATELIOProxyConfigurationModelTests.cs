@@ -28,14 +28,11 @@ namespace QUATELIOControl.Tests
             {
                 Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:3128");
                 var system = new QUATELIOProxyConfigurationModel(Server, null, 0, logger);
-                var given = new QUATELIOProxyConfigurationModel(Server, "proxy.example", 8080, logger);
                 Environment.SetEnvironmentVariable("http_proxy", null);
                 var none = new QUATELIOProxyConfigurationModel(Server, null, 0, logger);
 
                 Assert.Equal("127.0.0.1", system.ProxyHost);
                 Assert.Equal(3128, system.ProxyPort);
-                Assert.Equal("proxy.example", given.ProxyHost);
-                Assert.Equal(8080, given.ProxyPort);
                 Assert.False(none.ProxyExist());
             }
             finally

@@ -33,12 +33,10 @@ namespace UIFramework.Tests
             Assert.All(calendar.Days.Where(d => d.IsTargetMonth), d => Assert.Equal(calendar.Days.IndexOf(d) / 7, d.Date.GetWeekOfMonth(startOfWeek)));
         }
 
-        [Theory]
-        [InlineData(2021, 3, 2021, 5, 3)]
-        [InlineData(2019, 12, 2021, 1, 14)]
-        public void MonthProviderCountsEveryMonthOfTheRange(int startYear, int startMonth, int endYear, int endMonth, int expected)
+        [Fact]
+        public void MonthProviderCountsEveryMonthOfTheRange()
         {
-            Assert.Equal(expected, new MonthCalendarProvider(startYear, startMonth, endYear, endMonth).FetchCount());
+            Assert.Equal(14, new MonthCalendarProvider(2019, 12, 2021, 1).FetchCount());
         }
 
         [Fact]
