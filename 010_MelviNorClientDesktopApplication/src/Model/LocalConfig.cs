@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows;
+using System.Xml.Linq;
 using System.Xml.XPath;
 
 using log4net;
@@ -86,8 +87,8 @@ namespace MelviNor.Client.Desktop.Application.Model
         private const string TenantID_Key = "TenantID";
         private const string ProxyUserName_Key = "ProxyUserName";
         /// <summary>
-        /// The proxy password is stored under three separate keys; this class only reads and
-        /// exposes them and never combines them.
+        /// The proxy password is stored under three separate keys (PasswordSaver's encrypted
+        /// password, key and IV); SaveProxyCredentials writes them.
         /// </summary>
         private const string ProxyPassword_S0_Key = "S0";
         private const string ProxyPassword_S1_Key = "S1";
@@ -576,6 +577,30 @@ namespace MelviNor.Client.Desktop.Application.Model
             if (!string.IsNullOrWhiteSpace(AppMutexName))
                 return AppMutexName;
             return APPLICATION_MUTEX_NAME;
+        }
+
+        /// <summary>
+        /// Keeps the proxy's user name and password (encrypted by PasswordSaver) in the user
+        /// settings file, beside its other entries, and here. A file that cannot be read or
+        /// written is only logged.
+        /// </summary>
+        public void SaveProxyCredentials(string userName, string password)
+        {
+            string file = App.CurrentExecutingDirectory + "\\" + UserSetting_FileName;
+            try
+            {
+                var userSettings = LoadConfigFile(file);
+                string[] saved = PasswordSaver.Encrypt(password);
+                userSettings[ProxyUserName_Key.ToLower()] = ProxyUserName = userName;
+                userSettings[ProxyPassword_S0_Key.ToLower()] = ProxyPassword_S0 = saved[0];
+                userSettings[ProxyPassword_S1_Key.ToLower()] = ProxyPassword_S1 = saved[1];
+                userSettings[ProxyPassword_S2_Key.ToLower()] = ProxyPassword_S2 = saved[2];
+                new XElement("UserSetting", userSettings.Select(s => new XElement("setting", new XAttribute("key", s.Key), s.Value))).Save(file);
+            }
+            catch (Exception ex)
+            {
+                logger.Error(ex);
+            }
         }
         #endregion Public Methods
     }

@@ -9,7 +9,8 @@ namespace MelviNor.Client.Desktop.Application.Model
     /// Keeps the login password in the user settings, encrypted: AES with a key made for each
     /// saved password. The key is itself protected for the current Windows user (DPAPI) and kept
     /// beside the encrypted password and the IV, each under the setting name it is given. The
-    /// settings are written to disk by their owner.
+    /// settings are written to disk by their owner. Encrypt and Decrypt give the same three parts
+    /// to a store of another kind (the proxy password of LocalConfig).
     /// </summary>
     public class PasswordSaver
     {
@@ -28,6 +29,17 @@ namespace MelviNor.Client.Desktop.Application.Model
 
         public void Save(string password)
         {
+            string[] saved = Encrypt(password);
+            settings[passwordPropertyName] = saved[0];
+            settings[baseKeyPropertyName] = saved[1];
+            settings[ivPropertyName] = saved[2];
+        }
+
+        /// <summary>
+        /// The encrypted password, its protected key and the IV, in that order.
+        /// </summary>
+        public static string[] Encrypt(string password)
+        {
             using (var aes = Aes.Create())
             {
                 aes.GenerateKey();
@@ -39,9 +51,7 @@ namespace MelviNor.Client.Desktop.Application.Model
                     encrypted = encryptor.TransformFinalBlock(plain, 0, plain.Length);
                 }
 
-                settings[passwordPropertyName] = Convert.ToBase64String(encrypted);
-                settings[baseKeyPropertyName] = Convert.ToBase64String(ProtectedData.Protect(aes.Key, null, DataProtectionScope.CurrentUser));
-                settings[ivPropertyName] = Convert.ToBase64String(aes.IV);
+                return new[] { Convert.ToBase64String(encrypted), Convert.ToBase64String(ProtectedData.Protect(aes.Key, null, DataProtectionScope.CurrentUser)), Convert.ToBase64String(aes.IV) };
             }
         }
 
@@ -51,9 +61,14 @@ namespace MelviNor.Client.Desktop.Application.Model
         /// </summary>
         public string Load()
         {
-            string encrypted = settings[passwordPropertyName] as string;
-            string baseKey = settings[baseKeyPropertyName] as string;
-            string iv = settings[ivPropertyName] as string;
+            return Decrypt(settings[passwordPropertyName] as string, settings[baseKeyPropertyName] as string, settings[ivPropertyName] as string);
+        }
+
+        /// <summary>
+        /// The password of Encrypt's three parts; empty as Load's.
+        /// </summary>
+        public static string Decrypt(string encrypted, string baseKey, string iv)
+        {
             if (string.IsNullOrEmpty(encrypted) || string.IsNullOrEmpty(baseKey) || string.IsNullOrEmpty(iv))
             {
                 return string.Empty;

@@ -12,7 +12,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
     /// The proxy sign-in asked for when a proxy wants authentication. Each OK makes a new
     /// credentials object, so a caller holding the old one can tell that new credentials came.
     /// A user name of the form DOMAIN\user carries its domain; with autoDomain a bare user name
-    /// gets the domain of the Windows user.
+    /// gets the domain of the Windows user. Where the configuration allows saving them, the user
+    /// name and password saved with LocalConfig are filled in and each OK saves them.
     /// </summary>
     internal class ProxyCredentialsViewModel : ModelBase
     {
@@ -33,6 +34,11 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             this.settings = settings;
             this.autoDomain = autoDomain;
             this.localConfig = localConfig;
+            if (localConfig.CanSaveProxyUsernamePassword)
+            {
+                userName = localConfig.ProxyUserName;
+                password = PasswordSaver.Decrypt(localConfig.ProxyPassword_S0, localConfig.ProxyPassword_S1, localConfig.ProxyPassword_S2);
+            }
         }
 
         public ICredentials Credentials { get; private set; }
@@ -66,10 +72,14 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 return okCommand ?? (okCommand = new RelayCommand(p =>
                 {
                     Credentials = CreateCredentials();
-                    // The password is kept only as long as the configuration allows saving it.
+                    // The password is kept (and saved) only as long as the configuration allows saving it.
                     if (!localConfig.CanSaveProxyUsernamePassword)
                     {
                         Password = string.Empty;
+                    }
+                    else
+                    {
+                        localConfig.SaveProxyCredentials(UserName, Password);
                     }
 
                     EventHandlerHelper.RaiseEvent(CloseMessage, this, new CloseEventArgs(true));

@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Input;
 using MelviNor.Client.Desktop.Application.Model;
 using MelviNor.Client.Desktop.Application.Model.Repository;
+using MelviNor.Client.Desktop.Application.Properties;
 using MelviNor.Client.Desktop.Application.View.Window;
 using MelviNor.Client.Desktop.Application.ViewModel.Window;
 using MelviNor.Client.UIFramework;
@@ -12,8 +13,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 {
     /// <summary>
     /// The settings panel: the voice and video devices (through the setting model of the voice
-    /// conference), the camera's own setup, the device test window and the proxy that the
-    /// conference uses when set by hand.
+    /// conference), the camera's own setup, the device test window, the saved options of
+    /// ConfigurationModel and the proxy that the conference uses when set by hand.
     /// </summary>
     internal class SettingViewModel : ModelBase
     {
@@ -23,6 +24,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         private Visibility setupCameraButtonVisibility = Visibility.Collapsed;
         private RelayCommand setupCameraCommand;
         private RelayCommand openDeviceTestCommand;
+        private RelayCommand saveNetworkSettingsCommand;
         private VideoAudioDeviceSettingsWindow deviceTestWindow;
         private VideoAudioDeviceSettingsWindowViewModel deviceTestViewModel;
 
@@ -31,6 +33,10 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             this.repository = repository;
             this.voiceControlModel = voiceControlModel;
             this.ConfigurationModel = new ConfigurationModel();
+            // The saved options are shown; ConfigurationModel's setters save the user's changes.
+            this.ConfigurationModel.UpdateDisplayLimitWithoutUpdatingUserConfig(Settings.Default.ParticipantDisplayLimitV2);
+            this.ConfigurationModel.CurrentResolution = Array.IndexOf(new[] { ConfigurationModel.ConferenceQualityHigh, ConfigurationModel.ConferenceQualityNormal, ConfigurationModel.ConferenceQualitySlow }, Settings.Default.ConferenceQuality);
+            this.ConfigurationModel.ShowCameraPictureIsChecked = Settings.Default.ShowCameraPicture;
             this.SettingModel = voiceControlModel == null
                 ? (ISettingModel)new DefaulSettingModel()
                 : new VideoSettingModel(DeviceModel.GetInstance(), voiceControlModel, this.ConfigurationModel);
@@ -48,7 +54,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         }
 
         /// <summary>
-        /// The proxy address and port are handed to the conference as soon as they change.
+        /// The proxy address and port are handed to the conference with the other network
+        /// settings by SaveNetworkSettingsCommand.
         /// </summary>
         public string ProxyAddress
         {
@@ -62,7 +69,6 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 
                 ConfigurationModel.Network_Address = value;
                 OnPropertyChanged();
-                ApplyManualNetworkSetting();
             }
         }
 
@@ -78,7 +84,6 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 
                 ConfigurationModel.Network_Port = value;
                 OnPropertyChanged();
-                ApplyManualNetworkSetting();
             }
         }
 
@@ -89,6 +94,22 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 return setupCameraCommand ?? (setupCameraCommand = new RelayCommand(
                     p => SettingModel.OpenCameraSetup(),
                     p => ConfigurationModel.IsSetupButtonEnabled));
+            }
+        }
+
+        /// <summary>
+        /// Hands the manual network settings (manual or not, which settings, always the proxy,
+        /// address and port) to the conference and saves them.
+        /// </summary>
+        public ICommand SaveNetworkSettingsCommand
+        {
+            get
+            {
+                return saveNetworkSettingsCommand ?? (saveNetworkSettingsCommand = new RelayCommand(p =>
+                {
+                    ApplyManualNetworkSetting();
+                    SettingModel.SaveNetworkSettings();
+                }));
             }
         }
 
@@ -137,6 +158,9 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         {
             deviceTestWindow.Closed -= DeviceTestWindow_Closed;
             deviceTestWindow = null;
+            // The window saves the audio adjustments and the profile picture choice: apply and show them.
+            SettingModel.SaveManualAdjustmentSetting();
+            ConfigurationModel.ShowCameraPictureIsChecked = Settings.Default.ShowCameraPicture;
             if (deviceTestViewModel != null)
             {
                 deviceTestViewModel.Dispose();
@@ -146,7 +170,6 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 
         private void ApplyManualNetworkSetting()
         {
-            ConfigurationModel.IsManualSetting = !string.IsNullOrEmpty(ProxyAddress);
             SettingModel.SetManualSetting(new ManualSettingInfoArgs()
             {
                 IsManualSetting = ConfigurationModel.IsManualSetting,
