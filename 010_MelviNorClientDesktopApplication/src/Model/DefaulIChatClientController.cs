@@ -77,6 +77,8 @@ namespace MelviNor.Client.Desktop.Application.Model
 
         public bool CanStartAppShare { get; set; }
 
+        public bool CanMuteAll { get; set; }
+
         public void ShowMuteAllConfirmNotification()
         { }
 

@@ -240,7 +240,12 @@ namespace MelviNor.Client.Desktop.Application.Model
             }
         }
 
-        public Guid TargetID => Self == null ? Guid.Empty : Self.ParticipantId;
+        /// <summary>
+        /// The conference every participant of the meeting dials: the meeting's own id.
+        /// </summary>
+        public Guid TargetID => MeetingId;
+
+        public bool CanMuteAll => ParticipantMode != null && ParticipantMode.CanMuteAll;
 
         public bool PresenterMode => ParticipantMode is PresenterLocalMode;
 

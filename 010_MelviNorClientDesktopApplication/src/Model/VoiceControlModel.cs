@@ -465,6 +465,15 @@ namespace MelviNor.Client.Desktop.Application.Model
             }
         }
 
+        /// <summary>
+        /// The panel size the meeting asks for: the conference's setting at the join, then what
+        /// the server sets (SetVideoScreenSizeNotification).
+        /// </summary>
+        public VideoScreenSizeType VideoScreenSize
+        {
+            get { return voiceEventListener == null ? VideoScreenSizeType.VideoScreenSizeNone : voiceEventListener.InitialVideoScreenSize; }
+        }
+
         public VideoReceiveStatus CurrentMainVideoReceiveStatus { get; set; }
 
         /// <summary>
@@ -497,6 +506,8 @@ namespace MelviNor.Client.Desktop.Application.Model
                 meetingControllerClient.StartApplicationSharingNotificationReceived -= MeetingControllerClient_StartApplicationSharingNotificationReceived;
                 meetingControllerClient.StopApplicationSharingNotificationReceived -= MeetingControllerClient_StopApplicationSharingNotificationReceived;
                 meetingControllerClient.SwitchAppSharingNotificationReceived -= MeetingControllerClient_SwitchAppSharingNotificationReceived;
+                meetingControllerClient.ScreenSharingDisplayChangeNotificationReceived -= MeetingControllerClient_ScreenSharingDisplayChangeNotificationReceived;
+                meetingControllerClient.SetVideoScreenSizeNotificationReceived -= MeetingControllerClient_SetVideoScreenSizeNotificationReceived;
             }
 
             meetingControllerClient = client;
@@ -507,6 +518,8 @@ namespace MelviNor.Client.Desktop.Application.Model
                 client.StartApplicationSharingNotificationReceived += MeetingControllerClient_StartApplicationSharingNotificationReceived;
                 client.StopApplicationSharingNotificationReceived += MeetingControllerClient_StopApplicationSharingNotificationReceived;
                 client.SwitchAppSharingNotificationReceived += MeetingControllerClient_SwitchAppSharingNotificationReceived;
+                client.ScreenSharingDisplayChangeNotificationReceived += MeetingControllerClient_ScreenSharingDisplayChangeNotificationReceived;
+                client.SetVideoScreenSizeNotificationReceived += MeetingControllerClient_SetVideoScreenSizeNotificationReceived;
             }
         }
 
@@ -593,6 +606,46 @@ namespace MelviNor.Client.Desktop.Application.Model
         }
 
         /// <summary>
+        /// The facilitator may mute everyone while the conference runs.
+        /// </summary>
+        public bool CanMuteAll
+        {
+            get { return VoicePanelStatus == VoicePanelStatusType.vStarted && voiceEventListener != null && voiceEventListener.CanMuteAll; }
+        }
+
+        /// <summary>
+        /// Asks the facilitator to confirm muting everyone; Yes publishes it (PublishMuteAll).
+        /// </summary>
+        public void ShowMuteAllConfirmation()
+        {
+            voiceEventListener?.ShowMuteAllConfirmNotification();
+        }
+
+        /// <summary>
+        /// Tells the meeting of each kind of device (camera, microphone, speaker) of which none is
+        /// connected.
+        /// </summary>
+        public void CheckNotConnectedDevices()
+        {
+            if (voiceEventListener == null)
+            {
+                return;
+            }
+            if (deviceModel.Cameras.Count == 0)
+            {
+                voiceEventListener.NoConnectedDeviceNotification(NotConnectedDeviceType.Camera);
+            }
+            if (deviceModel.Microphones.Count == 0)
+            {
+                voiceEventListener.NoConnectedDeviceNotification(NotConnectedDeviceType.Mic);
+            }
+            if (deviceModel.Speakers.Count == 0)
+            {
+                voiceEventListener.NoConnectedDeviceNotification(NotConnectedDeviceType.Speaker);
+            }
+        }
+
+        /// <summary>
         /// Asks the server to mute every participant.
         /// </summary>
         public void PublishMuteAll()
@@ -617,6 +670,18 @@ namespace MelviNor.Client.Desktop.Application.Model
                 {
                     DoMicMuteAll();
                     voiceEventListener?.ShowMuteAllNotification();
+                }
+            });
+        }
+
+        private void MeetingControllerClient_SetVideoScreenSizeNotificationReceived(object sender, SetVideoScreenSizeNotificationEventArgs e)
+        {
+            RunOnUiThread(() =>
+            {
+                if (voiceEventListener != null)
+                {
+                    voiceEventListener.InitialVideoScreenSize = e.VideoScreenSize;
+                    OnPropertyChanged("VideoScreenSize");
                 }
             });
         }
@@ -759,6 +824,7 @@ namespace MelviNor.Client.Desktop.Application.Model
             }
 
             VoicePanelStatus = VoicePanelStatusType.vEnding;
+            voiceEventListener?.ExcuteCloseMuteAllConfirmNotification();
             IsLeavingVideoConferenceNotification.RaiseEvent(this, true);
             SetReceiveVideoCount(0);
             voiceMeeting.Disconnect();
@@ -916,9 +982,17 @@ namespace MelviNor.Client.Desktop.Application.Model
             LinphoneErrorMessageNotification.RaiseEvent(this, new LinphoneErrorMessageNotificationEventArgs(code.Value, VoiceDeviceProviderStatusCode.MessageOf(commonEvent)));
         }
 
+        /// <summary>
+        /// The screen this client shares changed its size (its resolution): the others are told.
+        /// </summary>
         private void VoiceMeeting_ImageSizeChanged(int width, int height)
         {
             ScreenShareImageSizeChanged?.Invoke(width, height);
+            if (IsAppShareHost && width > 0 && height > 0 && new Size(width, height) != DesktopSize)
+            {
+                DesktopSize = new Size(width, height);
+                meetingControllerClient?.ScreenSharingDisplayChangeRequestAsync(width, height);
+            }
         }
 
         /// <summary>
@@ -1626,6 +1700,17 @@ namespace MelviNor.Client.Desktop.Application.Model
         }
 
         private void MeetingControllerClient_SwitchAppSharingNotificationReceived(object sender, SwitchAppSharingNotificationArgs e)
+        {
+            RunOnUiThread(() =>
+            {
+                if (!IsAppShareHost)
+                {
+                    DesktopSize = new Size(e.DesktopWidth, e.DesktopHeight);
+                }
+            });
+        }
+
+        private void MeetingControllerClient_ScreenSharingDisplayChangeNotificationReceived(object sender, ScreenSharingDisplayChangeNotificationEventArgs e)
         {
             RunOnUiThread(() =>
             {

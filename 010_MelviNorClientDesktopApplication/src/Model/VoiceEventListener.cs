@@ -25,6 +25,10 @@ namespace MelviNor.Client.Desktop.Application.Model
         Guid TargetID { get; }
         bool PresenterMode { get; }
         bool CanStartAppShare { get; }
+        /// <summary>
+        /// This participant may mute everyone (the facilitator).
+        /// </summary>
+        bool CanMuteAll { get; }
         void ShowMuteAllConfirmNotification();
         /// <summary>
         /// Method spelling Excute is as used elsewhere.

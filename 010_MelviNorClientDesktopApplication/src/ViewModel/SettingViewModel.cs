@@ -35,6 +35,24 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 ? (ISettingModel)new DefaulSettingModel()
                 : new VideoSettingModel(DeviceModel.GetInstance(), voiceControlModel, this.ConfigurationModel);
             this.SettingModel.Prepare();
+            this.SettingModel.NotConnectedDeviceCheckEvent += SettingModel_NotConnectedDeviceCheckEvent;
+            this.SettingModel.OnConferenceActiveChanged += SettingModel_OnConferenceActiveChanged;
+        }
+
+        /// <summary>
+        /// The conference started: the meeting is told of each kind of device that is missing.
+        /// </summary>
+        private void SettingModel_NotConnectedDeviceCheckEvent(object sender, EventArgs e)
+        {
+            voiceControlModel.CheckNotConnectedDevices();
+        }
+
+        /// <summary>
+        /// The camera setup button follows the conference's start and end at once.
+        /// </summary>
+        private void SettingModel_OnConferenceActiveChanged(object sender, bool isActive)
+        {
+            CommandManager.InvalidateRequerySuggested();
         }
 
         public ConfigurationModel ConfigurationModel { get; private set; }

@@ -16,6 +16,7 @@ using MelviNor.Client.Desktop.Application.ViewModel.Button;
 using MelviNor.Client.QUATELIOControl.Model;
 using MelviNor.Client.UIFramework;
 using MelviNor.Client.VoicemeetingManaged;
+using VideoScreenSizeType = ProtoBuf.Message.VideoScreenSizeType;
 
 namespace MelviNor.Client.Desktop.Application.ViewModel
 {
@@ -81,6 +82,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         private RelayCommand settingCommand;
         private RelayCommand micCommand;
         private RelayCommand speakerCommand;
+        private RelayCommand muteAllCommand;
 
         /// <summary>
         /// The settings button of the panel was pressed.
@@ -432,6 +434,19 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             }
         }
 
+        /// <summary>
+        /// The facilitator's mute-all button: everyone is muted once the notice is confirmed.
+        /// </summary>
+        public ICommand MuteAllCommand
+        {
+            get
+            {
+                return muteAllCommand ?? (muteAllCommand = new RelayCommand(
+                    p => VoiceControlModel.ShowMuteAllConfirmation(),
+                    p => VoiceControlModel.CanMuteAll));
+            }
+        }
+
         #endregion
 
         #region Volume and touch
@@ -683,6 +698,10 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             {
                 IsExtWindowOn = false;
             }
+            if (e.PropertyName == "VideoScreenSize")
+            {
+                ApplyVideoScreenSize();
+            }
             if (e.PropertyName != "VoicePanelStatus")
             {
                 return;
@@ -693,6 +712,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 case VoicePanelStatusType.vStarted:
                     VideoConnectionList.Clear();
                     MaxVideoConnectionCount = VoiceControlModel.MaxVideoCount;
+                    ApplyVideoScreenSize();
                     SetVideoCount();
                     statisticsTimer.Start();
                     break;
@@ -701,6 +721,28 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                     VideoCountFromServer = 0;
                     UpdateVideoList(0);
                     IsExtWindowOn = false;
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// The panel takes the size the meeting asks for; none leaves it as it is.
+        /// </summary>
+        private void ApplyVideoScreenSize()
+        {
+            switch (VoiceControlModel.VideoScreenSize)
+            {
+                case VideoScreenSizeType.MenuOnly:
+                    ScreenChangeButtonViewModel.CurrentScreenType = VPanelSizeType.MenuOnly;
+                    break;
+                case VideoScreenSizeType.Small:
+                    ScreenChangeButtonViewModel.CurrentScreenType = VPanelSizeType.Small;
+                    break;
+                case VideoScreenSizeType.Medium:
+                    ScreenChangeButtonViewModel.CurrentScreenType = VPanelSizeType.Medium;
+                    break;
+                case VideoScreenSizeType.Large:
+                    ScreenChangeButtonViewModel.CurrentScreenType = VPanelSizeType.Large;
                     break;
             }
         }

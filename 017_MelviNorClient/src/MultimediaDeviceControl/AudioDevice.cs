@@ -17,6 +17,14 @@ namespace MelviNor.Client.MultimediaDeviceControl
         public bool IsDefaultItem { get; private set; }
 
         /// <summary>
+        /// The device's name, as a list shows it.
+        /// </summary>
+        public string DeviceName
+        {
+            get { return AudioDeviceData.DeviceName; }
+        }
+
+        /// <summary>
         /// Two entries are the same device when their DirectSound ids match.
         /// </summary>
         public static bool IsSameAudioDevice(AudioDevice first, AudioDevice second)

@@ -1,4 +1,8 @@
 using System;
+using System.Windows;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using System.Windows.Threading;
 using MelviNor.Client.Desktop.Application.Model.Repository;
 using MelviNor.Client.MultimediaDeviceControl;
 using MelviNor.Client.UIFramework;
@@ -23,6 +27,9 @@ namespace MelviNor.Client.Desktop.Application.Model.Agent
         private VDTSettingArgs settings;
         private bool isCreated;
         private VDTStatus status = VDTStatus.None;
+        private readonly DispatcherTimer previewTimer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(66) };
+        private int previewVersion;
+        private WriteableBitmap previewImage;
 
         /// <summary>
         /// A camera error to show to the user.
@@ -36,6 +43,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Agent
             voiceMeeting = VoiceMeeting.GetInstance(App.logger);
             stateCallback = VideoDeviceTest_StateChanged;
             commonEventCallback = VideoDeviceTest_CommonEvent;
+            previewTimer.Tick += PreviewTimer_Tick;
         }
 
         public IRepository Repository { get; private set; }
@@ -49,6 +57,15 @@ namespace MelviNor.Client.Desktop.Application.Model.Agent
         {
             get { return status; }
             private set { SetProperty(ref status, value); }
+        }
+
+        /// <summary>
+        /// The camera's picture as the test draws it; null while the test is stopped.
+        /// </summary>
+        public WriteableBitmap PreviewImage
+        {
+            get { return previewImage; }
+            private set { SetProperty(ref previewImage, value); }
         }
 
         /// <summary>
@@ -67,6 +84,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Agent
                 }
                 voiceMeeting.SetVideoWindowHandle(IntPtr.Zero, previewVideoModel.DataPtr, TEST_CORE);
                 isCreated = true;
+                previewTimer.Start();
             }
             Apply(args);
         }
@@ -118,6 +136,10 @@ namespace MelviNor.Client.Desktop.Application.Model.Agent
             bool run = enable && (settings == null || !settings.CamOffChecked);
             Status = run ? VDTStatus.Starting : VDTStatus.Stopping;
             voiceMeeting.TOEnableDevTest(run);
+            if (!run)
+            {
+                PreviewImage = null;
+            }
         }
 
         private void Apply(VDTSettingArgs args)
@@ -150,6 +172,29 @@ namespace MelviNor.Client.Desktop.Application.Model.Agent
                                                      MaskBackgroundModel.GetSelectedMaskInUserConfig(true), TEST_CORE);
         }
 
+        /// <summary>
+        /// Copies a new frame of the test into the preview (Bgr24, as the engine writes it).
+        /// </summary>
+        private void PreviewTimer_Tick(object sender, EventArgs e)
+        {
+            int version = 0, width = 0, height = 0;
+            if (!previewVideoModel.CopyImageHeader(ref version, ref width, ref height) || version == previewVersion)
+            {
+                return;
+            }
+            previewVersion = version;
+            var image = PreviewImage;
+            if (image == null || image.PixelWidth != width || image.PixelHeight != height)
+            {
+                image = new WriteableBitmap(width, height, 96, 96, PixelFormats.Bgr24, null);
+            }
+            image.Lock();
+            previewVideoModel.CopyImageData(width, height, image.BackBuffer);
+            image.AddDirtyRect(new Int32Rect(0, 0, width, height));
+            image.Unlock();
+            PreviewImage = image;
+        }
+
         private void VideoDeviceTest_StateChanged(TOVDTState state)
         {
             switch (state)
@@ -176,6 +221,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Agent
 
         protected override void OnDispose()
         {
+            previewTimer.Stop();
             if (isCreated)
             {
                 voiceMeeting.TOEnableDevTest(false);
