@@ -12,11 +12,22 @@ namespace MelviNor.Client.Desktop.Application.View
     public partial class MeetingRoomTabView : UserControl
     {
         /// <summary>
-        /// The room menu popup closes on outside clicks by itself, so no code-behind is needed.
+        /// The room menu popup closes on outside clicks by itself, and when one of its choices is
+        /// clicked.
         /// </summary>
         public MeetingRoomTabView()
         {
             this.InitializeComponent();
+        }
+
+        private void roomMenuButton_Click(object sender, RoutedEventArgs e)
+        {
+            this.roomMenuButtonPopup.IsOpen = true;
+        }
+
+        private void roomMenuButtonPopup_Click(object sender, RoutedEventArgs e)
+        {
+            this.roomMenuButtonPopup.IsOpen = false;
         }
     }
 }

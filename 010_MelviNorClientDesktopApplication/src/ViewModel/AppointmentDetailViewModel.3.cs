@@ -339,7 +339,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             get { return configModel.IsBulkMeetingScheduleAllowed && !IsLimitedUser(); }
         }
 
-        private bool IsSelfBookingEnabled
+        public bool IsSelfBookingEnabled
         {
             get { return configModel.MaxGuestSelfBookingCapacity > 0; }
         }

@@ -628,7 +628,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 
         private void CreateSurveyPanelVM()
         {
-            SurveyCreatePanelVM = new SurveyCreatePanelViewModel(Repository, MeetingOrRoomId, isRoomBaseMeeting, false);
+            SurveyCreatePanelVM = new SurveyCreatePanelViewModel(Repository, MeetingOrRoomId, isRoomBaseMeeting, false) { IsVisible = true };
         }
 
         private async void DisplaySurveyGroup()

@@ -32,7 +32,6 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         private readonly List<Guid> lockedFiles = new List<Guid>();
 
         private ILibraryMenu selectedMenu;
-        private bool isReferenceFileListToDisplay;
         private RelayCommand uploadCommand;
         private RelayCommand uploadWebCaptureCommand;
         private RelayCommand deleteCommand;
@@ -103,12 +102,16 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             get { return repository.ConfigModel.IsReferenceFileUploadEnabled; }
         }
 
+        /// <summary>
+        /// The contents show the reference files (switched by their ShowReferenceFileListCommand):
+        /// uploads and web captures then go in as reference files.
+        /// </summary>
         public bool IsReferenceFileListToDisplay
         {
-            get { return isReferenceFileListToDisplay; }
+            get { return ContentsMenu.IsReferenceFileListToDisplay; }
             set
             {
-                if (SetProperty(ref isReferenceFileListToDisplay, value))
+                if (value != ContentsMenu.IsReferenceFileListToDisplay)
                 {
                     ContentsMenu.IsReferenceFileListToDisplay = value;
                 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using MelviNor.Client.Desktop.Application.Model.Data;
@@ -20,6 +21,10 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         private MeetingRoomDetailViewModel roomDetail;
         private RelayCommand createRoomCommand;
         private RelayCommand joinRoomCommand;
+        private RelayCommand refreshCommand;
+        private RelayCommand selectTagCommand;
+        private RelayCommand showOpenRoomsCommand;
+        private RelayCommand showClosedRoomsCommand;
 
         public event EventHandler<RequestJoinMeetingEventArgs> RequestJoinMeeting;
         public event EventHandler<ViewContentArgs> RequestViewContentExternal;
@@ -31,9 +36,21 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             this.repository = repository;
             Title = Strings.MeetingRoom_Label;
             RoomList = new MeetingRoomListViewModel(repository);
+            SelectTagListViewModel = new SelectTagListViewModel(repository);
+            SelectTagListViewModel.ApplySelectedTags += SelectTagListViewModel_ApplySelectedTags;
         }
 
         public MeetingRoomListViewModel RoomList { get; private set; }
+
+        /// <summary>
+        /// The tags the list is filtered by, chosen through selectTagButton.
+        /// </summary>
+        public SelectTagListViewModel SelectTagListViewModel { get; private set; }
+
+        public bool IsEnableTag
+        {
+            get { return repository.ConfigModel.IsEnableTag; }
+        }
 
         /// <summary>
         /// Choosing a room opens its detail.
@@ -59,6 +76,32 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         public ICommand CreateRoomCommand
         {
             get { return createRoomCommand ?? (createRoomCommand = new RelayCommand(p => ShowDetail(MeetingRoomDetailViewModel.CreateNew(repository)))); }
+        }
+
+        /// <summary>
+        /// The list again from the server, with the search term and tags given.
+        /// </summary>
+        public ICommand RefreshCommand
+        {
+            get { return refreshCommand ?? (refreshCommand = new RelayCommand(p => RoomList.Refresh())); }
+        }
+
+        public ICommand SelectTagCommand
+        {
+            get { return selectTagCommand ?? (selectTagCommand = new RelayCommand(p => SelectTagListViewModel.Display(), p => IsEnableTag)); }
+        }
+
+        /// <summary>
+        /// The room menu's choices: the open rooms only, or the closed ones.
+        /// </summary>
+        public ICommand ShowOpenRoomsCommand
+        {
+            get { return showOpenRoomsCommand ?? (showOpenRoomsCommand = new RelayCommand(p => RoomList.DoShowOpenRooms())); }
+        }
+
+        public ICommand ShowClosedRoomsCommand
+        {
+            get { return showClosedRoomsCommand ?? (showClosedRoomsCommand = new RelayCommand(p => RoomList.DoShowClosedRooms())); }
         }
 
         /// <summary>
@@ -162,6 +205,24 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             selectedRoom = null;
             OnPropertyChanged(nameof(SelectedRoom));
             RoomList.OnActive();
+        }
+
+        private void SelectTagListViewModel_ApplySelectedTags(object sender, List<TagViewModel> tags)
+        {
+            RoomList.SelectedTags.Clear();
+            foreach (var tag in tags)
+            {
+                RoomList.SelectedTags.Add(tag.Tag);
+            }
+
+            if (tags.Count > 0)
+            {
+                RoomList.SearchTag();
+            }
+            else
+            {
+                RoomList.ClearTags();
+            }
         }
 
         private void RoomDetail_RequestViewContentExternal(object sender, ViewContentArgs e)

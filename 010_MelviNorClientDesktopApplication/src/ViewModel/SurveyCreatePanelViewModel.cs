@@ -25,7 +25,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 IsFromRoom = isFromRoom,
                 IsClosedRoom = isRoomClosed
             };
-            SurveyQuestionListVM = new SurveyQuestionListViewModel(repository, surveyClientController, SurveyViewType.Create);
+            // The list shows from the start; the list itself hides it while a question is set.
+            SurveyQuestionListVM = new SurveyQuestionListViewModel(repository, surveyClientController, SurveyViewType.Create) { IsVisible = true };
             SurveyQuestionListVM.Close += SurveyQuestionListVM_Close;
             SurveyQuestionListVM.GetSurveyQuestionLists();
         }

@@ -483,6 +483,12 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                         }
                         SurveyAnswerCheckURL = urlCache;
                         SurveyAnswerCheckPanelVisibility = Visibility.Visible;
+                        // The page (SurveyGroupAnswerTemplate) is shown over the main window.
+                        var mainWindow = System.Windows.Application.Current.MainWindow as MainWindow;
+                        if (mainWindow != null)
+                        {
+                            mainWindow.SurveyGroupAnswerViewContentControl.Content = this;
+                        }
                     }
 
                 }, param => {

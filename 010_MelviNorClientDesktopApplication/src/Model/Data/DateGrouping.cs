@@ -7,10 +7,16 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
         public DateTime Date { get; protected set; }
 
         /// <summary>
-        /// Always builds a daily bucket; monthly ones must be constructed directly.
+        /// A day of the current month gets a daily bucket, any other day its month's bucket, as
+        /// the schedule's group header (DateTimeToDayGroupConverter) names them.
         /// </summary>
         public static DateGrouping Create(DateTime date)
         {
+            if (date.Year != DateTime.Today.Year || date.Month != DateTime.Today.Month)
+            {
+                return new MonthlyGrouping(date);
+            }
+
             return new DailyGrouping(date);
         }
         public override bool Equals(object obj)

@@ -26,6 +26,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
         {
             InitializeComponent();
             MeetingRoomUpdateOwnerViewModel = meetingRoomUpdateOwnerVM;
+            DataContext = meetingRoomUpdateOwnerVM;
         }
 
         public override Task<MessageDialogResult> WaitForButtonPressAsync()

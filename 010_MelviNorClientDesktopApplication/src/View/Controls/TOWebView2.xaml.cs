@@ -19,9 +19,11 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
         }
 
         /// <summary>
-        /// Url property to change the URL of WebView2
+        /// Url property to change the URL of WebView2: a browser already ready goes to a new Url
+        /// at once, one still starting goes there once ready.
         /// </summary>
-        public static readonly DependencyProperty UrlProperty = DependencyProperty.Register("Url", typeof(string), typeof(TOWebView2));
+        public static readonly DependencyProperty UrlProperty = DependencyProperty.Register("Url", typeof(string), typeof(TOWebView2),
+            new PropertyMetadata(null, (d, e) => ((TOWebView2)d).NavigateToUrl()));
         public string Url
         {
             get => (string)GetValue(UrlProperty);
@@ -107,12 +109,17 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 
         private void WebView2Control_CoreWebView2InitializationCompleted(object sender, CoreWebView2InitializationCompletedEventArgs e)
         {
-            // Runs on each (re)initialization. JsHostObject and Url are read at that moment, so
-            // later changes to either property do not reach an already loaded page.
+            // Runs on each (re)initialization. JsHostObject is read at that moment, so a later
+            // change does not reach an already loaded page; a later Url is navigated to when set.
             if (JsHostObject != null)
                 WebView2Control.CoreWebView2.AddHostObjectToScript(WebView2Helper.ObjectScriptNameWV2, JsHostObject);
 
-            if (!string.IsNullOrEmpty(Url))
+            NavigateToUrl();
+        }
+
+        private void NavigateToUrl()
+        {
+            if (!string.IsNullOrEmpty(Url) && WebView2Control != null && WebView2Control.CoreWebView2 != null)
                 WebView2Control.CoreWebView2.Navigate(Url);
         }
 

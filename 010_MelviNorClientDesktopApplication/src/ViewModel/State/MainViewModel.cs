@@ -256,7 +256,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.State
 
         /// <summary>
         /// Joins the meeting (or room) asked for. The one already running is shown again when
-        /// it is the same; another is refused while one runs.
+        /// it is the same; another is refused while one runs. The request's Action runs in every
+        /// case, so the asker (the schedule's Join button) is enabled again.
         /// </summary>
         private async void SubViewModel_RequestJoinMeeting(object sender, RequestJoinMeetingEventArgs e)
         {
@@ -270,12 +271,14 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.State
                 else
                 {
                     await DialogManager.ShowMessageAsync(Strings.JoinStatus_AlreadyJoined);
+                    e.Action?.Invoke();
                 }
                 return;
             }
 
             if (Repository.IsJoiningMeeting)
             {
+                e.Action?.Invoke();
                 return;
             }
 
