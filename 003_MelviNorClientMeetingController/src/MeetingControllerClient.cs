@@ -988,7 +988,8 @@ namespace MelviNor.Client.MeetingController
 
         /// <summary>
         /// Numbers the request, sends it and returns a task completed by the response that carries
-        /// the same MessageNo; the task is cancelled when the connection closes first.
+        /// the same MessageNo; the task is cancelled when the connection closes first, or has
+        /// closed already.
         /// </summary>
         private Task<TResult> Request<TResponse, TResult>(object message, Func<TResponse, TResult> convert)
         {
@@ -1005,6 +1006,10 @@ namespace MelviNor.Client.MeetingController
                 completion.TrySetResult(convert((TResponse)response));
             };
             messageClient.Send(message);
+            if (Volatile.Read(ref disconnected) == 1)
+            {
+                Respond(messageNo, null);
+            }
             return completion.Task;
         }
 
@@ -1096,6 +1101,12 @@ namespace MelviNor.Client.MeetingController
                     break;
                 case ChangeMeetingModeNotification m:
                     ChangeMeetingModeNotificationReceived.RaiseEvent(this, new ChangeMeetingModeNotificationEventArgs(m.Mode.ToLocalType()));
+                    break;
+                case AddParticipantsNotification m:
+                    ListOfParticipantsUpdated.RaiseEvent(this, m.ParticipantList);
+                    break;
+                case AddFilesNotification m:
+                    ListOfFilesUpdated.RaiseEvent(this, m.Files);
                     break;
                 case SyncAllNotification _:
                     SyncAllNotificationReceived.RaiseEvent(this);

@@ -170,17 +170,19 @@ namespace MelviNor.Client.MeetingController.Tests
         }
 
         [Fact]
-        public async Task ServerClosingRaisesDisconnectedAndCancelsPendingRequests()
+        public async Task ServerClosingRaisesDisconnectedAndCancelsPendingAndLaterRequests()
         {
             await Join(organizer, organizerSession);
             var disconnected = new TaskCompletionSource<bool>();
             organizer.Disconnected += (s, e) => disconnected.TrySetResult(true);
-            var unanswered = organizer.RequestSyncAllAsync();
+            var unanswered = organizer.GetVoicemeetingInformationAsync();
 
             server.Dispose();
 
             Assert.True(Wait(disconnected));
             await Assert.ThrowsAnyAsync<OperationCanceledException>(() => unanswered);
+            var later = organizer.RequestSyncAllAsync().ContinueWith(t => t.IsCanceled);
+            Assert.True(later.Wait(Timeout) && later.Result);
         }
     }
 }

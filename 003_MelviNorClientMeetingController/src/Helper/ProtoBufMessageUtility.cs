@@ -322,6 +322,9 @@ namespace MelviNor.Client.MeetingController.Helper
             type2DataTypeDictionary.Add(typeof(StopLocalRecordRequest), DataType.StopLocalRecordRequest);
             type2DataTypeDictionary.Add(typeof(StopLocalRecordResponse), DataType.StopLocalRecordResponse);
             type2DataTypeDictionary.Add(typeof(LocalRecordStatusNotification), DataType.LocalRecordStatusNotification);
+
+            type2DataTypeDictionary.Add(typeof(AddParticipantsNotification), DataType.AddParticipantsNotification);
+            type2DataTypeDictionary.Add(typeof(AddFilesNotification), DataType.AddFilesNotification);
         }
 
         /// <summary>
@@ -1210,6 +1213,12 @@ namespace MelviNor.Client.MeetingController.Helper
 
                 case DataType.LocalRecordStatusNotification:
                     return Deserialize<LocalRecordStatusNotification>(source);
+
+                case DataType.AddParticipantsNotification:
+                    return Deserialize<AddParticipantsNotification>(source);
+
+                case DataType.AddFilesNotification:
+                    return Deserialize<AddFilesNotification>(source);
 
                 // Returns null and reads nothing, the same as PingNotifyData.
                 case DataType.None:
