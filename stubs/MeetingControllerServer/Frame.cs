@@ -20,15 +20,16 @@ namespace MeetingControllerServer
         private const int HmacLength = 20;
 
         /// <summary>
-        /// The messages the stand-in reads; their kind is found by name, as the enum names them.
+        /// The messages the stand-in reads (and those it relays); their kind is found by name, as
+        /// the enum names them.
         /// </summary>
         private static readonly Dictionary<DataType, Type> readable = new[]
         {
             typeof(JoinData), typeof(LeaveData), typeof(PingResponseData), typeof(RequestNavigate),
             typeof(UpdateNotePageItems), typeof(ChatCreateRequest), typeof(ChatSendMessageRequest),
             typeof(PresenterRaiseHand), typeof(ApproveRaiseHand), typeof(RequestChangeMeetingMode),
-            typeof(StartLocalRecordRequest), typeof(StopLocalRecordRequest),
-        }.ToDictionary(KindOf);
+            typeof(StartLocalRecordRequest), typeof(StopLocalRecordRequest), typeof(AddNotePage), typeof(DeleteNotePage),
+        }.Concat(MeetingControllerServer.Relays.Keys).ToDictionary(KindOf);
 
         /// <summary>
         /// The kind of a message class: its own name, or for JoinData, LeaveNotifyData and the
@@ -74,7 +75,8 @@ namespace MeetingControllerServer
         }
 
         /// <summary>
-        /// Checks the HMAC, decrypts and deserializes a frame.
+        /// Checks the HMAC, decrypts and deserializes a frame; null for a kind the stand-in does
+        /// not read.
         /// </summary>
         public static object Open(byte[] frame, byte[] key, bool isJoin)
         {
@@ -99,7 +101,7 @@ namespace MeetingControllerServer
             Type type;
             if (!readable.TryGetValue(kind, out type))
             {
-                throw new NotSupportedException(kind.ToString());
+                return null;
             }
             using (var body = new MemoryStream(plain, 4, plain.Length - 4))
             {

@@ -1,19 +1,25 @@
 // Stand-in for the meeting controller, the server that the client (part 003) joins and that
 // commands the meetings; the real one cannot be had. A small TCP server on 127.0.0.1 speaking the
 // client's framing, session-key encryption and protobuf messages. It answers a join with the
-// meeting's participants and relays between the joined clients what the meeting jobs need: join
-// and leave, chat, navigation, note page items, raise hand and its approval, meeting mode, local
-// recording (its meetings allow it, as a file on the device or in the meeting's documents). What it
-// sends follows from what the clients sent; the meetings and users it knows are given at start.
+// meeting's participants and files and relays between the joined clients what the meeting jobs
+// need: join and leave, chat, navigation, note page items and note pages, raise hand and its
+// approval, meeting mode, local recording (its meetings allow it, as a file on the device or in the
+// meeting's documents), and each request of the relay table (text operations, laser pointer,
+// presenter, survey, app sharing, mute, ...). What it sends follows from what the clients sent;
+// the REST API stand-in that starts it tells it the meetings, their participants and files, and
+// the user behind each session.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using MelviNor.Utilities;
 using ProtoBuf.Message;
+using Bcl = ProtoBuf.Message.bcl;
 
 namespace MeetingControllerServer
 {
@@ -47,15 +53,56 @@ namespace MeetingControllerServer
         }
 
         /// <summary>
-        /// The user behind a session id (the join's security token); the users given are the
-        /// participants of every meeting and the first organizes it. A session not given joins
-        /// under its own id, as organizer when no organizer is known.
+        /// The user behind a session id (the join's security token). A session not given joins
+        /// under its own id; a user the meeting does not list joins as a participant added to it,
+        /// as organizer when the meeting has none.
         /// </summary>
         public void AddUser(Guid sessionId, Guid userId, string displayName)
         {
             lock (gate)
             {
-                users[sessionId] = new Member { Id = userId, Name = displayName, IsOrganizer = users.Count == 0 };
+                users[sessionId] = new Member { Id = userId, Name = displayName };
+            }
+        }
+
+        /// <summary>
+        /// The meeting's participants (id and name), in order, the first organizing it; joined
+        /// participants the list leaves out stay. Joined clients get the new list.
+        /// </summary>
+        public void SetParticipants(Guid meetingId, IEnumerable<KeyValuePair<Guid, string>> participants)
+        {
+            lock (gate)
+            {
+                var meeting = meetings[meetingId];
+                var listed = participants.Select((p, i) =>
+                {
+                    var member = meeting.Members.FirstOrDefault(m => m.Id == p.Key) ?? new Member { Id = p.Key };
+                    member.Name = p.Value;
+                    member.IsOrganizer = i == 0;
+                    return member;
+                }).ToList();
+                listed.AddRange(meeting.Members.Where(m => !listed.Contains(m) && meeting.Sessions.Any(s => s.Member == m)));
+                meeting.Members.Clear();
+                meeting.Members.AddRange(listed);
+                var notification = new AddParticipantsNotification();
+                notification.ParticipantList.AddRange(listed.Select(m => ToParticipant(meeting, m)));
+                SendAll(meeting, notification);
+            }
+        }
+
+        /// <summary>
+        /// The meeting's files, in order; joined clients get the new list.
+        /// </summary>
+        public void SetFiles(Guid meetingId, IEnumerable<MeetingFile> files)
+        {
+            lock (gate)
+            {
+                var meeting = meetings[meetingId];
+                meeting.Files.Clear();
+                meeting.Files.AddRange(files);
+                var notification = new AddFilesNotification();
+                notification.Files.AddRange(meeting.Files);
+                SendAll(meeting, notification);
             }
         }
 
@@ -112,12 +159,13 @@ namespace MeetingControllerServer
                 {
                     meetings.TryGetValue(frame == null ? Guid.Empty : Frame.MeetingIdOf(frame), out meeting);
                 }
-                if (meeting == null)
+                var join = meeting == null ? null : Frame.Open(frame, meeting.Key, true) as JoinData;
+                if (join == null)
                 {
-                    Log.WriteLine("join to an unknown meeting; closing");
+                    Log.WriteLine("no join to a known meeting; closing");
                     return;
                 }
-                Join(session, meeting, (JoinData)Frame.Open(frame, meeting.Key, true));
+                Join(session, meeting, join);
 
                 while ((frame = Frame.Read(session.Stream)) != null)
                 {
@@ -125,7 +173,7 @@ namespace MeetingControllerServer
                 }
             }
             catch (Exception exception) when (exception is IOException || exception is InvalidDataException ||
-                exception is ObjectDisposedException || exception is NotSupportedException || exception is InvalidCastException)
+                exception is ObjectDisposedException)
             {
                 Log.WriteLine("session {0}: {1}", session.ClientId, exception.Message);
             }
@@ -149,16 +197,17 @@ namespace MeetingControllerServer
 
             lock (gate)
             {
-                if (meeting.Members.Count == 0)
-                {
-                    meeting.Members.AddRange(users.Values);
-                }
                 Member user;
                 users.TryGetValue(sessionId, out user);
                 session.Member = meeting.Members.FirstOrDefault(m => m.Id == (user?.Id ?? sessionId));
                 if (session.Member == null)
                 {
-                    session.Member = new Member { Id = sessionId, Name = "Participant " + (meeting.Members.Count + 1), IsOrganizer = !meeting.Members.Any(m => m.IsOrganizer) };
+                    session.Member = new Member
+                    {
+                        Id = user?.Id ?? sessionId,
+                        Name = user?.Name ?? "Participant " + (meeting.Members.Count + 1),
+                        IsOrganizer = !meeting.Members.Any(m => m.IsOrganizer),
+                    };
                     meeting.Members.Add(session.Member);
                 }
                 session.Meeting = meeting;
@@ -187,6 +236,7 @@ namespace MeetingControllerServer
                     LocalRecordStatus = RecordStatusOf(meeting),
                 };
                 response.ParticipantList.AddRange(meeting.Members.Select(m => ToParticipant(meeting, m)));
+                response.Files.AddRange(meeting.Files);
                 response.RaiseHandParticipantList.AddRange(meeting.RaisedHands.Keys.Select(p => p.GetBclGuid()));
                 response.RaiseHandParticipantClientList.AddRange(meeting.RaisedHands.Select(r =>
                     new ParticipantClientPair { ParticipantID = r.Key.GetBclGuid(), ClientID = r.Value.GetBclGuid() }));
@@ -321,10 +371,235 @@ namespace MeetingControllerServer
                         }
                         break;
 
+                    case AddNotePage request:
+                        var pages = PagesOf(meeting, request.NoteId);
+                        var page = Guid.NewGuid().GetBclGuid();
+                        pages.Add(page);
+                        var added = new AddNotePageResponse { MessageNo = request.MessageNo, OperationResult = AddNotePageResult.Success, NotePageId = page };
+                        added.PageList.AddRange(pages);
+                        Send(session, added);
+                        var pageList = new UpdateNotePageListNotification { NoteId = request.NoteId };
+                        pageList.PageList.AddRange(pages);
+                        SendAll(meeting, pageList);
+                        break;
+
+                    case DeleteNotePage request:
+                        bool deleted = PagesOf(meeting, request.NoteId).RemoveAll(p => p.GetSystemGuid() == request.NotePageId.GetSystemGuid()) > 0;
+                        Send(session, new DeleteNotePageResponse { MessageNo = request.MessageNo, OperationResult = deleted ? DeleteNotePageResult.Success : DeleteNotePageResult.InvalidParameter });
+                        if (deleted)
+                        {
+                            SendAll(meeting, new DeleteNotePageNotification { NoteId = request.NoteId, NotePageId = request.NotePageId });
+                        }
+                        break;
+
                     case PingResponseData _:
+                        break;
+
+                    case null:
+                        break;
+
+                    default:
+                        Relay(session, message);
                         break;
                 }
             }
+        }
+
+        private static List<Bcl.Guid> PagesOf(Meeting meeting, Bcl.Guid noteId)
+        {
+            List<Bcl.Guid> pages;
+            if (!meeting.NotePages.TryGetValue(noteId.GetSystemGuid(), out pages))
+            {
+                pages = meeting.NotePages[noteId.GetSystemGuid()] = new List<Bcl.Guid>();
+            }
+            return pages;
+        }
+
+        /// <summary>
+        /// A request passed on as it is: the relay table names the notification it becomes (none
+        /// for a request that is only answered), whether its sender gets it too, and what the
+        /// request means beyond its fields.
+        /// </summary>
+        internal class RelayEntry
+        {
+            public Type Notification;
+            public bool ToSender = true;
+            public Action<object> Means;
+        }
+
+        internal static readonly Dictionary<Type, RelayEntry> Relays = new Dictionary<Type, RelayEntry>
+        {
+            // Shared notes, the laser pointer, media, footnotes and actions.
+            { typeof(TextOperationMessage), new RelayEntry { Notification = typeof(TextOperationMessage), ToSender = false } },
+            { typeof(PlaceLaserPointer), new RelayEntry { Notification = typeof(PlaceLaserPointerNotification) } },
+            { typeof(StopLaserPointer), new RelayEntry { Notification = typeof(StopLaserPointerNotification) } },
+            { typeof(MediaStreamingControl), new RelayEntry { Notification = typeof(MediaStreamingControlNotification) } },
+            { typeof(AddNote), new RelayEntry { Notification = typeof(AddNoteNotification) } },
+            { typeof(RequestCollaborate), new RelayEntry { Notification = typeof(CollaborateNotification) } },
+            { typeof(RequestSyncAll), new RelayEntry { Notification = typeof(SyncAllNotification) } },
+            { typeof(RequestOpenFootnote), new RelayEntry { Notification = typeof(OpenFootnoteNotification) } },
+            { typeof(RequestCloseFootnote), new RelayEntry { Notification = typeof(CloseFootnoteNotification) } },
+            { typeof(RequestShowShareNote), new RelayEntry { Notification = typeof(ShowShareNoteNotification) } },
+            { typeof(RequestHideShareNote), new RelayEntry { Notification = typeof(HideShareNoteNotification) } },
+            { typeof(RequestAction), new RelayEntry { Notification = typeof(ActionNotification) } },
+            // The meeting's start and end, and the presenter.
+            { typeof(StartMeetingData), new RelayEntry { Notification = typeof(StartMeetingNotificationData) } },
+            { typeof(EndMeetingData), new RelayEntry { Notification = typeof(EndMeetingNotificationData) } },
+            { typeof(DirectNominatePresenter), new RelayEntry { Notification = typeof(DirectNominationNotification) } },
+            { typeof(CancelRaiseHand), new RelayEntry { Notification = typeof(CancelRaiseHandNotification) } },
+            { typeof(FinishPresenterRaiseHand), new RelayEntry { Notification = typeof(FinishPresenterRaiseHandNotification) } },
+            { typeof(PresenterSyncModeRequest), new RelayEntry { Notification = typeof(PresenterSyncModeNotification) } },
+            // Survey and its summary.
+            { typeof(StartSurveyRequest), new RelayEntry { Notification = typeof(StartSurveyNotification) } },
+            { typeof(EndSurveyRequest), new RelayEntry { Notification = typeof(EndSurveyNotification) } },
+            { typeof(ShowSummaryRequest), new RelayEntry { Notification = typeof(ShowSummaryNotification) } },
+            { typeof(CloseSummaryRequest), new RelayEntry { Notification = typeof(CloseSummaryNotification) } },
+            // Application sharing.
+            { typeof(StartAppSharing), new RelayEntry { Notification = typeof(StartAppSharingNotification) } },
+            { typeof(StopAppSharing), new RelayEntry { Notification = typeof(StopAppSharingNotification) } },
+            { typeof(SwitchAppSharing), new RelayEntry { Notification = typeof(SwitchAppSharingNotification) } },
+            { typeof(ScreenSharingDisplayChangeRequest), new RelayEntry { Notification = typeof(ScreenSharingDisplayChangeNotification) } },
+            // Voice, video and recording.
+            { typeof(MuteAll), new RelayEntry { Notification = typeof(MuteNotification), ToSender = false } },
+            { typeof(SetMicrophoneMuteRequest), new RelayEntry { Notification = typeof(SetMicrophoneMuteNotification) } },
+            { typeof(SetVideoChannelRequest), new RelayEntry { Notification = typeof(SetVideoChannelNotification) } },
+            { typeof(VideoControlModeChangedRequest), new RelayEntry { Notification = typeof(VideoControlModeChangedNotification) } },
+            { typeof(VideoAutoSwitchingRequest), new RelayEntry { Notification = typeof(VideoAutoSwitchingNotification) } },
+            { typeof(SetVideoDisplayNumberRequest), new RelayEntry { Notification = typeof(VideoDisplayNumberForControlNotification) } },
+            { typeof(SetVideoScreenSizeRequest), new RelayEntry { Notification = typeof(SetVideoScreenSizeNotification) } },
+            { typeof(SetVideoDisplayPriorityRequest), new RelayEntry() },
+            { typeof(ConferenceJoinControlRequest), new RelayEntry { Notification = typeof(ConferenceJoinControlNotification) } },
+            { typeof(DisconnectTVConferenceDeviceRequest), new RelayEntry { Notification = typeof(DisconnectTVConferenceDeviceNotification) } },
+            { typeof(RequestStartRecord), new RelayEntry { Notification = typeof(RecordNotification), Means = n => ((RecordNotification)n).IsRecording = true } },
+            { typeof(RequestStopRecord), new RelayEntry { Notification = typeof(RecordNotification) } },
+            // Chat settings, guests.
+            { typeof(ChatCreateStateChangedRequest), new RelayEntry { Notification = typeof(ChatCreateStateNotification) } },
+            { typeof(ChatSendMessageStateChangedRequest), new RelayEntry { Notification = typeof(ChatSendMessageStateNotification) } },
+            { typeof(ChatControlRequest), new RelayEntry { Notification = typeof(ChatControlNotification) } },
+            { typeof(UpdateChatReadRequest), new RelayEntry() },
+            { typeof(GuestAutoJoinSettingRequest), new RelayEntry { Notification = typeof(GuestAutoJoinSettingNotification) } },
+            { typeof(KickGuest), new RelayEntry { Notification = typeof(KickNotifyData), Means = n => ((KickNotifyData)n).Reason = KickReason.UserKick } },
+            // Photoshoot and desktop capture: the request reaches its target, the result the requester.
+            { typeof(RequestPhotoshoot), new RelayEntry { Notification = typeof(PhotoshootNotification) } },
+            { typeof(PhotoshootResult), new RelayEntry { Notification = typeof(PhotoshootResultNotification) } },
+            { typeof(RequestDesktopCapture), new RelayEntry { Notification = typeof(DesktopCaptureNotification) } },
+            { typeof(DesktopCaptureResult), new RelayEntry { Notification = typeof(DesktopCaptureResultNotification) } },
+        };
+
+        /// <summary>
+        /// The fields that name whom a request is for: when the notification leaves the field out,
+        /// it goes to that client or participant alone.
+        /// </summary>
+        private static readonly string[] Addressees = { "TargetClientId", "TargetParticipantId", "SenderParticipantId", "ParticipantId" };
+
+        /// <summary>
+        /// Answers a request that has a MessageNo with the response of its name (XRequest or X ->
+        /// XResponse), a success; then sends its notification to the meeting, or to the one it
+        /// is for. Both are built from the request (see Build).
+        /// </summary>
+        private void Relay(Session session, object request)
+        {
+            RelayEntry entry;
+            if (!Relays.TryGetValue(request.GetType(), out entry))
+            {
+                return;
+            }
+            var name = request.GetType().Name;
+            var responseType = request.GetType().Assembly.GetType(request.GetType().Namespace + "." +
+                (name.EndsWith("Request") ? name.Substring(0, name.Length - "Request".Length) : name) + "Response");
+            object response = null;
+            if (responseType != null && Property(request.GetType(), "MessageNo") != null)
+            {
+                response = Build(responseType, session, request);
+                Send(session, response);
+            }
+            if (entry.Notification == null)
+            {
+                return;
+            }
+
+            var notification = Build(entry.Notification, session, request, response);
+            entry.Means?.Invoke(notification);
+            var audience = session.Meeting.Sessions.Where(s => entry.ToSender || s != session);
+            var addressee = Addressees.FirstOrDefault(a => Property(request.GetType(), a) != null && Property(entry.Notification, a) == null);
+            var to = addressee == null ? null : (Property(request.GetType(), addressee).GetValue(request) as Bcl.Guid)?.GetSystemGuid();
+            if (to != null)
+            {
+                audience = session.Meeting.Sessions.Where(s => (addressee == "TargetClientId" ? s.ClientId : s.Member.Id) == to);
+            }
+            foreach (var receiver in audience.ToList())
+            {
+                Send(receiver, notification);
+            }
+        }
+
+        /// <summary>
+        /// A message built from what was sent: each field takes the value of the field of the same
+        /// name in the sources (a list takes its items; a list of ids the one id of its singular
+        /// name), else the sender's part (SenderId, SenderClientId, the presenter, the target of a
+        /// result), a participant's client, a new token or note id, success.
+        /// </summary>
+        private object Build(Type type, Session sender, params object[] sources)
+        {
+            var message = Activator.CreateInstance(type);
+            foreach (var property in type.GetProperties().Where(p => p.GetCustomAttribute<ProtoBuf.ProtoMemberAttribute>() != null))
+            {
+                var value = sources.Where(s => s != null).Select(s => Property(s.GetType(), property.Name)?.GetValue(s)).FirstOrDefault(v => v != null);
+                if (value is IList items && property.GetValue(message) is IList list)
+                {
+                    foreach (var item in items)
+                    {
+                        list.Add(item);
+                    }
+                    continue;
+                }
+                if (property.GetValue(message) is IList ids && property.Name.EndsWith("s"))
+                {
+                    var id = sources.Where(s => s != null).Select(s => Property(s.GetType(), property.Name.TrimEnd('s'))?.GetValue(s)).FirstOrDefault(v => v != null);
+                    if (id != null)
+                    {
+                        ids.Add(id);
+                    }
+                    continue;
+                }
+                value = value ?? Missing(property, sender, message);
+                if (value != null && property.CanWrite && property.PropertyType.IsInstanceOfType(value))
+                {
+                    property.SetValue(message, value);
+                }
+            }
+            return message;
+        }
+
+        private object Missing(PropertyInfo property, Session sender, object message)
+        {
+            switch (property.Name)
+            {
+                case "SenderId":
+                case "SenderUserId":
+                case "SenderParticipantId":
+                case "TargetParticipantId":
+                case "PresenterUserId":
+                    return sender.Member.Id.GetBclGuid();
+                case "SenderClientId":
+                case "PresenterUserClientId":
+                    return sender.ClientId.GetBclGuid();
+                case "ClientID":
+                    var participant = Property(message.GetType(), "ParticipantID")?.GetValue(message) as Bcl.Guid;
+                    return sender.Meeting.Sessions.FirstOrDefault(s => participant != null && s.Member.Id == participant.GetSystemGuid())?.ClientId.GetBclGuid();
+                case "AccessToken":
+                case "NoteId":
+                    return Guid.NewGuid().GetBclGuid();
+                case "IsSuccessful":
+                case "Successful":
+                    return true;
+            }
+            return property.PropertyType.IsEnum && Enum.IsDefined(property.PropertyType, "Success") ? Enum.Parse(property.PropertyType, "Success") : null;
+        }
+
+        private static PropertyInfo Property(Type type, string name)
+        {
+            return type.GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
         }
 
         private void CreateChat(Session session, ChatCreateRequest request)
@@ -451,6 +726,8 @@ namespace MeetingControllerServer
             public MeetingMode Mode = MeetingMode.NormalMeetingMode;
             public Navigation Navigation;
             public readonly List<Member> Members = new List<Member>();
+            public readonly List<MeetingFile> Files = new List<MeetingFile>();
+            public readonly Dictionary<Guid, List<Bcl.Guid>> NotePages = new Dictionary<Guid, List<Bcl.Guid>>();
             public readonly List<Session> Sessions = new List<Session>();
             public readonly Dictionary<Guid, Guid> RaisedHands = new Dictionary<Guid, Guid>();
             public readonly Dictionary<Guid, ChatInfo> Chats = new Dictionary<Guid, ChatInfo>();

@@ -1,8 +1,10 @@
 // Stand-in for the meeting service's REST API, which cannot be had: a small in-memory
 // HttpListener server on 127.0.0.1, written from the client's side (RESTAPIService of part 009).
 // It serves the calls of sign-in (with each user's activation steps), user, device registration,
-// meeting, meeting controller reservation, configuration and library file jobs, with request and
-// response bodies shaped as the client's MetaData classes, and keeps what it is sent.
+// meeting (with its participants and files), meeting controller reservation, configuration and
+// library file jobs, with request and response bodies shaped as the client's MetaData classes,
+// and keeps what it is sent. It starts the meeting controller stand-in and tells it the sessions'
+// users and each reserved meeting, its participants and files, as they change.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,6 +15,8 @@ using System.Runtime.Serialization.Json;
 using System.Text;
 using System.Threading;
 using MelviNor.Client.RestApiClient.MetaData;
+using MelviNor.Utilities;
+using MeetingFile = ProtoBuf.Message.MeetingFile;
 
 namespace RestApiServer
 {
@@ -89,18 +93,10 @@ namespace RestApiServer
         public List<UploadFileTypeMeta> FileTypes { get; private set; }
 
         /// <summary>
-        /// Where the meeting controller runs (a setting the starter gives); a reservation answers
-        /// with it, and while it is unset a reservation is refused as not ready yet (406).
+        /// The meeting controller that a reservation names (see StartMeetingController); while
+        /// none runs, a reservation is refused as not ready yet (406).
         /// </summary>
-        public string MeetingControllerHost { get; set; }
-
-        public int MeetingControllerPort { get; set; }
-
-        /// <summary>
-        /// Told of a meeting when it is first reserved (meeting id, encryption key, title), as the
-        /// service tells its meeting controller which meetings to hold.
-        /// </summary>
-        public Action<Guid, Guid, string> MeetingControllerReserved { get; set; }
+        public MeetingControllerServer.MeetingControllerServer MeetingController { get; private set; }
 
         /// <summary>
         /// Told of a device registration key made for a user (user name, key), as an administrator
@@ -208,9 +204,19 @@ namespace RestApiServer
             }) { IsBackground = true }.Start();
         }
 
+        /// <summary>
+        /// Starts the meeting controller stand-in on 127.0.0.1 (port 0 picks a free one).
+        /// </summary>
+        public void StartMeetingController(int port, TextWriter log = null)
+        {
+            MeetingController = new MeetingControllerServer.MeetingControllerServer(port) { Log = log ?? TextWriter.Null };
+            MeetingController.Start();
+        }
+
         public void Dispose()
         {
             listener.Close();
+            MeetingController?.Dispose();
         }
 
         private void Handle(HttpListenerContext context)
@@ -302,6 +308,7 @@ namespace RestApiServer
             }
             string sessionId = Guid.NewGuid().ToString("N");
             sessions[sessionId] = new Session { UserId = user.Id, Expires = DateTime.UtcNow + sessionLifetime };
+            MeetingController?.AddUser(new Guid(sessionId), new Guid(user.Id), user.FirstName);
             var response = new LoginResponseMeta
             {
                 UserId = user.Id,
@@ -438,6 +445,10 @@ namespace RestApiServer
             {
                 PatchMeeting(r, meeting);
             }
+            else if (p.Length > 2 && p[2] == "files")
+            {
+                MeetingFiles(r, meeting);
+            }
             else if (p.Length == 2 && r.Method == "DELETE")
             {
                 if (meeting.OrganizerID != r.User.Id)
@@ -495,7 +506,7 @@ namespace RestApiServer
             MeetingMeta before = patch.Before, after = patch.After;
             var fields = new List<Func<MeetingMeta, object>>
             {
-                m => m.Title, m => m.Description, m => m.Type, m => m.StartTime?.ToUniversalTime(), m => m.EndTime?.ToUniversalTime()
+                m => m.Title, m => m.Description, m => m.Type, m => m.StartTime?.ToUniversalTime(), m => m.EndTime?.ToUniversalTime(), ParticipantIds
             };
             if (fields.Any(f => !Equals(f(before), f(after)) && !Equals(f(before), f(meeting))))
             {
@@ -508,10 +519,56 @@ namespace RestApiServer
             if (!Equals(before.Type, after.Type)) patched.Type = after.Type;
             if (!Equals(before.StartTime, after.StartTime)) patched.StartTime = after.StartTime;
             if (!Equals(before.EndTime, after.EndTime)) patched.EndTime = after.EndTime;
+            bool participantsChanged = ParticipantIds(before) != ParticipantIds(after);
+            if (participantsChanged) patched.Participants = after.Participants ?? new List<ParticipantMeta>();
             if (!CheckMeeting(r, patched))
                 return;
             meetings[meeting.MeetingID] = patched;
+            if (participantsChanged)
+                TellParticipants(patched);
             Send(r.Context, HttpStatusCode.OK, patched.ToJSON());
+        }
+
+        private static string ParticipantIds(MeetingMeta meeting)
+        {
+            return string.Join(",", (meeting.Participants ?? new List<ParticipantMeta>()).Select(p => p.UserID).OrderBy(id => id));
+        }
+
+        /// <summary>
+        /// POST meetings/{id}/files uploads a file into the meeting, PUT meetings/{id}/files/{fileId}
+        /// attaches one of the user's files and DELETE detaches it; the meeting's clients are told.
+        /// </summary>
+        private void MeetingFiles(Request r, MeetingMeta meeting)
+        {
+            string[] p = r.Path;
+            StoredFile stored;
+            FileMeta file = null;
+            if (p.Length == 3 && r.Method == "POST")
+            {
+                file = UploadFile(r);
+                if (file == null)
+                    return;
+                meeting.Files.Add(file);
+            }
+            else if (p.Length == 4 && r.Method == "PUT" && files.TryGetValue(p[3], out stored) && stored.OwnerId == r.User.Id)
+            {
+                file = stored.Meta;
+                if (!meeting.Files.Any(f => f.FileID == file.FileID))
+                    meeting.Files.Add(file);
+            }
+            else if (p.Length == 4 && r.Method == "DELETE" && meeting.Files.RemoveAll(f => f.FileID == p[3]) > 0)
+            {
+                TellFiles(meeting);
+                Send(r.Context, HttpStatusCode.OK, "");
+                return;
+            }
+            if (file == null)
+            {
+                Send(r.Context, HttpStatusCode.NotFound, "");
+                return;
+            }
+            TellFiles(meeting);
+            Send(r.Context, HttpStatusCode.OK, file.ToJSON());
         }
 
         private static bool Attends(User user, MeetingMeta meeting)
@@ -571,7 +628,7 @@ namespace RestApiServer
                 Send(r.Context, HttpStatusCode.NotFound, "");
                 return;
             }
-            if (MeetingControllerHost == null)
+            if (MeetingController == null)
             {
                 Send(r.Context, HttpStatusCode.NotAcceptable, "");
                 return;
@@ -581,17 +638,52 @@ namespace RestApiServer
             {
                 key = Guid.NewGuid();
                 encryptionKeys[meeting.MeetingID] = key;
-                MeetingControllerReserved?.Invoke(new Guid(meeting.MeetingID), key, meeting.Title);
+                MeetingController.AddMeeting(new Guid(meeting.MeetingID), key, meeting.Title);
+                TellParticipants(meeting);
+                TellFiles(meeting);
             }
             var controller = new MeetingControllerMeta
             {
-                Host = MeetingControllerHost,
-                Port = MeetingControllerPort.ToString(),
+                Host = "127.0.0.1",
+                Port = MeetingController.Port.ToString(),
                 MeetingId = meeting.MeetingID,
                 EncryptionKey = key.ToString(),
                 ProxyUrl = ""
             };
             Send(r.Context, HttpStatusCode.OK, controller.ToJSON());
+        }
+
+        /// <summary>
+        /// Tells the meeting controller a reserved meeting's participants (the organizer first).
+        /// </summary>
+        private void TellParticipants(MeetingMeta meeting)
+        {
+            if (!encryptionKeys.ContainsKey(meeting.MeetingID))
+                return;
+            var participants = new[] { new ParticipantMeta { UserID = meeting.OrganizerID, FirstName = meeting.OrganizerFirstName } }
+                .Concat(meeting.Participants).Where(p => p.UserID != null).GroupBy(p => p.UserID).Select(g => g.First());
+            MeetingController.SetParticipants(new Guid(meeting.MeetingID), participants.Select(p => new KeyValuePair<Guid, string>(new Guid(p.UserID),
+                users.FirstOrDefault(u => u.Id == p.UserID)?.FirstName ?? p.DisplayName ?? p.FirstName)));
+        }
+
+        /// <summary>
+        /// Tells the meeting controller a reserved meeting's files.
+        /// </summary>
+        private void TellFiles(MeetingMeta meeting)
+        {
+            if (!encryptionKeys.ContainsKey(meeting.MeetingID))
+                return;
+            MeetingController.SetFiles(new Guid(meeting.MeetingID), meeting.Files.Select(f => new MeetingFile
+            {
+                FileGuid = new Guid(f.FileID).GetBclGuid(),
+                FileTitle = f.FileName,
+                FileType = f.Type == "media" ? MeetingFile.MeetingFileType.Media : MeetingFile.MeetingFileType.Original,
+                OriginalFile = f.Type == "media" ? null : new ProtoBuf.Message.MeetingOriginalFile { FileNameOriginal = f.FileName },
+                MediaFile = f.Type == "media" ? new ProtoBuf.Message.MeetingMediaFile() : null,
+                OwnerUserId = new Guid(f.OwnerId).GetBclGuid(),
+                OwnerFirstName = f.OwnerFirstName,
+                FileSize = (int)f.FileSize,
+            }));
         }
 
         #endregion
@@ -629,7 +721,9 @@ namespace RestApiServer
             string[] p = r.Path;
             if (p.Length == 1 && r.Method == "POST")
             {
-                UploadFile(r);
+                FileMeta uploaded = UploadFile(r);
+                if (uploaded != null)
+                    Send(r.Context, HttpStatusCode.OK, uploaded.ToJSON());
                 return;
             }
             if (ListOrCount(r, FindFiles(r), f => f.Date, r.Query("ascending") == "True"))
@@ -657,23 +751,31 @@ namespace RestApiServer
         /// <summary>
         /// Keeps the "fileData" part of a multipart upload in the signed-in user's library, as a
         /// system document, a reference file or an original, as its "isSystemFile" and
-        /// "isReferenceFile" parts tell.
+        /// "isReferenceFile" parts tell, of the type its extension has in FileTypes (a video is
+        /// media, any other a document; an extension not listed is refused with 415). Returns
+        /// the kept file, or null when the upload was refused.
         /// </summary>
-        private void UploadFile(Request r)
+        private FileMeta UploadFile(Request r)
         {
             string contentType = r.Context.Request.ContentType ?? "";
             int boundaryAt = contentType.IndexOf("boundary=");
             if (boundaryAt < 0)
             {
                 SendCause(r, HttpStatusCode.BadRequest, "NoFile");
-                return;
+                return null;
             }
             Dictionary<string, FormPart> parts = ReadParts(ReadBytes(r), contentType.Substring(boundaryAt + "boundary=".Length));
             FormPart file;
             if (!parts.TryGetValue("fileData", out file) || file.FileName == null)
             {
                 SendCause(r, HttpStatusCode.BadRequest, "NoFile");
-                return;
+                return null;
+            }
+            UploadFileTypeMeta fileType = FileTypes.FirstOrDefault(t => string.Equals("." + t.extension, Path.GetExtension(file.FileName), StringComparison.OrdinalIgnoreCase));
+            if (fileType == null)
+            {
+                Send(r.Context, HttpStatusCode.UnsupportedMediaType, "");
+                return null;
             }
             byte[] bytes = file.Content;
             string fileId = Guid.NewGuid().ToString();
@@ -684,13 +786,14 @@ namespace RestApiServer
                 Date = DateTime.UtcNow,
                 FileSize = bytes.Length,
                 Category = IsTrue(parts, "isSystemFile") ? "systemoriginal" : IsTrue(parts, "isReferenceFile") ? "referencefile" : "original",
-                Type = "document",
+                Type = fileType.extensionCategory == "Video" ? "media" : "document",
                 ConversionStatus = "ConversionComplete",
                 OwnerId = r.User.Id,
+                OwnerFirstName = r.User.FirstName,
                 Uri = new Uri(string.Format("{0}/api/files/{1}/bytes", ServerName, fileId))
             };
             files[fileId] = new StoredFile { OwnerId = r.User.Id, Meta = meta, Bytes = bytes };
-            Send(r.Context, HttpStatusCode.OK, meta.ToJSON());
+            return meta;
         }
 
         /// <summary>

@@ -131,8 +131,10 @@ namespace MelviNor.Client.RestApiClient.Tests
         public async Task UploadedFileIsListedAndDownloaded()
         {
             await SignIn(Password);
-            string source = Path.GetTempFileName();
-            string target = Path.GetTempFileName();
+            // Extensions the server lists among its file types, which it takes for upload.
+            string source = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf");
+            string target = Path.ChangeExtension(source, ".png");
+            File.WriteAllBytes(target, new byte[0]);
             byte[] content = Enumerable.Range(0, 50000).Select(i => (byte)(i * 7)).ToArray();
             File.WriteAllBytes(source, content);
             try

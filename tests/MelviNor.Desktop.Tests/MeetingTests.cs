@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
@@ -11,6 +12,8 @@ using MelviNor.Client.MeetingController.EventArguments;
 using MelviNor.Client.MeetingController.Helper;
 using MelviNor.Client.RestApiClient;
 using MelviNor.Client.RestApiClient.MetaData;
+using MelviNor.OperationalTransformation;
+using MelviNor.OperationalTransformation.Operations;
 using ProtoBuf.Message;
 using Xunit;
 
@@ -19,7 +22,8 @@ namespace MelviNor.Desktop.Tests
     /// <summary>
     /// Joining a meeting as MeetingModel.JoinMeeting does it: the meeting controller reserved
     /// through the REST API stand-in, then connected and joined on the meeting controller stand-in
-    /// (both on 127.0.0.1, free ports), the response read through ProtoBufHelper.
+    /// (both started as the README's command line starts them, on 127.0.0.1, free ports), the
+    /// response read through ProtoBufHelper.
     /// MeetingModel does not load under Mono: its fields hold WPF types (TODWindows is a Dictionary
     /// of PresentationFramework's Window and WindowState), and it takes the join response and every
     /// notification on Application.Current's dispatcher. The headless TestMeetingModel does not
@@ -38,26 +42,16 @@ namespace MelviNor.Desktop.Tests
         private static readonly ILog logger = LogManager.GetLogger(typeof(MeetingTests));
         private static readonly Assembly Program = typeof(ParticipantBase).Assembly;
 
-        private readonly RestApiServer.RestApiServer rest = new RestApiServer.RestApiServer(0, TimeSpan.FromMinutes(5));
-        private readonly MeetingControllerServer.MeetingControllerServer controller = new MeetingControllerServer.MeetingControllerServer();
-        private readonly List<MeetingControllerClient> joined = new List<MeetingControllerClient>();
-
-        public MeetingTests()
+        private readonly RestApiServer.RestApiServer rest = RestApiServer.Program.Start(new[]
         {
-            controller.Start();
-            rest.MeetingControllerHost = "127.0.0.1";
-            rest.MeetingControllerPort = controller.Port;
-            rest.MeetingControllerReserved = (meetingId, key, title) => controller.AddMeeting(meetingId, key, title);
-            rest.AddUser("alice", Password, "alice@example.test");
-            rest.AddUser("bob", Password, "bob@example.test");
-            rest.Start();
-        }
+            "--port", "0", "--meeting-controller", "0", "--user", "alice:" + Password, "--user", "bob:" + Password, "--user", "carol:" + Password,
+        });
+        private readonly List<MeetingControllerClient> joined = new List<MeetingControllerClient>();
 
         public void Dispose()
         {
             joined.ForEach(client => client.Disconnect());
             rest.Dispose();
-            controller.Dispose();
         }
 
         private static object Call(string type, string method, params object[] arguments)
@@ -66,15 +60,13 @@ namespace MelviNor.Desktop.Tests
         }
 
         /// <summary>
-        /// Signs in with the API service the program builds; the meeting controller knows the
-        /// session as this user (the first one signed in organizes).
+        /// Signs in with the API service the program builds.
         /// </summary>
         private async Task<IAPIService> SignIn(string name)
         {
             var api = (IAPIService)Call("Helper.RestApiHelper", "NewRestApi", "TOD", null);
             // A device id of its own: DeviceId.GetDeviceId, which the login asks for otherwise, runs on Windows only.
             await api.LoginAsync(rest.ServerName, name, Password, deviceId: "test-device");
-            controller.AddUser(new Guid(api.SessionID), new Guid(api.UserID), name);
             return api;
         }
 
@@ -182,6 +174,65 @@ namespace MelviNor.Desktop.Tests
             Assert.True((await recorder.StopLocalRecordRequestAsync()).IsSuccessful);
             Assert.True(statuses.TryTake(out status, Timeout));
             Assert.Equal(LocalRecordStatus.Stopped, status);
+        }
+
+        /// <summary>
+        /// A shared note's edit as OTClientConnection sends it (ProtoBufHelper.ToTextOperationMessage,
+        /// then MeetingModel.SendTextOperationMessage) and the laser pointer of the page reach the
+        /// other participant.
+        /// </summary>
+        [Fact]
+        public async Task TextOperationAndLaserPointerReachTheOtherParticipant()
+        {
+            var (alice, _, sender, receiver) = await JoinBoth();
+            var edit = new TaskCompletionSource<TextOperationMessage>();
+            var pointer = new TaskCompletionSource<PlaceLaserPointerNotificationEventArgs>();
+            receiver.TextOperationMessageReceived += (s, e) => edit.TrySetResult(e.Args);
+            receiver.PlaceLaserPointerNotificationReceived += (s, e) => pointer.TrySetResult(e);
+            Guid textId = Guid.NewGuid(), pageId = Guid.NewGuid();
+
+            var message = new OTMessage(3, 2, new OTTextInsertOperation(5, "hello"));
+            sender.SendTextOperationMessage((TextOperationMessage)Call("Helper.ProtoBufHelper", "ToTextOperationMessage", message, textId, false));
+            await sender.PlaceLaserPointerAsync(new System.Windows.Point(0.25, 0.5), Guid.NewGuid(), pageId);
+
+            Assert.Equal(textId, Wait(edit).TextId.ToGuid());
+            Assert.Equal(3, Wait(edit).LocalVersion);
+            Assert.Equal("hello", Wait(edit).Operations.Single().InsertOperation.Text);
+            Assert.Equal(new System.Windows.Point(0.25, 0.5), Wait(pointer).Position);
+            Assert.Equal(pageId, Wait(pointer).PageId);
+            Assert.Equal(new Guid(alice.UserID), Wait(pointer).SenderId);
+        }
+
+        /// <summary>
+        /// MeetingModel's lists follow the server (its ListOfFilesUpdated and
+        /// ListOfParticipantsUpdated handlers): a video uploaded into the meeting arrives as a
+        /// media file, a participant added to the meeting in the participant list.
+        /// </summary>
+        [Fact]
+        public async Task FileAndParticipantListsFollowTheMeeting()
+        {
+            IAPIService alice = await SignIn("alice"), bob = await SignIn("bob"), carol = await SignIn("carol");
+            Guid meetingId = await CreateMeeting(alice, bob);
+            MeetingControllerClient client = (await Join(bob, meetingId)).client;
+            var files = new TaskCompletionSource<List<MeetingFile>>();
+            var participants = new TaskCompletionSource<List<Participant>>();
+            client.ListOfFilesUpdated += (s, e) => files.TrySetResult(e);
+            client.ListOfParticipantsUpdated += (s, e) => participants.TrySetResult(e);
+            string video = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".mp4");
+            File.WriteAllBytes(video, new byte[100]);
+            var uploaded = new TaskCompletionSource<AsyncResult<string>>();
+            alice.UploadFileAndAttachToMeeting(result => uploaded.TrySetResult(result), meetingId.ToString(), video);
+            await uploaded.Task;
+            File.Delete(video);
+            MeetingMeta meeting = await alice.GetMeetingDetailsAsync(meetingId.ToString());
+            MeetingMeta changed = (MeetingMeta)meeting.Clone();
+            changed.Participants = meeting.Participants.Concat(new[] { new ParticipantMeta { UserID = carol.UserID } }).ToList();
+            await alice.PatchMeetingAsync(meeting, changed);
+
+            Assert.Equal(Path.GetFileName(video), Wait(files).Single().FileTitle);
+            Assert.Equal(MeetingFile.MeetingFileType.Media, Wait(files).Single().FileType);
+            Assert.Equal(new[] { alice.UserID, bob.UserID, carol.UserID }.Select(id => new Guid(id)),
+                Wait(participants).Select(p => ((ParticipantBase)Call("Helper.ProtoBufHelper", "ToParticipant", p, client.SessionId)).ParticipantId));
         }
     }
 }
