@@ -295,6 +295,14 @@ namespace MelviNor.Client.Desktop.Application.Model
                                      // uploadedCount total.
                                      uploadedCount++;
                                      RemoteDesktopCaptureRequester.MainDesktopCapturedGuid = fileBase.FileGuid; //as its main desktop image & names are synced
+                                     // The file list may have come first: whichever of the two comes last answers, once.
+                                     System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                                     {
+                                         if (RemoteDesktopCaptureRequester != null && Files.Any(f => f.FileGuid == fileBase.FileGuid))
+                                         {
+                                             RaiseDesktopCaptureResultSuccessNotification();
+                                         }
+                                     }));
                                  }
                              }
                          }

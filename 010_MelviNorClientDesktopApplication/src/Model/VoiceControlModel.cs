@@ -988,11 +988,14 @@ namespace MelviNor.Client.Desktop.Application.Model
         private void VoiceMeeting_ImageSizeChanged(int width, int height)
         {
             ScreenShareImageSizeChanged?.Invoke(width, height);
-            if (IsAppShareHost && width > 0 && height > 0 && new Size(width, height) != DesktopSize)
+            RunOnUiThread(() =>
             {
-                DesktopSize = new Size(width, height);
-                meetingControllerClient?.ScreenSharingDisplayChangeRequestAsync(width, height);
-            }
+                if (IsAppShareHost && width > 0 && height > 0 && new Size(width, height) != DesktopSize)
+                {
+                    DesktopSize = new Size(width, height);
+                    meetingControllerClient?.ScreenSharingDisplayChangeRequestAsync(width, height);
+                }
+            });
         }
 
         /// <summary>

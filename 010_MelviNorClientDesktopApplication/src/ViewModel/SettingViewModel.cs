@@ -153,7 +153,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                         WindowStartupLocation = WindowStartupLocation.CenterOwner
                     };
                     deviceTestWindow.Closed += DeviceTestWindow_Closed;
-                    deviceTestWindow.Show();
+                    // The view model ends the window by DialogResult, which needs ShowDialog.
+                    deviceTestWindow.ShowDialog();
                 }));
             }
         }
