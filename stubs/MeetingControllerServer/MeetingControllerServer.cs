@@ -7,7 +7,7 @@
 // meeting's documents), and each request of the relay table (text operations, laser pointer,
 // presenter, survey, app sharing, mute, ...). What it sends follows from what the clients sent;
 // the REST API stand-in that starts it tells it the meetings, their participants and files, and
-// the user behind each session.
+// the user behind each session, and is told each upload token handed out.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -40,6 +40,12 @@ namespace MeetingControllerServer
         public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
 
         public TextWriter Log { get; set; } = TextWriter.Null;
+
+        /// <summary>
+        /// Told of each upload token handed out (token, user, meeting): the REST API takes it for
+        /// the user's upload into the meeting.
+        /// </summary>
+        public Action<Guid, Guid, Guid> TokenGiven { get; set; }
 
         /// <summary>
         /// A meeting the server holds: a join names its id and is sealed with its key.
@@ -357,7 +363,7 @@ namespace MeetingControllerServer
                         {
                             MessageNo = request.MessageNo,
                             IsSuccessful = true,
-                            AccessToken = request.IsMeetingFile ? Guid.NewGuid().GetBclGuid() : null,
+                            AccessToken = request.IsMeetingFile ? NewToken(session) : null,
                         });
                         SendAll(meeting, new LocalRecordStatusNotification { LocalRecordStatus = RecordStatusOf(meeting) });
                         break;
@@ -390,6 +396,12 @@ namespace MeetingControllerServer
                         {
                             SendAll(meeting, new DeleteNotePageNotification { NoteId = request.NoteId, NotePageId = request.NotePageId });
                         }
+                        break;
+
+                    case CancelRaiseHand _:
+                    case FinishPresenterRaiseHand _:
+                        meeting.RaisedHands.Remove(((Bcl.Guid)Property(message.GetType(), "ParticipantID").GetValue(message)).GetSystemGuid());
+                        Relay(session, message);
                         break;
 
                     case PingResponseData _:
@@ -588,6 +600,7 @@ namespace MeetingControllerServer
                     var participant = Property(message.GetType(), "ParticipantID")?.GetValue(message) as Bcl.Guid;
                     return sender.Meeting.Sessions.FirstOrDefault(s => participant != null && s.Member.Id == participant.GetSystemGuid())?.ClientId.GetBclGuid();
                 case "AccessToken":
+                    return NewToken(sender);
                 case "NoteId":
                     return Guid.NewGuid().GetBclGuid();
                 case "IsSuccessful":
@@ -595,6 +608,13 @@ namespace MeetingControllerServer
                     return true;
             }
             return property.PropertyType.IsEnum && Enum.IsDefined(property.PropertyType, "Success") ? Enum.Parse(property.PropertyType, "Success") : null;
+        }
+
+        private Bcl.Guid NewToken(Session session)
+        {
+            var token = Guid.NewGuid();
+            TokenGiven?.Invoke(token, session.Member.Id, session.Meeting.Id);
+            return token.GetBclGuid();
         }
 
         private static PropertyInfo Property(Type type, string name)

@@ -4,8 +4,10 @@
 // meeting (with its participants and files), meeting controller reservation, configuration and
 // library file jobs, with request and response bodies shaped as the client's MetaData classes,
 // and keeps what it is sent. It starts the meeting controller stand-in and tells it the sessions'
-// users and each reserved meeting, its participants and files, as they change.
+// users and each reserved meeting, its participants and files, as they change, and takes the
+// upload tokens that it hands out.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -41,6 +43,7 @@ namespace RestApiServer
         {
             public string UserId;
             public DateTime Expires;
+            public string Upload;
         }
 
         private class StoredFile
@@ -74,6 +77,8 @@ namespace RestApiServer
         private readonly object sync = new object();
         private readonly List<User> users = new List<User>();
         private readonly Dictionary<string, Session> sessions = new Dictionary<string, Session>();
+        // The meeting controller's upload tokens, told under its own lock (so not under sync).
+        private readonly ConcurrentDictionary<string, Session> tokens = new ConcurrentDictionary<string, Session>();
         private readonly Dictionary<string, MeetingMeta> meetings = new Dictionary<string, MeetingMeta>();
         private readonly Dictionary<string, StoredFile> files = new Dictionary<string, StoredFile>();
         private readonly Dictionary<string, Guid> encryptionKeys = new Dictionary<string, Guid>();
@@ -210,6 +215,8 @@ namespace RestApiServer
         public void StartMeetingController(int port, TextWriter log = null)
         {
             MeetingController = new MeetingControllerServer.MeetingControllerServer(port) { Log = log ?? TextWriter.Null };
+            MeetingController.TokenGiven = (token, userId, meetingId) => tokens[token.ToString()] =
+                new Session { UserId = userId.ToString(), Expires = DateTime.MaxValue, Upload = "POST meetings/" + meetingId + "/files" };
             MeetingController.Start();
         }
 
@@ -255,7 +262,7 @@ namespace RestApiServer
                 SignIn(r);
                 return;
             }
-            r.User = Authorize(r.Context.Request.Headers["Authorization"]);
+            r.User = Authorize(r.Context.Request.Headers["Authorization"], r.Method + " " + string.Join("/", p));
             if (r.User == null)
             {
                 Send(r.Context, HttpStatusCode.Unauthorized, "");
@@ -319,13 +326,15 @@ namespace RestApiServer
         }
 
         /// <summary>
-        /// The user of a "MelviNor &lt;session&gt;" header whose session has not expired.
+        /// The user of a "MelviNor &lt;session&gt;" header whose session has not expired, or of a
+        /// meeting controller's token for the upload (request) it is for.
         /// </summary>
-        private User Authorize(string header)
+        private User Authorize(string header, string request)
         {
             const string scheme = "MelviNor ";
             Session session;
-            if (header == null || !header.StartsWith(scheme) || !sessions.TryGetValue(header.Substring(scheme.Length), out session))
+            if (header == null || !header.StartsWith(scheme) || (!sessions.TryGetValue(header.Substring(scheme.Length), out session)
+                && !tokens.TryGetValue(header.Substring(scheme.Length), out session)) || (session.Upload ?? request) != request)
                 return null;
             if (session.Expires < DateTime.UtcNow)
             {
@@ -567,8 +576,8 @@ namespace RestApiServer
                 Send(r.Context, HttpStatusCode.NotFound, "");
                 return;
             }
-            TellFiles(meeting);
             Send(r.Context, HttpStatusCode.OK, file.ToJSON());
+            TellFiles(meeting);
         }
 
         private static bool Attends(User user, MeetingMeta meeting)

@@ -127,7 +127,7 @@ namespace MelviNor.Client.MeetingController.Tests
         }
 
         [Fact]
-        public async Task RaiseHandThenApprove()
+        public async Task RaiseHandAgainAfterCancelThenApprove()
         {
             await JoinBoth();
             var raised = new TaskCompletionSource<RaiseHandNotificationEventArgs>();
@@ -135,6 +135,8 @@ namespace MelviNor.Client.MeetingController.Tests
             organizer.RaiseHandNotificationReceived += (s, e) => raised.TrySetResult(e);
             participant.ApproveRaiseHandNotificationReceived += (s, e) => approved.TrySetResult(e);
 
+            Assert.Equal(RaiseHandResult.Success, await participant.RaiseHandAsync());
+            Assert.Equal(Data.CancelRaiseHandResult.Success, await participant.CancelRaiseHandAsync(participantId));
             Assert.Equal(RaiseHandResult.Success, await participant.RaiseHandAsync());
             Assert.Equal(participantId, Wait(raised).ParticipantId);
             Assert.Equal(ApproveRaiseHandResult.Success, await organizer.ApproveRaiseHandAsync(participantId));

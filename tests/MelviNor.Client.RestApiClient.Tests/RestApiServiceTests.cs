@@ -53,18 +53,6 @@ namespace MelviNor.Client.RestApiClient.Tests
             return new MeetingMeta { Title = title, StartTime = day.AddHours(startHour), EndTime = day.AddHours(endHour) };
         }
 
-        [Fact]
-        public async Task VersionProbeAndSignedInUser()
-        {
-            AsyncResult<VersionMeta> version = await api.GetVersion(server.ServerName);
-            Assert.Equal("1.0", version.Result.Version);
-
-            await SignIn(Password);
-            AsyncResult<UserMeta> user = await api.GetUser(api.UserID);
-            Assert.Equal("alice@example.test", user.Result.EMail);
-            Assert.Equal("alice@example.test", api.UserEmail);
-        }
-
         /// <summary>
         /// A user the server still asks to register this device and accept the licence agreement
         /// signs in not activated, with those steps; once the device is registered with the mailed

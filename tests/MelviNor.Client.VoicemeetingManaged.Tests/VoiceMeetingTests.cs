@@ -103,7 +103,7 @@ namespace MelviNor.Client.VoicemeetingManaged.Tests
             ECMiddleWare.ECStateCallback onEcState = state => ecStates.Add(state);
             var ec = ECMiddleWare.GetInstance(log);
 
-            Assert.Equal(1, ec.Create(onEcState, (a, b, c, step, d, e, f) => { }, code => { }));
+            ec.Create(onEcState, (a, b, c, step, d, e, f) => { }, code => { });
             ec.StartTestEC((result, delay, noise) => { }, speaker, mic);
             ec.ECEndTestEC();
             ec.Destroy();

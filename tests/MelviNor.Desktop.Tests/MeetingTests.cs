@@ -111,6 +111,20 @@ namespace MelviNor.Desktop.Tests
             return source.Task.Result;
         }
 
+        /// <summary>
+        /// Uploads a new file of the extension with upload (its path, the completion); returns its name.
+        /// </summary>
+        private static async Task<string> Upload(string extension, Action<string, Action<AsyncResult<string>>> upload)
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + extension);
+            File.WriteAllBytes(path, new byte[100]);
+            var uploaded = new TaskCompletionSource<AsyncResult<string>>();
+            upload(path, result => uploaded.TrySetResult(result));
+            await uploaded.Task;
+            File.Delete(path);
+            return Path.GetFileName(path);
+        }
+
         [Fact]
         public async Task JoinsThroughTheReservedMeetingController()
         {
@@ -169,21 +183,39 @@ namespace MelviNor.Desktop.Tests
             var participants = new TaskCompletionSource<List<Participant>>();
             client.ListOfFilesUpdated += (s, e) => files.TrySetResult(e);
             client.ListOfParticipantsUpdated += (s, e) => participants.TrySetResult(e);
-            string video = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".mp4");
-            File.WriteAllBytes(video, new byte[100]);
-            var uploaded = new TaskCompletionSource<AsyncResult<string>>();
-            alice.UploadFileAndAttachToMeeting(result => uploaded.TrySetResult(result), meetingId.ToString(), video);
-            await uploaded.Task;
-            File.Delete(video);
+            string video = await Upload(".mp4", (path, done) => alice.UploadFileAndAttachToMeeting(done, meetingId.ToString(), path));
             MeetingMeta meeting = await alice.GetMeetingDetailsAsync(meetingId.ToString());
             MeetingMeta changed = (MeetingMeta)meeting.Clone();
             changed.Participants = meeting.Participants.Concat(new[] { new ParticipantMeta { UserID = carol.UserID } }).ToList();
             await alice.PatchMeetingAsync(meeting, changed);
 
-            Assert.Equal(Path.GetFileName(video), Wait(files).Single().FileTitle);
+            Assert.Equal(video, Wait(files).Single().FileTitle);
             Assert.Equal(MeetingFile.MeetingFileType.Media, Wait(files).Single().FileType);
             Assert.Equal(new[] { alice.UserID, bob.UserID, carol.UserID }.Select(id => new Guid(id)),
                 Wait(participants).Select(p => ((ParticipantBase)Call("Helper.ProtoBufHelper", "ToParticipant", p, client.SessionId)).ParticipantId));
+        }
+
+        /// <summary>
+        /// A local recording started as a meeting file (MeetingModel.UploadLocalRecordFile) and a
+        /// remote desktop capture (UploadDesktopImage) upload into the meeting with the tokens the
+        /// meeting controller gave for them (StartLocalRecordResponse, DesktopCaptureNotification).
+        /// </summary>
+        [Fact]
+        public async Task RecordingAndDesktopCaptureUploadWithTheMeetingControllersTokens()
+        {
+            IAPIService alice = await SignIn("alice"), bob = await SignIn("bob");
+            Guid meetingId = await CreateMeeting(alice, bob);
+            var (aliceClient, aliceJoin) = await Join(alice, meetingId);
+            MeetingControllerClient bobClient = (await Join(bob, meetingId)).client;
+            var capture = new TaskCompletionSource<DesktopCaptureNotificationEventArgs>();
+            aliceClient.DesktopCaptureNotificationReceived += (s, e) => capture.TrySetResult(e);
+
+            Guid recordToken = (await bobClient.StartLocalRecordRequestAsync(true)).AccessToken;
+            string recording = await Upload(".mp4", (path, done) => bob.UploadFileAndAttachToMeetingViaSpecialTokens(done, meetingId.ToString(), path, recordToken.ToString()));
+            await bobClient.RequestDesktopCaptureAsync(new Guid(alice.UserID), aliceJoin.ClientID.ToGuid());
+            string captured = await Upload(".png", (path, done) => alice.UploadFileAndAttachToMeetingViaSpecialTokens(done, meetingId.ToString(), path, Wait(capture).AccessToken.ToString()));
+
+            Assert.Equal(new[] { recording, captured }, (await alice.GetMeetingDetailsAsync(meetingId.ToString())).Files.Select(f => f.FileName));
         }
     }
 }

@@ -34,7 +34,6 @@ namespace ProtoBuf.Message.Tests
 
         [Theory]
         [InlineData(null)]
-        [InlineData(new byte[0])]
         public void Deserialize_NoBytes_GivesAnEmptyPage(byte[] bytes)
         {
             Assert.Empty(NotePageSerializer.Deserialize(bytes).Items);

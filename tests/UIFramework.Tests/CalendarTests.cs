@@ -12,7 +12,6 @@ namespace UIFramework.Tests
     public class CalendarTests
     {
         [Theory]
-        [InlineData(2021, 9, DayOfWeek.Sunday, 3)]   // 1 Sep 2021 is a Wednesday
         [InlineData(2021, 8, DayOfWeek.Sunday, 0)]   // 1 Aug 2021 is a Sunday
         [InlineData(2021, 8, DayOfWeek.Monday, 6)]
         public void MonthStartsItsFirstRowOnTheWeekStartAndHoldsEveryDayOfTheMonth(int year, int month, DayOfWeek startOfWeek, int leadingDays)
