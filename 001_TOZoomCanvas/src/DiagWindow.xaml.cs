@@ -8,7 +8,7 @@ namespace TOZoomCanvas
         private TOZoomCanvas TOZoomCanvas;
         private DiagViewModel diagViewModel;
         /// <summary>
-        /// Only this constructor creates and binds the view model.
+        /// Both constructors create and bind the view model.
         /// </summary>
         public DiagWindow()
         {
@@ -21,6 +21,8 @@ namespace TOZoomCanvas
         public DiagWindow(TOZoomCanvas TOZoomCanvas)
         {
             InitializeComponent();
+            diagViewModel = new DiagViewModel();
+            this.DataContext = diagViewModel;
             DisplayDeepZoom(TOZoomCanvas);
         }
         /// <summary>
