@@ -49,10 +49,10 @@ namespace TOZoomCanvas
 
         private void TOZoomCanvas_Loaded(object sender, RoutedEventArgs e)
         {
-            // 初回時に一度だけコールバックを呼ぶ
+            // ロードごとに一度だけコールバックを呼ぶ
             Loaded -= TOZoomCanvas_Loaded;
-            // Unloaded is hooked only after the first load, and it unhooks itself, so each handler
-            // runs at most once.
+            // Unloaded is hooked only after a load, and each handler unhooks itself and hooks the
+            // other, so they run alternately once per load and unload.
             Unloaded += TOZoomCanvas_Unloaded;
             // Cancel first so an earlier UpdateTileSource still awaiting Initialize stops instead
             // of drawing its tile.
@@ -63,6 +63,7 @@ namespace TOZoomCanvas
         private void TOZoomCanvas_Unloaded(object sender, RoutedEventArgs e)
         {
             Unloaded -= TOZoomCanvas_Unloaded;
+            Loaded += TOZoomCanvas_Loaded;
             StopUpdateVisual();
             // Dropping the timer means the next StartUpdateVisual builds a new one with the
             // current interval and priority.
