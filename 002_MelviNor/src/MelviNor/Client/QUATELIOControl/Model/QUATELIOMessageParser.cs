@@ -100,7 +100,8 @@ namespace MelviNor.Client.QUATELIOControl.Model
                     bool isNeedEC = false; 
                     int delay = 0;
                     bool.TryParse(eventStrList[0], out isNeedEC);
-                    int.TryParse(eventStrList[1], out delay);
+                    if (eventStrList.Length > 1)
+                        int.TryParse(eventStrList[1], out delay);
                     retMessage = new QUATELIOMessageECResult(isNeedEC, delay);
                 }
 				else if (line.StartsWith(QUATELIOMessageParser.SCREEN_SHARING_ERROR))
