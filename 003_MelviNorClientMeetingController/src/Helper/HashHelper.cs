@@ -36,14 +36,12 @@ namespace MelviNor.Client.MeetingController.Helper
             {
                 return false;
             }
+            int diff = 0;
             for (int i = 0; i < hmacBuffer.Length; i++)
             {
-                if (buffer[i] != hmacBuffer[i])
-                {
-                    return false;
-                }
+                diff |= buffer[i] ^ hmacBuffer[i];
             }
-            return true;
+            return diff == 0;
         }
     }
 }
