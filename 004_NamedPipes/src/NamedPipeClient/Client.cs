@@ -143,7 +143,7 @@ namespace NamedPipeClient
                 if (message.MessageId.ToString() == answ.messageid)
                 {
                     // A TimeoutException return value is not passed to the waiting answer.
-                    if (message.Retval.GetType() != typeof(TimeoutException))
+                    if (!(message.Retval is TimeoutException))
                     {
                         answ.trigger(message.Retval);
                     }
@@ -176,7 +176,7 @@ namespace NamedPipeClient
                     if (!new Reflector.Invoker().CustomInvoker(source, result, message.IsCustomInvoker, message.Errors, message.IsSync, out rcvdretval))
                     {
 
-                        DefaultReceived(result, message.Errors);
+                        if (DefaultReceived != null) DefaultReceived(result, message.Errors);
                     }
 
                     // The reply reuses the request: it adds a hop, points Target back to Origin,
@@ -191,8 +191,10 @@ namespace NamedPipeClient
                         byte[] serialized = MessageSerializers.SerializeMessage(message);
                         // The reply goes straight to the requester's own listening pipe, not
                         // through the server.
-                        NamedPipeStreamClient retvalClient = new NamedPipeStreamClient(message.Target);
-                        retvalClient.SendMessage(serialized);
+                        using (NamedPipeStreamClient retvalClient = new NamedPipeStreamClient(message.Target))
+                        {
+                            retvalClient.SendMessage(serialized);
+                        }
 
                     }
 
@@ -327,13 +329,13 @@ namespace NamedPipeClient
             // may wait at a time.
             lock (this)
             {
-                pipeClient.SendMessage(message);
                 answ = new NamedPipes.Message_objects.Answer(timeout, mID);
                 AutoResetEvent waitHandle = new AutoResetEvent(false);
                 answ.TaskCompleted += new EventHandler( (object sender, EventArgs e) =>
                 {
                     waitHandle.Set();
                 });
+                pipeClient.SendMessage(message);
                 // This wait has no timeout of its own; it ends only when the answer raises
                 // TaskCompleted.
                 waitHandle.WaitOne();
