@@ -174,7 +174,7 @@ namespace NamedPipeServer
                 {
                     if (message.MessageId.ToString() == answ.messageid)
                     {
-                        if (message.Retval.GetType() != typeof(TimeoutException))
+                        if (!(message.Retval is TimeoutException))
                         {
                             answ.trigger(message.Retval); //trigger event, message.retval holds return value
                         }
@@ -185,7 +185,7 @@ namespace NamedPipeServer
 
 
                 //recipient pipe is present in the message (no external recipient allowed, for new feature add a while cycle)
-                if (message.Target != null)
+                if (message.Target != null && message.Target != pipename)
                 {
                     if (forwardmethod != null)
                     {
@@ -220,7 +220,7 @@ namespace NamedPipeServer
                     if (!invoker.CustomInvoker(source, package, message.IsCustomInvoker, message.Errors, message.IsSync, out retval)) //invoker was not successful in finding the request procedure in the receiver class
                     {
 
-                        DefaultReceived(package, message.Errors); //default listener can handle the dataset message or route it to other objects using client API
+                        if (DefaultReceived != null) DefaultReceived(package, message.Errors); //default listener can handle the dataset message or route it to other objects using client API
                         //invoker returned errors in handling the packet, results must be displayed
 
                     }
@@ -235,8 +235,10 @@ namespace NamedPipeServer
                         message.Payload = new byte[0]; //we dont need that anymore
 
                         byte[] packetToForward = MessageSerializers.SerializeMessage(message);
-                        NamedPipeStreamClient npsc = new NamedPipeStreamClient(message.Target);
-                        npsc.SendMessage(packetToForward);
+                        using (NamedPipeStreamClient npsc = new NamedPipeStreamClient(message.Target))
+                        {
+                            npsc.SendMessage(packetToForward);
+                        }
                     }
                     
                     
@@ -370,9 +372,6 @@ namespace NamedPipeServer
             var test = messageBuilder(out msgId, args, clientpipe, delegatename, true);
             lock (this)
             {
-                NamedPipeStreamClient npsc = new NamedPipeStreamClient(clientpipe);
-                npsc.SendMessage(test);
-                
                 answ = new NamedPipes.Message_objects.Answer(timeout, msgId);
                 AutoResetEvent waitHandle = new AutoResetEvent(false);
                
@@ -380,6 +379,9 @@ namespace NamedPipeServer
                     waitHandle.Set();
                 });
 
+                NamedPipeStreamClient npsc = new NamedPipeStreamClient(clientpipe);
+                npsc.SendMessage(test);
+                
                 waitHandle.WaitOne();
                 return (answ.retval);
             }
