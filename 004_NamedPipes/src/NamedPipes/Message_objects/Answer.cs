@@ -45,6 +45,7 @@ namespace NamedPipes.Message_objects
         internal void trigger(object retval)
         {
             //Pass returnedval object to answer and trigger eventhandler. 
+            if (timertimeout != null) timertimeout.Enabled = false;
             this.retval = retval;
             TaskCompleted(this, new EventArgs());
         }
