@@ -13,12 +13,13 @@ namespace NamedPipes
     internal class NamedPipeStreamServer : NamedPipeStreamBase
     {
         private List<NamedPipeStreamConnection> _Connections;
+        private NamedPipeServerStream _ListeningPipe;
         private static log4net.ILog logger = log4net.LogManager.GetLogger(
                       System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
         internal NamedPipeStreamServer(string pipeName) : base(pipeName)
         {
             _Connections = new List<NamedPipeStreamConnection>();
-            NamedPipeServerStream pipe = CreatePipe();
+            NamedPipeServerStream pipe = _ListeningPipe = CreatePipe();
 
             // Only the first wait starts here; each ClientConnected call opens the next instance,
             // so one instance is always left listening.
@@ -61,7 +62,7 @@ namespace NamedPipes
                     }
                 }
 
-                NamedPipeServerStream newServer = CreatePipe();
+                NamedPipeServerStream newServer = _ListeningPipe = CreatePipe();
 
                 newServer.BeginWaitForConnection(ClientConnected, newServer);
             }
@@ -90,6 +91,11 @@ namespace NamedPipes
                     catch { }
                 }
                 _Connections.Clear();
+                if (_ListeningPipe != null)
+                {
+                    _ListeningPipe.Dispose();
+                    _ListeningPipe = null;
+                }
             }
         }
 
