@@ -226,7 +226,7 @@ namespace MelviNor.Client.NetworkFramework.Sockets
                 }
                 if (!willRaiseEvent)
                 {
-                    ProcessReceive(e);
+                    System.Threading.ThreadPool.QueueUserWorkItem(state => ProcessReceive(e));
                 }
             }
             else
