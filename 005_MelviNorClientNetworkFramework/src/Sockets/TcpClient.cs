@@ -147,6 +147,7 @@ namespace MelviNor.Client.NetworkFramework.Sockets
             }
 
             bool isAuthenticated = false;
+            Exception failure = null;
             logger.DebugFormat("Proxy connection started. {0}:{1}", HttpProxyHostname, HttpProxyPort);
             try
             {
@@ -183,16 +184,38 @@ namespace MelviNor.Client.NetworkFramework.Sockets
                         logger.Debug("Proxy Username is null.");
                         throw new AuthenticationException(ae.AuthenticationHeaders);
                     }
-                    else if (TryConnectProxy(hostname, port, item))
+                    else
                     {
-                        isAuthenticated = true;
-                        break;
+                        try
+                        {
+                            if (TryConnectProxy(hostname, port, item))
+                            {
+                                isAuthenticated = true;
+                                break;
+                            }
+                        }
+                        catch (AuthenticationException e)
+                        {
+                            logger.DebugFormat("Proxy method {0} failed.", item.Method);
+                            failure = e;
+                        }
+                        catch (SocketException e)
+                        {
+                            logger.DebugFormat("Proxy method {0} failed.", item.Method);
+                            failure = e;
+                        }
                     }
                 }
             }
             // 没有可用的认证方式
             if (!isAuthenticated)
             {
+                // When every offered method failed, the last failure goes to the caller, e.g. the
+                // 407 of a wrong password, so it can ask for the account again.
+                if (failure != null)
+                {
+                    throw failure;
+                }
                 logger.Debug("None of the authentication methods is supported");
                 throw new NotSupportedException();
             }
@@ -339,6 +362,10 @@ namespace MelviNor.Client.NetworkFramework.Sockets
                 string realm = GetSubValue(authHeader.Token, "realm=\"", "\"");
                 string nonce = GetSubValue(authHeader.Token, "nonce=\"", "\"");
                 string qop = GetSubValue(authHeader.Token, "qop=\"", "\"");
+                if (qop.Split(',').Any(q => string.Equals(q.Trim(), "auth", StringComparison.OrdinalIgnoreCase)))
+                {
+                    qop = "auth";
+                }
                 // Only a quoted algorithm value is found; an unquoted algorithm=MD5 gives an empty
                 // string, and then no algorithm is sent.
                 string algorithm = GetSubValue(authHeader.Token, "algorithm=\"", "\"");
