@@ -109,7 +109,10 @@ namespace MelviNor.Client.NetworkFramework
             WebClient webClient = new WebClient();
             this.webClient = webClient;
             webClient.Headers = Headers;
-            webClient.Encoding = Encoding;
+            if (Encoding != null)
+            {
+                webClient.Encoding = Encoding;
+            }
             if (ProxyCredentials != null)
             {
                 webClient.Proxy.Credentials = ProxyCredentials;
@@ -371,7 +374,7 @@ namespace MelviNor.Client.NetworkFramework
                     {
                         using (Stream responseStream = response.GetResponseStream())
                         {
-                            byte[] responseBytes = new byte[response.ContentLength];
+                            byte[] responseBytes = response.ContentLength >= 0 ? new byte[response.ContentLength] : ReadAllBytes(responseStream);
                             int bytesLeft = responseBytes.Length;
                             int chunkSize = 0;
                             while (bytesLeft > 0)
@@ -597,7 +600,6 @@ namespace MelviNor.Client.NetworkFramework
             }
             //Second File
             boundaryBytes = Encoding.ASCII.GetBytes("\r\n--" + boundary + "\r\n");
-            multipartFormData.Write(boundaryBytes, 0, boundaryBytes.Length);
             fileHeader = String.Format("Content-Disposition: form-data; name=\"{0}\"; filename=\"{1}\"\r\nContent-Type: application/octet-stream\r\n\r\n", formName2, fileName2);
             fileHeaderBytes = Encoding.UTF8.GetBytes(fileHeader);
             multipartFormData.Write(fileHeaderBytes, 0, fileHeaderBytes.Length);
@@ -679,8 +681,18 @@ namespace MelviNor.Client.NetworkFramework
             {
                 return fileName;
             }
+            fileName = fileName.Trim('"');
             int index = fileName.LastIndexOfAny(new[] { '/', '\\', ':' });
             return index < 0 ? fileName : fileName.Substring(index + 1);
+        }
+
+        private static byte[] ReadAllBytes(Stream stream)
+        {
+            using (MemoryStream memoryStream = new MemoryStream())
+            {
+                stream.CopyTo(memoryStream);
+                return memoryStream.ToArray();
+            }
         }
 
         private bool BytesArrayToFile(string fileName, byte[] byteArray)
@@ -820,7 +832,7 @@ namespace MelviNor.Client.NetworkFramework
                     {
                         using (Stream responseStream = response.GetResponseStream())
                         {
-                            byte[] responseBytes = new byte[response.ContentLength];
+                            byte[] responseBytes = response.ContentLength >= 0 ? new byte[response.ContentLength] : ReadAllBytes(responseStream);
                             int bytesLeft = responseBytes.Length;
                             int chunkSize = 0;
                             while (bytesLeft > 0)
