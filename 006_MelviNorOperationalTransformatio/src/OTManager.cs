@@ -127,20 +127,25 @@ namespace MelviNor.OperationalTransformation
             args.Connection.Disconnected += (t, a) =>
                 {
                     TerminalInfoBase<T> tt;
-                    clientInfos.TryRemove(args.Connection.ID, out tt);
+                    if (clientInfos.TryGetValue(args.Connection.ID, out tt) && tt.Connection == args.Connection)
+                    {
+                        ((ICollection<KeyValuePair<T, TerminalInfoBase<T>>>)clientInfos).Remove(
+                            new KeyValuePair<T, TerminalInfoBase<T>>(args.Connection.ID, tt));
+                    }
                 };
 
-            // GetOrAdd keeps an existing terminal if the same ID connects again, so its versions
-            // and queue carry on.
-            var terminal = clientInfos.GetOrAdd(args.Connection.ID,
-                                                id =>
+            // An existing terminal is kept if the same connection is reported again, so its versions
+            // and queue carry on; a new connection with the same ID gets a new terminal.
+            Func<T, TerminalInfoBase<T>> create = id =>
                                                     {
                                                         if (args.IsReadOnly)
                                                         {
                                                             return new ReadonlyTerminalInfo<T>(args.Connection);
                                                         }
                                                         return new TerminalInfo<T>(args.Connection);
-                                                    });
+                                                    };
+            var terminal = clientInfos.AddOrUpdate(args.Connection.ID, create,
+                                                (id, existing) => existing.Connection == args.Connection ? existing : create(id));
             
             foreach (var o in args.InitialOperations)
             {

@@ -118,19 +118,21 @@ namespace MelviNor.OperationalTransformation
 			args.Connection.Disconnected += (t, a) =>
 			{
 				TerminalInfoBase<T> info;
-				clientInfos.TryRemove(args.Connection.ID, out info);
+				if (clientInfos.TryGetValue(args.Connection.ID, out info) && info.Connection == args.Connection)
+					((ICollection<KeyValuePair<T, TerminalInfoBase<T>>>)clientInfos).Remove(new KeyValuePair<T, TerminalInfoBase<T>>(args.Connection.ID, info));
 			};
 
 
-			// GetOrAdd keeps the existing entry and its version counters if the same ID connects
-			// again.
-			TerminalInfoBase<T> client = clientInfos.GetOrAdd(args.Connection.ID, id =>
+			// The existing entry and its version counters are kept if the same connection is
+			// reported again; a new connection with the same ID gets a new entry.
+			Func<T, TerminalInfoBase<T>> create = id =>
 			{
 				if (args.IsReadOnly)
 					return new ReadonlyTerminalInfo<T>(args.Connection);
 				else
 					return new TerminalInfo<T>(args.Connection);
-			});
+			};
+			TerminalInfoBase<T> client = clientInfos.AddOrUpdate(args.Connection.ID, create, (id, existing) => existing.Connection == args.Connection ? existing : create(id));
 
 			// Initial operations are numbered and queued exactly like later edits so the peer's
 			// acknowledgements and transformations line up from version zero.
