@@ -26,10 +26,10 @@ namespace MelviNor.OperationalTransformation.Operations
         #region Cloning
 
         /// <summary>
-        /// Hides the base Clone to deep-copy the sub-operations so a clone shares no children with
+        /// Overrides the base Clone to deep-copy the sub-operations so a clone shares no children with
         /// the source.
         /// </summary>
-        public new object Clone()
+        public override object Clone()
         {
             var result = (OTCompositeOperation)base.MemberwiseClone();
             result.operations = new ReadOnlyCollection<OTOperation>(operations.Select(o => (OTOperation)o.Clone()).ToList());

@@ -43,7 +43,7 @@ namespace MelviNor.OperationalTransformation.Operations
         /// <summary>
         /// Shallow copy: reference members stay shared with the source.
         /// </summary>
-        public object Clone()
+        public virtual object Clone()
         {
             return MemberwiseClone();
         }
