@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
@@ -152,13 +153,13 @@ namespace ProtoBufMessages.Annotation
                     DrawingAttributes drawingAttributes = stroke.DrawingAttributes;
                     if (drawingAttributes != null)
                     {
-                        // ToString uses the current culture, so the decimal separator in the XML
-                        // depends on the machine.
+                        // ToString uses the invariant culture, so the decimal separator in the XML
+                        // is the same on every machine.
                         xmlWriter.WriteAttributeString(AnnotationSerializer.Message.ATTRIBUTES[AnnotationSerializer.Message.ATTRIBUTE_NAME.WIDTH],
-                            drawingAttributes.Width.ToString());
+                            drawingAttributes.Width.ToString(CultureInfo.InvariantCulture));
 
                         xmlWriter.WriteAttributeString(AnnotationSerializer.Message.ATTRIBUTES[AnnotationSerializer.Message.ATTRIBUTE_NAME.HEIGHT],
-                            drawingAttributes.Height.ToString());
+                            drawingAttributes.Height.ToString(CultureInfo.InvariantCulture));
 
                         Color color = drawingAttributes.Color;
                         if (color != null)
@@ -188,9 +189,9 @@ namespace ProtoBufMessages.Annotation
                             StylusPoint stylusPoint = stylusPoints[idx];
 
                             xmlWriter.WriteStartElement(AnnotationSerializer.Message.ELEMENTS[AnnotationSerializer.Message.ELEMENT_NAME.STYLUS_POINT]);
-                            // Uses culture-dependent formatting, like Width and Height.
-                            xmlWriter.WriteAttributeString(AnnotationSerializer.Message.ATTRIBUTES[AnnotationSerializer.Message.ATTRIBUTE_NAME.X], stylusPoint.X.ToString());
-                            xmlWriter.WriteAttributeString(AnnotationSerializer.Message.ATTRIBUTES[AnnotationSerializer.Message.ATTRIBUTE_NAME.Y], stylusPoint.Y.ToString());
+                            // Uses invariant-culture formatting, like Width and Height.
+                            xmlWriter.WriteAttributeString(AnnotationSerializer.Message.ATTRIBUTES[AnnotationSerializer.Message.ATTRIBUTE_NAME.X], stylusPoint.X.ToString(CultureInfo.InvariantCulture));
+                            xmlWriter.WriteAttributeString(AnnotationSerializer.Message.ATTRIBUTES[AnnotationSerializer.Message.ATTRIBUTE_NAME.Y], stylusPoint.Y.ToString(CultureInfo.InvariantCulture));
 
                             xmlWriter.WriteEndElement();
                         }
