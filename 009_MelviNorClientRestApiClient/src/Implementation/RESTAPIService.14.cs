@@ -24,6 +24,7 @@ namespace MelviNor.Client.RestApiClient.Implementation
                     if (args.Error == null)
                     {
                         callback(new AsyncResult<bool>(true));
+                        return;
                     }
                     else if (args.Error is WebException)
                     {
@@ -114,6 +115,7 @@ namespace MelviNor.Client.RestApiClient.Implementation
                     if (args.Error == null)
                     {
                         callback(new AsyncResult<bool>(true));
+                        return;
                     }
                     else if (args.Error is WebException)
                     {
@@ -200,6 +202,7 @@ namespace MelviNor.Client.RestApiClient.Implementation
                         // passed back.
                         user.UserID = resultMeta.Id;
                         callback(new AsyncResult<UserMeta>(user));
+                        return;
                     }
                     else if (args.Error is WebException)
                     {
@@ -279,6 +282,7 @@ namespace MelviNor.Client.RestApiClient.Implementation
                     if (args.Error == null)
                     {
                         callback(new AsyncResult<bool>(true));
+                        return;
                     }
                     else if (args.Error is WebException)
                     {
@@ -535,6 +539,7 @@ namespace MelviNor.Client.RestApiClient.Implementation
                     if (args.Error == null)
                     {
                         callback(new AsyncResult<bool>(true));
+                        return;
                     }
                     else if (args.Error is WebException)
                     {
@@ -613,6 +618,7 @@ namespace MelviNor.Client.RestApiClient.Implementation
                     if (args.Error == null)
                     {
                         callback(new AsyncResult<bool>(true));
+                        return;
                     }
                     else if (args.Error is WebException)
                     {
@@ -662,6 +668,7 @@ namespace MelviNor.Client.RestApiClient.Implementation
                     if (args.Error == null)
                     {
                         callback(new AsyncResult<bool>(true));
+                        return;
                     }
                     else if (args.Error is WebException)
                     {
@@ -728,6 +735,7 @@ namespace MelviNor.Client.RestApiClient.Implementation
                     if (args.Error == null)
                     {
                         callback(new AsyncResult<bool>(true));
+                        return;
                     }
                     else if (args.Error is WebException)
                     {
