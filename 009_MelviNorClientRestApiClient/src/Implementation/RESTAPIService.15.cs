@@ -40,6 +40,7 @@ namespace MelviNor.Client.RestApiClient.Implementation
             if (IsGuestLogin && IsLogin && !relogin)
             {
                 log.Warn("RESTAPI Guest Re-Login not implemented. No Action.");
+                this.semaphoreLockReloginObject.Release();
                 callback(null);
                 return;
             }
@@ -88,6 +89,7 @@ namespace MelviNor.Client.RestApiClient.Implementation
                     UserID.Equals(Guid.Empty.ToString()) &&
                     string.IsNullOrEmpty(this.password))
             {
+                this.semaphoreLockReloginObject.Release();
                 callback(
                     new AsyncResult<ActivationStatusMeta>(
                         new LoginException(new Exception("Re-Login Fails."))
@@ -125,10 +127,10 @@ namespace MelviNor.Client.RestApiClient.Implementation
                 {
                     try
                     {
-                        // On error this releases only for a first login (relogin true, not yet
-                        // logged in). The success path releases separately after the session key
+                        // On error this releases for every login. The success path releases
+                        // separately after the session key
                         // is stored.
-                        if (args.Error != null && !IsLogin && relogin)
+                        if (args.Error != null)
                         {
                             this.semaphoreLockReloginObject.Release();
                         }
@@ -165,6 +167,7 @@ namespace MelviNor.Client.RestApiClient.Implementation
                             }
                             else
                             {
+                                this.semaphoreLockReloginObject.Release();
                                 callback(new AsyncResult<ActivationStatusMeta>(
                                     new ParseException(body)));
                             }
@@ -241,6 +244,12 @@ namespace MelviNor.Client.RestApiClient.Implementation
                                     new AsyncResult<ActivationStatusMeta>(
                                         new ServerErrorException(url, args.Error)));
                             }
+                        }
+                        else
+                        {
+                            callback(
+                                new AsyncResult<ActivationStatusMeta>(
+                                    new ServerErrorException(url, args.Error)));
                         }
                     }
                     catch (Exception e)
