@@ -586,13 +586,12 @@ namespace MelviNor.Client.RestApiClient.Implementation
                                     return;
                             }
                         }
-                        // Exception from network or other reason.
-                        System.Diagnostics.Debug.WriteLine("--RED-- Section Delete Fail");
-                        System.Diagnostics.Debug.WriteLine("--RED-- DeleteSurveySection : Server Error");
-                        // The WebException itself is wrapped here, which is the same object as
-                        // args.Error.
-                        callback.Invoke(new AsyncResult<bool>(new ServerErrorException(url, exception)));
                     }
+                    // Exception from network or other reason.
+                    System.Diagnostics.Debug.WriteLine("--RED-- Section Delete Fail");
+                    System.Diagnostics.Debug.WriteLine("--RED-- DeleteSurveySection : Server Error");
+                    // The error is wrapped here as it was reported in args.Error.
+                    callback.Invoke(new AsyncResult<bool>(new ServerErrorException(url, args.Error)));
                 }
                 catch (Exception ex)
                 {
