@@ -228,10 +228,12 @@ namespace MelviNor.Client.RestApiClient.Implementation
 
                         }
                         // Only WebException errors reach a callback in this branch. A
-                        // non-WebException error falls past the if block without the callback
-                        // being called, so the returned task never completes.
+                        // non-WebException error falls past the if block and is reported as
+                        // ServerErrorException below.
                         callback(new AsyncResult<bool>(new ServerErrorException(url, webEx)));
+                        return;
                     }
+                    callback(new AsyncResult<bool>(new ServerErrorException(url, args.Error)));
                 }
                 catch (Exception ex)
                 {
