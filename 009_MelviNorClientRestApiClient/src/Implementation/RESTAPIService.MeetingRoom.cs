@@ -174,6 +174,7 @@ namespace MelviNor.Client.RestApiClient.Implementation
            
             // Serialization happens before the upload, so the body reflects the arguments as they
             // were when this method ran.
+            meetingRoomDetailsMeta = meetingRoomDetailsMeta ?? new MeetingRoomDetailsMeta();
             string requestBody = meetingRoomDetailsMeta.ToJSON();
             
             UploadStringAsync((args) =>
