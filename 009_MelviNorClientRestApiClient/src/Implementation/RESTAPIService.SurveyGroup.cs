@@ -50,6 +50,10 @@ namespace MelviNor.Client.RestApiClient.Implementation
                         // ServerErrorException carrying the URL.
                         callback(new AsyncResult<bool>(new ServerErrorException(URL, error)));
                     }
+                    else
+                    {
+                        callback(new AsyncResult<bool>(new ServerErrorException(URL, args.Error)));
+                    }
                 }
                 catch (System.Exception e)
                 {
