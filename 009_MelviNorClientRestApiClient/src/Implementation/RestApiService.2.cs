@@ -78,6 +78,10 @@ namespace MelviNor.Client.RestApiClient.Implementation
                             // Any status not listed above, such as 409 or 500, lands here.
                             callback(new AsyncResult<bool>(new ServerErrorException(requestUrl, exception)));
                         }
+                        else
+                        {
+                            callback(new AsyncResult<bool>(new ServerErrorException(requestUrl, args.Error)));
+                        }
                     }
                     catch (Exception exception)
                     {
