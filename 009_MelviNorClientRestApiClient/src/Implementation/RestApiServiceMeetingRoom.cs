@@ -247,10 +247,9 @@ namespace MelviNor.Client.RestApiClient.Implementation
 									return;
 							}
 						}
-						// Only WebExceptions reach this fallback; any other error type leaves the
-						// try without calling the callback.
-						callback(new AsyncResult<bool>(new ServerErrorException(url, webEx)));
 					}
+					// Any error not handled above, WebException or not, reaches this fallback.
+					callback(new AsyncResult<bool>(new ServerErrorException(url, args.Error)));
 				}
 				catch(Exception e)
 				{
