@@ -79,10 +79,10 @@ namespace MelviNor.Client.RestApiClient.MetaData
         /// <returns>The hash code.</returns>
         public override int GetHashCode()
         {
-            // This throws NullReferenceException if FirstName, LastName or EMail is null. Because
+            // A null FirstName, LastName or EMail is hashed as an empty string. Because
             // Equals compares more fields than this hash uses, equal objects still hash alike, but
             // the reverse does not hold.
-            return this.FirstName.GetHashCode() ^ this.LastName.GetHashCode() ^ this.EMail.GetHashCode();
+            return (this.FirstName ?? string.Empty).GetHashCode() ^ (this.LastName ?? string.Empty).GetHashCode() ^ (this.EMail ?? string.Empty).GetHashCode();
         }
     }
 }
