@@ -253,14 +253,14 @@ namespace MelviNor.Client.RestApiClient.MetaData
             MeetingMeta meeting = (MeetingMeta)this.MemberwiseClone();
             // These are new lists holding the same element objects. Adding to or removing from the
             // copy's lists leaves the original alone, but editing an element changes both.
-            meeting.Participants = new List<ParticipantMeta>();
-            meeting.Files = new List<FileMeta>();
-            meeting.ReferenceFiles = new List<FileMeta>();
-            // AddRange throws ArgumentNullException if the original's list is null, which it is
-            // when the key was absent from the JSON.
-            meeting.Participants.AddRange(this.Participants);
-            meeting.Files.AddRange(this.Files);
-            meeting.ReferenceFiles.AddRange(this.ReferenceFiles);
+            meeting.Participants = this.Participants == null ? null : new List<ParticipantMeta>();
+            meeting.Files = this.Files == null ? null : new List<FileMeta>();
+            meeting.ReferenceFiles = this.ReferenceFiles == null ? null : new List<FileMeta>();
+            // The original's list is null when the key was absent from the JSON; the copy's list
+            // is then null too.
+            if (this.Participants != null) meeting.Participants.AddRange(this.Participants);
+            if (this.Files != null) meeting.Files.AddRange(this.Files);
+            if (this.ReferenceFiles != null) meeting.ReferenceFiles.AddRange(this.ReferenceFiles);
             return meeting;
         }
     }
