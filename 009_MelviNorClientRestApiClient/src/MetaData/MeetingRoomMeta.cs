@@ -114,12 +114,12 @@ namespace MelviNor.Client.RestApiClient.MetaData
         public Object Clone()
         {
             var clone = (MeetingRoomMeta)MemberwiseClone();
-            clone.Participants = new List<ParticipantMeta>();
-            clone.Files = new List<FileMeta>();
-            clone.ReferenceFiles = new List<FileMeta>();
-            clone.Participants.AddRange(Participants);
-            clone.Files.AddRange(Files);
-            clone.ReferenceFiles.AddRange(ReferenceFiles);
+            clone.Participants = Participants == null ? null : new List<ParticipantMeta>();
+            clone.Files = Files == null ? null : new List<FileMeta>();
+            clone.ReferenceFiles = ReferenceFiles == null ? null : new List<FileMeta>();
+            if (Participants != null) clone.Participants.AddRange(Participants);
+            if (Files != null) clone.Files.AddRange(Files);
+            if (ReferenceFiles != null) clone.ReferenceFiles.AddRange(ReferenceFiles);
             return clone;
         }
     }
