@@ -127,8 +127,8 @@ namespace MelviNor.Client.RestApiClient.MetaData
             clone.Sections = new List<SurveySectionMeta>();
             // Each section is copied through its copy constructor, so edits to a cloned section
             // leave the source untouched. If Sections is null, for example after JSON without
-            // "sections", this call throws.
-            this.Sections.ForEach(item => clone.Sections.Add(new SurveySectionMeta(item)));
+            // "sections", the clone keeps an empty list.
+            this.Sections?.ForEach(item => clone.Sections.Add(new SurveySectionMeta(item)));
             return clone;
         }
         #endregion
