@@ -150,10 +150,13 @@ namespace MelviNor.Client.RestApiClient.MetaData
             // lists through the clone also affects the original.
             var clone = (SurveyQuestionMeta)this.MemberwiseClone();
             // A new Options list keeps structural edits on the clone separate from the source.
-            clone.Options = new List<SurveyOptionMeta>();
-            // Each option is copied through SurveyOptionMeta's copy constructor. If Options is
-            // null, for example when "options" is absent from the JSON, this call throws.
-            this.Options.ForEach(item => clone.Options.Add(new SurveyOptionMeta(item)));
+            // If Options is null, for example when "options" is absent from the JSON, it stays null.
+            if (this.Options != null)
+            {
+                clone.Options = new List<SurveyOptionMeta>();
+                // Each option is copied through SurveyOptionMeta's copy constructor.
+                this.Options.ForEach(item => clone.Options.Add(new SurveyOptionMeta(item)));
+            }
             return clone;
         }
 
