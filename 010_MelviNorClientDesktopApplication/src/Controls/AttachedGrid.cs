@@ -48,21 +48,23 @@ namespace MelviNor.Client.Desktop.Application.Controls
             // waits for Loaded.
             if (grids == null || grids.Count == 0)
             {
-                element.Loaded += (s2, e2) =>
+                RoutedEventHandler onLoaded = null;
+                onLoaded = (s2, e2) =>
                 {
                     grids = d.FindVisualChildren<AttachedGrid>().ToList();
                     if (grids == null || grids.Count == 0)
                     {
                         return;
                     }
+                    element.Loaded -= onLoaded;
                     foreach (var item in grids)
                     {
-                        // Uses the value captured when the property changed, not the value at load
-                        // time.
-                        item.Visibility = (bool)e.NewValue ?
+                        // Uses the value current at load time.
+                        item.Visibility = GetCanShow(element) ?
                         Visibility.Visible : Visibility.Collapsed;
                     }
                 };
+                element.Loaded += onLoaded;
             }
             else
             {
