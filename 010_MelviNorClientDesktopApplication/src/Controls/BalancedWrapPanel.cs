@@ -243,9 +243,8 @@ namespace MelviNor.Client.Desktop.Application.Controls
                 if (item != null)
                 {
                     videoViewModel = item.Content as VideoViewModel;
-                    // Only Visible tiles are positioned here, while the counts above also include
-                    // Hidden ones.
-                    if (videoViewModel != null && videoViewModel.ImageVisibility == Visibility.Visible)
+                    // Visible and Hidden tiles are positioned here, matching the counts above.
+                    if (videoViewModel != null && videoViewModel.ImageVisibility != Visibility.Collapsed)
                     {
                         noOfVisibleItems++;
 
@@ -344,15 +343,14 @@ namespace MelviNor.Client.Desktop.Application.Controls
                 {
                     if (item.Content is VideoViewModel)
                     {
-                        // Positions use the X axis and item width, so the step along the line
-                        // follows Horizontal layout.
-                        Rect rc = new Rect(
-                            marginalPoint,
-                            indirectOffset,
-                            item.DesiredSize.Width,
-                            item.DesiredSize.Height);
+                        // Positions follow the cached orientation, so the step along the line
+                        // uses the tile's size along that axis.
+                        var itemSize = new OrientedSize(o, item.DesiredSize.Width, item.DesiredSize.Height);
+                        Rect rc = o == Orientation.Horizontal
+                            ? new Rect(marginalPoint, indirectOffset, item.DesiredSize.Width, item.DesiredSize.Height)
+                            : new Rect(indirectOffset, marginalPoint, item.DesiredSize.Width, item.DesiredSize.Height);
                         child.Arrange(rc);
-                        marginalPoint += item.DesiredSize.Width;
+                        marginalPoint += itemSize.Direct;
                     }
                 }              
             }
