@@ -25,7 +25,10 @@ namespace MelviNor.Client.Desktop.Application.Controls
 
         private static void OnSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            (d as MultiSelectListBox).OnSourceChanged((d as MultiSelectListBox).SelectedItems);
+            var box = d as MultiSelectListBox;
+            if (e.OldValue is INotifyCollectionChanged oldObservable)
+                oldObservable.CollectionChanged -= box.collection_CollectionChanged;
+            box.OnSourceChanged(box.SelectedItems);
         }
 
         private void OnSourceChanged(IList selectdItems)
@@ -62,7 +65,10 @@ namespace MelviNor.Client.Desktop.Application.Controls
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {
             if (recursive)
+            {
+                base.OnSelectionChanged(e);
                 return;
+            }
 
             recursive = true;
 
@@ -73,6 +79,7 @@ namespace MelviNor.Client.Desktop.Application.Controls
                     SelectedItems.Add(x);
             }
             recursive = false;
+            base.OnSelectionChanged(e);
         }
     }
 }
