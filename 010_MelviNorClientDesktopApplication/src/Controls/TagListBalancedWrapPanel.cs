@@ -72,7 +72,20 @@ namespace MelviNor.Client.Desktop.Application.Controls
             OrientedSize orientConstraint = new OrientedSize(orientation, constraint.Width, constraint.Height);
             Size childConstraint = new Size(constraint.Width, constraint.Height);
 
-            CalculateItemSize(constraint.Width);
+            double availableWidth = constraint.Width;
+            if (double.IsInfinity(availableWidth))
+            {
+                // With no width limit, size the panel so each of the four slots fits the widest child.
+                availableWidth = 0;
+                foreach (UIElement measuredChild in this.Children)
+                {
+                    measuredChild.Measure(childConstraint);
+                    availableWidth = Math.Max(availableWidth, measuredChild.DesiredSize.Width * 4);
+                }
+                orientConstraint = new OrientedSize(orientation, availableWidth, constraint.Height);
+            }
+
+            CalculateItemSize(availableWidth);
 
             UIElementCollection children = this.Children;
             int count = children.Count;
