@@ -151,8 +151,8 @@ namespace MelviNor.Client.Desktop.Application.Helper
                 // The descriptor block starts with a 32-bit item count, followed by the
                 // FILEDESCRIPTORW records packed one after another.
                 int num = Marshal.ReadInt32(descriptorPointer);
-                // The pointer arithmetic narrows to int, so it assumes addresses fit in 32 bits.
-                IntPtr intPtr = (IntPtr)((int)descriptorPointer + Marshal.SizeOf(num));
+                // The pointer arithmetic keeps the full pointer width.
+                IntPtr intPtr = IntPtr.Add(descriptorPointer, Marshal.SizeOf(num));
                 for (int i = 0; i < num; i++)
                 {
                     WinApi.FILEDESCRIPTORW fileDescriptorw = (WinApi.FILEDESCRIPTORW)Marshal.PtrToStructure(intPtr, typeof(WinApi.FILEDESCRIPTORW));
@@ -190,7 +190,7 @@ namespace MelviNor.Client.Desktop.Application.Helper
                     }
                     // Moves to the next record. The stride is the marshalled size of
                     // FILEDESCRIPTORW.
-                    intPtr = (IntPtr)((int)intPtr + Marshal.SizeOf(fileDescriptorw));
+                    intPtr = IntPtr.Add(intPtr, Marshal.SizeOf(fileDescriptorw));
                 }
             }
             catch (Exception ex)
