@@ -101,8 +101,10 @@ namespace MelviNor.Client.Desktop.Application.Helper
                         break;
                     }
                     //Remove the https check, if we don't specify the https proxy, we should also try the common proxy.
-                    secureProxy = new Uri("http://" + proxyValue);
-                    break;
+                    if (secureProxy == null && !proxyValue.Contains("="))
+                    {
+                        secureProxy = new Uri("http://" + proxyValue);
+                    }
                 }
             }
             return secureProxy;
