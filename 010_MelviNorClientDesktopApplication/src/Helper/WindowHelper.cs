@@ -146,9 +146,9 @@ namespace MelviNor.Client.Desktop.Application.Helper
 				App.logger.InfoFormat("PositionWithinCurrentScreenNoDPI: window Y is less than the current screen: new Y: {0}", currentPoint.Y);
 			}
 
-			// The clamped point is multiplied by the DPI factor before being set on the window.
-			currentWindow.Top = currentPoint.Y * dpi;
-			currentWindow.Left = currentPoint.X * dpi;
+			// The clamped point is divided by the DPI factor before being set on the window.
+			currentWindow.Top = currentPoint.Y / dpi;
+			currentWindow.Left = currentPoint.X / dpi;
 			App.logger.InfoFormat("PositionWithinCurrentScreenNoDPI: window.Top: {0}, Window.Left: {1}, computed Location: {2}", currentWindow.Top, currentWindow.Left, currentPoint);
 		}
 
@@ -176,6 +176,9 @@ namespace MelviNor.Client.Desktop.Application.Helper
 			var windowSize = new Size(winRect.Width, winRect.Height);
 			App.logger.InfoFormat("GetPositionWithinCurrentScreen: windowSize; {0}, currentPoint: {1}, dpi: {2}, activeWin: {3}, currentScreen: {4}", windowSize, currentPoint, dim, active.GetType().Name, currentScreen.Bounds);
 
+			// The control's rectangle is in device pixels; it is converted to WPF units like the screen below.
+			controlRequestingView = new Rect(controlRequestingView.X / dim, controlRequestingView.Y / dim, controlRequestingView.Width / dim, controlRequestingView.Height / dim);
+
 			//5.a) set X based ponit to be exactly at the left of the parent control
 			if (position == ExternalWindowDisplayPosition.Left)
 			{
@@ -186,39 +189,36 @@ namespace MelviNor.Client.Desktop.Application.Helper
 				currentPoint.X = controlRequestingView.Right;
 			}
 			
-			// Compared with raw Screen.Bounds, so the limits are in device pixels, not WPF units.
-			if ((currentPoint.X > currentScreen.Bounds.Right) || (currentPoint.X + windowSize.Width > currentScreen.Bounds.Right))
+			// Screen.Bounds is converted by the DPI factor, so the limits are in WPF units.
+			var currentScreenWithDPI = new Rect(currentScreen.Bounds.X / dim, currentScreen.Bounds.Y / dim, currentScreen.Bounds.Width / dim, currentScreen.Bounds.Height / dim);
+			if ((currentPoint.X > currentScreenWithDPI.Right) || (currentPoint.X + windowSize.Width > currentScreenWithDPI.Right))
 			{
 				currentPoint.X = controlRequestingView.Left - windowSize.Width;
 				App.logger.InfoFormat("GetPositionWithinCurrentScreen: window X or right will exceed current screen: new X: {0}", currentPoint.X);
 			}
 
-			if (currentPoint.X < currentScreen.Bounds.X)
+			if (currentPoint.X < currentScreenWithDPI.X)
 			{
-				currentPoint.X = currentScreen.Bounds.X;
+				currentPoint.X = currentScreenWithDPI.X;
 				App.logger.InfoFormat("GetPositionWithinCurrentScreen: window X is less than current screen: new X: {0}", currentPoint.X);
 			}
 
 			//5.b) handle Y axis
 			//in this case Y needs to also consider the window current height
-			if ((currentPoint.Y > currentScreen.Bounds.Bottom) || (currentPoint.Y + windowSize.Height > currentScreen.Bounds.Bottom))
+			if ((currentPoint.Y > currentScreenWithDPI.Bottom) || (currentPoint.Y + windowSize.Height > currentScreenWithDPI.Bottom))
 			{
-				currentPoint.Y = currentScreen.Bounds.Bottom - windowSize.Height - 10; //we have extra buffer - e.g. when the chatboxwindow is at bottom mode
+				currentPoint.Y = currentScreenWithDPI.Bottom - windowSize.Height - 10; //we have extra buffer - e.g. when the chatboxwindow is at bottom mode
 
 				App.logger.InfoFormat("GetPositionWithinCurrentScreen: window Y or height exceeds current screen: new Y: {0}", currentPoint.Y);
 			}
 
-			if (currentPoint.Y < currentScreen.Bounds.Y)
+			if (currentPoint.Y < currentScreenWithDPI.Y)
 			{
 				//set y value to the top most position
-				currentPoint.Y = currentScreen.Bounds.Y;
+				currentPoint.Y = currentScreenWithDPI.Y;
 
 				App.logger.InfoFormat("GetPositionWithinCurrentScreen: window Y is less than the current screen: new Y: {0}", currentPoint.Y);
 			}
-
-			// The scaling comes after clamping, so the clamps apply to the unscaled point.
-			currentPoint.Y *= dim;
-			currentPoint.X *= dim;
 
 			// The values logged are the window's current Top and Left, not the computed point.
 			App.logger.InfoFormat("GetPositionWithinCurrentScreen: window.Top: {0}, Window.Left: {1}, computed Location: {2}", currentWindow.Top, currentWindow.Left, currentPoint);
