@@ -99,7 +99,7 @@ namespace MelviNor.Client.Desktop.Application.MVVM
                 else
                     videoVM.VideoScaleX = afterScale;
 
-                var deltaDstanceY = -videoVM.ImageHeight * videoVM.VideoScaleX / 2 + center.Y * videoVM.VideoScaleX - (videoVM.ImageHeight / 2 - center.Y) * beforZoomLevel;
+                var deltaDstanceY = -videoVM.ImageHeight * videoVM.VideoScaleX / 2 + center.Y * videoVM.VideoScaleX + (videoVM.ImageHeight / 2 - center.Y) * beforZoomLevel;
                 // This reduces to (ImageWidth/2 − center.X) × (new scale − old scale). Example:
                 // width 800, center.X 300, scale 1 to 2 gives 100.
                 var deltaDstanceX = videoVM.ImageWidth * videoVM.VideoScaleX / 2 - center.X * videoVM.VideoScaleX - (videoVM.ImageWidth / 2 - center.X) * beforZoomLevel;
