@@ -100,13 +100,8 @@ namespace MelviNor.Client.Desktop.Application.MVVM
 
                 videoVM = (VideoViewModel)((FrameworkElement)grid).DataContext;
 
-                m_start = e.GetPosition(null);
-                // Both components are multiplied by VideoScaleX, so at scale 2 a stored MoveWidth
-                // of 10 gives a starting X offset of 20.
-                m_startOffset = new Vector(videoVM.MoveWidth * videoVM.VideoScaleX, videoVM.MoveHeight * videoVM.VideoScaleX);
-
-                // The reset on a double click is applied after m_start and m_startOffset are
-                // taken, so a drag that follows in the same press still starts from the pre-reset
+                // The reset on a double click is applied before m_start and m_startOffset are
+                // taken, so a drag that follows in the same press starts from the reset
                 // offset.
                 if (e.ClickCount == 2)
                 {
@@ -114,6 +109,11 @@ namespace MelviNor.Client.Desktop.Application.MVVM
                     videoVM.MoveWidth = 0;
                     videoVM.MoveHeight = 0;
                 }
+
+                m_start = e.GetPosition(null);
+                // Both components are multiplied by VideoScaleX, so at scale 2 a stored MoveWidth
+                // of 10 gives a starting X offset of 20.
+                m_startOffset = new Vector(videoVM.MoveWidth * videoVM.VideoScaleX, videoVM.MoveHeight * videoVM.VideoScaleX);
 
                 // Capture is only taken when the press lands on an Image; MouseMove pans only
                 // while capture is held, so presses elsewhere never pan.
@@ -192,7 +192,7 @@ namespace MelviNor.Client.Desktop.Application.MVVM
             // Offsets keep the point under the pointer fixed: the centre-relative distance is
             // scaled by the new level and the old contribution is removed. Y uses negated zoom
             // factors to match the inverted Y used when dragging.
-            var Yoffset = videoVM.ImageHeight * -_zoomLevel / 2 - y * -_zoomLevel - (videoVM.ImageHeight / 2 - y) * originalZoomLevel;
+            var Yoffset = videoVM.ImageHeight * -_zoomLevel / 2 - y * -_zoomLevel - (videoVM.ImageHeight / 2 - y) * -originalZoomLevel;
             var Xoffset = videoVM.ImageWidth * _zoomLevel / 2 - x * _zoomLevel - (videoVM.ImageWidth / 2 - x) * originalZoomLevel;
 
             // VideoScaleX has already been set to the new level above, so this base offset uses
