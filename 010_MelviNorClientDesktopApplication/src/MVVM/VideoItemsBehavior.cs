@@ -316,6 +316,7 @@ namespace MelviNor.Client.Desktop.Application.MVVM
                     videoVM.VideoScaleX = videoVM.VideoScaleDefualt;
                     videoVM.MoveWidth = 0;
                     videoVM.MoveHeight = 0;
+                    m_startOffset = new Vector(0, 0);
                 }
 
                 if (e.OriginalSource is Image)
