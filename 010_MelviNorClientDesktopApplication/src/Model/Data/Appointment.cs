@@ -860,6 +860,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
             this.ReferenceFiles = changed.ReferenceFiles;
             this.RoomID = changed.RoomID;
             this.IsParticipantListDisplay = changed.IsParticipantListDisplay;
+            this.MeetingAccessCode = changed.MeetingAccessCode;
             this.ChatControl = changed.ChatControl;
             this.VideoScreenSizeControl = changed.VideoScreenSizeControl;
             this.ConferenceJoinControl = changed.ConferenceJoinControl;
