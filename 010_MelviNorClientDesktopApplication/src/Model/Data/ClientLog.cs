@@ -20,7 +20,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
                 // accepted and stored.
                 if (IsValidTime(value))
                 {
-                    issueOccurred = value.Value;
+                    issueOccurred = value;
                     OnPropertyChanged("IssueOccurred"); 
                 }
             }
