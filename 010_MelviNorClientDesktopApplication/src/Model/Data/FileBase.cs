@@ -735,7 +735,8 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
             // Any other error, or a success, falls through to here, and the first per-file result
             // is read. Only the one file ID was sent, so this is taken as this file's outcome.
             // Deleted subscribers are notified only when the server reports it deleted.
-            var deleteResult = result.Result.Results.FirstOrDefault();
+            var deleteResult = (result.Result == null || result.Result.Results == null) ? null : result.Result.Results.FirstOrDefault();
+            if (deleteResult == null) return new DeleteFileResult(this, false, new List<string>());
             if(deleteResult.Deleted) RaiseDeleted();
             return new DeleteFileResult(this, deleteResult.Deleted, deleteResult.Causes);
         }
