@@ -99,8 +99,15 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
         /// </summary>
         private void bitmapImage_DownloadCompleted(object sender, EventArgs e)
         {
-            bitmapImage.DownloadFailed -= BitmapImage_DownloadFailed;
-            bitmapImage.DownloadCompleted -= bitmapImage_DownloadCompleted;
+            var completedImage = (BitmapImage)sender;
+            completedImage.DownloadFailed -= BitmapImage_DownloadFailed;
+            completedImage.DownloadCompleted -= bitmapImage_DownloadCompleted;
+
+            // A bitmap that has since been replaced by a newer load is ignored.
+            if (completedImage != bitmapImage)
+            {
+                return;
+            }
 
             // Freezing makes the bitmap read-only and usable from threads other than the UI
             // thread.
@@ -133,8 +140,9 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
         /// </summary>
         private void BitmapImage_DownloadFailed(object sender, ExceptionEventArgs e)
         {
-            bitmapImage.DownloadFailed -= BitmapImage_DownloadFailed;
-            bitmapImage.DownloadCompleted -= bitmapImage_DownloadCompleted;
+            var failedImage = (BitmapImage)sender;
+            failedImage.DownloadFailed -= BitmapImage_DownloadFailed;
+            failedImage.DownloadCompleted -= bitmapImage_DownloadCompleted;
 
             IsUpdatingDetails = false;
 
