@@ -53,18 +53,18 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
                 string[] arr = pars[2].ToString().Split(',');
                 if (arr.Length == 4)
                 {
-                    // The numbers are parsed with the current culture, so in a culture that uses a
-                    // decimal comma, "0,5" is split apart before it can be parsed.
-                    if (!double.TryParse(arr[0].ToString(), out viewboxLeft))
+                    // The numbers are parsed with the invariant culture, so a dot is always the
+                    // decimal separator.
+                    if (!double.TryParse(arr[0].ToString(), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out viewboxLeft))
                         return null;
 
-                    if (!double.TryParse(arr[1].ToString(), out viewboxTop))
+                    if (!double.TryParse(arr[1].ToString(), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out viewboxTop))
                         return null;
 
-                    if (!double.TryParse(arr[2].ToString(), out viewboxWidth))
+                    if (!double.TryParse(arr[2].ToString(), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out viewboxWidth))
                         return null;
 
-                    if (!double.TryParse(arr[3].ToString(), out viewboxHeight))
+                    if (!double.TryParse(arr[3].ToString(), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out viewboxHeight))
                         return null;
 
                 }
