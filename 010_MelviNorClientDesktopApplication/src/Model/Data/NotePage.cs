@@ -921,9 +921,13 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
                     canAutoSave = true;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 //Failed to Save Note Item Collection Details
+                canAutoSave = false;
+                IsModified = true;
+                logger.Error(ex);
+                await this.Parent._DialogPerWindow.ShowMessage(Resources.Strings.Note_Save_Details_Failed, MessageDialogStyle.Affirmative);
             }
         }
 
@@ -953,9 +957,13 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
                     canAutoSave = true;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 //Failed to Save Note Item Collection Details
+                canAutoSave = false;
+                IsModified = true;
+                logger.Error(ex);
+                await DialogManager.ShowMessageAsync(Resources.Strings.Note_Save_Details_Failed, MessageDialogStyle.Affirmative);
             }
         }
 
