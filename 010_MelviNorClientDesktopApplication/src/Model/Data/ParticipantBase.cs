@@ -622,7 +622,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
             public int Compare(ParticipantBase x, ParticipantBase y)
             {
                 // just compare the identifier
-                return x.Identifier.GetHashCode() - y.Identifier.GetHashCode();
+                return x.Identifier.GetHashCode().CompareTo(y.Identifier.GetHashCode());
             }
             #endregion
         }
@@ -644,7 +644,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
             public int Compare(ParticipantBase x, ParticipantBase y)
             {
                 // just compare the identifier
-                return x.Identifier.GetHashCode() - y.Identifier.GetHashCode();
+                return x.Identifier.GetHashCode().CompareTo(y.Identifier.GetHashCode());
             }
             #endregion
         }
