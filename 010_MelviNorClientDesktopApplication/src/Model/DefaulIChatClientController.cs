@@ -12,7 +12,7 @@ namespace MelviNor.Client.Desktop.Application.Model
 {
     /// <summary>
     /// No-op chat controller: events drop their subscribers, methods do nothing and async requests
-    /// return null rather than a task.
+    /// return a completed task with a default result.
     /// </summary>
     public class DefaulIChatClientController : IChatClientController, VoiceEventListener
     {
@@ -38,22 +38,22 @@ namespace MelviNor.Client.Desktop.Application.Model
         public Data.Chat Chat { get; set; }
 
         /// <summary>
-        /// Returns null, not a completed task, so awaiting this throws.
+        /// Returns a completed task with a default result.
         /// </summary>
         public Task<ChatSendMessageResponseEventArgs> ChatSendMessageRequestAsync(Guid chatId, string message)
-        { return default; }
+        { return Task.FromResult(default(ChatSendMessageResponseEventArgs)); }
 
         public Task<ChatCreateResponseEventArgs> ChatCreateRequestAsync(List<System.Guid> id = null)
-        { return default; }
+        { return Task.FromResult(default(ChatCreateResponseEventArgs)); }
 
         public Task<ChatCreateStateChangedResponseEventArgs> ChatCreateStateChangedRequestAsync(ChatCreateState chatCreateState)
-        { return default; }
+        { return Task.FromResult(default(ChatCreateStateChangedResponseEventArgs)); }
 
         public Task<ChatSendMessageStateChangedResponseEventArgs> ChatSendMessageStateChangedRequestAsync(Guid? chatId, ChatSendMessageState chatSendMessageState)
-        { return default; }
+        { return Task.FromResult(default(ChatSendMessageStateChangedResponseEventArgs)); }
 
         public Task<UpdateChatReadResponseEventArgs> UpdateChatReadRequestAsync(Guid messageId)
-        { return default; }
+        { return Task.FromResult(default(UpdateChatReadResponseEventArgs)); }
 
         public void ChatMessageReceivedDisplayNotification(ChatMessageReceivedNotificationShowArgs args) { }
 
