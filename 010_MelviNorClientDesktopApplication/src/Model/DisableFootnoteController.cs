@@ -5,7 +5,7 @@ using MelviNor.Client.MeetingController.EventArguments;
 namespace MelviNor.Client.Desktop.Application.Model
 {
     /// <summary>
-    /// Every permission is fixed to false. Requests return null and events never fire.
+    /// Every permission is fixed to false. Requests give a null response and events never fire.
     /// </summary>
     class DisableFootnoteController : IFootnoteController
     {
@@ -20,10 +20,10 @@ namespace MelviNor.Client.Desktop.Application.Model
         public bool IsInMeeting => false;
 
         public Task<RequestOpenFootnoteResponseEventArgs> RequestOpenFootnoteAsync(Guid footnoteId)
-        { return default; }
+        { return Task.FromResult<RequestOpenFootnoteResponseEventArgs>(null); }
 
         public Task<RequestCloseFootnoteResponseEventArgs> RequestCloseFootnoteAsync()
-        { return default; }
+        { return Task.FromResult<RequestCloseFootnoteResponseEventArgs>(null); }
 
         public event EventHandler<OpenFootnoteNotificationEventArgs> OpenFootnoteNotificationReceived { add { } remove { } }
         public event EventHandler<CloseFootnoteNotificationEventArgs> CloseFootnoteNotificationReceived { add { } remove { } }

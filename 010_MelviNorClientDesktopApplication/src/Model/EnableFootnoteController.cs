@@ -6,7 +6,7 @@ namespace MelviNor.Client.Desktop.Application.Model
 {
     /// <summary>
     /// Permissions are settable, but it always reports being outside a meeting and both requests
-    /// return a null task.
+    /// return a completed task with a null response.
     /// </summary>
     class EnableFootnoteController : IFootnoteController
     {
@@ -21,10 +21,10 @@ namespace MelviNor.Client.Desktop.Application.Model
         public bool IsInMeeting => false;
 
         public Task<RequestOpenFootnoteResponseEventArgs> RequestOpenFootnoteAsync(Guid footnoteId)
-        { return default; }
+        { return Task.FromResult<RequestOpenFootnoteResponseEventArgs>(null); }
 
         public Task<RequestCloseFootnoteResponseEventArgs> RequestCloseFootnoteAsync()
-        { return default; }
+        { return Task.FromResult<RequestCloseFootnoteResponseEventArgs>(null); }
 
         /// <summary>
         /// Subscriptions are discarded, so these notifications never fire.
