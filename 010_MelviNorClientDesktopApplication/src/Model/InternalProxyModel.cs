@@ -63,12 +63,12 @@ namespace MelviNor.Client.Desktop.Application.Model
 
                 // Another request may already have collected new credentials while this one waited
                 // for the lock; reuse them instead of asking again.
-                if (oldCredentials != proxyCredentialViewModel.Credentials)
+                if (proxyCredentialViewModel.Credentials != null && oldCredentials != proxyCredentialViewModel.Credentials)
                 {
                     return proxyCredentialViewModel.Credentials;
                 }
 
-                if (RestApiHelper.ProxyCredentials != null)
+                if (RestApiHelper.ProxyCredentials != null && RestApiHelper.ProxyCredentials != oldCredentials)
                 {
                     return RestApiHelper.ProxyCredentials;
                 }
