@@ -896,15 +896,14 @@ namespace MelviNor.Client.Desktop.Application.Model
         }
 
         /// <summary>
-        /// Uses the current culture's decimal separator, so the same server text can parse
-        /// differently on different machines. Any exception returns the fallback.
+        /// Uses a dot as the decimal separator on every machine. Any exception returns the fallback.
         /// </summary>
         private double AtoD(string sNum, double defaulValue)
         {
             double num;
             try
             {
-                num = double.Parse(sNum);
+                num = double.Parse(sNum, CultureInfo.InvariantCulture);
             }
             catch (Exception)
             {

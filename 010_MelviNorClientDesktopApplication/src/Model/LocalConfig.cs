@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -257,8 +258,7 @@ namespace MelviNor.Client.Desktop.Application.Model
                 IsMenuStateConditionShow = getConfigValue(IsMenuStateConditionShow_key, true);
                 IsAutoStartMediaConference = getConfigValue(IsAutoStartMediaConference_key, false);
                 var conferencePanelSizeValue = getConfigValue(ConferencePanelSize_key);
-                // An unknown enum name makes Enum.Parse throw, and nothing here catches it. An
-                // empty or missing value gives AutoHide.
+                // An unknown enum name, like an empty or missing value, gives AutoHide.
                 ConferencePanelSize = GetConferencePanelSize(conferencePanelSizeValue);
                 // This stays null when the key is absent, so "not configured" can be told apart
                 // from false. A present but unparsable value becomes false, not null.
@@ -413,7 +413,11 @@ namespace MelviNor.Client.Desktop.Application.Model
         {
             var result = ConferencePanelSizeType.AutoHide;
             if (!string.IsNullOrEmpty(value))
-                result = (ConferencePanelSizeType)Enum.Parse(typeof(ConferencePanelSizeType), value);
+            {
+                ConferencePanelSizeType parsed;
+                if (Enum.TryParse(value, out parsed))
+                    result = parsed;
+            }
             return result;
         }
 
@@ -458,7 +462,7 @@ namespace MelviNor.Client.Desktop.Application.Model
             var result = defaultValue;
             try
             {
-                if (!double.TryParse(source, out result))
+                if (!double.TryParse(source, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result))
                 {
                     return defaultValue;
                 }
