@@ -494,9 +494,8 @@ namespace MelviNor.Client.Desktop.Application.Model
         public bool VideoAutoSwitchingIsChecked
         {
             get { return videoAutoSwitchingIsChecked; }
-            // The new value is committed only if PublishVideoAutoSwitchingRequest returns true.
-            // That result reflects the previous request unless the awaited call completes
-            // synchronously, because the async send is not awaited here.
+            // The new value is committed once PublishVideoAutoSwitchingRequest has sent the
+            // request. A failed response restores the previous state on the UI thread.
             set
             {
                 if (videoAutoSwitchingIsChecked != value)
@@ -559,8 +558,8 @@ namespace MelviNor.Client.Desktop.Application.Model
         private bool videoAutoSwitchingResult;
 
         /// <summary>
-        /// Returns the stored result of an earlier request, not of this one. The async call is
-        /// fire-and-forget, and the property setters rely on this return value.
+        /// Returns true once the request is sent. The async call is fire-and-forget, and a failed
+        /// response restores the previous state.
         /// </summary>
         private bool PublishTargetChangedRequest(bool facilitatorIsChecked, bool participantIsChecked)
         {
@@ -568,7 +567,7 @@ namespace MelviNor.Client.Desktop.Application.Model
 
             PublishTargetChangedRequestAsync(videoAutoSwitching);
 
-            return videoAutoSwitchingResult;
+            return true;
         }
 
         /// <summary>
@@ -579,6 +578,7 @@ namespace MelviNor.Client.Desktop.Application.Model
         {
 
             VideoAutoSwitchingWaitingForResponse = true;
+            var previous = new VideoAutoSwitching() { DisplayFacilitator = facilitatorIsChecked, DisplayParticipant = participantIsChecked, EnableVideoAutoSwitching = videoAutoSwitchingIsChecked };
             var response = await PublishVideoAutoSwitchingRequestAsync(videoAutoSwitching);
             if (response.IsSuccessful)
             {
@@ -587,6 +587,7 @@ namespace MelviNor.Client.Desktop.Application.Model
             else
             {
                 videoAutoSwitchingResult = false;
+                UpdateVideoAutoSwitchingUI(previous);
             }
             VideoAutoSwitchingWaitingForResponse = false;
         }
@@ -610,7 +611,7 @@ namespace MelviNor.Client.Desktop.Application.Model
 
             PublishTargetChangedRequestAsync(videoAutoSwitching);
 
-            return videoAutoSwitchingResult;
+            return true;
         }
 
 
