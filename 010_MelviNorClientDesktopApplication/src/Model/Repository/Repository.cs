@@ -859,7 +859,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Repository
         public async Task<string> VerifyServer()
         {
             // if we already retrieve the version info return the cache data.
-            if (VerifyServerResponse != null)
+            if (VerifyServerResponse != null && !VerifyServerResponse.HasError)
                 return ApiService.ServerName;
 
             try
