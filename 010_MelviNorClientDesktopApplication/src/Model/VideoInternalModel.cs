@@ -87,7 +87,7 @@ namespace MelviNor.Client.Desktop.Application.Model
         private void VoiceControlModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
           
-            // The render thread follows the panel state. It starts on vStarted and is joined on
+            // The render thread follows the panel state. It starts on vStarted and is stopped on
             // vStop, and the panel width then collapses to 0.
             if (e.PropertyName == "VoicePanelStatus")
             {
@@ -164,11 +164,11 @@ namespace MelviNor.Client.Desktop.Application.Model
             stopWatchForDrawingTime.Start();
 
             isRunning = true;
-            // Each start makes a new thread that reads isRunning. StopRenderThread clears the flag
-            // and joins the thread before a new start.
+            // Each start makes a new thread that reads isRunning. StopRenderThread clears the flag,
+            // and a thread that is no longer the current render thread leaves its loop.
             renderThread = new System.Threading.Thread(() =>
             {
-                while (isRunning)
+                while (isRunning && renderThread == System.Threading.Thread.CurrentThread)
                 {
                     before = stopwatch.ElapsedMilliseconds;
 
@@ -187,8 +187,8 @@ namespace MelviNor.Client.Desktop.Application.Model
         }
 
         /// <summary>
-        /// Join blocks until the current tick is done. A tick that calls Dispatcher.Invoke must be
-        /// able to reach the UI thread, or the join waits on it.
+        /// Join blocks until the current tick is done. On the UI thread there is no join, since a
+        /// tick that calls Dispatcher.Invoke must be able to reach the UI thread.
         /// </summary>
         private void StopRenderThread()
         {
@@ -198,7 +198,10 @@ namespace MelviNor.Client.Desktop.Application.Model
             if (renderThread != null)
             {
                 isRunning = false;
-                renderThread.Join();
+                if (!App.Current.Dispatcher.CheckAccess())
+                {
+                    renderThread.Join();
+                }
             }
         }
 
@@ -493,6 +496,7 @@ namespace MelviNor.Client.Desktop.Application.Model
             var OrgVideoModelM = voiceControlViewModel.VideoList.Where(a => a.ChannelID == PeerEnergyList.First().ChannelID ).First() as VideoViewModel;//put at first
             var OrgVideoModelN = voiceControlViewModel.VideoList.First() as VideoViewModel;
             var OrgVMNo = OrgVideoModelN.VideoNumber;
+            OrgVideoModelN.VideoNumber = OrgVideoModelM.VideoNumber;
             voiceControlViewModel.VideoList.Where(a => a.ChannelID == PeerEnergyList.First().ChannelID).First().VideoNumber = OrgVMNo;
             App.Current.Dispatcher.Invoke(() =>
             {
