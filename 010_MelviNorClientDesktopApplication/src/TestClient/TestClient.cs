@@ -195,9 +195,10 @@ namespace MelviNor.Client.Desktop.Application.TestClient
                 {
                     fId = meetingModel.Files[0].FileGuid;
                     pId = meetingModel.Files[0].Pages[0].PageGuid;
-                    // Only ShareNotes and NoteItems are checked for null here; an empty ShareNotes
-                    // or Pages list throws instead of being skipped.
+                    // ShareNotes is checked for null and emptiness and NoteItems for null here; an
+                    // empty Pages list throws instead of being skipped.
                     if (meetingModel.Files[0].ShareNotes != null &&
+                        meetingModel.Files[0].ShareNotes.Count > 0 &&
                         meetingModel.Files[0].ShareNotes[0] != null &&
                         meetingModel.Files[0].ShareNotes[0].Pages[0] != null &&
                         meetingModel.Files[0].ShareNotes[0].Pages[0].NoteItems != null)
