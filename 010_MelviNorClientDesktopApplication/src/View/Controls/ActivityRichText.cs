@@ -151,6 +151,8 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
             if (activityLogCount == 0)
             {
                 RaiseIsRetrievingAuditEvents(false);
+                this.Document.Blocks.Clear();
+                ActivityLogs.Clear();
                 DisplayNoActivityLogs();
                 return;
             }
@@ -174,6 +176,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
             // Earlier content is cleared and a fresh empty paragraph becomes the anchor that the
             // first batch is inserted after.
             this.Document.Blocks.Clear();
+            ActivityLogs.Clear();
             Paragraph activityLogBlock = new Paragraph();
             this.Document.Blocks.Add(activityLogBlock);
 
@@ -375,7 +378,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 
             // This is the last entry of the batch. If it ends a meeting, the closing rulers are
             // kept even when more pages follow.
-            var lastActiveTime = dateGroup.LastOrDefault().LastOrDefault().LastOrDefault();          
+            var lastActiveTime = dateGroup.LastOrDefault()?.LastOrDefault()?.LastOrDefault();          
 
             foreach (var dg in dateGroup)
             {
