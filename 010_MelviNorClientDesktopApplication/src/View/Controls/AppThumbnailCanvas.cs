@@ -98,10 +98,10 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 
         private void AppThumbnailCanvas_Unloaded(object sender, RoutedEventArgs e)
         {
-            RemoveAppThumbnailCanvasEventListeners();
-            // The registration is released on unload; this also removes the Loaded handler, so a
-            // reloaded control shows no thumbnail.
+            LayoutUpdated -= AppThumbnailCanvas_LayoutUpdated;
+            // The registration is released on unload; a reload registers it again.
             WinApi.DwmUnregisterThumbnail(AppThumbnailHwnd);
+            AppThumbnailHwnd = IntPtr.Zero;
             if (ParentControl != null)
             {
                 ParentControl.IsVisibleChanged -= ParentControl_IsVisibleChanged;
@@ -136,17 +136,20 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
             {
                 ThisHandle = source.Handle;
             }
+            LayoutUpdated -= AppThumbnailCanvas_LayoutUpdated;
+            LayoutUpdated += AppThumbnailCanvas_LayoutUpdated;
             ShowImage();
         }
 
         private void ParentControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            // Hiding the parent unregisters the thumbnail and detaches this control's own
-            // handlers, so later visibility changes cannot show it again.
+            // Hiding the parent unregisters the thumbnail and stops layout tracking; showing it
+            // again registers the thumbnail anew through this control's visibility handler.
             if (!ParentControl.IsVisible)
             {
-                RemoveAppThumbnailCanvasEventListeners();
+                this.LayoutUpdated -= AppThumbnailCanvas_LayoutUpdated;
                 WinApi.DwmUnregisterThumbnail(AppThumbnailHwnd);
+                AppThumbnailHwnd = IntPtr.Zero;
                 return;
             }
             this.LayoutUpdated -= AppThumbnailCanvas_LayoutUpdated;
