@@ -131,6 +131,12 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
         {
             // Item sizes can only be measured once containers exist, so the full list is shown
             // first and paging is applied afterwards.
+            ApplicationListBox.Unloaded -= ApplicationListBox_Unloaded;
+            ApplicationListBox.Unloaded += ApplicationListBox_Unloaded;
+            ApplicationListBox.SizeChanged -= ApplicationListBox_SizeChanged;
+            ApplicationListBox.SizeChanged += ApplicationListBox_SizeChanged;
+            ApplicationListBox.IsVisibleChanged -= ApplicationListBox_IsVisibleChanged;
+            ApplicationListBox.IsVisibleChanged += ApplicationListBox_IsVisibleChanged;
             ApplicationListBox.ItemsSource = ListSource;
             GetNumberOfItemsToDisplay();
             // Subscribes to whatever ItemsSource is at this moment, here ListSource; later paged
@@ -141,7 +147,6 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
         private void ApplicationListBox_Unloaded(object sender, RoutedEventArgs e)
         {
             UnsubscribeEvents();
-            ApplicationListBox.Loaded -= ApplicationListBox_Loaded;
             ApplicationListBox.Unloaded -= ApplicationListBox_Unloaded;
             ApplicationListBox.SizeChanged -= ApplicationListBox_SizeChanged;
             ApplicationListBox.IsVisibleChanged -= ApplicationListBox_IsVisibleChanged;
