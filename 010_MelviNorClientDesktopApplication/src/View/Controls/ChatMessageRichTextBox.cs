@@ -71,12 +71,14 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
         {
             Span span = new Span();
             int last_return = 0;
+            int search_from = 0;
 
             // Splitting on null separators breaks on any whitespace, and each word is then checked
             // on its own.
             foreach (string word in lineMessage.Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries).ToList())
             {
-                int first_index = lineMessage.IndexOf(word);
+                int first_index = lineMessage.IndexOf(word, search_from);
+                search_from = first_index + word.Length;
 
                 Uri uri = StringHyperlinkConverter(word);
                 if (uri != null)
