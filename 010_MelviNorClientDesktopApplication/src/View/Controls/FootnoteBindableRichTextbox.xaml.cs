@@ -177,6 +177,14 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 
         private void FootnoteBindableRichTextbox_Loaded(object sender, RoutedEventArgs e)
         {
+            // Unloaded gave TextBox an empty document, so the bound document is hosted again here.
+            var document = DocumentContent;
+            if (document != null && TextBox.Document != document)
+            {
+                if (document.Parent is RichTextBox)
+                    ((RichTextBox)document.Parent).Document = new FlowDocument();
+                TextBox.Document = document;
+            }
             SetTextPadding();
         }
 
