@@ -138,14 +138,16 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
         private void MediaHLSPlayerElement_Loaded(object sender, RoutedEventArgs e)
         {
             DebugLogger("MediaHLSPlayerElement_Loaded");
+            ContentControlHLSBrowser.TemplateChanged -= ContentControlHLSBrowser_TemplateChanged;
+            ContentControlHLSBrowser.TemplateChanged += ContentControlHLSBrowser_TemplateChanged;
+            Properties.Settings.Default.PropertyChanged -= Default_PropertyChanged;
+            Properties.Settings.Default.PropertyChanged += Default_PropertyChanged;
             SelectBrowserTemplate();
         }
 
         private void MediaHLSPlayerElement_Unloaded(object sender, RoutedEventArgs e)
         {
             DebugLogger("MediaHLSPlayerElement_Unloaded");
-            Loaded -= MediaHLSPlayerElement_Loaded;
-            Unloaded -= MediaHLSPlayerElement_Unloaded;
             ContentControlHLSBrowser.TemplateChanged -= ContentControlHLSBrowser_TemplateChanged;
             Properties.Settings.Default.PropertyChanged -= Default_PropertyChanged;
 
@@ -464,7 +466,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
             if (wv2CCHLS != null)
             {
                 wv2CCHLS.WebView2InitializationCompleted -= WebView2HLS_WebView2InitializationCompleted;
-                WV2InitializedCommand.Execute(null);
+                WV2InitializedCommand?.Execute(null);
                 App.logger.InfoFormat(String.Format("MediaHLSPlayerElement {0} ClearObjectsForWebView2 webView2HLS", this.GetHashCode()));
 
                 wv2CCHLS = null;
@@ -722,6 +724,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
         {
             DebugLogger($"videoHLSLevels");
             var resolutionArray = levelsArray.Split(',');
+            hlsVideoLevelSource.Clear();
             hlsVideoLevelSource.Add(-1, "Auto");
             for (int i = 0; i < resolutionArray.Length; i++)
             {
