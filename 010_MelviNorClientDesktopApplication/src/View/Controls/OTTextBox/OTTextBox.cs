@@ -585,10 +585,11 @@ namespace MelviNor.Client.Desktop.Application.View.Controls.OTTextBox
 				if (removeCRIndex == 0 && 0 < tc.RemovedLength && tc.RemovedLength == tc.AddedLength)
 				{
 					int addedLength;
-					var convertedAddedString = RemoveCarriageReturnFromAddedString(tc, out addedLength);
+					var convertedAddedString = Text.Substring(tc.Offset, tc.AddedLength).Replace("\r", "");
 					var removedString = previousText.Substring(tc.Offset, tc.RemovedLength);
 					if (convertedAddedString == removedString)
 					{
+						RemoveCarriageReturnFromAddedString(tc, out addedLength);
 						continue; // 改行コード変換による無効行動
 					}
 				}
