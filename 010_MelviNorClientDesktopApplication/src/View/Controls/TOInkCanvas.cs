@@ -72,6 +72,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 		private List<NoteItem> previousSelectedElements = new List<NoteItem>();
 
 		private Window parentWindow;
+		private bool isModelAttached = false;
 		private void TOInkCanvas_Unloaded(object sender, RoutedEventArgs e)
 		{
 			if (parentWindow != null)
@@ -80,7 +81,8 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 				parentWindow = null;
 			}
 
-			DoUnloaded(vm);
+			if (vm != null)
+				DoUnloaded(vm);
 			DataContextChanged -= TOInkCanvas_DataContextChanged;
 			GotFocus -= TOInkCanvas_GotFocus;
 			LostFocus -= TOInkCanvas_LostFocus;
@@ -284,6 +286,12 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 
 		private void TOInkCanvas_Loaded(object sender, RoutedEventArgs e)
 		{
+			DataContextChanged -= TOInkCanvas_DataContextChanged;
+			DataContextChanged += TOInkCanvas_DataContextChanged;
+			if (!isModelAttached && vm != null)
+			{
+				DoLoaded(vm);
+			}
 			switch (inkModel?.OperationMode)
 			{
 				case OperationMode.Pen:
@@ -315,13 +323,14 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 		private void DoUnloaded(InkViewModel inkViewModel)
 		{
 			inkViewModel.InActive();
+			isModelAttached = false;
 			inkViewModel.Parent.PropertyChanged -= Parent_PropertyChanged;
 			inkViewModel.Parent.Page.ShareNotePage.LocalPageItemsManager.EraseAllModifications();
 			inkViewModel.Parent.Page.PrivateNotePage.LocalPageItemsManager.EraseAllModifications();
-			inkModel.OnPageOperationRequested -= inkModel_OnPageOperationRequested;
-			inkModel.OnPageLoadStatusChanged -= inkModel_OnPageLoadStatusChanged;
-			inkModel.OnLinkButtonClicked -= InkModel_OnLinkButtonClicked;
-			inkModel.PropertyChanged -= InkModel_PropertyChanged;
+			inkViewModel.InkModel.OnPageOperationRequested -= inkModel_OnPageOperationRequested;
+			inkViewModel.InkModel.OnPageLoadStatusChanged -= inkModel_OnPageLoadStatusChanged;
+			inkViewModel.InkModel.OnLinkButtonClicked -= InkModel_OnLinkButtonClicked;
+			inkViewModel.InkModel.PropertyChanged -= InkModel_PropertyChanged;
 			Strokes.StrokesChanged -= Strokes_StrokesChanged;
 		}
 
@@ -338,6 +347,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 		private void DoLoaded(InkViewModel inkViewModel)
 		{
 			inkViewModel.Active();
+			isModelAttached = true;
 			vm.Parent.PropertyChanged += Parent_PropertyChanged;
 			inkModel.OnPageOperationRequested += inkModel_OnPageOperationRequested;
 			inkModel.OnPageLoadStatusChanged += inkModel_OnPageLoadStatusChanged;
