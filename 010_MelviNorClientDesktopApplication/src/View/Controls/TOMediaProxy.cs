@@ -118,9 +118,16 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
                 // After Stop closes the listener, the pending accept completes and EndGetContext
                 // throws; the catch ends the accept loop quietly.
                 var context = ((HttpListener)ar.AsyncState).EndGetContext(ar);
-                this.OnRequest(context);
-                // If OnRequest throws, this line is skipped and no further requests are accepted
-                // until the next Start.
+                try
+                {
+                    this.OnRequest(context);
+                }
+                catch (Exception)
+                {
+                    //ignore
+                }
+                // The accept is re-armed even if OnRequest throws, so later requests are still
+                // answered.
                 this.listener.BeginGetContext(new AsyncCallback(this.OnGetContext), this.listener);
             }
             catch (Exception)
