@@ -16,6 +16,16 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
         public TOWebView2()
         {
             InitializeComponent();
+            Loaded += TOWebView2_Loaded;
+        }
+
+        private void TOWebView2_Loaded(object sender, RoutedEventArgs e)
+        {
+            // A browser released on Unloaded is created again when the control is loaded again.
+            if (WebView2Control != null || !WebView2Helper.Instance.CheckWebView2Runtime())
+                return;
+            CreateWV2Control();
+            InitializeWebView2Async();
         }
 
         /// <summary>
@@ -139,9 +149,11 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 
                 RemoveEventListener();
 
-                // Disposal happens on Unloaded. A control that is unloaded and loaded again does
-                // not get a new browser, because OnApplyTemplate does not run again.
+                // Disposal happens on Unloaded. A control that is unloaded and loaded again gets
+                // a new browser from the Loaded handler.
+                PART_GridForWV2.Children.Remove(WebView2Control);
                 WebView2Control.Dispose();
+                WebView2Control = null;
             }
             catch (Exception ex)
             {
