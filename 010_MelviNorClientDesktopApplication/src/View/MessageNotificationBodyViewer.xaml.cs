@@ -53,6 +53,8 @@ namespace MelviNor.Client.Desktop.Application.View
                 return;
 
             MessageNotificationBodyContentViewModel vm = this.DataContext as MessageNotificationBodyContentViewModel;
+            if (vm == null)
+                return;
             // The HTML is read only after Load has finished. If the bytes are null, the
             // placeholder or the previous content stays visible.
             await vm.Load();
