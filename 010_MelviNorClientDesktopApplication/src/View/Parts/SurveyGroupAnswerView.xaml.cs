@@ -22,10 +22,12 @@ namespace MelviNor.Client.Desktop.Application.View.Parts
         public SurveyGroupAnswerView()
         {
             this.InitializeComponent();
-            // DialogManager events are static and never unsubscribed here, so each instance stays
-            // reachable and keeps reacting after it leaves the tree.
+            // DialogManager events are static, so they are dropped when this view leaves the tree
+            // and taken up again when it is loaded.
             DialogManager.DialogOpened += DialogManager_DialogOpened;
             DialogManager.DialogClosed += DialogManager_DialogClosed;
+            this.Loaded += this.SurveyGroupAnswerView_Loaded;
+            this.Unloaded += this.SurveyGroupAnswerView_Unloaded;
         }
         #endregion
 
@@ -56,6 +58,22 @@ namespace MelviNor.Client.Desktop.Application.View.Parts
         private void DialogManager_DialogClosed(object sender, EventArgs e)
         {
             this.SurveyGroupAnswerWV2.Visibility = Visibility.Visible;
+        }
+
+        private void SurveyGroupAnswerView_Loaded(object sender, RoutedEventArgs e)
+        {
+            DialogManager.DialogOpened -= DialogManager_DialogOpened;
+            DialogManager.DialogClosed -= DialogManager_DialogClosed;
+            DialogManager.DialogOpened += DialogManager_DialogOpened;
+            DialogManager.DialogClosed += DialogManager_DialogClosed;
+            // A dialog may have opened or closed while this view was out of the tree.
+            this.SurveyGroupAnswerWV2.Visibility = DialogManager.IsDialogOpened ? Visibility.Hidden : Visibility.Visible;
+        }
+
+        private void SurveyGroupAnswerView_Unloaded(object sender, RoutedEventArgs e)
+        {
+            DialogManager.DialogOpened -= DialogManager_DialogOpened;
+            DialogManager.DialogClosed -= DialogManager_DialogClosed;
         }
 
         #endregion
