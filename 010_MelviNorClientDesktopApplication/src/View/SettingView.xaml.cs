@@ -35,6 +35,8 @@ namespace MelviNor.Client.Desktop.Application.View
         public SettingView()
         {
             this.InitializeComponent();
+            this.Unloaded += (s, e) => SetEvent -= SetDeviceSettings;
+            this.Loaded += (s, e) => { SetEvent -= SetDeviceSettings; SetEvent += SetDeviceSettings; SetDeviceSettings(null, EventArgs.Empty); };
         }
 
         public static readonly DependencyProperty IsExtWindowSettingsOnProperty = DependencyProperty.Register
@@ -71,8 +73,9 @@ namespace MelviNor.Client.Desktop.Application.View
         protected override void OnRender(System.Windows.Media.DrawingContext drawingContext)
         {
             base.OnRender(drawingContext);
-            // Runs on every render, so the same handler is added again each time and
-            // SetDeviceSettings can run several times per SetEvent.
+            // Runs on every render, so the handler is removed before being added again and
+            // SetDeviceSettings runs once per SetEvent; it is removed when the view unloads.
+            SetEvent -= SetDeviceSettings;
             SetEvent += SetDeviceSettings;
             SettingViewModel vm = (this.DataContext as SettingViewModel);
             if (vm != null)
@@ -97,9 +100,10 @@ namespace MelviNor.Client.Desktop.Application.View
             {
                 Regex re = new Regex("[0-9]");
                 isPass = re.IsMatch(e.Text);
-                // Checks the text as it would read after the new characters are appended; for
-                // example "6553" plus "6" gives 65536, which is rejected.
-                string text = ((System.Windows.Controls.TextBox)e.Source).Text + e.Text;
+                // Checks the text as it would read after the new characters are inserted at the
+                // caret, replacing any selection; for example "6553" plus "6" gives 65536, which is rejected.
+                System.Windows.Controls.TextBox box = (System.Windows.Controls.TextBox)e.Source;
+                string text = box.Text.Remove(box.SelectionStart, box.SelectionLength).Insert(box.SelectionStart, e.Text);
                 if (!isPass || int.Parse(text) > 65535 || int.Parse(text) < 1)
                     isPass = false;
                 else
