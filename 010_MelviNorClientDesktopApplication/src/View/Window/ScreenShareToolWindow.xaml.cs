@@ -86,7 +86,7 @@ namespace MelviNor.Client.Desktop.Application.View.Window
                 else if (OwnerHwnd != IntPtr.Zero)
                 {
                     uint dpiX = 96, dpiY = 96;
-                    NativeMethods.GetDpiForMonitor(_hwnd, NativeMethods.DpiType.Effective, out dpiX, out dpiY);
+                    NativeMethods.GetDpiForMonitor(WinApi.GetMonitorIntPtr(OwnerHwnd), NativeMethods.DpiType.Effective, out dpiX, out dpiY);
                     dpiscale = dpiX / 96.0;
                     owner_screen = System.Windows.Forms.Screen.FromHandle(OwnerHwnd);
                 }
@@ -95,7 +95,7 @@ namespace MelviNor.Client.Desktop.Application.View.Window
                 // (960 - 300) = 660. Bounds.Width / 2 is integer division.
                 int left = (int)(owner_screen.Bounds.Location.X + (owner_screen.Bounds.Width / 2 - this.Width / 2.0 * dpiscale));
                 // The toolbar sits on the top edge of the screen.
-                Rect rect = new Rect(left, owner_screen.Bounds.Y, this.Width, this.Height);
+                Rect rect = new Rect(left, owner_screen.Bounds.Y, this.Width * dpiscale, this.Height * dpiscale);
                 App.logger.InfoFormat("Show Screen Share Tool before move, Top: {0}, left: {1}, dpi:{2}, screen: {3}", this.Top, this.Left, dpiscale, owner_screen.Bounds);
                 App.logger.InfoFormat("Show Screen Share Tool before move, Top: {0}, left: {1}", this.Top, this.Left);
                 WinApi.MoveWindow(_hwnd, (int)(rect.X + 1), (int)rect.Y, (int)(rect.Width - 1), (int)rect.Height, false);
