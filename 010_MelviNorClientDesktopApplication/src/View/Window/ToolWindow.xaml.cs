@@ -34,7 +34,12 @@ namespace MelviNor.Client.Desktop.Application.View.Window
             {
                 _hwnd = new WindowInteropHelper(this).Handle;
             }
-            Rect sourceRect = new Rect(Left, Top, this.Width, this.Height);
+            Rect sourceRect = new Rect(Left, Top, this.ActualWidth, this.ActualHeight);
+            PresentationSource source = PresentationSource.FromVisual(this);
+            if (source?.CompositionTarget != null)
+            {
+                sourceRect.Transform(source.CompositionTarget.TransformToDevice);
+            }
             App.logger.InfoFormat("Show Floating Toolbar before move, Window: {0}", sourceRect);
             WinApi.MoveWindow(_hwnd, (int)(sourceRect.X + 1), (int)sourceRect.Y, (int)(sourceRect.Width - 1), (int)sourceRect.Height, false);
             WinApi.MoveWindow(_hwnd, (int)sourceRect.X, (int)sourceRect.Y, (int)sourceRect.Width, (int)sourceRect.Height, true);
