@@ -253,7 +253,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 					hasError = res.HasError;
 					await DisplayEditErrorMessage(res);
 				}
-				await progressController.CloseAsync();
+				if (!hasError) await progressController.CloseAsync();
 			}
 			else
 			{
@@ -275,7 +275,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 					args.User.MemberGuid = new Guid(res.Result.ToUpperInvariant());
 					args.User.ID = args.User.MemberGuid;
 				}
-				await progressController.CloseAsync();
+				if (!hasError) await progressController.CloseAsync();
 			}
 
 			// On failure the add/edit panel stays open, so the user can correct the input.
@@ -377,7 +377,12 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 				return;
 			}
 
-			if (UsersSearchResultCount <= 0) return;
+			await LoadAcquaintanceMembers();
+			if (UsersSearchResultCount <= 0)
+			{
+				IsExecuting = false;
+				return;
+			}
             tmpListCount = GetLockedUserVMList().Count();
             // Stops once the list holds as many rows as the server count, or when a fetch adds no
             // new rows. The second check ends the loop if the server returns fewer members than it
@@ -576,9 +581,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 			{
 				RemoveFromUserList(user);
 			}
-			// The total is set to what is still listed, so paging does not expect the removed rows
-			// from the server.
-			UsersSearchResultCount = GetLockedUserVMList().Count();
+			// The total drops by the removed rows, so paging does not expect them from the server.
+			UsersSearchResultCount -= removedUsers.Count;
 
 			await progressController.CloseAsync();
 		}
@@ -632,7 +636,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 			{
 				RemoveFromUserList(user);
 			}
-			UsersSearchResultCount = GetLockedUserVMList().Count();
+			UsersSearchResultCount -= movedUsers.Count;
 
 			await progressController.CloseAsync();
 		}
