@@ -239,11 +239,16 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             droppedEmailListParticipant.Clear();
             var loadBatch = 0;
             // Loads every page before matching, so a contact further down the list is still found.
-            // This loops for as long as the loaded count stays below the reported total.
+            // This loops while the loaded count stays below the reported total and each page adds users.
             while (AcquaintanceUserListViewModel.GetLockedUserVMList().Count() < AcquaintanceUserListViewModel.UsersSearchResultCount)
             {
+                var countBeforeLoad = AcquaintanceUserListViewModel.GetLockedUserVMList().Count();
                 await AcquaintanceUserListViewModel.ToLoadMoreUsers(string.Empty);
                 loadBatch++;
+                if (AcquaintanceUserListViewModel.GetLockedUserVMList().Count() <= countBeforeLoad)
+                {
+                    break;
+                }
             }
 
             foreach (var email in emailStringList)
