@@ -248,12 +248,12 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             int numberOfGuestAdded = 0;
             int totalNumberOfParticipants = 0;
 
-            // In directory mode numberOfGuestAdded stays 0, so the guest limit counts only
-            // CurrentGuestParticipantCount and the total leaves out selected guests.
+            // In directory mode selected guests are counted alongside selected directory members.
             if (Repository.ConfigModel.IsTenantUserDirectoryEnabled)
             {
                 // Max participants should include the existing participants joined in the meeting
-                totalNumberOfParticipants = CurrentParticipantCount + UserList.Count(u => u.User is UserDirectoryMember && u.IsSelected);
+                numberOfGuestAdded = UserList.Count(u => u.User is Guest && u.IsSelected);
+                totalNumberOfParticipants = CurrentParticipantCount + numberOfGuestAdded + UserList.Count(u => u.User is UserDirectoryMember && u.IsSelected);
             }
             else
             {
