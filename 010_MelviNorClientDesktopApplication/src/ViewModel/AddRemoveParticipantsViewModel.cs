@@ -782,7 +782,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             }
             // if the select all would introduce more guests than the limit allows show a message
             if (!CanAddGuest(selectedViewModel.GetLockedUserVMList().Count(
-                    u => u.IsSelected && u.User is Guest)))
+                    u => !u.IsSelected && u.User is Guest)))
             {
                 AddGuestErrorMessageDisplay();
                 return;
