@@ -369,7 +369,6 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         {
             var vm = CreateGuestLoginViewModel(Repository, guestArguments);
             MainViewModel = vm;
-            AddHandlers(vm);
         }
 
         void OnLoginCompleted(object sender, EventArgs e)
