@@ -388,11 +388,11 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             canGetMoreUsers = UsersSearchResultCount > GetLockedUserVMList().Count();
             IsExecuting = false;
 
-            // Every row now shown is appended to the search source, so rows from earlier pages are
-            // added again on each call.
+            // Every row now shown is appended to the search source unless it is already there.
             foreach (var user in GetLockedUserVMList())
             {
-                userListBeforeSearch.Add(user);
+                if (!userListBeforeSearch.Contains(user))
+                    userListBeforeSearch.Add(user);
             }
         }
 
@@ -472,9 +472,9 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 RemoveFromUserList(userVM);
             }
 
-            // After removal the count equals the shown rows, which also turns load-more off at the
-            // next page check.
-            UsersSearchResultCount = GetLockedUserVMList().Count();
+            // After removal the count drops by the removed rows, so load-more still reaches the
+            // remaining pages.
+            UsersSearchResultCount -= removedUsers.Count;
 
             await progressController.CloseAsync();
         }
@@ -532,7 +532,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 RemoveFromUserList(userVM);
             }
 
-            UsersSearchResultCount = GetLockedUserVMList().Count();
+            UsersSearchResultCount -= movedUsers.Count;
 
             await progressController.CloseAsync();
         }
