@@ -551,6 +551,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             await _DialogPerWindow.ShowMessage(message);
         }
         
+        private int bookmarkLoadVersion;
+
         /// <summary>
         /// Clears both lists, then loads the selected type. Room ids are used only for a
         /// single-meeting room outside the viewer; otherwise meeting ids are used. An empty or
@@ -560,6 +562,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         private async Task<bool> GetBookmarkList()
         {
             DebugLogger("GetBookmarkList async");
+            int loadVersion = ++bookmarkLoadVersion;
+            Model.Data.BookmarkListType listType = BookmarkListTypeSelected;
             Exception ex = null;
             try
             {
@@ -571,19 +575,26 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 {
                     // The service takes the list type as the lower-cased enum name, for example
                     // Personal becomes "personal".
-                    ret = await APIService.GetBookmarkListRoom(BookmarkController.RoomID.ToString(), BookmarkListTypeSelected.ToString().ToLower());
+                    ret = await APIService.GetBookmarkListRoom(BookmarkController.RoomID.ToString(), listType.ToString().ToLower());
                 }
                 else
-                    ret = await APIService.GetBookmarkListMeeting(BookmarkController.MeetingId.ToString(), BookmarkListTypeSelected.ToString().ToLower());
+                    ret = await APIService.GetBookmarkListMeeting(BookmarkController.MeetingId.ToString(), listType.ToString().ToLower());
+
+                if (loadVersion != bookmarkLoadVersion)
+                {
+                    return true;
+                }
+                BookmarkList.Clear();
+                OriginalBookmarkOrderList.Clear();
 
                 if (ret != null && !ret.HasError && ret.Result.Count() > 0)
                 {
                     foreach (MelviNor.Client.RestApiClient.MetaData.BookmarkMeta meta in ret.Result)
                     {
                         Model.Data.BookmarkBase model = Model.Data.BookmarkBase.FromMeta(meta);
-                        model.IsMeeting = BookmarkListTypeSelected == Model.Data.BookmarkListType.Meeting;
-                        model.IsFacilitator = BookmarkListTypeSelected == Model.Data.BookmarkListType.Facilitator;
-                        model.IsPersonal = BookmarkListTypeSelected == Model.Data.BookmarkListType.Personal;
+                        model.IsMeeting = listType == Model.Data.BookmarkListType.Meeting;
+                        model.IsFacilitator = listType == Model.Data.BookmarkListType.Facilitator;
+                        model.IsPersonal = listType == Model.Data.BookmarkListType.Personal;
                         BookmarkList.Add(new BookmarkListItemViewModel(model));
                         OriginalBookmarkOrderList.Add(model.BookmarkId.ToString());
                     }
