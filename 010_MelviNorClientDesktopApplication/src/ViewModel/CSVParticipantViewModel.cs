@@ -222,9 +222,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 {
                     return null;
                 }
-                // Invalid inputs are merged only when there are two or more. A single invalid
-                // input is not added to InvalidUserList.
-                if (meta.InvalidInputs.Count() > 1)
+                // Invalid inputs are merged into InvalidUserList whenever there is at least one.
+                if (meta.InvalidInputs.Count() > 0)
                 {
                     UpdateInvalidInputList(meta.InvalidInputs);
                 }               
