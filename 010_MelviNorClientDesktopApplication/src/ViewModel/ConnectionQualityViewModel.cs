@@ -164,6 +164,12 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                     {
                         case ConnectionQuality.Excellent:
                             {
+                                FirstSignal = IndicatorColorType.Green;
+                                SecondSignal = IndicatorColorType.Green;
+                                ThirdSignal = IndicatorColorType.Green;
+                                FourthSignal = IndicatorColorType.Green;
+                                FifthSignal = IndicatorColorType.Green;
+                                SixthSignal = IndicatorColorType.Green;
                                 break;
                             }
                         // Good lights all six bars in green.
