@@ -471,9 +471,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 else if (file is NoteFile || file is DocumentFile)
                 {
                     // returnPageOrder is 1-based: an order of 3 picks Pages[2], and Guid.Empty is
-                    // used when the file has fewer pages. An order of 0 or less passes the count
-                    // check and makes the index negative.
-                    this.ReturnDestination = new NavigateArgs(file.FileGuid, file.Pages.Count >= returnPageOrder ? file.Pages[returnPageOrder - 1].PageGuid : Guid.Empty, new Rect(0, 0, 1, 1), NavigateType.DocumentFile);
+                    // used when the file has fewer pages or the order is 0 or less.
+                    this.ReturnDestination = new NavigateArgs(file.FileGuid, returnPageOrder > 0 && file.Pages.Count >= returnPageOrder ? file.Pages[returnPageOrder - 1].PageGuid : Guid.Empty, new Rect(0, 0, 1, 1), NavigateType.DocumentFile);
                 }
             }
         }
