@@ -251,6 +251,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
             if (e.PropertyName.Equals(nameof(Properties.Settings.Default.LibraryMeetingListSearchPeriodDates)))
             {
                 GetDatesForSpecificPeriodFromUserConfig();
+                AssignDateForSelectedPeriodToSearch(SelectedPeriodLibrary.PeriodLibraryEnum);
                 Search();
             }
         }
