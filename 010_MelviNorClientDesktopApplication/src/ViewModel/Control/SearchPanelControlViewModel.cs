@@ -532,8 +532,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
 
         internal void ClearTags()
         {
-            // SelectedTags is cleared in place, so whatever shares this collection (including the
-            // snapshot) is cleared too.
+            // SelectedTags is cleared in place, so whatever shares this collection is cleared too.
             if (selectedTagIDs != null)
             {
                 this.selectedTagIDs.Clear();
@@ -547,8 +546,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
 
         private void SetPreviousSelectedSearchInfo()
         {
-            // The tag list and collection are stored by reference, not copied, so later in-place
-            // changes (ClearTags, Add) also change the snapshot.
+            // The tag list and collection are copied, so later in-place changes (ClearTags, Add)
+            // leave the snapshot as it was.
             PreviousSelectedSearchInfo = new PreviousSelectedSearchInfo()
             {
                 searchTextForPanel = searchTextForPanel,
@@ -562,8 +561,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
                 searchSpecificStartDate = searchSpecificStartDate,
                 searchSpecificEndDate = searchSpecificEndDate,
                 selectedTagNameList = selectedTagNameList,
-                selectedTagIDs = selectedTagIDs,
-                selectedTags = selectedTags
+                selectedTagIDs = new List<string>(selectedTagIDs),
+                selectedTags = new ObservableCollection<Tag>(selectedTags)
             };
         }
 
