@@ -181,11 +181,12 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             {
                 // Picks this date in last, this or next year, whichever is closest to now. Ties go
                 // to the previous year. On Jan 3, "Dec 30" gives last year's Dec 30 (4 days away).
+                // A year without that day (Feb 29) is not a candidate.
                 if (type == DateTimeParserType.NEAREST)
                 {
                     var currentMonthDayDate = new DateTime(now.Year, date.Month, date.Day);
-                    var nextMonthDayDate = new DateTime(now.Year + 1, date.Month, date.Day);
-                    var previousMonthDayDate = new DateTime(now.Year - 1, date.Month, date.Day);
+                    var nextMonthDayDate = date.Day > DateTime.DaysInMonth(now.Year + 1, date.Month) ? currentMonthDayDate : new DateTime(now.Year + 1, date.Month, date.Day);
+                    var previousMonthDayDate = date.Day > DateTime.DaysInMonth(now.Year - 1, date.Month) ? currentMonthDayDate : new DateTime(now.Year - 1, date.Month, date.Day);
 
                     TimeSpan currentMonthDayDateDuration = (currentMonthDayDate - now).Duration();
                     TimeSpan nextMonthDayDateDuration = (nextMonthDayDate - now).Duration();
