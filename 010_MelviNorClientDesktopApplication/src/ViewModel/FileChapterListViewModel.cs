@@ -393,7 +393,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                         System.Windows.Input.CommandManager.InvalidateRequerySuggested();
                         if(result != null)
                         {
-                            if (result.Exception != null || result.HasError)
+                            if (result.Exception != null || result.HasError || !result.Result)
                             {
                                 if (result.Exception is AuthorizationException || result.Exception is NotFoundException)
                                 {
@@ -573,8 +573,10 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             this.CurrentMode = FileChapterMode.View;
             FileChapterList.Clear();
             FileViewModel = fileViewModel;
-            // CheckFileIsPDF caches its answer in isPDFFile after the first call, so later calls
-            // for other files reuse the first result.
+            // CheckFileIsPDF caches its answer in isPDFFile, so the cached value and the button
+            // state are cleared here for each newly prepared file.
+            isPDFFile = null;
+            CanDisplayAutoSplitBTN = false;
             CheckFileIsPDF(fileViewModel.File.FileName);
 
             CanCreateEditViewingInLibraryMeeting = fileViewModel.File.IsMyOwnFile;
@@ -699,7 +701,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 {
                     var result = await SaveReorderChange();
                     if (result == null) { return false; }
-                    if (result.HasError || result.Exception != null) { return false; }
+                    if (result.HasError || result.Exception != null || !result.Result) { return false; }
                 }else if (CurrentMode.Equals(FileChapterMode.Edit)
                     || CurrentMode.Equals(FileChapterMode.Editing)
                     || CurrentMode.Equals(FileChapterMode.Add))
@@ -717,6 +719,11 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             {
                 exc = ex;
                 App.logger.ErrorFormat("FileChapter Failed to saved. {0} \r\n\t\t\t {1}", ex.Message, ex.StackTrace);
+            }
+            finally
+            {
+                IsSaving = false;
+                System.Windows.Input.CommandManager.InvalidateRequerySuggested();
             }
 
             if (exc != null)
@@ -794,6 +801,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 
             FileChapterList.Clear();
             CreateFileChapterList(result.Result);
+            CreateBeforeMetaList();
         }
 
         #endregion
