@@ -266,9 +266,10 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             // The backing fields were set directly above, so the bindings are notified by hand.
             OnPropertyChanged(nameof(ProhibitDownloadOriginalFile));
             OnPropertyChanged(nameof(ProhibitDownloadPDFFile));
-            // Example: original true and PDF false give false. If this equals the current value,
-            // SetProperty makes no change and nothing is fanned out.
-            ProhibitDownload = prohibitDownloadOriginalFile && prohibitDownloadPDFFile;
+            // Example: original true and PDF false give false. Written to the backing field, so
+            // nothing is fanned out to the two flags.
+            prohibitDownload = prohibitDownloadOriginalFile && prohibitDownloadPDFFile;
+            OnPropertyChanged(nameof(ProhibitDownload));
 
             UpdateShowDetailsVisibility();
 
