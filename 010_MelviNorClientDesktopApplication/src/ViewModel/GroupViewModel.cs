@@ -409,7 +409,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             if (!RegexValidation.IsValidEmailNoASCII(keyWord)) { return; }
             AsyncResult<int> result = await repository.ApiService.GetUserCount(null, null, null, keyWord);
             if(result.HasError || result.Result > 0) { return; }
-            if(groupUserList.Any(u=>u.User is Guest && u.User.Email.ToLower().Equals(keyWord.ToLower())))
+            if(groupUserList != null && !groupUserList.Any(u=>u.User is Guest && u.User.Email.ToLower().Equals(keyWord.ToLower())))
             {
                 if(addGuestViewModel!=null)
                 {
