@@ -399,9 +399,9 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             if (RoomCreatedEditedTime != null && endDate > RoomCreatedEditedTime.Value.AddDays(MaxDays))
             {
                 var maxLimintDateTime = RoomCreatedEditedTime.Value.AddDays(MaxDays);
-                // Minutes is only the minutes part of the difference, not the total, so whole-day
-                // or whole-hour gaps do not count here.
-                if ((v31DaysLater - maxLimintDateTime).Minutes > 0)
+                // TotalMinutes covers the whole difference, so whole-day or whole-hour gaps
+                // count here.
+                if ((v31DaysLater - maxLimintDateTime).TotalMinutes > 0)
                 {
                     endDate = maxLimintDateTime;
                 }
