@@ -2236,7 +2236,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 
             // With always-show on, the pointer follows the cursor in every mode except laser
             // pointer mode, where it is sent only after a drag has made it visible.
-            if (InkModel.IsAlwaysShowLaser)
+            if (InkModel.IsAlwaysShowLaser && InkModel.OperationMode != OperationMode.LaserPointer)
             {
                 localLaserPointerViewModel.Visibility = Visibility.Visible;
                 switch (InkModel.OperationMode)
