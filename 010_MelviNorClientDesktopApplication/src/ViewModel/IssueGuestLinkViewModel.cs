@@ -186,8 +186,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 new CultureInfo("en-US"),
                 new CultureInfo("zh-CN")
             };
-            // Null when the UI culture is not one of the three listed; DoneCommand then throws on
-            // SelectedLanguage.Name.
+            // Null when the UI culture is not one of the three listed; DoneCommand then uses the
+            // first listed language.
             SelectedLanguage = Languages.FirstOrDefault(c => c.Name == Strings.Culture.Name);
 
             AddGuestVisibility = Visibility.Visible;
@@ -212,7 +212,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                     {
                         GuestEmail = Email,
                         DisplayName = DisplayName,
-                        Language = SelectedLanguage.Name,
+                        Language = (SelectedLanguage ?? Languages.First()).Name,
                         Autojoin = !String.IsNullOrWhiteSpace(DisplayName),
                         EnableEncryption = toEncrypt,
                         SendEmail = ToSendEmail
