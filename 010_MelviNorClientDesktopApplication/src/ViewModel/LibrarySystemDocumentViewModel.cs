@@ -512,6 +512,11 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                     return;
                 }
 
+                if (!this.searchFileState.Check(searchState))
+                {
+                    return;
+                }
+
                 // Stored so LoadMoreCommand can repeat the same term, category and date range with
                 // the next page number.
                 this.latestSearchState = new FileSearchState(
