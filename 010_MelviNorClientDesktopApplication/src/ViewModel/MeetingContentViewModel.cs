@@ -579,7 +579,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 					DebugLogger("SelectedFile_SelectionChanged, FromUser");
 					// When ToMainZoomView is set and the previous file was not media, the new file
 					// opens at the old page's viewbox, so the zoom is kept across files.
-					if (e.OldValue == null || !(e.OldValue.File is Model.Data.MediaFile))
+					if (e.OldValue != null && !(e.OldValue.File is Model.Data.MediaFile))
 					{
 						if (inkModel.ToMainZoomView)
 						{
