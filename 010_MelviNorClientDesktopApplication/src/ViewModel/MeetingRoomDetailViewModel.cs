@@ -871,7 +871,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         public async Task<bool?> OnClosing(bool isMainWindowClosing = false)
         {
             //Force to close the viewing content
-            await MeetingRoomBase.CloseViewingContent();
+            if (MeetingRoomBase != null)
+                await MeetingRoomBase.CloseViewingContent();
 
             if (!IsLoaded)
                 return null;
@@ -919,21 +920,23 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         }
 
         /// <summary>
-        /// Unsubscribes everything SetViewModel and the list hooked. This assumes MeetingRoomBase
-        /// exists; Close is also reached from Reload failures, which occur after SetViewModel in
-        /// both paths.
+        /// Unsubscribes everything SetViewModel and the list hooked. MeetingRoomBase may still be
+        /// null when Close is reached from a Reload failure before SetViewModel ran.
         /// </summary>
         public void Close()
         {
-            MeetingRoomBase.AddAcquaintanceParticipantPanelVM.AcquaintanceListIsUpdated -= AddAcquaintanceParticipantPanelVM_AcquaintanceListIsUpdated;
-            MeetingRoomBase.SelectGroupViewModel.Closed -= SelectGroupViewModel_Closed;
-            MeetingRoomBase.RequestViewContentExternal -= MeetingRoomBase_RequestViewContentExternal;
+            if (MeetingRoomBase != null)
+            {
+                MeetingRoomBase.AddAcquaintanceParticipantPanelVM.AcquaintanceListIsUpdated -= AddAcquaintanceParticipantPanelVM_AcquaintanceListIsUpdated;
+                MeetingRoomBase.SelectGroupViewModel.Closed -= SelectGroupViewModel_Closed;
+                MeetingRoomBase.RequestViewContentExternal -= MeetingRoomBase_RequestViewContentExternal;
+            }
             if (MeetingListViewModel != null)
             {
                 MeetingListViewModel.PropertyChanged -= MeetingListViewModel_PropertyChanged;
             }
 
-            MeetingRoomBase.Close();
+            MeetingRoomBase?.Close();
             ExternalFileViewWindowViewModel.DoCloseExternalFileWindowOpenedFromOutMeetingOrRoom(MeetingRoom.MeetingRoomId);
             EventHandlerHelper.RaiseEvent(Closed, this);
         }
@@ -964,9 +967,9 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 {
                     if (!await MeetingRoomBase.RoomBaseMeetingHelperCheck())
                         return false;
-                    // The result of the save is ignored here, so a failed save still reports true
-                    // and the caller goes ahead.
-                    await CreateOrUpdateRoom();
+                    // A failed save reports false, so the caller does not go ahead.
+                    if (!await CreateOrUpdateRoom())
+                        return false;
                     return true;
                 }
                 else if (messageResult == MessageDialogResult.Negative)
