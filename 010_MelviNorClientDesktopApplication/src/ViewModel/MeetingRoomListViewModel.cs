@@ -665,7 +665,19 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 
             // Reruns with the last search info, so a term in the box is combined with the new tag
             // filter.
-            await DoSearch(SearchInfo);
+            Exception error = null;
+            try
+            {
+                await DoSearch(SearchInfo);
+            }
+            catch (Exception ex)
+            {
+                error = ex;
+            }
+            if (error != null)
+            {
+                await TOErrorDialog.ShowError(Resources.Strings.MeetingRoom_Search, error);
+            }
         }
 
         public void ClearTags()
