@@ -19,6 +19,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 
         #region Private Fields_.NETFramework
         private readonly Repository repository;
+        private readonly object scheduledMeetingLock = new object();
         #endregion
 
         #region Collection View
@@ -297,7 +298,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             this.GetDispatcher().Invoke(() =>
             {
                 scheduledMeetingCollection = new ObservableCollection<AppointmentViewModel>();
-                BindingOperations.EnableCollectionSynchronization(scheduledMeetingCollection, new object());//MultiBinding must EnableCollectionSynchronization
+                BindingOperations.EnableCollectionSynchronization(scheduledMeetingCollection, scheduledMeetingLock);//MultiBinding must EnableCollectionSynchronization
                 ScheduleMeetingCollectionView = (System.Windows.Data.ListCollectionView)CollectionViewSource.GetDefaultView(scheduledMeetingCollection); //(ListCollectionView)        
             }, System.Windows.Threading.DispatcherPriority.DataBind);//UI must work DataBind 
 
@@ -311,7 +312,10 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
         /// <param name="forceCreate">Validator as boolean flag</param>
         public void DisplayScheduleMeeting(IEnumerable<MeetingMeta> scheduleList, bool forceCreate = false)
         {
-            scheduledMeetingCollection.Clear();
+            lock (scheduledMeetingLock)
+            {
+                scheduledMeetingCollection.Clear();
+            }
             // Reset each call so the force-create button only shows when this call asks for it.
             ForceCreateButtonVisible = System.Windows.Visibility.Collapsed;
             if (forceCreate)
@@ -321,7 +325,10 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             foreach (var csm in scheduleList)
             {
                 AppointmentViewModel item = new AppointmentViewModel(MelviNor.Client.Desktop.Application.Model.Data.Appointment.FromMeta(csm, repository.ApiService, false), repository);
-                scheduledMeetingCollection.Add(item);
+                lock (scheduledMeetingLock)
+                {
+                    scheduledMeetingCollection.Add(item);
+                }
             }
             // Shown only after the list is filled; the cancelled flag is reset through the field,
             // so no change notice is raised.
