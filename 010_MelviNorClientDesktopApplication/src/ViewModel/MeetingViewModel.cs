@@ -1052,7 +1052,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
                 // 置頂其他已開啟的電子白板視窗
-                if (System.Windows.Application.Current.Windows.OfType<System.Windows.Window>().SingleOrDefault(w => w.IsActive == false && w is AppShareNoteLayerView) != null)
+                if (System.Windows.Application.Current.Windows.OfType<System.Windows.Window>().Count(w => w.IsActive == false && w is AppShareNoteLayerView) == 1)
                 {
                     AppShareStart.ActivateAppShareNoteLayer();
                 }
