@@ -270,6 +270,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 		private async void RenameNote()
 		{
 			var originalName = SelectedNote.FileName;
+			var noteId = SelectedNote.FileGuid;
 			var option = new InputOption
 			{
 				InputTitle = Strings.NotesEdit_InputNewNoteName,
@@ -290,9 +291,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 			if (newName == originalName)
 				return;
 
-			var noteId = SelectedNote.FileGuid;
-
-			var output = repo.ApiService.UpdateNote(orignalFile.FileGuid.ToString(), noteId.ToString(), newName).Result;
+			var output = await repo.ApiService.UpdateNote(orignalFile.FileGuid.ToString(), noteId.ToString(), newName);
 			if (output.HasError)
 			{
 				await DialogManager.ShowMessageAsync(Strings.NotesEdit_RenameNoteFailed);
@@ -339,7 +338,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 
 			// The id is captured before the call so the matching entry can be removed afterwards.
 			Guid noteId = SelectedNote.FileGuid;
-			var output = repo.ApiService.DeleteNote(orignalFile.FileGuid.ToString(), noteId.ToString()).Result;
+			var output = await repo.ApiService.DeleteNote(orignalFile.FileGuid.ToString(), noteId.ToString());
 			if (output.HasError)
 			{
 				await DialogManager.ShowMessageAsync(Strings.NotesEdit_DeleteNoteFailed);
