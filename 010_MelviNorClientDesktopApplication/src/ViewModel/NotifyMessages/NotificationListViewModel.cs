@@ -41,6 +41,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.NotifyMessages
 
         private DeviceStateNotifyMessageViewModel NotificationMuteAll;
 
+        private DeviceStateNotifyMessageViewModel profilePictureFailedNotification;
+
         private NotifyMessageViewModel changeMeetingModeNotification;
 
         /// <summary>
@@ -656,25 +658,24 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.NotifyMessages
         }
 
         /// <summary>
-        /// Shares NotificationMuteAll with the mute-all handler, so the text shown is that of
-        /// whichever handler created the instance first.
+        /// Uses its own reused instance, separate from the mute-all notification.
         /// </summary>
         void MeetingModel_SetProfilePictureFailedNotification(object sender, EventArgs e)
         {
-            if (NotificationMuteAll == null)
+            if (profilePictureFailedNotification == null)
             {
                 string message = Strings.Notification_SetProfilePictureFailed_Message;
                 string icon = "/MelviNor;component/Resources/camera_on.png";
                 string background = "#1E8FA8";
 
-                NotificationMuteAll = new DeviceStateNotifyMessageViewModel(message, icon, background);
+                profilePictureFailedNotification = new DeviceStateNotifyMessageViewModel(message, icon, background);
             }
 
             this.GetDispatcher().BeginInvoke((Action)(() =>
             {
-                NotificationMuteAll.Close();
+                profilePictureFailedNotification.Close();
 
-                MeetingNotificationWindow MeetingNotificationWindow = new MeetingNotificationWindow(NotificationMuteAll);
+                MeetingNotificationWindow MeetingNotificationWindow = new MeetingNotificationWindow(profilePictureFailedNotification);
                 ((App)Application.Current).notificationWindow.AddNotification(MeetingNotificationWindow);
             }));
         }
@@ -764,9 +765,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.NotifyMessages
         }
 
         /// <summary>
-        /// NotificationMuteAll is shared with MeetingModel_SetProfilePictureFailedNotification.
-        /// Whichever handler creates it first fixes its message and icon; later calls from either
-        /// handler reuse that instance.
+        /// NotificationMuteAll is created on first use with the mute-all message and icon; later
+        /// calls reuse that instance.
         /// </summary>
         void MeetingModel_MuteAllNotification(object sender, bool e)
         {
@@ -1561,8 +1561,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.NotifyMessages
         /// <summary>
         /// Closes and forgets participant notifications. With a ClientID, only the first raise-hand
         /// notification whose ClientID matches is closed and removed, and the method returns right
-        /// after it. Without a ClientID, only the first entry for the participant is closed, but
-        /// every entry for that participant is taken out of the list. Ids are compared as strings,
+        /// after it. Without a ClientID, every entry for the participant is closed and taken out
+        /// of the list. Ids are compared as strings,
         /// so Guids and other id types match by their text form.
         /// </summary>
         void RemoveNotification(MultipleJoinParticipantArgs args)
@@ -1593,14 +1593,12 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.NotifyMessages
                 else if (NotificationsParticipant.Any(n =>
                     n.ParticipantID.ToString() == args.ParticipantID.ToString()))
                 {
-                    ShownNotificationList item = NotificationsParticipant.FirstOrDefault(n =>
-                           n.ParticipantID.ToString() == args.ParticipantID.ToString());
-                    if (item != null)
+                    foreach (ShownNotificationList item in NotificationsParticipant.Where(n =>
+                           n.ParticipantID.ToString() == args.ParticipantID.ToString()).ToList())
                     {
                         item.NotifyMessageVM.Close();
                     }
-                    // Removes all entries matching the predicate, including ones that were never
-                    // closed above.
+                    // Removes all entries matching the predicate, each closed above.
                     NotificationsParticipant.Remove(n => n.ParticipantID.ToString() == args.ParticipantID.ToString());
                 }
             }));
