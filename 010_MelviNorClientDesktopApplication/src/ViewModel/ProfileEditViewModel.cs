@@ -109,7 +109,10 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 UpdateProfile = _profileModel.UserProfile;
                 // Decorates the picture URI so that an image view showing the old thumbnail does
                 // not reuse a cached copy after the picture changes.
-                UpdateProfile.PictureUrl = ThumbnailURIMeta.GetDecoratedUriForInvalidatingCache(new Uri(_profileModel.UserProfile.PictureUrl)).ToString();
+                if (!string.IsNullOrEmpty(_profileModel.UserProfile.PictureUrl))
+                {
+                    UpdateProfile.PictureUrl = ThumbnailURIMeta.GetDecoratedUriForInvalidatingCache(new Uri(_profileModel.UserProfile.PictureUrl)).ToString();
+                }
                 // These properties read from UpdateProfile, so bindings must be told to re-read
                 // them once it has been replaced.
                 OnPropertyChanged("CurrentCulture");
