@@ -100,6 +100,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                     if (result.HasError)
                     {
                         App.logger.Info("Failed to Update Self Booking Remarks. {0}", result.Exception);
+                        await TOErrorDialog.ShowError(Strings.UserDirectory_Update, result.Exception);
                         return;
                     }
 
