@@ -325,14 +325,17 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.State
                        {
                            if (await GuestEmailValidation())
                            {
-                               // Room accounts go through booking selection; there the name is set
-                               // only once a booking is chosen, in
+                               // Room accounts go through booking selection; when a list is shown
+                               // the name is set only once a booking is chosen, in
                                // MeetingScheduleListViewModel_Closed.
                                if (repository.ProfileModel.GuestProfile.IsMeetingRoom)
                                {
                                    isExecuting = false;
                                    await progressController.CloseAsync();
-                                   await GuestToJoinMeetingInMultipleTypeRoom();
+                                   if (await GuestToJoinMeetingInMultipleTypeRoom() && GuestNameVisibility == Visibility.Visible)
+                                   {
+                                       await UpdateGuestName();
+                                   }
                                    return;
                                }
                                else
@@ -556,6 +559,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.State
             if (cancelledGuestLogin || (retryCount == MAX_GUESTLOGIN_RETRY_COUNT))
             {
                 isExecuting = false;
+                ToDisplayGuestLogin();
                 return false;
             }
 
@@ -565,6 +569,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.State
             {
                 isExecuting = false;
                 await ShowError(Title, Strings.LoginFailed);
+                ToDisplayGuestLogin();
                 return false;
             }
             else if (re.HasError)
