@@ -538,12 +538,13 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.State {
             Exception loginError = null;
 
             IsExecutingOpenId = true;
+            ProgressDialogController progressController = null;
 
             try {
                 MetroDialogSettings setting = new MetroDialogSettings();
                 setting.AnimateShow = true;
                 setting.AnimateHide = false;
-                ProgressDialogController progressController =
+                progressController =
                     await DialogManager.ShowProgressAsync(Strings.LOGIN, Strings.LOGGING_IN, false, null, setting);
 
                 await this.repository.LoginOpenId(deviceType, idToken);
@@ -553,8 +554,10 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.State {
                     Closed.RaiseEvent(this);
 
                     await progressController.CloseAsync();
+                    progressController = null;
                 } else {
                     await progressController.CloseAsync();
+                    progressController = null;
 
                     CancelOpenIdCommand.Execute(null);
                     IsExecutingOpenId = false;
@@ -579,6 +582,9 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.State {
                 }
             } catch (Exception ex) {
                 loginError = ex;
+                if (progressController != null) {
+                    await progressController.CloseAsync();
+                }
             }
 
             // 에러가 발생하면 에러 창 알림
