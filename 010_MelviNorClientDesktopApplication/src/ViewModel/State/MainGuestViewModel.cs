@@ -51,8 +51,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.State
         public async Task GuestJoinMeeting()
         {
             // The cancel callback closes the meeting and raises Closed by itself, so the rest of
-            // this method can still run after the awaited join returns; the IsOpen check keeps it
-            // from closing the dialog twice.
+            // this method stops after the awaited join returns; the IsOpen check keeps it from
+            // closing the dialog twice.
             var progressController = await DialogManager.ShowProgressAsync(Resources.Strings.Guest_Joining_Meeting_Title, Resources.Strings.Joining_Meeting_Message, true, () =>
             {
                 MeetingVM.MeetingModel.CancleGuestRequestJoinMeeting();
@@ -62,6 +62,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.State
             App.logger.Info("Do Guest Join");
             var result = await MeetingVM.MeetingModel.GuestJoinMeeting();
             if (progressController.IsOpen) { await progressController.CloseAsync(); }
+            if (progressController.IsCanceled) { return; }
             if (result == JoinStatus.JoinSuccess)
             {
                 SelectedSubViewModel = MeetingVM;
@@ -195,6 +196,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.State
                                 App.logger.Error("MainGuestViewModel, OnDisconnectMeeting, ex.InnerException: " + ex.InnerException);
                                 App.logger.Error("MainGuestViewModel, OnDisconnectMeeting, ex.Message: " + ex.Message);
                                 App.logger.Error("MainGuestViewModel, OnDisconnectMeeting, ex.StackTrace: " + ex.StackTrace);
+                                message = Resources.Strings.JoinStatus_JoinError;
                             }
                             // The order of branches matters: a failure message wins over cancel
                             // and over the retry limit, and only a loop exit with no message, no
