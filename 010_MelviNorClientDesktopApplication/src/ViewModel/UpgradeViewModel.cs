@@ -617,10 +617,10 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                     break;
                 case UpdateTypes.Force:
                     App.logger.InfoFormat("UpgradeVM: UpgradeCheckButton call UpgraderStart");
-                    await this.UpgraderStart();
                     // Holds back the automatic forced download until the user answers the
                     // upgrade-or-close dialog below.
                     allowForceUpdate = false; // when upgrader is started, viewmodel will be disposed. allowForceUpdate flag will be initialized as default value after upgrader is started.
+                    await this.UpgraderStart();
                     if (await AskUpgradeOrCloseAsync())
                     {
                         allowForceUpdate = true;
@@ -887,6 +887,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 bool isNeedForceUpdateByProtocolVersion = await IsNeedForceUpdateByProtocolVersion();
 
                 // Do the setup of the upgrader here right before we use it.
+                DisposeUpgrader();
                 UpgradeViewModel.upgrader = CreateUpgrader(serverName, isNeedForceUpdateByProtocolVersion);
                 version = await UpgradeViewModel.upgrader.GetServerVersionStatusAsync();
             }
