@@ -853,7 +853,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             {
                 if (string.IsNullOrEmpty(value))
                 {
-                    this.VideoReceivingToolTip = null;
+                    this.videoReceivingToolTip = null;
                 }
                 else
                 {
