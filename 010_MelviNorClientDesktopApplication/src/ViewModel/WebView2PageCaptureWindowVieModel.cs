@@ -123,12 +123,21 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                         // IsCapturing disables this command through its CanExecute, so a second
                         // capture cannot start while one is running.
                         this.IsCapturing = true;
-                        var captureImage = await this.WebPageCapture();
-                        this.ImagePathNotification.RaiseEvent(this, captureImage);
-                        // If WebPageCapture or an event handler throws, this line is not reached
-                        // and capture stays disabled.
-                        this.IsCapturing = false;
-                        CommandManager.InvalidateRequerySuggested();
+                        try
+                        {
+                            var captureImage = await this.WebPageCapture();
+                            this.ImagePathNotification.RaiseEvent(this, captureImage);
+                        }
+                        catch (Exception ex)
+                        {
+                            App.logger.ErrorFormat("Failed to capture web page. \r\n {0} \r\n {1}", ex.Message, ex.StackTrace);
+                        }
+                        finally
+                        {
+                            // Capture is enabled again even if WebPageCapture or an event handler throws.
+                            this.IsCapturing = false;
+                            CommandManager.InvalidateRequerySuggested();
+                        }
                     }, p => !this.IsCapturing));
             }
         }
