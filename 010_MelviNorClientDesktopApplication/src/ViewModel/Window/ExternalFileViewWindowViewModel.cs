@@ -196,7 +196,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Window
                 var apt = Appointment.FromMeta(meeting.Result, repository.ApiService);
                 meetingFileList = apt.Files;
                 // If the file GUID is not among the meeting files, File becomes null and
-                // File.FileType below throws.
+                // externalArgs is left unset.
                 File = meetingFileList.FirstOrDefault(f => f.FileGuid == externalArgsForMeeting.FileGuid);
 
                 //添加用于构造书签页体所需的数据集 
@@ -217,7 +217,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Window
                     };
                 }
 
-                switch (File.FileType)
+                switch (File?.FileType)
                 {
                     case FileType.Document:
                         externalArgs = new ViewContentArgs(File, ContentFrom.MeetingContentFiles, externalArgsForMeeting.CanEditShareNote, externalArgsForMeeting.CanEditPrivateNote, null, externalArgsForMeeting.CanEditFootnote)
@@ -274,9 +274,12 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Window
         /// <summary>
         /// Binds the window's content from externalArgs. For the library path, externalArgs is
         /// already set. For the meeting path, it is set only if the meeting fetch succeeded and the
-        /// file was a document or media. Otherwise it is null and the first dereference throws.
+        /// file was a document or media. Otherwise it is null and nothing is loaded.
         /// </summary>
         private async void ViewExternal() {
+            if(externalArgs == null) {
+                return;
+            }
             Guid? meetingGuid = null;
             Guid? meetingRoomGuid = null;
             // SourceMeeting and SourceMeetingRoom are stored as strings and must parse as GUIDs.
