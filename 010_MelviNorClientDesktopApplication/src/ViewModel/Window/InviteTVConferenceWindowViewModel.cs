@@ -261,7 +261,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Window
             // The trimmed connect string is sent. The untrimmed value builds the display name, and
             // it is read before the await, so edits made while the call is pending do not change
             // the message.
-            ConnectTVConferenceDeviceResponseEventArgs result = await meetingModel.PublishConnectTVConferenceDeviceRequest(profileId, this.ConnectString.Trim(), name);
+            ConnectTVConferenceDeviceResponseEventArgs result = await meetingModel.PublishConnectTVConferenceDeviceRequest(profileId, (this.ConnectString ?? string.Empty).Trim(), name);
             // The busy flag is cleared before the result is handled, and a disconnect also clears
             // it, so the window does not stay locked.
             IsExecuting = false;
