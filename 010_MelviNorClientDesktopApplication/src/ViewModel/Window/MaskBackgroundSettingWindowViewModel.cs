@@ -157,11 +157,13 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Window
 
         void SaveSelectedMaskBackgroundInUserConfig()
         {
+            if (SelectedMaskBackground == null) { return; }
+
             // 临时保存选中的遮盖背景图片路径或背景颜色, 使UI上的背景遮盖设置和配置文件保持同步;
             if (useForVideoDeviceTest)
             {
                 // A path marks an image item; an item without one saves its colour as a colour
-                // string. SelectedMaskBackground must not be null at this point.
+                // string. Nothing is saved when SelectedMaskBackground is null.
                 if (string.IsNullOrEmpty(SelectedMaskBackground.ImgPath))
                 {
                     Settings.Default.SelectedMaskBackgroundInVideoDeviceTest = SelectedMaskBackground.SolidBackgroundColor.Color.ToString();
@@ -354,7 +356,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Window
                         // With CacheOption set to None, the file is read lazily from its path, so
                         // the file must still exist when the image is shown.
                         bitMap.CacheOption = BitmapCacheOption.None;
-                        bitMap.UriSource = new Uri(path, UriKind.Relative);
+                        bitMap.UriSource = new Uri(path, UriKind.RelativeOrAbsolute);
                         bitMap.EndInit();
                         // Freezing makes the bitmap read-only and usable across threads.
                         bitMap.Freeze();
