@@ -200,9 +200,10 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Window
                 return desktopCaptureCommand ??
                     (desktopCaptureCommand = new RelayCommand((p) =>
                     {
+                        isCapturingPartOfAScreen = false;
                         GetDesktopList();
-                        // Same display check as StartScreenCaptureCommand, but the flag is not
-                        // set, so a later pick raises DesktopCapture.
+                        // Same display check as StartScreenCaptureCommand, but the flag is
+                        // cleared, so a later pick raises DesktopCapture.
                         if (DesktopList.Count > 1)
                         {
                             DesktopPopupIsOpen = true;
