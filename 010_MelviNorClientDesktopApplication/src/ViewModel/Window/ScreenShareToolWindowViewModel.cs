@@ -60,7 +60,13 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Window
         public ToolbarViewModel ToolbarViewModel
         {
             get => toolbarViewModel;
-            set => SetProperty(ref toolbarViewModel, value);
+            set
+            {
+                if (SetProperty(ref toolbarViewModel, value))
+                {
+                    OnPropertyChanged(nameof(OpenEditToolsButtonVisibility));
+                }
+            }
         }
 
         public AppSharingToolbarViewModel AppSharingToolbarVM 
@@ -103,8 +109,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Window
         }
 
         /// <summary>
-        /// Computed from ToolbarViewModel with no change notification of its own, so a binding
-        /// reads it only when it is re-evaluated.
+        /// Computed from ToolbarViewModel; its change notification is raised by the
+        /// ToolbarViewModel setter.
         /// </summary>
         public Visibility OpenEditToolsButtonVisibility
         {
