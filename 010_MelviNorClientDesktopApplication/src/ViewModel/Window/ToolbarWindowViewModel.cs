@@ -252,6 +252,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Window
         protected override void OnDispose()
         {
             var x = System.Windows.Application.Current.MainWindow.DataContext;
+            InkModel.PropertyChanged -= InkModel_PropertyChanged;
             base.OnDispose();            
         }
 
@@ -259,8 +260,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Window
         {
             this.WindowStateModel = windowStateMode;
             this.InkModel = inkModel;                                                        
-            // The handler is attached here but not removed in OnDispose, so InkModel keeps this
-            // view model reachable.
+            // The handler is attached here and removed in OnDispose.
             InkModel.PropertyChanged += new PropertyChangedEventHandler(InkModel_PropertyChanged);
 
             var mainVM = System.Windows.Application.Current.MainWindow.DataContext;                
