@@ -143,10 +143,10 @@ namespace MelviNor.Client.Desktop.Application.ViewModels
                         break;
                     case VoiceMeetingState.TOVM_STATE_CAMERA_OFF:
                         if (!voiceControlModel.IsAppShareHost && !voiceControlModel.IsShareOn) return;
-                        // appHandle is cleared on every share toggle, so this line assumes a share
-                        // is active here and throws if appHandle is null; desktop shares are
+                        // appHandle is cleared on every share toggle, so a null appHandle means
+                        // there is no shared window to decorate here; desktop shares are
                         // skipped because their tool window comes from the note layer.
-                        if (appHandle.IsDesktopScreen) return;
+                        if (appHandle == null || appHandle.IsDesktopScreen) return;
 
                         // The tool window and then the border are shown at SystemIdle, after other
                         // pending dispatcher work.
