@@ -40,10 +40,13 @@ namespace MelviNor.Utilities.Linq
             // otherwise read mid-sort.
             var sortedItemsList = sortedItems.ToList();
 
-            foreach (var item in sortedItemsList)
+            for (int i = 0; i < sortedItemsList.Count; i++)
             {
-                // IndexOf finds the first equal item, so duplicates may be placed wrongly.
-                Move(IndexOf(item), sortedItemsList.IndexOf(item));
+                // Search only the unplaced tail so duplicates never displace already placed items.
+                int oldIndex = i;
+                while (!EqualityComparer<T>.Default.Equals(this[oldIndex], sortedItemsList[i]))
+                    oldIndex++;
+                Move(oldIndex, i);
             }
         }
     }
