@@ -53,9 +53,9 @@ namespace MelviNor.Client.Utilities
 
             try
             {
-                // OpenSubKey without a writable flag opens read-only, and any resulting exception
+                // The key is opened writable, and any resulting exception
                 // is swallowed.
-                RegistryKey rk1 = Registry.CurrentUser.OpenSubKey(key1);
+                RegistryKey rk1 = Registry.CurrentUser.OpenSubKey(key1, true);
                 rk1.SetValue(key2, value);
                 rk1.Close();
             }
