@@ -21,10 +21,9 @@ namespace MelviNor.Client.Utilities
             comparer = comparer ?? EqualityComparer<T>.Default.Equals;
             foreach (var newItem in newItems)
             {
-                // Null is treated as "no match", so for value types the default value is never
-                // matched and such items are always added.
-                var itemToReplace = toUpdate.FirstOrDefault(x => comparer(x, newItem));
-                if (itemToReplace == null)
+                // An item with no match among the existing items is added.
+                var matches = toUpdate.Where(x => comparer(x, newItem)).Take(1).ToList();
+                if (matches.Count == 0)
                 {
                     if (adder != null)
                         adder(newItem);
@@ -33,6 +32,7 @@ namespace MelviNor.Client.Utilities
                     continue;
                 }
 
+                var itemToReplace = matches[0];
                 if (updater != null)
                 {
                     // With an updater the existing instance is kept and mutated, not replaced.
