@@ -16,7 +16,14 @@ namespace MelviNor.Client.TOZoomTile.Helper
             {
                 // The decrypted stream is read from the start, so its position is reset after
                 // decryption.
-                var decryptedStream = imgStream.ToDecrypt(encryptionKey);
+                Stream decryptedStream = imgStream.ToDecrypt(encryptionKey);
+                if (ReferenceEquals(decryptedStream, imgStream))
+                {
+                    var copy = new MemoryStream();
+                    imgStream.Position = 0;
+                    imgStream.CopyTo(copy);
+                    decryptedStream = copy;
+                }
                 decryptedStream.Position = 0;
 
                 // The bitmap is built while the file stream is still open; the returned image
