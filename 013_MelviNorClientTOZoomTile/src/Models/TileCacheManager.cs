@@ -180,9 +180,10 @@ namespace MelviNor.Client.TOZoomTile.Models
         {
             Task.Run(async () =>
             {
+                var failed = new HashSet<CacheItem>();
                 while ( true )
                 {
-                    var cache = _cacheManager.Values.FirstOrDefault( c => c.IsCached == false );
+                    var cache = _cacheManager.Values.FirstOrDefault( c => c.IsCached == false && !failed.Contains( c ) );
                     if ( cache == null )
                     {
                         doneCallback?.Invoke();
@@ -194,6 +195,7 @@ namespace MelviNor.Client.TOZoomTile.Models
                     }
                     catch(Exception)
                     {
+                        failed.Add( cache );
                     }
                 }
             });
