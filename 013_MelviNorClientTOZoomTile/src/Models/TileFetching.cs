@@ -78,6 +78,7 @@ namespace MelviNor.Client.TOZoomTile.Models
                             log.Error( "TileFetching ImageException: ", ex );
                             _isDispose = true;
                             currentTile.OnTileStateChanged( () => new TileFetching( currentTile ) );
+                            return;
                         }
                         currentTile.OnTileStateChanged( () => new TileDisplay( currentTile ) );
                     }, (DispatcherPriority)TileCacheManager.DeepZoomDispatcherPriority );
