@@ -66,6 +66,7 @@ namespace MelviNor.Client.UIFramework.Behaviors
 
             // Start dragging process
             DraggingControl = true;
+            this.AssociatedObject.CaptureMouse();
 
             // The pointer is tracked in canvas coordinates, so each move measures against the same
             // frame while the control itself shifts.
@@ -105,8 +106,8 @@ namespace MelviNor.Client.UIFramework.Behaviors
                 return;
             }
 
-            // The control moves only while the button is still held. A release outside the control
-            // leaves DraggingControl true but stops any movement.
+            // The control moves only while the button is still held. The mouse capture delivers a
+            // release outside the control, which clears DraggingControl.
             if ( DraggingControl && e.LeftButton == MouseButtonState.Pressed )
             {
                 Point diff = e.GetPosition(parentCanvas);
