@@ -20,7 +20,7 @@ namespace MelviNor.Client.UIFramework.Behaviors
 			"ShowHideCol",
 			typeof(bool),
 			typeof(ListViewBehavior),
-			   new UIPropertyMetadata(new PropertyChangedCallback(ShowHideColChanged)));
+			   new UIPropertyMetadata(true, new PropertyChangedCallback(ShowHideColChanged)));
 
 		/// <summary>
 		/// InheritanceContext is non-public; it links a GridViewColumn to its GridView and a
@@ -34,7 +34,7 @@ namespace MelviNor.Client.UIFramework.Behaviors
 				"IsVisibleCol",
 				typeof(bool),
 				typeof(ListViewBehavior),
-				new UIPropertyMetadata());
+				new UIPropertyMetadata(true));
 
 		public static bool GetShowHideCol(DependencyObject obj)
 		{
@@ -75,17 +75,16 @@ namespace MelviNor.Client.UIFramework.Behaviors
 			//获取要操作的ListView  
 			ListView myListView = gridView == null ? null : InheritanceContextProp.GetValue(gridView, null) as DependencyObject as ListView;
 			// Walks from column to GridView to ListView through InheritanceContext; if either link
-			// is missing, nothing changes.
+			// is missing, the columns are not resized.
 			gridView = myListView?.View as GridView;
 			ListViewBehavior behavior = new ListViewBehavior();
 			//需要操作的列是通过附加属性传递的，是否隐藏  
 			bool isHide = (bool)e.NewValue;
+			// IsVisibleCol takes the ShowHideCol value, so true shows the column and false
+			// hides it.
+			SetIsVisibleCol(obj, isHide);
 			if (myListView != null)
 			{
-				// IsVisibleCol takes the ShowHideCol value, so true shows the column and false
-				// hides it.
-				SetIsVisibleCol(obj, isHide);
-
 				// A throwaway instance is enough because AutoColumnsSizeChanged uses only the
 				// ListView passed in.
 				behavior.AutoColumnsSizeChanged(myListView);
@@ -148,8 +147,7 @@ namespace MelviNor.Client.UIFramework.Behaviors
 			{
 				if (GetIsVisibleCol(item) == false)
 				{
-					// Only the last hidden column is kept; if several are hidden, the earlier ones
-					// still get a full share of width.
+					// Each hidden column reduces the number of shares.
 					hideColumn = item;
 					curColumns -= 1;
 				}
@@ -158,12 +156,12 @@ namespace MelviNor.Client.UIFramework.Behaviors
 			// columns this divides by zero, and the double result is infinity or NaN.
 			totalWidth = view.ActualWidth / curColumns;
 			// Skips resizing while ActualWidth is 0, before layout, since the quotient is not
-			// above zero then.
-			if ((totalWidth / curColumns) > 0)
+			// above zero then, and when no column is visible.
+			if (curColumns > 0 && (totalWidth / curColumns) > 0)
 			{
 				foreach (GridViewColumn item in gridView.Columns)
 				{
-					if (hideColumn == item)
+					if (GetIsVisibleCol(item) == false)
 					{
 						item.Width = 0;
 						continue;
