@@ -36,7 +36,7 @@ namespace MelviNor.Client.UIFramework.Behaviors
 						MouseWheelEventArgs e2 = new MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta);
 						e2.RoutedEvent = UIElement.MouseWheelEvent;
 						e2.Source = sender;
-						(((Control)sender).Parent as UIElement).RaiseEvent(e2);
+						((((Control)sender).Parent ?? System.Windows.Media.VisualTreeHelper.GetParent((Control)sender)) as UIElement)?.RaiseEvent(e2);
 					}
 				}
 			}
