@@ -288,19 +288,19 @@ namespace MelviNor.Client.UIFramework.Behaviors
             if (positionAdjustedWithDPI.X < currentScreenLocationWithDPI.X
                 || window.Left < currentScreenLocationWithDPI.X) {
                 window.Left = currentScreenLocationWithDPI.X;
-                // Later deltas are measured from the screen corner rather than from the pointer.
-                lastPoint = currentScreenLocationWithDPI;
+                // Later deltas are measured from the pointer's current position.
+                lastPoint = positionAdjustedWithDPI;
 
                 DebugLogger(string.Format("MouseOrTouchMove, lastPoint: {0}, window.X < screen.X", lastPoint));
                 return;
             }
 
-            // Right clamp adds the window width to the pointer X, not to window.Left. Example:
-            // screen 0 to 1280 and width 400; a pointer at 900 pins Left at 880.
-            if (positionAdjustedWithDPI.X + window.Width > currentScreenLocationWithDPI.X + currentScreenWidthWithDPI) {
+            // Right clamp adds the window width to window.Left. Example: screen 0 to 1280 and
+            // width 400; a window whose right side passes 1280 pins Left at 880.
+            if (window.Left + window.Width > currentScreenLocationWithDPI.X + currentScreenWidthWithDPI) {
                 var leftWithDPI = currentScreenLocationWithDPI.X + currentScreenWidthWithDPI - window.Width;
                 window.Left = leftWithDPI;
-                lastPoint = new Point(leftWithDPI, currentScreenLocationWithDPI.Y);
+                lastPoint = positionAdjustedWithDPI;
 
                 DebugLogger(string.Format("MouseOrTouchMove, lastPoint: {0}, window.Right > screen.Right", lastPoint));
                 return;
@@ -328,6 +328,7 @@ namespace MelviNor.Client.UIFramework.Behaviors
             AssociatedObject.ReleaseAllTouchCaptures();
             AssociatedObject.ReleaseMouseCapture();
 
+            windowTouchDevice = null;
             window = null;
         }
         #endregion
