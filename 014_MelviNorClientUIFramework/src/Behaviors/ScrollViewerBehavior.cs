@@ -109,7 +109,8 @@ namespace MelviNor.Client.UIFramework.Behaviors
 
             // Target and Completed handler are attached before Freeze, because a frozen storyboard
             // can no longer be changed.
-            storyboard.Freeze();
+            if (storyboard.CanFreeze)
+                storyboard.Freeze();
             storyboard.Begin();
 
             return duration;
