@@ -11,9 +11,10 @@ namespace MelviNor.Client.UIFramework.Behaviors
 
         /// <summary>
         /// One Sorting per ListView keeps each list's column and direction separate. An entry is
-        /// added when IsSorting turns true and removed when it turns false.
+        /// added when IsSorting turns true and removed when it turns false. The table holds each
+        /// ListView weakly, so a list closed with the flag still true is freed.
         /// </summary>
-        private static System.Collections.Generic.IDictionary<ListView, Sorting> _sorting;
+        private static System.Runtime.CompilerServices.ConditionalWeakTable<ListView, Sorting> _sorting;
 
         static SortingAttached()
         {
@@ -24,7 +25,7 @@ namespace MelviNor.Client.UIFramework.Behaviors
                     typeof(SortingAttached),
                     new PropertyMetadata(false, OnSortingPropertyChanged));
 
-            _sorting = new System.Collections.Generic.Dictionary<ListView, Sorting>();
+            _sorting = new System.Runtime.CompilerServices.ConditionalWeakTable<ListView, Sorting>();
         }
 
         public static bool GetIsSorting(ListView element)
@@ -83,7 +84,7 @@ namespace MelviNor.Client.UIFramework.Behaviors
 
             // Items is the ListView's CollectionView, so sorting changes the view, not the source
             // collection.
-            _sorting[treeView].Sort(e.OriginalSource, treeView.Items);
+            _sorting.GetValue(treeView, key => new Sorting()).Sort(e.OriginalSource, treeView.Items);
         }
     }
 }
