@@ -194,10 +194,14 @@ namespace MelviNor.Client.UIFramework.View.Controls
 
         private void FormatText(TextBlock control, string text, DayOfWeek dayOfWeek)
         {
-            // Only Sunday sets the brush. No other day resets it.
+            // Only Sunday sets the brush. Other days clear it back to the template's foreground.
             if (dayOfWeek == DayOfWeek.Sunday)
             {
                 control.Foreground = HolidayForeground;
+            }
+            else
+            {
+                control.ClearValue(TextBlock.ForegroundProperty);
             }
 
             control.Text = text;
