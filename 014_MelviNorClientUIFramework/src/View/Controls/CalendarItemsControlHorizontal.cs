@@ -212,10 +212,10 @@ namespace MelviNor.Client.UIFramework.View.Controls
             if (scrollViewer != null)
             {
                 // Scrolls only when the scope starts left of the current offset or ends past
-                // HorizontalOffset + Width. The animation starts 100 units short of offset on the
+                // HorizontalOffset + ViewportWidth. The animation starts 100 units short of offset on the
                 // side it comes from.
                 if (scopeFrom < scrollViewer.HorizontalOffset ||
-                    scopeTo > scrollViewer.HorizontalOffset + scrollViewer.Width)
+                    scopeTo > scrollViewer.HorizontalOffset + scrollViewer.ViewportWidth)
                 {
                     if (scopeFrom < scrollViewer.HorizontalOffset)
                     {
