@@ -48,7 +48,7 @@ namespace MelviNor.Client.UIFramework.View.Controls
             ResetAndRemoveTimer();
             if (enabled && Command != null)
             {
-                Command.Execute(null);
+                Command.Execute(CommandParameter);
             }
 
             // Marking the release handled stops the base Button from also raising Click and
@@ -58,6 +58,7 @@ namespace MelviNor.Client.UIFramework.View.Controls
 
         private void OnPreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
+            ResetAndRemoveTimer();
             // A fresh timer on every press; the default wait is 1000 ms.
             Timer = new DispatcherTimer(DispatcherPriority.Normal, Dispatcher)
             {
