@@ -63,7 +63,7 @@ namespace MelviNor.Client.UIFramework.View.Controls.ContentAnimations
               contentTransform.BeginAnimation(ScaleTransform.ScaleYProperty, CreateAnimation(-1, 0, halfDuration, (t, a) =>
               {
                 element.Opacity = 1;
-                contentTransform.BeginAnimation(ScaleTransform.ScaleYProperty, CreateAnimation(0, 1, halfDuration));
+                contentTransform.BeginAnimation(ScaleTransform.ScaleYProperty, CreateAnimation(0, 1, halfDuration, whenDone));
               }));
 
               break;
@@ -74,6 +74,7 @@ namespace MelviNor.Client.UIFramework.View.Controls.ContentAnimations
               contentTransform.BeginAnimation(ScaleTransform.ScaleYProperty, CreateAnimation(1, 0, halfDuration, (t, a) =>
               {
                 element.Opacity = 0;
+                if (whenDone != null) whenDone(t, a);
               }));
 
               break;
@@ -93,7 +94,7 @@ namespace MelviNor.Client.UIFramework.View.Controls.ContentAnimations
               contentTransform.BeginAnimation(ScaleTransform.ScaleXProperty, CreateAnimation(-1, 0, halfDuration, (t, a) =>
               {
                 element.Opacity = 1;
-                contentTransform.BeginAnimation(ScaleTransform.ScaleXProperty, CreateAnimation(0, 1, halfDuration));
+                contentTransform.BeginAnimation(ScaleTransform.ScaleXProperty, CreateAnimation(0, 1, halfDuration, whenDone));
               }));
 
               break;
@@ -102,6 +103,7 @@ namespace MelviNor.Client.UIFramework.View.Controls.ContentAnimations
               contentTransform.BeginAnimation(ScaleTransform.ScaleXProperty, CreateAnimation(1, 0, halfDuration, (t, a) =>
               {
                 element.Opacity = 0;
+                if (whenDone != null) whenDone(t, a);
               }));
               break;
           }
