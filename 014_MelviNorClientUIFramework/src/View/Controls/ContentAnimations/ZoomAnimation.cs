@@ -125,6 +125,6 @@ namespace MelviNor.Client.UIFramework.View.Controls.ContentAnimations
     }
 
     private System.Windows.Media.Matrix GetLargeMatrix(FrameworkElement element) => 
-      new System.Windows.Media.Matrix(this.ScaleFrom, 0.0, 0.0, this.ScaleFrom, (element.ActualWidth * this.ScaleFrom - element.ActualWidth) / 2.0, (element.ActualHeight * this.ScaleFrom - element.ActualHeight) / 2.0);
+      new System.Windows.Media.Matrix(this.ScaleFrom, 0.0, 0.0, this.ScaleFrom, (element.ActualWidth - element.ActualWidth * this.ScaleFrom) / 2.0, (element.ActualHeight - element.ActualHeight * this.ScaleFrom) / 2.0);
   }
 }
