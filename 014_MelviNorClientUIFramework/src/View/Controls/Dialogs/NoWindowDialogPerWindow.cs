@@ -14,9 +14,8 @@ namespace MelviNor.Client.UIFramework.View.Controls.Dialogs {
         }
 
         public Task<ProgressDialogController> ShowProgressAsync(string title, string message, bool isCancelable = false, Action cancelCallback = null, MetroDialogSettings settings = null, bool showPercentage = false) {
-            // Returns null instead of a task, so callers that await this get a
-            // NullReferenceException.
-            return null;
+            // Returns a completed task with no controller, since no dialog is shown.
+            return Task.FromResult<ProgressDialogController>(null);
         }
     }
 
