@@ -29,6 +29,7 @@ namespace MelviNor.Client.UIFramework.View.Controls
             int defRowIndex;
             double heightChildChainsFinal = 0;
             RowDefinitionAutoWithMaxHeight tempAutoWithMaxHeight = null;
+            FrameworkElement tempAutoChild = null;
 
             // Every child is measured first so DesiredSize is current before it is summed below.
             foreach (FrameworkElement child in this.Children)
@@ -43,6 +44,7 @@ namespace MelviNor.Client.UIFramework.View.Controls
                 {
                     indexRow = defRowIndex;
                     tempAutoWithMaxHeight = rowDef;
+                    tempAutoChild = child;
                 }
                 else
                 {
@@ -80,7 +82,7 @@ namespace MelviNor.Client.UIFramework.View.Controls
                 // constraint the cap becomes infinite.
                 if (heightAutoWithChildFinal > tempAutoWithMaxHeight.MinHeight)
                 {
-                    ((FrameworkElement)Children[indexRow]).MaxHeight = heightAutoWithChildFinal;
+                    tempAutoChild.MaxHeight = heightAutoWithChildFinal;
                     tempAutoWithMaxHeight.MaxHeight = heightAutoWithChildFinal;
                 }
             }
