@@ -282,9 +282,12 @@ namespace MelviNor.Client.UIFramework.View.Controls.Notifications {
             Storyboard.SetTarget(heightDoubleAnimation, notification);
             Storyboard.SetTargetProperty(heightDoubleAnimation, new PropertyPath(FrameworkElement.HeightProperty));
             stb.Children.Add(heightDoubleAnimation);
-            // Removal and refill happen on completion. If the item was already cleared,
-            // RemoveNotification does nothing.
+            // Removal and refill happen on completion. If the item was already removed,
+            // nothing happens.
             stb.Completed += (t, a) => {
+                if (!NotificationsControl.Items.Contains(notification)) {
+                    return;
+                }
                 RemoveNotification(notification);
                 PanelAnimation();
             };
