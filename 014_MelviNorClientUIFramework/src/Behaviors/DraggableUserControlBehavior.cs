@@ -133,10 +133,17 @@ namespace MelviNor.Client.UIFramework.Behaviors
                     diff.Y = parentCanvas.ActualHeight;
                 }
 
-                // The control needs Canvas.Left and Canvas.Top set, because unset values read as
-                // NaN.
+                // Unset Canvas.Left and Canvas.Top read as NaN; the move then starts from 0.
                 var left = Canvas.GetLeft(this.AssociatedObject);
                 var top = Canvas.GetTop(this.AssociatedObject);
+                if ( double.IsNaN(left) )
+                {
+                    left = 0;
+                }
+                if ( double.IsNaN(top) )
+                {
+                    top = 0;
+                }
 
                 // Check wether we can move our control outside canvas or not?
                 if ( !CanvasHelper.IsObjectOutsideCanvas(this.AssociatedObject) )

@@ -43,11 +43,25 @@ namespace MelviNor.Client.UIFramework.View.Controls
         }
         /// <summary>
         /// Handlers attached in OnApplyTemplate and on the canvas are removed on unload so the
-        /// control does not stay subscribed.
+        /// control does not stay subscribed; the grid's handlers are attached again on load.
         /// </summary>
         public PanelMovableResizable()
         {
             this.Unloaded += PanelMovableResizable_Unloaded;
+            this.Loaded += PanelMovableResizable_Loaded;
+        }
+
+        private void PanelMovableResizable_Loaded(Object sender, RoutedEventArgs e)
+        {
+            if (GridForMoving != null)
+            {
+                GridForMoving.MouseLeftButtonDown -= GridForMoving_MouseLeftButtonDown;
+                GridForMoving.MouseLeftButtonUp -= GridForMoving_MouseLeftButtonUp;
+                GridForMoving.MouseMove -= GridForMoving_MouseMove;
+                GridForMoving.MouseLeftButtonDown += GridForMoving_MouseLeftButtonDown;
+                GridForMoving.MouseLeftButtonUp += GridForMoving_MouseLeftButtonUp;
+                GridForMoving.MouseMove += GridForMoving_MouseMove;
+            }
         }
 
         public ICommand ClosePanelCommand
@@ -110,6 +124,7 @@ namespace MelviNor.Client.UIFramework.View.Controls
             parentCanvas.SizeChanged += ParentCanvas_SizeChanged;
 
             DraggingControl = true;
+            GridForMoving.CaptureMouse();
             // Start point in canvas coordinates; each move is applied as the delta from this
             // point.
             CurrentMousePosition = e.GetPosition(parentCanvas);
@@ -172,10 +187,17 @@ namespace MelviNor.Client.UIFramework.View.Controls
                 }
                 #endregion
 
-                // Canvas.GetLeft and GetTop return NaN when never set, and NaN plus any delta
-                // stays NaN.
+                // Canvas.GetLeft and GetTop return NaN when never set; the move then starts from 0.
                 double currentControlLeft = Canvas.GetLeft(this);
                 double currentControlTop = Canvas.GetTop(this);
+                if (double.IsNaN(currentControlLeft))
+                {
+                    currentControlLeft = 0;
+                }
+                if (double.IsNaN(currentControlTop))
+                {
+                    currentControlTop = 0;
+                }
 
                 // The move is skipped while the helper reports the control outside the canvas; the
                 // start point is still advanced so the next move does not jump.
