@@ -66,7 +66,7 @@ namespace MelviNor.Client.UIFramework.View.Controls
 
                 // The first move of each press records the scroll offsets and pointer position.
                 // Later moves scroll relative to these, so the first move scrolls by zero.
-                if (!isScrolling)
+                if (!isScrolling && listViewScrollViewer != null)
                 {
                     isScrolling = true;
                     initialOffset.X = listViewScrollViewer.HorizontalOffset;
@@ -78,11 +78,11 @@ namespace MelviNor.Client.UIFramework.View.Controls
                 // grows by 30 from the initial offset.
                 var distanceFromMouseDownPoint = mouseDownPoint - mouseCurrentPoint;
 
-                listViewScrollViewer.ScrollToHorizontalOffset(
+                listViewScrollViewer?.ScrollToHorizontalOffset(
                      initialOffset.X + distanceFromMouseDownPoint.X
                   );
 
-                listViewScrollViewer.ScrollToVerticalOffset(
+                listViewScrollViewer?.ScrollToVerticalOffset(
                       initialOffset.Y + distanceFromMouseDownPoint.Y
                   );
             }
