@@ -20,6 +20,8 @@ namespace MelviNor.Client.UIFramework.View.Controls
         private MaskedTextProvider Provider;
         private BindingExpression bindingExpression;
         private string oldValue;
+        private DependencyPropertyDescriptor textDescriptor;
+        private EventHandler textChangedHandler;
 
         public string Mask
         {
@@ -42,6 +44,7 @@ namespace MelviNor.Client.UIFramework.View.Controls
         public TOMaskedTextBox()
         {
             this.Initialized += TOMaskedTextBox_Initialized;
+            this.Loaded += TOMaskedTextBox_Loaded;
             this.Unloaded += TOMaskedTextBox_Unloaded;
             this.PreviewTextInput += MaskedTextBox_PreviewTextInput;
             this.PreviewKeyDown += MaskedTextBox_PreviewKeyDown;
@@ -75,7 +78,9 @@ namespace MelviNor.Client.UIFramework.View.Controls
                 // Any Text change, including from the binding, is re-run through the provider.
                 // Once Text equals the display string, UpdateText changes nothing, which ends the
                 // cycle.
-                descriptor.AddValueChanged(this, (s, args) => UpdateText());
+                textDescriptor = descriptor;
+                textChangedHandler = (s, args) => UpdateText();
+                descriptor.AddValueChanged(this, textChangedHandler);
             }
 
             DataObject.AddPastingHandler(this, new DataObjectPastingEventHandler(Pasting));
@@ -92,6 +97,29 @@ namespace MelviNor.Client.UIFramework.View.Controls
             this.PreviewKeyDown -= MaskedTextBox_PreviewKeyDown;
             this.GotFocus -= TOMaskedTextBox_GotFocus;
             this.LostFocus -= TOMaskedTextBox_LostFocus;
+            if (textDescriptor != null)
+            {
+                textDescriptor.RemoveValueChanged(this, textChangedHandler);
+            }
+        }
+
+        private void TOMaskedTextBox_Loaded(Object sender, RoutedEventArgs e)
+        {
+            this.Unloaded -= TOMaskedTextBox_Unloaded;
+            this.Unloaded += TOMaskedTextBox_Unloaded;
+            this.PreviewTextInput -= MaskedTextBox_PreviewTextInput;
+            this.PreviewTextInput += MaskedTextBox_PreviewTextInput;
+            this.PreviewKeyDown -= MaskedTextBox_PreviewKeyDown;
+            this.PreviewKeyDown += MaskedTextBox_PreviewKeyDown;
+            this.GotFocus -= TOMaskedTextBox_GotFocus;
+            this.GotFocus += TOMaskedTextBox_GotFocus;
+            this.LostFocus -= TOMaskedTextBox_LostFocus;
+            this.LostFocus += TOMaskedTextBox_LostFocus;
+            if (textDescriptor != null)
+            {
+                textDescriptor.RemoveValueChanged(this, textChangedHandler);
+                textDescriptor.AddValueChanged(this, textChangedHandler);
+            }
         }
 
         void MaskedTextBox_PreviewTextInput(object sender, TextCompositionEventArgs e)
@@ -197,7 +225,7 @@ namespace MelviNor.Client.UIFramework.View.Controls
             IsEditing = false;
 
             // Restores the text last saved by RefreshText when leaving with a validation error.
-            if (bindingExpression.HasValidationError)
+            if (bindingExpression != null && bindingExpression.HasValidationError)
             {
                 Text = this.oldValue;
             }
@@ -249,7 +277,7 @@ namespace MelviNor.Client.UIFramework.View.Controls
         {
             // oldValue tracks the pre-change text only while the mask is not full and the binding
             // is valid.
-            if ((!Provider.MaskFull) && (!bindingExpression.HasValidationError))
+            if ((!Provider.MaskFull) && (bindingExpression == null || !bindingExpression.HasValidationError))
             {
                 this.oldValue = this.Text;
             }
