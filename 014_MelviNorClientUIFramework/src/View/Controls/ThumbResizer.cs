@@ -36,11 +36,20 @@ namespace MelviNor.Client.UIFramework.View.Controls
         {
             this.DragDelta += new DragDeltaEventHandler(this.ThumbResizer_DragDelta);
             this.Unloaded += new RoutedEventHandler(this.ThumbResizer_Unloaded);
+            this.Loaded += new RoutedEventHandler(this.ThumbResizer_Loaded);
+        }
+
+        private void ThumbResizer_Loaded(object sender, RoutedEventArgs e)
+        {
+            this.DragDelta -= new DragDeltaEventHandler(this.ThumbResizer_DragDelta);
+            this.DragDelta += new DragDeltaEventHandler(this.ThumbResizer_DragDelta);
+            this.Unloaded -= new RoutedEventHandler(this.ThumbResizer_Unloaded);
+            this.Unloaded += new RoutedEventHandler(this.ThumbResizer_Unloaded);
         }
 
         private void ThumbResizer_Unloaded(object sender, RoutedEventArgs e)
         {
-            // Detaches both handlers on unload, so a reloaded thumb no longer resizes.
+            // Detaches both handlers on unload; Loaded attaches them again.
             this.DragDelta -= new DragDeltaEventHandler(this.ThumbResizer_DragDelta);
             this.Unloaded -= new RoutedEventHandler(this.ThumbResizer_Unloaded);
         }
@@ -143,6 +152,7 @@ namespace MelviNor.Client.UIFramework.View.Controls
             // capped so Height stays at least MinHeight.
             double yadjust = designerItem.ActualHeight - designerItem.MinHeight;
             yadjust = System.Math.Min(e.VerticalChange, yadjust);
+            yadjust = System.Math.Max(yadjust, designerItem.ActualHeight - designerItem.MaxHeight);
 
             // Top is moved only while the item is inside the canvas; Height still changes either
             // way.
@@ -168,6 +178,7 @@ namespace MelviNor.Client.UIFramework.View.Controls
             // Width shrinks by it.
             double xadjust = designerItem.ActualWidth - designerItem.MinWidth;
             xadjust = System.Math.Min(e.HorizontalChange, xadjust);
+            xadjust = System.Math.Max(xadjust, designerItem.ActualWidth - designerItem.MaxWidth);
 
             if (!UIFramework.Helper.CanvasHelper.IsObjectOutsideCanvas(designerItem))
             {
