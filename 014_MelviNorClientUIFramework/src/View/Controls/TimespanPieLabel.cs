@@ -191,9 +191,9 @@ namespace MelviNor.Client.UIFramework.View.Controls
                     }
                     else
                     {
-                        // The h specifier shows only the hours component, so days are not
-                        // included: 25 hours reads "1:00".
-                        timespanLabel.Text = string.Format("{0:h\\:mm}", TimeSpan);
+                        // Hours are counted in total, so days are included: 25.5 hours reads
+                        // "25:30".
+                        timespanLabel.Text = string.Format("{0}:{1:mm}", (int)TimeSpan.TotalHours, TimeSpan);
                     }
                 }
                 else
