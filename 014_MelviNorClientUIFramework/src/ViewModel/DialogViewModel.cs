@@ -27,10 +27,11 @@ namespace MelviNor.Client.UIFramework.ViewModel
         private Visibility yesButtonVisibility;
         private Visibility noButtonVisibility;
         private Visibility cancelButtonVisibility;
+        private int showCount;
 
         /// <summary>
-        /// Starts hidden but modal; Close later clears Modal, so the next Show call keeps Modal
-        /// false.
+        /// Starts hidden but modal; Close later clears Modal, and the next Show call sets it
+        /// again.
         /// </summary>
         public DialogViewModel()
         {
@@ -331,6 +332,8 @@ namespace MelviNor.Client.UIFramework.ViewModel
             // DialogButton.None collapses every button, so progress cannot be dismissed by the
             // user; only Close or another Show call ends it.
             ShowButtons(DialogButton.None);
+            Modal = true;
+            showCount++;
 
             Message = message;
 
@@ -372,6 +375,8 @@ namespace MelviNor.Client.UIFramework.ViewModel
         public virtual void ShowMessage(Action<DialogResult> callback, string message, string detailedMessage = null, DialogButton button = DialogButton.None, string imageSource = null)
         {
             ShowButtons(button);
+            Modal = true;
+            showCount++;
 
             InProgressVisibility = Visibility.Collapsed;
 
@@ -382,8 +387,8 @@ namespace MelviNor.Client.UIFramework.ViewModel
             Visibility = Visibility.Visible;
 
             // The handler removes itself before invoking, so each callback fires at most once.
-            // Showing a new message without a click leaves an earlier callback subscribed, and it
-            // then fires on the next click too.
+            // Showing a new message without a click drops an earlier callback that has not fired.
+            ButtonClicked = null;
             if (callback != null)
             {
                 EventHandler<ButtonClickedEventArgs> handler = null;
@@ -447,13 +452,17 @@ namespace MelviNor.Client.UIFramework.ViewModel
         {
             ShowMessage(message, null, DialogButton.None, null);
 
-            // Each notice starts its own timer that closes the dialog even if another message
+            // Each notice starts its own timer that closes the dialog only if no other message
             // replaced it meanwhile; the timer stops after the first tick.
+            int shown = showCount;
             System.Windows.Threading.DispatcherTimer timer = new System.Windows.Threading.DispatcherTimer();
             timer.Interval = new TimeSpan(0, 0, noticeTime);
             timer.Tick += (s, e) =>
             {
-                Close();
+                if (shown == showCount)
+                {
+                    Close();
+                }
                 timer.Stop();
             };
             timer.Start();
