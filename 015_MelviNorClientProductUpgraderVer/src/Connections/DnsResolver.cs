@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 
 namespace MelviNor.Client.ProductUpgrader.VersionUpgrader.Connections
 {
@@ -29,7 +30,9 @@ namespace MelviNor.Client.ProductUpgrader.VersionUpgrader.Connections
             if (addresses.Any() && original.Scheme != "file")
             {
                 result = new Uri(original.AbsoluteUri.Replace("//" + original.Host + "/",
-                    "//" + addresses.First().ToString() + "/"));
+                    "//" + (addresses.First().AddressFamily == AddressFamily.InterNetworkV6
+                        ? "[" + addresses.First().ToString() + "]"
+                        : addresses.First().ToString()) + "/"));
             }
 
             return result;
