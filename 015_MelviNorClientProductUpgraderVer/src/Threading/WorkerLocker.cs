@@ -43,13 +43,15 @@ namespace MelviNor.Client.ProductUpgrader.VersionUpgrader.Threading
                 AutoResetEvent waitHandle = new AutoResetEvent(false);
 
                 // Attach an event handler from worker request module
-                // only if no handler is attached yet
+                // alongside any handler that is already attached
                 EventHandler atlockerclosure = (lock_sender, lock_e) =>
                 {
                     // Unlock the waitHandle, released and continue lock executions
                     waitHandle.Set();
                 };
                 if (facadeeventhandler == null)
+                    facadeeventhandler = atlockerclosure;
+                else
                     facadeeventhandler += atlockerclosure;
 
                 // Run trigger handler from worker request
