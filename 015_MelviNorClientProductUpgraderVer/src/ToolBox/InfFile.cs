@@ -90,7 +90,7 @@ namespace MelviNor.Client.ProductUpgrader.VersionUpgrader.ToolBox
             // Iteratively invoke GetPrivateProfileString() with increasingly larger sizes.
             for (int maxsize = 500; true; maxsize *= 2)
             {
-                byte[] bytes = new byte[maxsize];
+                byte[] bytes = new byte[maxsize * 2];
 
                 //notice how this funcion returns the number of Characters read from target.
                 //the Char encoding is Unicode which uses 2 bytes per character hence the "*2" below
@@ -113,7 +113,7 @@ namespace MelviNor.Client.ProductUpgrader.VersionUpgrader.ToolBox
         {
             for (int maxsize = 500; true; maxsize *= 2)
             {
-                byte[] bytes = new byte[maxsize];
+                byte[] bytes = new byte[maxsize * 2];
 
                 // A null key asks for all key names in the section, in the same list format as
                 // section names.
