@@ -39,7 +39,7 @@ namespace MelviNor.Client.ProductUpgrader.VersionUpgrader.ToolBox
             else
             {
                 // Local file URIs are read in place after URL decoding, e.g. %20 becomes a space.
-                temppath = HttpUtility.UrlDecode(textFileUri.AbsolutePath);
+                temppath = textFileUri.LocalPath;
             }
 
             return new VersionFile(textFileUri, 
