@@ -606,6 +606,9 @@ namespace MelviNor.Client.ProductUpgrader.VersionUpgrader
                     logger.Error(ex.InnerException);
                     logger.Error(ex.Message);
                     logger.Error(ex.StackTrace);
+                    isDownloading = false;
+                    isTooLateUpgradeAlreadyStarted = false;
+                    lastHandledFile = null;
                 }
             }
 
