@@ -215,12 +215,13 @@ namespace MelviNor.Client.ProductUpgrader.VersionUpgrader
         }
 
         /// <summary>
-        /// The scenario is only queued on the thread pool, so the comparison returned here usually
-        /// runs before the server version is fetched.
+        /// The scenario is only queued on the thread pool; the server version is fetched before
+        /// the comparison is returned.
         /// </summary>
         public VersionCheckResult GetServerVersionStatus() {
 
             RunUpgradeScenario();
+            Task.Run(() => FetchVersionAsync()).GetAwaiter().GetResult();
             return versionObjectsComparison();
 
         }
