@@ -468,7 +468,7 @@ namespace VideoInformation
         private static unsafe extern TovmVcQty* LHGetLIMITATION();
 
         /// <summary>
-        /// Returns a raw pointer that GetHackInfo passes straight to PtrToStructure.
+        /// Returns a raw pointer that GetHackInfo passes to PtrToStructure when it is not zero.
         /// </summary>
         [DllImport("libTOVoicemeeting.dll", CallingConvention = CallingConvention.Cdecl)]
         private static extern System.IntPtr LHGetHackInfo();
@@ -524,7 +524,13 @@ namespace VideoInformation
         {
             // PtrToStructure copies the native block into a new managed struct. The three address
             // strings are read from fixed 512-byte ANSI buffers.
-            return (TovmHackInfo)Marshal.PtrToStructure(LHGetHackInfo(), typeof(TovmHackInfo));
+            TovmHackInfo retVal = new TovmHackInfo();
+            IntPtr ptr = LHGetHackInfo();
+            if (ptr != IntPtr.Zero)
+            {
+                retVal = (TovmHackInfo)Marshal.PtrToStructure(ptr, typeof(TovmHackInfo));
+            }
+            return retVal;
         }
 
         /// <summary>
@@ -620,7 +626,13 @@ namespace VideoInformation
         public static unsafe WebRTCAECRunningInfoPerSec GetWebRTCAECRunningInfo()
         {
             // Copies the native struct by value through the returned pointer.
-            return *(TOVoicemeetingGetWebRTCAECRunningInfo());
+            WebRTCAECRunningInfoPerSec retVal = new WebRTCAECRunningInfoPerSec();
+            WebRTCAECRunningInfoPerSec* ptr = TOVoicemeetingGetWebRTCAECRunningInfo();
+            if (ptr != null)
+            {
+                retVal = *ptr;
+            }
+            return retVal;
         }
 
         /// <summary>
@@ -630,7 +642,13 @@ namespace VideoInformation
         public static unsafe TOVMClippingItem GetOpusEncRunningInfo()
         {
             // Copies the native clipping struct by value through the returned pointer.
-            return *(TOVoicemeetingGetOpusEcnRunningInfo());
+            TOVMClippingItem retVal = new TOVMClippingItem();
+            TOVMClippingItem* ptr = TOVoicemeetingGetOpusEcnRunningInfo();
+            if (ptr != null)
+            {
+                retVal = *ptr;
+            }
+            return retVal;
         }
 
         /// <summary>
