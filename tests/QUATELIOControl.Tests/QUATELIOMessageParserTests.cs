@@ -19,6 +19,8 @@ namespace QUATELIOControl.Tests
         [InlineData("Event: GoingKickall\nReason: maintenance", QUATELIOEventType.QUATELIO_EVENT_GOINGKICKALL, true)]
         [InlineData("Guid: " + User + " 42 1", QUATELIOEventType.QUATELIO_EVEMT_PGUID, true)]
         [InlineData("Auto_ec_result: true|120", QUATELIOEventType.QUATELIO_EVEMT_EC_RESULT, true)]
+        // no delay part: the delay stays 0
+        [InlineData("Auto_ec_result: true", QUATELIOEventType.QUATELIO_EVEMT_EC_RESULT, true)]
         [InlineData("ScreenSharingError: 0x00120a", QUATELIOEventType.QUATELIO_EVENT_SCREEN_SHARING_ERROR, true)]
         [InlineData("{\"update\":{\"upstream\":{\"max_bandwidth\":800000,\"max_video_size\":\"1280x720\",\"max_framerate\":15},\"video_count\":4}}", QUATELIOEventType.QUATELIO_EVENT_JSON, true)]
         // a recognised Event replaces what an earlier Guid line gave
