@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using NamedPipeClient;
 using NamedPipeServer;
 using Xunit;
@@ -59,6 +60,20 @@ namespace NamedPipes.Tests
 
                 Assert.Equal("join meeting", answer);
             }
+        }
+
+        [Fact]
+        public void AnswerGivenInTimeIsNotReplacedByItsTimeout()
+        {
+            var answer = new NamedPipes.Message_objects.Answer(50, "id");
+            int completed = 0;
+            answer.TaskCompleted += (sender, e) => Interlocked.Increment(ref completed);
+
+            answer.trigger("reply");
+            Thread.Sleep(300);
+
+            Assert.Equal("reply", answer.retval);
+            Assert.Equal(1, completed);
         }
 
         [WindowsFact]
