@@ -99,6 +99,20 @@ namespace MelviNor.Desktop.Tests
             Assert.False(profile.IsGuest);
         }
 
+        /// <summary>
+        /// The send-log dialog's issue time: clearing the date field stores no time.
+        /// </summary>
+        [Fact]
+        public void ClearedIssueTimeIsStored()
+        {
+            var log = new MelviNor.Client.Desktop.Application.Model.Data.ClientLog { IssueOccurred = DateTime.Now };
+
+            log.IssueOccurred = null;
+
+            Assert.Null(log.IssueOccurred);
+            Assert.Null(log.ToMeta().IssueOccurred);
+        }
+
         private class EmbeddedStrings : ResourceManager
         {
             private readonly ResourceSet strings;

@@ -125,6 +125,29 @@ namespace MelviNor.Desktop.Tests
             return Path.GetFileName(path);
         }
 
+        /// <summary>
+        /// A note's navigate link to part of a page: its viewbox is read with a dot as the decimal
+        /// separator, also on a machine whose culture writes a decimal comma.
+        /// </summary>
+        [Fact]
+        public void NavigateLinkViewboxIsReadWithADecimalDot()
+        {
+            Guid file = Guid.NewGuid(), page = Guid.NewGuid();
+            System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                NavigateArgs link = NavigateArgs.Create(file + ":" + page + ":0.25,0.5,0.5,0.25");
+
+                Assert.Equal(page, link.PageGuid);
+                Assert.Equal(new System.Windows.Rect(0.25, 0.5, 0.5, 0.25), link.Viewbox);
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+        }
+
         [Fact]
         public async Task JoinsThroughTheReservedMeetingController()
         {
