@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Threading;
 using System.Threading.Tasks;
 using MelviNor.Client.RestApiClient.Implementation;
 using MelviNor.Client.RestApiClient.MetaData;
@@ -159,6 +161,41 @@ namespace MelviNor.Client.RestApiClient.Tests
             Assert.IsType<InvalidSessionException>(user.Exception);
             Assert.True(loggedOut);
             Assert.False(api.IsLogin);
+        }
+
+        /// <summary>
+        /// After renewing an ended session fails, the next sign-in goes ahead at once.
+        /// </summary>
+        [Fact]
+        public async Task SignInAfterFailedRenewalIsNotHeld()
+        {
+            await SignIn(Password);
+            Assert.False((await api.ChangePassword(Password, "changed")).HasError);
+            WebRequest end = WebRequest.Create(server.ServerName + "/api/sessions/" + api.SessionID);
+            end.Method = "DELETE";
+            end.Headers[HttpRequestHeader.Authorization] = "MelviNor " + api.SessionID;
+            end.GetResponse().Close();
+            Assert.IsType<InvalidSessionException>((await api.GetUser(api.UserID)).Exception);
+
+            Task<AsyncResult<ActivationStatusMeta>> signIn = SignIn("changed");
+            Assert.Same(signIn, await Task.WhenAny(signIn, Task.Delay(TimeSpan.FromSeconds(5))));
+            Assert.True(signIn.Result.Result.Activated);
+        }
+
+        /// <summary>
+        /// A password change and a logout made with callbacks each report their success once.
+        /// </summary>
+        [Fact]
+        public async Task CallbackHearsOfSuccessOnce()
+        {
+            await SignIn(Password);
+            var results = new ConcurrentQueue<AsyncResult<bool>>();
+            api.ChangePassword(results.Enqueue, Password, "changed");
+            Assert.True(SpinWait.SpinUntil(() => results.Count > 0, TimeSpan.FromSeconds(30)));
+            api.Logout(results.Enqueue);
+            Assert.True(SpinWait.SpinUntil(() => results.Count > 1, TimeSpan.FromSeconds(30)));
+            SpinWait.SpinUntil(() => results.Count > 2, TimeSpan.FromSeconds(1));
+            Assert.Equal(new[] { true, true }, results.Select(r => !r.HasError && r.Result));
         }
 
         public static IEnumerable<object[]> FailingMeetingCalls()
