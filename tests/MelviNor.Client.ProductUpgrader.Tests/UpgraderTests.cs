@@ -65,6 +65,25 @@ namespace MelviNor.Client.ProductUpgrader.Tests
             Directory.Delete(programDir, true);
         }
 
+        /// <summary>
+        /// The installed version file is read where it lies, also in a folder whose name holds a '+'.
+        /// </summary>
+        [Fact]
+        public void InstalledVersionIsReadFromAFolderNamedWithAPlus()
+        {
+            string programDir = Path.Combine(Path.GetTempPath(), "C++ " + Guid.NewGuid());
+            Directory.CreateDirectory(programDir);
+            File.WriteAllText(Path.Combine(programDir, "MelviNorDesktopVersion.txt"),
+                "[Version]\r\nCurrent=1.0.0.0\r\n[Globalization]\r\nDefault=en-US\r\nSupported=en-US\r\n");
+
+            using (var server = new VersionServer("2.0.0.0"))
+            using (var upgrader = new Upgrader(Project.TOD, server.Url, new Uri(programDir), false, null, 0))
+            {
+                Assert.Equal(new Version(1, 0, 0, 0), upgrader.InstalledVersion);
+            }
+            Directory.Delete(programDir, true);
+        }
+
         [Fact]
         public async Task FileNotMatchingItsSpecsIsReportedAndFailsTheUpgrade()
         {
