@@ -134,6 +134,16 @@ namespace MelviNor.Client.NetworkFramework.Tests
             Assert.Equal("tunnel:ping", ConnectThrough("corp", "alice", "secret"));
         }
 
+        [Fact]
+        public void Connect_TriesEachOfferedMethodAndPassesOnTheLastRefusal()
+        {
+            typeof(TcpClient).GetField("lastAuthenticationHeader", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            ServeProxy(a => IsValidDigest(a) ? null : new[] { "Basic realm=\"office\"", "Digest realm=\"office\", qop=\"auth,auth-int\", nonce=\"" + Nonce + "\"" });
+
+            Assert.Equal("tunnel:ping", ConnectThrough("corp", "alice", "secret"));
+            Assert.Throws<AuthenticationException>(() => ConnectThrough("corp", "alice", "wrong"));
+        }
+
         private static readonly byte[] ServerChallenge = { 1, 2, 3, 4, 5, 6, 7, 8 };
 
         /// <summary>

@@ -142,6 +142,25 @@ namespace MelviNor.Client.NetworkFramework.Tests
             Assert.Equal(HttpStatusCode.NotFound, ((HttpWebResponse)error.Response).StatusCode);
         }
 
+        [Fact]
+        public void GetDataAsync_ReadsAnAnswerWithoutContentLength()
+        {
+            respond = (ctx, body) =>
+            {
+                byte[] answer = Encoding.UTF8.GetBytes("chunked");
+                ctx.Response.SendChunked = true;
+                ctx.Response.OutputStream.Write(answer, 0, answer.Length);
+                ctx.Response.Close();
+            };
+            var done = new TaskCompletionSource<NFDataCompletedEventArgs>();
+
+            new WebClientEx(null, null).GetDataAsync(args => done.SetResult(args), baseUrl + "chunked");
+
+            var result = Wait(done);
+            Assert.Null(result.Error);
+            Assert.Equal("chunked", Encoding.UTF8.GetString(result.Result));
+        }
+
         [Theory]
         [InlineData(1, true, 1)]
         [InlineData(10, false, 3)]
