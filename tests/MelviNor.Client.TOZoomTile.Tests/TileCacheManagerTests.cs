@@ -45,6 +45,26 @@ namespace MelviNor.Client.TOZoomTile.Tests
             }
         }
 
+        [Fact]
+        public async Task PrecachePassesOverATileThatFailsThenCallsBack()
+        {
+            var manager = TestCache.Manager;
+            await manager.ClearCache();
+            var folder = TestCache.NewFolder();
+            using (var server = new TileServer())
+            using (var done = new ManualResetEventSlim())
+            {
+                var missing = manager.GetCacheItem(server.Add("/pages/q/0/0_0", null), Path.Combine(folder, "0_0_0"), null);
+                var present = manager.GetCacheItem(server.Add("/pages/q/1/0_0", new byte[] { 3 }), Path.Combine(folder, "1_0_0"), null);
+
+                manager.StartPrecache(done.Set);
+
+                Assert.True(done.Wait(TimeSpan.FromSeconds(20)));
+                Assert.False(missing.IsCached);
+                Assert.True(present.IsCached);
+            }
+        }
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
