@@ -87,6 +87,28 @@ namespace MelviNor.Client.NetworkFramework.Tests
             File.Delete(path);
         }
 
+        [Fact]
+        public void DownloadDataAsyncWithFileName_SavesUnderTheNameTheServerQuotes()
+        {
+            respond = (ctx, body) =>
+            {
+                ctx.Response.Headers["Content-Disposition"] = "attachment; filename=\"notes.txt\"";
+                Send(ctx, 200, Encoding.UTF8.GetBytes("text"));
+            };
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()) + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(folder);
+            string name = null;
+            var done = new TaskCompletionSource<DownloadDataCompletedEventArgs>();
+
+            new WebClientEx(null, null) { Encoding = Encoding.UTF8 }.DownloadDataAsyncWithFileName(args => done.SetResult(args), baseUrl + "file", folder,
+                null, n => name = n);
+
+            Assert.Null(Wait(done).Error);
+            Assert.Equal("notes.txt", name);
+            Assert.Equal("text", File.ReadAllText(folder + "notes.txt"));
+            Directory.Delete(folder, true);
+        }
+
         [Theory]
         [InlineData("maintenance", MelviNorServiceStatus.Maintenance)]
         [InlineData(null, null)]
