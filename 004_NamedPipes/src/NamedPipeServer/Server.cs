@@ -332,10 +332,10 @@ namespace NamedPipeServer
                 return false;
             }
 
-            var test = messageBuilder(args, clientpipe, delegatename);
+            var message = messageBuilder(args, clientpipe, delegatename);
 
             NamedPipeStreamClient npsc = new NamedPipeStreamClient(clientpipe);
-            npsc.SendMessage(test);
+            npsc.SendMessage(message);
 
             return true;
         }
@@ -369,7 +369,7 @@ namespace NamedPipeServer
 
             
             string msgId;
-            var test = messageBuilder(out msgId, args, clientpipe, delegatename, true);
+            var message = messageBuilder(out msgId, args, clientpipe, delegatename, true);
             lock (this)
             {
                 answ = new NamedPipes.Message_objects.Answer(timeout, msgId);
@@ -380,7 +380,7 @@ namespace NamedPipeServer
                 });
 
                 NamedPipeStreamClient npsc = new NamedPipeStreamClient(clientpipe);
-                npsc.SendMessage(test);
+                npsc.SendMessage(message);
                 
                 waitHandle.WaitOne();
                 return (answ.retval);
