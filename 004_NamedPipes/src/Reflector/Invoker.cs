@@ -13,7 +13,6 @@ namespace Reflector
         //asynchronous methods do not have return values
         internal bool CustomInvoker(object target, DataSet payload, bool isCustomInvoker,  List<Exception> errors, bool isSync, out object retval)
         {
-            Type t = target.GetType();// receiver class reference, where procedures are located
 
             retval = null; //return value of the invoker's procedure
 
