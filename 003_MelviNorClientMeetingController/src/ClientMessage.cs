@@ -86,7 +86,7 @@ namespace MelviNor.Client.MeetingController
 
                     // Copies the last 16 bytes of the signed packet over the shared IV once the
                     // packet is built; every later call still replaces it before use.
-                    Buffer.BlockCopy(response, response.Length - 16, InitialVectorKey, 0, 16);
+                    Buffer.BlockCopy(response, response.Length - ClientMessage.PKTHEAD_IV, InitialVectorKey, 0, ClientMessage.PKTHEAD_IV);
 
                     return response;
                 }
@@ -249,12 +249,12 @@ namespace MelviNor.Client.MeetingController
                 throw new ArgumentException("data size is out of range");
 
             // For a 72-byte packet, payloadSize = 72-16-20-4 = 32.
-            int payloadSize = size - ClientMessage.PKTHEAD_IV - ClientMessage.PKTHEAD_HMAC - 4;
+            int payloadSize = size - ClientMessage.PKTHEAD_IV - ClientMessage.PKTHEAD_HMAC - ClientMessage.PKTHEAD_SIZE;
             byte[] initVector = new byte[ClientMessage.PKTHEAD_IV];
             byte[] payloadbuffer = new byte[payloadSize];
             byte[] hmacBuffer = new byte[ClientMessage.PKTHEAD_HMAC];
 
-            Buffer.BlockCopy(data, 4, initVector, 0, ClientMessage.PKTHEAD_IV);
+            Buffer.BlockCopy(data, ClientMessage.PKTHEAD_SIZE, initVector, 0, ClientMessage.PKTHEAD_IV);
             // The ciphertext begins at offset 20, which is size(4) + IV(16) and happens to equal
             // PKTHEAD_HMAC.
             Buffer.BlockCopy(data, ClientMessage.PKTHEAD_HMAC, payloadbuffer, 0, payloadSize);
@@ -271,7 +271,7 @@ namespace MelviNor.Client.MeetingController
 
             byte[] decryptedData = EncryptionManager.AesDecrypt(hashKey, initVector, payloadbuffer);
             // At least 4 bytes are needed to read the type field.
-            if (decryptedData == null || decryptedData.Length < 4)
+            if (decryptedData == null || decryptedData.Length < ClientMessage.PKTHEAD_TYPE)
                 return false;
 
             Type = (Message.DataType)(BitConverter.ToInt32(decryptedData, 0));
@@ -281,7 +281,7 @@ namespace MelviNor.Client.MeetingController
                 if (!stm.CanWrite)
                     return false;
 
-                stm.Write(decryptedData, 4, decryptedData.Length - 4);
+                stm.Write(decryptedData, ClientMessage.PKTHEAD_TYPE, decryptedData.Length - ClientMessage.PKTHEAD_TYPE);
                 stm.Seek(0, SeekOrigin.Begin);
 
                 object outObj = ProtoBufMessageUtility.DeserializeMessage(stm, Type);
@@ -300,7 +300,7 @@ namespace MelviNor.Client.MeetingController
             byte[] serializeData = ToSerializeArray(Data);
             byte[] typeArray = BitConverter.GetBytes((int)Type);
 
-            byte[] totalSize = BitConverter.GetBytes(serializeData.Length + typeArray.Length + 4);
+            byte[] totalSize = BitConverter.GetBytes(serializeData.Length + typeArray.Length + ClientMessage.PKTHEAD_SIZE);
             byte[] plainPayload;
             using (MemoryStream ms = new MemoryStream())
             {
@@ -324,7 +324,7 @@ namespace MelviNor.Client.MeetingController
                 if (messageSize < 8 || messageSize > data.Length)
                     return false;
 
-                Type = (Message.DataType)(BitConverter.ToInt32(data, 4));
+                Type = (Message.DataType)(BitConverter.ToInt32(data, ClientMessage.PKTHEAD_SIZE));
 
                 using (var stm = new MemoryStream())
                 {
