@@ -364,8 +364,8 @@ namespace MelviNor.Client.MeetingController
                         if(webException.Status == WebExceptionStatus.ProtocolError)
                         {
                             HttpWebResponse httpWebResponse = webException.Response as HttpWebResponse;
-                            HttpStatusCode broadCode = httpWebResponse.StatusCode;
-                            if(broadCode == HttpStatusCode.ProxyAuthenticationRequired)
+                            HttpStatusCode statusCode = httpWebResponse.StatusCode;
+                            if(statusCode == HttpStatusCode.ProxyAuthenticationRequired)
                             {
                                 webProxyAuthenticateException = webException;
 
@@ -381,7 +381,7 @@ namespace MelviNor.Client.MeetingController
                                 networkCredential = getCredentials(null, isNTLMAuth, isNegotiateAuth, retryCount);
                             }
                             else
-                                logger.ErrorFormat("MessageClient: WebException: {0}", broadCode);
+                                logger.ErrorFormat("MessageClient: WebException: {0}", statusCode);
                         }
                     }
                 }
