@@ -321,8 +321,8 @@ DependencyProperty.Register("DeepZoomDispatcherPriority", typeof(int), typeof(TO
             var physicalSizeY = (int)(Application.Current.MainWindow.ActualHeight * TOZoomHelper.DpiScaleRate);
 
             const int tileSizeMargin = 819;
-            var tileX = (int)(physicalSizeX / tileSizeMargin) + 1;
-            var tileY = (int)(physicalSizeY / tileSizeMargin) + 1;
+            var tileX = physicalSizeX / tileSizeMargin + 1;
+            var tileY = physicalSizeY / tileSizeMargin + 1;
 
             return Math.Min(Math.Max(5, tileX * tileY), ZoomCanvasMaxDrawTiles);
         }
@@ -472,7 +472,7 @@ DependencyProperty.Register("DeepZoomDispatcherPriority", typeof(int), typeof(TO
             // Read before DisplayTiles, so it reflects the state before this pass draws anything.
             IsTileLoading = _tileSource.IsTileLoading();
 
-            var displayCount = DisplayTiles(rectList, scale);
+            DisplayTiles(rectList, scale);
 
             HideTiles(rectList, scale);
 
