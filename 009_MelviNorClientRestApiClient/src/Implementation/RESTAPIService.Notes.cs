@@ -13,7 +13,7 @@ namespace MelviNor.Client.RestApiClient.Implementation {
 
         #region OkojoNote_Rest_API
 
-        #region 01.회의록>개인메모 노트 리스트 조회 #5086
+        #region 01.회의록>개인메모 노트 리스트 조회
         /// <summary>
         /// 회의록>개인메모 노트 리스트 조회
         /// </summary>
@@ -100,7 +100,7 @@ namespace MelviNor.Client.RestApiClient.Implementation {
         }
         #endregion
 
-        #region 02.노트>노트 페이지 단일 조회 #4894
+        #region 02.노트>노트 페이지 단일 조회
         /// <summary>
         /// 노트>노트 페이지 단일 조회
         /// </summary>
@@ -177,7 +177,7 @@ namespace MelviNor.Client.RestApiClient.Implementation {
 
         #endregion
 
-        #region 05.노트>파일 노트 생성 #5085
+        #region 05.노트>파일 노트 생성
         /// <summary>
         /// 파일 노트 생성
         /// </summary>
@@ -245,7 +245,7 @@ namespace MelviNor.Client.RestApiClient.Implementation {
         }
         #endregion
 
-        #region 07.노트>개인노트 생성 #5087
+        #region 07.노트>개인노트 생성
         /// <summary>
         /// 개인노트 생성
         /// </summary>
@@ -293,7 +293,7 @@ namespace MelviNor.Client.RestApiClient.Implementation {
         }
         #endregion
 
-        #region 09.회의록>회의 및 회의실 노트 생성 #5088
+        #region 09.회의록>회의 및 회의실 노트 생성
         /// <summary>
         /// 회의 노트 생성
         /// </summary>
@@ -361,7 +361,7 @@ namespace MelviNor.Client.RestApiClient.Implementation {
         }
         #endregion
 
-        #region 회의실 노트 생성 #1404
+        #region 회의실 노트 생성
         /// <summary>
         /// Builds the same request as the meeting call, but under /meetingrooms/{roomId}. The same
         /// error mapping applies, including a 404 blamed on fileId.
@@ -419,7 +419,7 @@ namespace MelviNor.Client.RestApiClient.Implementation {
         }
         #endregion
 
-        #region 11.노트>노트 수정(이름 수정) #5089
+        #region 11.노트>노트 수정(이름 수정)
         /// <summary>
         /// 노트 수정(이름 수정)
         /// </summary>
@@ -497,7 +497,7 @@ namespace MelviNor.Client.RestApiClient.Implementation {
         public Task<AsyncResult<bool>> UpdateNote(string noteId, string name) {
             return UpdateNote(null, noteId, name);
         }
-        #region 13.노트>노트 페이지 추가 #5090
+        #region 13.노트>노트 페이지 추가
         /// <summary>
         /// 노트 페이지 추가
         /// </summary>
@@ -581,9 +581,9 @@ namespace MelviNor.Client.RestApiClient.Implementation {
         #endregion
 
         #region PATCH
-        #region 15.노트>노트 페이지 상세수정(변화량) #5091
+        #region 15.노트>노트 페이지 상세수정(변화량)
         /// <summary>
-        /// 15.노트>노트 페이지 상세수정(변화량) #5091
+        /// 15.노트>노트 페이지 상세수정(변화량)
         /// - 변화량만 담을 경우
         /// </summary>
         /// <param name="fileId"></param>
@@ -667,7 +667,7 @@ namespace MelviNor.Client.RestApiClient.Implementation {
         #endregion
 
         #region DELETE
-        #region 19.노트>노트 페이지 상세 삭제 #5092
+        #region 19.노트>노트 페이지 상세 삭제
         /// <summary>
         /// 노트 페이지 상세 삭제
         /// </summary>
