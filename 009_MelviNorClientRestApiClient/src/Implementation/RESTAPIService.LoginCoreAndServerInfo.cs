@@ -305,7 +305,7 @@ namespace MelviNor.Client.RestApiClient.Implementation
                                 if (((HttpWebResponse)webEx.Response).StatusCode == HttpStatusCode.Unauthorized &&
                                     IsLogin &&
                                     relogin &&
-                                    loginTryCount < 1)
+                                    loginTryCount < MAX_RELOGIN_TRY_COUNT)
                                 {
                                     // Create a new session and re-upload
                                     this.LoginCore((a) =>
