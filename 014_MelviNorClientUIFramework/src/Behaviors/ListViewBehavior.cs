@@ -70,10 +70,10 @@ namespace MelviNor.Client.UIFramework.Behaviors
 		private static void ShowHideColChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
 		{
 			//获取列所在的GridView对象  
-			GridView gridView = InheritanceContextProp.GetValue(obj, null) as DependencyObject as GridView;
+			GridView gridView = InheritanceContextProp.GetValue(obj, null) as GridView;
 
 			//获取要操作的ListView  
-			ListView myListView = gridView == null ? null : InheritanceContextProp.GetValue(gridView, null) as DependencyObject as ListView;
+			ListView myListView = gridView == null ? null : InheritanceContextProp.GetValue(gridView, null) as ListView;
 			// Walks from column to GridView to ListView through InheritanceContext; if either link
 			// is missing, the columns are not resized.
 			gridView = myListView?.View as GridView;
