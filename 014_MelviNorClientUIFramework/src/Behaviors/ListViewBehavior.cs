@@ -142,13 +142,11 @@ namespace MelviNor.Client.UIFramework.Behaviors
 			// Column count less hidden columns, e.g. 5 columns with 1 hidden gives 4 shares of
 			// ActualWidth.
 			int curColumns = gridView.Columns.Count;
-			GridViewColumn hideColumn = new GridViewColumn();
 			foreach (GridViewColumn item in gridView.Columns)
 			{
 				if (GetIsVisibleCol(item) == false)
 				{
 					// Each hidden column reduces the number of shares.
-					hideColumn = item;
 					curColumns -= 1;
 				}
 			}

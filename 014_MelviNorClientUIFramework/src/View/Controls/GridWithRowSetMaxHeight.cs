@@ -25,7 +25,6 @@ namespace MelviNor.Client.UIFramework.View.Controls
         #endregion
         protected override Size MeasureOverride(Size constraint)
         {
-            int indexRow = 0;
             int defRowIndex;
             double heightChildChainsFinal = 0;
             RowDefinitionAutoWithMaxHeight tempAutoWithMaxHeight = null;
@@ -42,7 +41,6 @@ namespace MelviNor.Client.UIFramework.View.Controls
                 RowDefinitionAutoWithMaxHeight rowDef = RowDefinitions[defRowIndex] as RowDefinitionAutoWithMaxHeight;
                 if (rowDef != null && rowDef.IsAutoWithMaxHeight)
                 {
-                    indexRow = defRowIndex;
                     tempAutoWithMaxHeight = rowDef;
                     tempAutoChild = child;
                 }
