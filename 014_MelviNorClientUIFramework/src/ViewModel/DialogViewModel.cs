@@ -60,7 +60,7 @@ namespace MelviNor.Client.UIFramework.ViewModel
                 // message without an image shows no icon.
                 if (string.IsNullOrEmpty(value))
                 {
-                    imageSource = "/UIFramework;Component/Images/information.png";
+                    imageSource = DEFAULT_IMAGE;
                     ImageVisibility = Visibility.Collapsed;
                 }
                 else
