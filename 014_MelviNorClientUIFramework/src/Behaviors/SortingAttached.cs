@@ -66,7 +66,7 @@ namespace MelviNor.Client.UIFramework.Behaviors
 
         private static void OnColumnHeaderClicked(object sender, RoutedEventArgs e)
         {
-            if (!(sender is ListView treeView))
+            if (!(sender is ListView listView))
             {
                 return;
             }
@@ -84,7 +84,7 @@ namespace MelviNor.Client.UIFramework.Behaviors
 
             // Items is the ListView's CollectionView, so sorting changes the view, not the source
             // collection.
-            _sorting.GetValue(treeView, key => new Sorting()).Sort(e.OriginalSource, treeView.Items);
+            _sorting.GetValue(listView, key => new Sorting()).Sort(e.OriginalSource, listView.Items);
         }
     }
 }

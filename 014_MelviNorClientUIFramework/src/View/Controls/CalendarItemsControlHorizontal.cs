@@ -313,8 +313,8 @@ namespace MelviNor.Client.UIFramework.View.Controls
                 // of 1242.86 puts the week's centre 100 units right of the viewport edge.
                 double calendarStart = CalendarWidth * i + weeks * CalendarWidth / 7;
                 double calendarEnd = calendarStart + CalendarWidth / 7;
-                double calendarStart1 = calendarStart - 100 + CalendarWidth / 14;
-                ScrollToHorizontalOffsetIfOutOfScope(calendarStart1, calendarStart, calendarEnd);
+                double scrollOffset = calendarStart - 100 + CalendarWidth / 14;
+                ScrollToHorizontalOffsetIfOutOfScope(scrollOffset, calendarStart, calendarEnd);
             }
         }
 
@@ -349,8 +349,8 @@ namespace MelviNor.Client.UIFramework.View.Controls
                 int weeks = newDate.Value.GetWeekOfMonth(StartOfWeek);
                 double calendarStart = CalendarWidth * i + weeks * CalendarWidth / 7;
                 double calendarEnd = calendarStart + CalendarWidth / 7;
-                double calendarStart1 = calendarStart - 100 + CalendarWidth / 14;
-                ScrollToHorizontalOffsetIfOutOfScope(calendarStart1, calendarStart, calendarEnd);
+                double scrollOffset = calendarStart - 100 + CalendarWidth / 14;
+                ScrollToHorizontalOffsetIfOutOfScope(scrollOffset, calendarStart, calendarEnd);
             }
         }
 

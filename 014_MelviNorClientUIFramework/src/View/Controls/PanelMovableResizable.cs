@@ -204,9 +204,9 @@ namespace MelviNor.Client.UIFramework.View.Controls
                 if (!MelviNor.Client.UIFramework.Helper.CanvasHelper.IsObjectOutsideCanvas(this))
                 {                    
                     double newPositionOfControlLeft = currentControlLeft + (point.X - CurrentMousePosition.X);
-                    double newPositionOfControlRight = currentControlTop + (point.Y - CurrentMousePosition.Y);
+                    double newPositionOfControlTop = currentControlTop + (point.Y - CurrentMousePosition.Y);
                     Canvas.SetLeft(this, newPositionOfControlLeft);
-                    Canvas.SetTop(this, newPositionOfControlRight);
+                    Canvas.SetTop(this, newPositionOfControlTop);
                 }
                 CurrentMousePosition = point;               
             }

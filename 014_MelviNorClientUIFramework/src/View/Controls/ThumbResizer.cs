@@ -126,12 +126,12 @@ namespace MelviNor.Client.UIFramework.View.Controls
             double xadjust = designerItem.ActualWidth - designerItem.MinWidth;
             // Dragging right gives a negative adjustment, which grows the width; only shrinking is
             // capped.
-            double yadjust = System.Math.Min(-e.HorizontalChange, xadjust);
+            double widthAdjust = System.Math.Min(-e.HorizontalChange, xadjust);
 
-            double newWidth = designerItem.Width - yadjust;
+            double newWidth = designerItem.Width - widthAdjust;
             // A width that would cross the canvas edge is dropped for this delta entirely.
             if (UIFramework.Helper.CanvasHelper.IsNewSizeOutsideCanvas(designerItem, new Size(newWidth, designerItem.Height)))
-                return yadjust;
+                return widthAdjust;
             
             if (newWidth > designerItem.MaxWidth)
             {
@@ -139,7 +139,7 @@ namespace MelviNor.Client.UIFramework.View.Controls
             }
             else 
                 designerItem.Width = newWidth;
-            return yadjust;
+            return widthAdjust;
         }
 
         /// <summary>
