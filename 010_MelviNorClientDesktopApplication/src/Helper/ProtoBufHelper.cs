@@ -459,7 +459,7 @@ namespace MelviNor.Client.Desktop.Application.Helper
 
             // FirstOrDefault takes the first match when the list repeats a user and gives null
             // when there is no match.
-            var orgPart = participants.FirstOrDefault(asdf => asdf.UserID == organizerUserId); // md.Organizer
+            var orgPart = participants.FirstOrDefault(participant => participant.UserID == organizerUserId); // md.Organizer
 
             Participant organizer = null;
             if (orgPart != null)

@@ -97,24 +97,24 @@ namespace MelviNor.Client.Desktop.Application.Model
             // and nothing is written.
             if (e.PropertyName.Equals("ConferenceQuality"))
             {
-                int tmp = -1;
+                int resolutionIndex = -1;
                 if (Settings.Default.ConferenceQuality == ConfigurationModel.ConferenceQualityNormal)
                 {
-                    tmp = 1;
+                    resolutionIndex = 1;
                 }
                 else if (Settings.Default.ConferenceQuality == ConfigurationModel.ConferenceQualitySlow)
                 {
-                    tmp = 2;
+                    resolutionIndex = 2;
                 }
                 else if (Settings.Default.ConferenceQuality == ConfigurationModel.ConferenceQualityHigh)
                 {
-                    tmp = 0;
+                    resolutionIndex = 0;
                 }
                 // Writing only on change avoids raising a resolution change when the index is
                 // already current.
-                if (tmp != configurationModel.CurrentResolution && tmp != -1)
+                if (resolutionIndex != configurationModel.CurrentResolution && resolutionIndex != -1)
                 {
-                    configurationModel.CurrentResolution = tmp;
+                    configurationModel.CurrentResolution = resolutionIndex;
                 }
             }
         }

@@ -39,7 +39,7 @@ namespace MelviNor.Client.Desktop.Application.View
         {
             get
             {
-                return this.Oya.DataContext as MainWindowViewModel;
+                return this.ownerWindow.DataContext as MainWindowViewModel;
             }
         }
 
@@ -51,8 +51,8 @@ namespace MelviNor.Client.Desktop.Application.View
             }
         }
 
-        WindowState oWinstate;
-        private System.Windows.Window Oya;
+        WindowState ownerWindowState;
+        private System.Windows.Window ownerWindow;
         WindowState prevWindowState = WindowState.Normal;
         VC_mode mode = VC_mode.normalsmall;
 
@@ -63,11 +63,11 @@ namespace MelviNor.Client.Desktop.Application.View
         private IntPtr _hwnd = IntPtr.Zero;
         private string VideoImageListControlName= "ContentControlVideoImageList";
 
-        public VideoConferenceView(System.Windows.Window oya)
+        public VideoConferenceView(System.Windows.Window owner)
         {
-            Oya = oya;
+            ownerWindow = owner;
             InitializeComponent();
-            this.Icon = Oya.Icon;
+            this.Icon = ownerWindow.Icon;
             this.Title = MelviNor.Client.Desktop.Application.Resources.Strings.VOICEMEETING;
             this.Loaded += VideoConferenceView_Loaded;
             this.Unloaded += VideoConferenceView_Unloaded;
@@ -127,7 +127,7 @@ namespace MelviNor.Client.Desktop.Application.View
             base.OnRender(drawingContext);
             // Every render resets the mode to normalsmall with a resizable grip, so a mode set
             // before a render does not survive it.
-            oWinstate = Oya.WindowState;
+            ownerWindowState = ownerWindow.WindowState;
             mode = VC_mode.normalsmall;
             this.Opacity = 1.0f;
             this.ResizeMode = ResizeMode.CanResizeWithGrip;

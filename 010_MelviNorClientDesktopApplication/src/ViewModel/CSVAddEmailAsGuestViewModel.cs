@@ -123,12 +123,12 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             EmailToAddAsGuest.Clear();
 
             bool exceedGuestLimit = false;
-            foreach (var emailweird in emailListNoInfo)
+            foreach (var guest in emailListNoInfo)
             {
                 var eachEmail = new CSVEmailListItem()
                 {
-                    Email = emailweird.Email,
-                    IsEmail = RegexValidation.IsValidEmailNoASCII(emailweird.Email)
+                    Email = guest.Email,
+                    IsEmail = RegexValidation.IsValidEmailNoASCII(guest.Email)
                 };
 
                 // The handler is attached before the automatic check below, so each automatic

@@ -1215,8 +1215,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             {
                 var topSelectedItem = this.SelectedElements.OrderByDescending(item => item.ZIndex).FirstOrDefault();
                 int selectedItemsTopZindex = topSelectedItem.ZIndex;
-                var kk = ItemsSource.ToList().Where(item => item.ZIndex > selectedItemsTopZindex).ToList().OrderBy(o => o.ZIndex).ToList();
-                return kk;
+                return ItemsSource.ToList().Where(item => item.ZIndex > selectedItemsTopZindex).ToList().OrderBy(o => o.ZIndex).ToList();
 
 
             }
@@ -1232,8 +1231,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             {
                 var bottomSelectedItem = this.SelectedElements.OrderBy(item => item.ZIndex).FirstOrDefault();
                 int selectedItemsBottomZindex = bottomSelectedItem.ZIndex;
-                var kk = ItemsSource.ToList().Where(item => item.ZIndex < selectedItemsBottomZindex).ToList().OrderByDescending(o => o.ZIndex).ToList();
-                return kk;
+                return ItemsSource.ToList().Where(item => item.ZIndex < selectedItemsBottomZindex).ToList().OrderByDescending(o => o.ZIndex).ToList();
 
             }
         }

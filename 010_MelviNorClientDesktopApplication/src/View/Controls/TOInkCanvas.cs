@@ -2543,7 +2543,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 				return App.BigPadAccessor.AreaEraserThreshold;
 			}
 		}
-		private bool IsBagPad2
+		private bool IsBigPad2
 		{
 			get { return App.BigPadAccessor.IsBigPad2; }
 		}
@@ -2570,11 +2570,11 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 			OutputLog("TOInkCanvas > OnTouchEnter, e.TouchDevice.Id = " + e.TouchDevice.Id);
 			OutputLog("TOInkCanvas > OnTouchEnter, inputDeviceId = " + inputDeviceId);
 			base.OnTouchEnter(e);
-			if (!IsBagPad2 && !IsTouchPanelWithAreaEraser)
+			if (!IsBigPad2 && !IsTouchPanelWithAreaEraser)
 			{
 				return;
 			}
-			if (IsBagPad2)
+			if (IsBigPad2)
 			{
 				if (App.BigPadAccessor.GetInputMode() != 0)
 				{
@@ -2642,11 +2642,11 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 				OutputLog("TOInkCanvas > OnPreviewStylusDown, after val inputDeviceId: " + inputDeviceId);
 			}
 
-			if (IsBagPad2)
+			if (IsBigPad2)
 			{
 				if (inputDeviceId == e.StylusDevice.Id)
 				{
-					OutputLog("TOInkCanvas > OnPreviewStylusDown, IsBagPad2 && inputDeviceId == e.StylusDevice.Id");
+					OutputLog("TOInkCanvas > OnPreviewStylusDown, IsBigPad2 && inputDeviceId == e.StylusDevice.Id");
 					if (!inkModel.CanUpdateNotePageItems)
 					{
 						return;

@@ -185,9 +185,9 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Window
                             ToolbarDockPosition = dock;
                             // The hash code of the InkModel is sent as RequesterHashCode to
                             // identify who asked for the change; DockCommand sends none.
-                            var eee = new ToolbarModeChangeArgs { DockPosition = ToolbarDockPosition, ToolbarMode = ToolbarMode.Dock, RequesterHashCode = this.InkModel.GetHashCode() };
+                            var modeChangeArgs = new ToolbarModeChangeArgs { DockPosition = ToolbarDockPosition, ToolbarMode = ToolbarMode.Dock, RequesterHashCode = this.InkModel.GetHashCode() };
 
-                            this.ToolbarViewModel.DoChangeToolbarMode(eee);
+                            this.ToolbarViewModel.DoChangeToolbarMode(modeChangeArgs);
                         }
                     });
 
@@ -207,9 +207,9 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Window
                         // chosen by the user.
                         ToolbarDockPosition = this.InkModel.Repository.ToolbarDockPosition;
 
-                        var eee = new ToolbarModeChangeArgs { DockPosition = ToolbarDockPosition, ToolbarMode = ToolbarMode.Dock };
+                        var modeChangeArgs = new ToolbarModeChangeArgs { DockPosition = ToolbarDockPosition, ToolbarMode = ToolbarMode.Dock };
                         
-                        this.ToolbarViewModel.DoChangeToolbarMode(eee);
+                        this.ToolbarViewModel.DoChangeToolbarMode(modeChangeArgs);
                     });
 
                 return dockCommand;
