@@ -29,7 +29,7 @@ namespace MelviNor.Client.Desktop.Application.Model
         private bool isRunning;
 
         Stopwatch stopwatch = new Stopwatch();
-        int _drawingFrequency = 30;
+        int _drawingFrequency = DRAWING_FREQUENCY_PER_SECOND;
         int stopWatchCount = 0;
         Stopwatch stopWatchForDrawingTime = new Stopwatch();
         long totalDrawingTime = 0;
@@ -544,7 +544,7 @@ namespace MelviNor.Client.Desktop.Application.Model
            
             if (voiceControlViewModel.SelfViewButtonViewModel.CurrentSelfViewStatus == SelfViewStatus.Small)
             {
-                VideoRender(null, true, voiceControlModel.SelfViewVideoModel, 0.75, false);
+                VideoRender(null, true, voiceControlModel.SelfViewVideoModel, SELFVIEW_ASPECT_DEFALUT, false);
             }
 
             try
@@ -554,7 +554,7 @@ namespace MelviNor.Client.Desktop.Application.Model
                     if (item.ChannelID == 0)
                     {    //Main
                          // The main tile is sized only when the server reports at least one video.
-                         if (VideoRender(item, false, voiceControlModel.MainVideoModel, 0.75d, true)
+                         if (VideoRender(item, false, voiceControlModel.MainVideoModel, REV_ASPECT_DEFAULT, true)
                             && voiceControlViewModel.VideoCountFromServer > 0)
                         {
                             bool refresh = false;
@@ -566,7 +566,7 @@ namespace MelviNor.Client.Desktop.Application.Model
                     }
                 else if (item.ChannelID == Int32.MaxValue)
                     {    //SelfView
-                        if (VideoRender(item, false, voiceControlModel.SelfViewVideoModel, 0.75, false))
+                        if (VideoRender(item, false, voiceControlModel.SelfViewVideoModel, SELFVIEW_ASPECT_DEFALUT, false))
                         {
                             bool refresh = false;
                             DecideVideoScale(item.ImageSourceWidth, item.ImageSourceHeight, item, out refresh);
@@ -578,7 +578,7 @@ namespace MelviNor.Client.Desktop.Application.Model
                     {  //Sub
                         var subVideo = voiceControlModel.GetSubVideo((int)(item.ChannelID - 1));
 
-                        if (VideoRender(item, false, subVideo, 0.75, true, item.ChannelID))
+                        if (VideoRender(item, false, subVideo, REV_ASPECT_DEFAULT, true, item.ChannelID))
                         {
                             // A tile that comes back after being marked as having no stream is
                             // collapsed first. RefreshFromImageVisibilityChanged then shows it
