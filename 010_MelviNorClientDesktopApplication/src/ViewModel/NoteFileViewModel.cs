@@ -114,7 +114,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                     // No page is created while the private note is in the failed creation state.
                     if (File.CurrentPrivateNote.CreateStatus == CreateStatus.CreateFailed)
                     { 
-                        return; // 暫時修正 #13199 作業系統介面停滯(Freeze)超過 "數分鐘"，程式才出現 Crash
+                        return; // 暫時修正 作業系統介面停滯(Freeze)超過 "數分鐘"，程式才出現 Crash
                     }
                     guid = currentPage.Page.PageGuid;
                 }
