@@ -487,7 +487,6 @@ namespace MelviNor.Client.Desktop.Application
             var fileVersionInfo = FileVersionInfo.GetVersionInfo(executingAssembly.Location);
             string CompanyName = fileVersionInfo.CompanyName;
             string ProductName = fileVersionInfo.ProductName;
-            string ProductVersion = fileVersionInfo.ProductVersion;
 
             // With no company name in the file version info, settings live under the product name
             // instead.

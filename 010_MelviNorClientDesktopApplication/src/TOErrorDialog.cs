@@ -31,7 +31,7 @@ namespace MelviNor.Client.Desktop.Application
             }
             else
             {
-                var result = await DialogManager.ShowMessageAsync(title, message, MessageDialogStyle.Affirmative, s, MessageDialogResult.Affirmative);
+                await DialogManager.ShowMessageAsync(title, message, MessageDialogStyle.Affirmative, s, MessageDialogResult.Affirmative);
 
             }
         }

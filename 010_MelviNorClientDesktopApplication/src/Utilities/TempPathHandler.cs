@@ -23,8 +23,7 @@ namespace MelviNor.Client.Desktop.Application.Utilities
         /// </summary>
         public static string GetTempPath(string folderName)
         {
-            string tempPath = Path.Combine(App.MelviNorTempRootDirectory, folderName);
-            return tempPath;
+            return Path.Combine(App.MelviNorTempRootDirectory, folderName);
         }
 
         // Just for test only

@@ -1667,8 +1667,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 				checkedHeight = 5;
 			}
 
-			var checkedRect = new Rect(checkedLeft, checkedTop, checkedWidth, checkedHeight);
-			return checkedRect;
+			return new Rect(checkedLeft, checkedTop, checkedWidth, checkedHeight);
 		}
 
 		private void ResetIsHitTestVisibleForTextBox()
