@@ -99,7 +99,7 @@ namespace MelviNor.Client.Desktop.Application.Controls
             {
                 DependencyObject targetObject = notifier.PropertySource;
                 if(targetObject != null)
-                    targetObject.SetValue(MVVMHasErrorProperty, ((DependencyObject)targetObject).GetValue(Validation.HasErrorProperty));
+                    targetObject.SetValue(MVVMHasErrorProperty, targetObject.GetValue(Validation.HasErrorProperty));
             }
         }
         private static void SetPropertyChangeNotifier(

@@ -227,7 +227,7 @@ namespace MelviNor.Client.Desktop.Application.Helper
                 {
                     // The managed wrapper now holds its own reference, so the medium's reference
                     // is released at once.
-                    storage = (WinApi.IStorage)Marshal.GetObjectForIUnknown((IntPtr)medium.unionmember);
+                    storage = (WinApi.IStorage)Marshal.GetObjectForIUnknown(medium.unionmember);
                     Marshal.Release(medium.unionmember);
                     // Structured storage cannot be read as bytes directly, so it is copied into a
                     // compound file on an in-memory lock-bytes object, and that object's bytes are
@@ -257,7 +257,7 @@ namespace MelviNor.Client.Desktop.Application.Helper
             System.Runtime.InteropServices.ComTypes.IStream stream = null;
             try
             {
-                stream = (System.Runtime.InteropServices.ComTypes.IStream)Marshal.GetObjectForIUnknown((IntPtr)medium.unionmember);
+                stream = (System.Runtime.InteropServices.ComTypes.IStream)Marshal.GetObjectForIUnknown(medium.unionmember);
                 Marshal.Release(medium.unionmember);
                 System.Runtime.InteropServices.ComTypes.STATSTG statstg = default(System.Runtime.InteropServices.ComTypes.STATSTG);
                 // Stat flag 0 asks for the name as well. Only cbSize is used here.

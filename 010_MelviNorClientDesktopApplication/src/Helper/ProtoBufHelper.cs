@@ -403,7 +403,7 @@ namespace MelviNor.Client.Desktop.Application.Helper
 
                 // An unknown scale is read as zero ticks, which becomes the epoch itself.
                 default:
-                    return (long)0;
+                    return 0;
             }
         }
 

@@ -16,7 +16,7 @@ namespace MelviNor.Client.Desktop.Application.MVVM
         private double beforeScale;
         public object CommandParameter
         {
-            get { return (object)GetValue(CommandParameterProperty); }
+            get { return GetValue(CommandParameterProperty); }
             set { SetValue(CommandParameterProperty, value); }
         }
         private double moveWidth;

@@ -21,7 +21,7 @@ namespace MelviNor.Client.Desktop.Application.MVVM
         {
             get
             {
-                return (Object)GetValue(CommandParameterProperty);
+                return GetValue(CommandParameterProperty);
             }
             set
             {

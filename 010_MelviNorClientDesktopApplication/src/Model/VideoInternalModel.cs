@@ -493,8 +493,8 @@ namespace MelviNor.Client.Desktop.Application.Model
             ClearPeerEnergyAverageNoRTCP(PeerEnergyList.First().ChannelID);
             // The two entries are taken before the swap, since the list slots are overwritten
             // inside the loop.
-            var OrgVideoModelM = voiceControlViewModel.VideoList.Where(a => a.ChannelID == PeerEnergyList.First().ChannelID ).First() as VideoViewModel;//put at first
-            var OrgVideoModelN = voiceControlViewModel.VideoList.First() as VideoViewModel;
+            var OrgVideoModelM = voiceControlViewModel.VideoList.Where(a => a.ChannelID == PeerEnergyList.First().ChannelID ).First();//put at first
+            var OrgVideoModelN = voiceControlViewModel.VideoList.First();
             var OrgVMNo = OrgVideoModelN.VideoNumber;
             OrgVideoModelN.VideoNumber = OrgVideoModelM.VideoNumber;
             voiceControlViewModel.VideoList.Where(a => a.ChannelID == PeerEnergyList.First().ChannelID).First().VideoNumber = OrgVMNo;
@@ -576,7 +576,7 @@ namespace MelviNor.Client.Desktop.Application.Model
                     }
                     else
                     {  //Sub
-                        var subVideo = voiceControlModel.GetSubVideo((int)(item.ChannelID - 1));
+                        var subVideo = voiceControlModel.GetSubVideo(item.ChannelID - 1);
 
                         if (VideoRender(item, false, subVideo, REV_ASPECT_DEFAULT, true, item.ChannelID))
                         {

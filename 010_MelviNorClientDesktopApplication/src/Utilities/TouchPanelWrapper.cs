@@ -130,7 +130,7 @@ namespace MelviNor.Client.Desktop.Application.Utilities
                         toutput = 0; // for PN-L601B
                     }
                     // The touch mode is 2, or 0 for the one model name compared above.
-                    nRet = TPCTRL_SetMode((int)0, toutput);
+                    nRet = TPCTRL_SetMode(0, toutput);
 
                     // タッチパネル本体のボタンを無効に設定する
                     nRet = TPCTRL_SetButton(0, 0);

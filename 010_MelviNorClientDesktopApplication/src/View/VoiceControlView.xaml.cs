@@ -547,13 +547,13 @@ namespace MelviNor.Client.Desktop.Application.View
 
         private void QualityIndicatorGrid_MouseEnter(object sender, MouseEventArgs e)
         {
-            (this.QualityIndicatorPopup as Popup).IsOpen = true;
+            this.QualityIndicatorPopup.IsOpen = true;
 
         }
 
         private void QualityIndicatorGrid_MouseLeave(object sender, MouseEventArgs e)
         {
-            (this.QualityIndicatorPopup as Popup).IsOpen = false;
+            this.QualityIndicatorPopup.IsOpen = false;
         }
 
         private static void VoicePanelStatusTypeChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)

@@ -150,7 +150,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             Left = screen.Bounds.Location.X;
             Top = screen.Bounds.Location.Y;
 
-            App.logger.InfoFormat("Screen Share Note computed Left: {0} & Top: {1}, GraphicsWrapper.DpiXRatio: {2}", Left, Top, (double)GraphicsWrapper.DpiXRatio);
+            App.logger.InfoFormat("Screen Share Note computed Left: {0} & Top: {1}, GraphicsWrapper.DpiXRatio: {2}", Left, Top, GraphicsWrapper.DpiXRatio);
             InkModel = inkModel;
             // Start in mouse mode so the overlay does not take input until a drawing mode is
             // picked.

@@ -274,8 +274,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 
             // Bounds are in device pixels; the DPI ratio stored next to them lets consumers
             // convert the size and location.
-            appHandleViewModel.Size = new Size(desktopItem.Bounds.Size.Width, (double)desktopItem.Bounds.Size.Height);
-            appHandleViewModel.Location = new Point(desktopItem.Bounds.Location.X, (double)desktopItem.Bounds.Location.Y);
+            appHandleViewModel.Size = new Size(desktopItem.Bounds.Size.Width, desktopItem.Bounds.Size.Height);
+            appHandleViewModel.Location = new Point(desktopItem.Bounds.Location.X, desktopItem.Bounds.Location.Y);
             appHandleViewModel.ScreenDpiX = dPI;
         }
     }

@@ -195,7 +195,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             // The page number is the count already shown divided by the page size, plus one. With
             // 50 shown it gives 2, so Take asks for the first 100; the 50 already in the UI list
             // are skipped by AddToUserListInUI, so only the next 50 get appended.
-            int pageNumber = (int)(GetLockedUserVMList().Count() / defaultPageSize) + 1;
+            int pageNumber = (GetLockedUserVMList().Count() / defaultPageSize) + 1;
             AddToUserListInUI(groupUserList.Take(defaultPageSize * pageNumber));
         }
 

@@ -284,7 +284,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 if (toolbarViewModel != null)
                 {
                     LogDebug("SubVM, ShowToolbarWindow, set toolbarViewModel.ContentViewModel");
-                    toolbarViewModel.ContentViewModel = (ContentViewModel)contentViewModel;
+                    toolbarViewModel.ContentViewModel = contentViewModel;
                 }
 
                 // The window view model is created once and reused; it is rebuilt in

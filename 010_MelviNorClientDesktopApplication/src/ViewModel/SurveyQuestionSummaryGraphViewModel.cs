@@ -188,7 +188,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                 if(SummaryGraph.SurveySummaryList.Count == 0)
                     return 1;
 
-                return (double)SummaryGraph.SurveySummaryList.Count;
+                return SummaryGraph.SurveySummaryList.Count;
             }
             
         }

@@ -746,7 +746,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 
                     MeetingNotificationWindow notiWindow = new MeetingNotificationWindow(updateNotification);
 
-                    (System.Windows.Application.Current as App).notificationWindow.AddNotification(notiWindow as BaseNotificationWindow);
+                    (System.Windows.Application.Current as App).notificationWindow.AddNotification(notiWindow);
                 }));
             }
             catch (Exception ex)
@@ -818,7 +818,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
             {
                 MeetingNotificationWindow notiWindow = new MeetingNotificationWindow(updateNotification);
 
-                (System.Windows.Application.Current as App).notificationWindow.AddNotification(notiWindow as BaseNotificationWindow);
+                (System.Windows.Application.Current as App).notificationWindow.AddNotification(notiWindow);
             }));
         }
 

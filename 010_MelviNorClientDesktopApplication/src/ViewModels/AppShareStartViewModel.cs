@@ -524,8 +524,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModels
                 // Both scales divide by ScreenDpiX, the horizontal ratio, for width and height
                 // alike. Example: an adjusted width of 1920 at ratio 1.5 against a 1280-pixel
                 // stream gives (1920 / 1.5) / 1280 = 1.0.
-                double scaleWidth = (screenShareNoteSize.Width / appHandle.ScreenDpiX) / (double)linphoneWidth;
-                double scaleHeight = (screenShareNoteSize.Height / appHandle.ScreenDpiX) / (double)linphoneHeight;
+                double scaleWidth = (screenShareNoteSize.Width / appHandle.ScreenDpiX) / linphoneWidth;
+                double scaleHeight = (screenShareNoteSize.Height / appHandle.ScreenDpiX) / linphoneHeight;
 
                 note.LinphoneScaleX = scaleWidth;
                 note.LinphoneScaleY = scaleHeight;
@@ -533,8 +533,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModels
                 App.logger.InfoFormat("Screen Share Creation scaleWidth: {0} scaleHeight: {1}", scaleWidth, scaleHeight);
                 var notePage = new Model.Data.NotePage(note, AppShareNoteInfo.AppSharingId)
                 {
-                    Width = (double)linphoneWidth * scaleWidth,
-                    Height = (double)linphoneHeight * scaleHeight
+                    Width = linphoneWidth * scaleWidth,
+                    Height = linphoneHeight * scaleHeight
                 };
 
                 note.Pages.Add(notePage);
@@ -970,8 +970,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModels
                             // This uses the same formula as note layer creation, so a size change
                             // from the stream keeps page and layer scaling consistent with a
                             // freshly created note.
-                            double scaleWidth = (screenShareNoteSize.Width / appHandle.ScreenDpiX) / (double)width;
-                            double scaleHeight = (screenShareNoteSize.Height / appHandle.ScreenDpiX) / (double)height;
+                            double scaleWidth = (screenShareNoteSize.Width / appHandle.ScreenDpiX) / width;
+                            double scaleHeight = (screenShareNoteSize.Height / appHandle.ScreenDpiX) / height;
                             var file = AppShareNoteFileViewModel.File as Model.Data.AppShareNoteFile;
                             file.Note.LinphoneScaleX = scaleWidth;
                             file.Note.LinphoneScaleY = scaleHeight;
@@ -1440,7 +1440,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModels
             // shared application is brought to the foreground.
             System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
-                appBorderWindow.MoveThisWindow(new Drawing.Rectangle((int)(appRECT.left), (int)(appRECT.top), appRECT.Width, appRECT.Height)); 
+                appBorderWindow.MoveThisWindow(new Drawing.Rectangle(appRECT.left, appRECT.top, appRECT.Width, appRECT.Height)); 
                 App.logger.InfoFormat("Application Border Position After Move: Left: {0} Top: {1}, Width: {2}, Height: {3}", appBorderWindow.Left, appBorderWindow.Top, appBorderWindow.Width, appBorderWindow.Height);
             }), null);
 

@@ -985,7 +985,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
                         case ProtoBuf.Message.NoteItem.NoteItemType.Text:
                             var noteTextItem = noteItem.ToTextNoteItem(this, this.eventListener.TextItemEventListener); ;
                             AddNoteItem(noteTextItem);
-                            ((NoteTextItem)noteTextItem).UpdateMaxSize();
+                            noteTextItem.UpdateMaxSize();
                             break;
 
                         case ProtoBuf.Message.NoteItem.NoteItemType.Image:

@@ -92,7 +92,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
             DependencyProperty.Register("JsHostObject", typeof(object), typeof(WebView2CompositionControlView));
         public object JsHostObject
         {
-            get { return (object)GetValue(JsHostObjectProperty); }
+            get { return GetValue(JsHostObjectProperty); }
             set { SetValue(JsHostObjectProperty, value); }
         }
 

@@ -610,7 +610,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
                     return SearchText;
                 }
 
-                string userSearchText = SearchText as string;
+                string userSearchText = SearchText;
 
                 
                 // Every '<' and '>' is removed, e.g. "a<b>c" becomes "abc".

@@ -129,7 +129,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Window
                         // from InkModel_PropertyChanged pass null and skip this.
                         if (p != null && p is bool)
                         {
-                            ((ToolbarViewModel)this.ToolbarViewModel).RaiseFloatingToolbarActiveState((bool)p);
+                            this.ToolbarViewModel.RaiseFloatingToolbarActiveState((bool)p);
                         }
 
                         // A pinned panel that is already visible is left as it is.
@@ -224,7 +224,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Window
                 if(windowDeactivatedCommand==null)
                 windowDeactivatedCommand = new RelayCommand(p =>
                 {
-                    ((ToolbarViewModel)this.ToolbarViewModel).RaiseFloatingToolbarActiveState(false);                    
+                    this.ToolbarViewModel.RaiseFloatingToolbarActiveState(false);                    
                 });
 
                 return windowDeactivatedCommand;
