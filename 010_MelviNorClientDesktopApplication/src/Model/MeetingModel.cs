@@ -555,8 +555,6 @@ namespace MelviNor.Client.Desktop.Application.Model
         private bool facilitatorIsChecked;
         private bool sameFacilitatorIsChecked;
 
-        private bool videoAutoSwitchingResult;
-
         /// <summary>
         /// Returns true once the request is sent. The async call is fire-and-forget, and a failed
         /// response restores the previous state.
@@ -571,8 +569,7 @@ namespace MelviNor.Client.Desktop.Application.Model
         }
 
         /// <summary>
-        /// VideoAutoSwitchingWaitingForResponse is true while a request is outstanding. The result
-        /// field is overwritten by each completed response.
+        /// VideoAutoSwitchingWaitingForResponse is true while a request is outstanding.
         /// </summary>
         private async void PublishTargetChangedRequestAsync(VideoAutoSwitching videoAutoSwitching)
         {
@@ -580,13 +577,8 @@ namespace MelviNor.Client.Desktop.Application.Model
             VideoAutoSwitchingWaitingForResponse = true;
             var previous = new VideoAutoSwitching() { DisplayFacilitator = facilitatorIsChecked, DisplayParticipant = participantIsChecked, EnableVideoAutoSwitching = videoAutoSwitchingIsChecked };
             var response = await PublishVideoAutoSwitchingRequestAsync(videoAutoSwitching);
-            if (response.IsSuccessful)
+            if (!response.IsSuccessful)
             {
-                videoAutoSwitchingResult = true;
-            }
-            else
-            {
-                videoAutoSwitchingResult = false;
                 UpdateVideoAutoSwitchingUI(previous);
             }
             VideoAutoSwitchingWaitingForResponse = false;
