@@ -108,14 +108,6 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
             }
         }
 
-        private void RemoveAppThumbnailCanvasEventListeners()
-        {
-            Loaded -= AppThumbnailCanvas_Loaded;
-            Unloaded -= AppThumbnailCanvas_Unloaded;
-            LayoutUpdated -= AppThumbnailCanvas_LayoutUpdated;
-            IsVisibleChanged -= AppThumbnailCanvas_IsVisibleChanged;
-        }
-
         private void AppThumbnailCanvas_Loaded(object sender, RoutedEventArgs e)
         {
             // The nearest Grid ancestor controls the thumbnail's visibility.
