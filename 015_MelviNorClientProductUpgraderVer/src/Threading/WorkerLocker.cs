@@ -49,10 +49,7 @@ namespace MelviNor.Client.ProductUpgrader.VersionUpgrader.Threading
                     // Unlock the waitHandle, released and continue lock executions
                     waitHandle.Set();
                 };
-                if (facadeeventhandler == null)
-                    facadeeventhandler = atlockerclosure;
-                else
-                    facadeeventhandler += atlockerclosure;
+                facadeeventhandler += atlockerclosure;
 
                 // Run trigger handler from worker request
                 trigger();
