@@ -1987,7 +1987,7 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 			{
 				if (Clipboard.ContainsText(TextDataFormat.Xaml))
 				{
-					ic = XamlReader.Parse(Clipboard.GetText(TextDataFormat.Xaml)) as InkCanvas;
+					ic = ParseClipboardXaml(Clipboard.GetText(TextDataFormat.Xaml)) as InkCanvas;
 				}
 			}
 			catch (Exception exception)
@@ -2002,13 +2002,39 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
 			InkCanvas ic = null;
 			try
 			{
-				ic = XamlReader.Parse(content) as InkCanvas;
+				ic = ParseClipboardXaml(content) as InkCanvas;
 			}
 			catch (Exception exception)
 			{
 				logger.Error(exception);
 			}
 			return ic;
+		}
+
+		// The types that CopySelection writes for this canvas's items (AddItemToContent's
+		// ContentControl, its note item and that item's members); clipboard XAML is read back
+		// only when it names no other type and calls no factory method.
+		private static readonly HashSet<Type> clipboardXamlTypes = new HashSet<Type>
+		{
+			typeof(InkCanvas), typeof(ContentControl), typeof(TextBox), typeof(TOOTTextBox), typeof(BitmapImage), typeof(NullExtension),
+			typeof(NoteTextItem), typeof(NoteImageItem), typeof(NoteItemAction), typeof(NavigateArgs)
+		};
+
+		private static object ParseClipboardXaml(string xaml)
+		{
+			using (var reader = new System.Xaml.XamlXmlReader(System.Xml.XmlReader.Create(new StringReader(xaml)), XamlReader.GetWpfSchemaContext()))
+			{
+				while (reader.Read())
+				{
+					if ((reader.NodeType == System.Xaml.XamlNodeType.StartObject && !clipboardXamlTypes.Contains(reader.Type.UnderlyingType))
+						|| (reader.NodeType == System.Xaml.XamlNodeType.StartMember && (reader.Member == System.Xaml.XamlLanguage.FactoryMethod
+							|| (reader.Member.IsAttachable && !clipboardXamlTypes.Contains(reader.Member.DeclaringType.UnderlyingType)))))
+					{
+						throw new XamlParseException("Clipboard XAML holds a type that this canvas does not copy: " + (reader.Type ?? reader.Member.DeclaringType));
+					}
+				}
+			}
+			return XamlReader.Parse(xaml);
 		}
 
 		private bool RetryCopySelectionWithNoteTextItem()
