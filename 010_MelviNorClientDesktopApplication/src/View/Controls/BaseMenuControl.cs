@@ -26,9 +26,8 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
             // through its auto-close lifecycle in the log.
             App.logger.InfoFormat($"{GetType()}: {GetHashCode()} ctr");
 
-            // The handlers are attached here and detached again on Unloaded, so a control that is
-            // unloaded and then reloaded no longer receives Loaded or any input events and will
-            // not restart auto close.
+            // The handlers stay attached for the control's life, so a control that is unloaded
+            // and then loaded again restarts auto close.
             Loaded += BaseMenuControl_Loaded;
             Unloaded += BaseMenuControl_Unloaded;
 
@@ -173,21 +172,8 @@ namespace MelviNor.Client.Desktop.Application.View.Controls
         /// <param name="e">Route value of event.</param>
         private void BaseMenuControl_Unloaded(object sender, RoutedEventArgs e)
         {
-            // Every handler wired in the constructor is removed here, so this instance stays inert
-            // after its first unload.
-            this.Loaded -= BaseMenuControl_Loaded;
-            this.Unloaded -= BaseMenuControl_Unloaded;
-            
-            this.MouseEnter -= BaseMenuControl_MouseEnter;
-            this.MouseLeave -= BaseMenuControl_MouseLeave;
-
-            this.TouchUp -= BaseMenuControl_TouchUp;
-
-            this.StylusUp -= BaseMenuControl_StylusUp;
-            this.StylusOutOfRange -= BaseMenuControl_StylusOutOfRange;
-
             // Stops and drops the storyboard so that its Completed event cannot fire on a control
-            // that has been unloaded.
+            // that has been unloaded; Loaded starts a new one while IsAutoClose is set.
             this.ResetStoryboard();
         }
 
