@@ -1182,9 +1182,11 @@ namespace MelviNor.Client.Desktop.Application.ViewModels
                     
                     var DpiXRatio = MelviNor.Client.Utilities.GraphicsWrapper.DpiXRatio;
                     var perMonitorRatio = PerMonitorDPI.DpiPerMonitorRatio(WinApi.GetMonitorIntPtr(appHandle.ApplicationHandle));
-                    // If the per-monitor lookup finds no entry, TryGetValue sets DpiXRatio to 0
-                    // and the toolbar half-width shrinks to zero.
-                    perMonitorRatio.TryGetValue(DPIKey.DpiX, out DpiXRatio);
+                    // The monitor's own ratio replaces the system one when the lookup has it.
+                    if (perMonitorRatio.TryGetValue(DPIKey.DpiX, out double monitorDpiX))
+                    {
+                        DpiXRatio = monitorDpiX;
+                    }
 
                     RECT currentScreenRect = WinApi.GetMonitorLocation(appHandle.ApplicationHandle);
                     // For an application share the toolbar centres on the monitor holding the

@@ -285,7 +285,10 @@ namespace MelviNor.Client.Desktop.Application.View.Window
                 var dictForMonitor = PerMonitorDPI.DpiPerMonitorRatio(WinApi.GetMonitorIntPtr(new WindowInteropHelper(this).Handle));
                 // The monitor's own DPI ratio replaces the system one when available, since
                 // capture clips are in CSS pixels while metrics are scaled.
-                _ = dictForMonitor.TryGetValue(DPIKey.DpiX, out DpiXperMonitor);
+                if (dictForMonitor.TryGetValue(DPIKey.DpiX, out double monitorDpiX))
+                {
+                    DpiXperMonitor = monitorDpiX;
+                }
                 if (webPageHeight < capturableHeight)
                 {
                     // Dividing by the ratio converts device pixels to CSS pixels, e.g. height 3000

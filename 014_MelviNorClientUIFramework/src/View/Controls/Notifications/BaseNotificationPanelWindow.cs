@@ -139,7 +139,10 @@ namespace MelviNor.Client.UIFramework.View.Controls.Notifications
         WinApi.ClientToScreen(mainWindowHwnd, ref scrn2Client);
 
         double mainWindowDPI;
-        PerMonitorDPI.DpiPerMonitorRatio(WinApi.GetMonitorFromPoint(new System.Drawing.Point(scrn2Client.X, scrn2Client.Y), 2)).TryGetValue(DPIKey.DpiX, out mainWindowDPI);
+        if (!PerMonitorDPI.DpiPerMonitorRatio(WinApi.GetMonitorFromPoint(new System.Drawing.Point(scrn2Client.X, scrn2Client.Y), 2)).TryGetValue(DPIKey.DpiX, out mainWindowDPI))
+        {
+          mainWindowDPI = MelviNor.Client.Utilities.GraphicsWrapper.DpiXRatio;
+        }
         RECT monitorRECT = WinApi.GetMonitorRectFromPoint(new System.Drawing.Point(scrn2Client.X, scrn2Client.Y), 2);
 
         double computedX = scrn2Client.X, computedY = scrn2Client.Y;
