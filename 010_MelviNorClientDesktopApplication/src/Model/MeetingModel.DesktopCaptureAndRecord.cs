@@ -326,7 +326,11 @@ namespace MelviNor.Client.Desktop.Application.Model
             {
                 exception = ex;
                 App.logger.ErrorFormat(ex.StackTrace);
-                RemoteDesktopCaptureRequester = null;
+                // The capture threw before its callback made the requester record, so it is made
+                // here for the failure reply, which clears it once sent.
+                RemoteDesktopCaptureRequester = new RemoteDesktopCaptureRequester();
+                RemoteDesktopCaptureRequester.RequesterParticipant = requestorParticipant;
+                RemoteDesktopCaptureRequester.DesktopCaptureResult = ProtoBuf.Message.DesktopCaptureNotificationResult.DesktopCaptureFailed;
                 //send failed notification
             }
             // If RemoteDesktopCapture throws synchronously, the failure is reported here. The
@@ -334,10 +338,6 @@ namespace MelviNor.Client.Desktop.Application.Model
             if (exception != null)
             {
                 RaiseDesktopCaptureResultFailedNotification(0, desktopCount);
-                // This runs after RaiseDesktopCaptureResultFailedNotification has been started.
-                // That method reads RemoteDesktopCaptureRequester, so clearing it here affects
-                // what that method can still read.
-                RemoteDesktopCaptureRequester = null;
                 await ShowTODWindows(true);
             }
             else
