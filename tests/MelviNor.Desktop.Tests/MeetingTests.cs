@@ -148,6 +148,20 @@ namespace MelviNor.Desktop.Tests
             }
         }
 
+        /// <summary>
+        /// A time of the meeting or a participant (ProtoBufHelper.ToDateTime) sent for a date set to
+        /// its minimum or maximum (scale MINMAX) is read as that date.
+        /// </summary>
+        [Fact]
+        public void MinMaxTimestampsGiveTheMinimumAndMaximumDate()
+        {
+            var max = new ProtoBuf.Message.bcl.DateTime { scale = ProtoBuf.Message.bcl.DateTime.TimeSpanScale.MINMAX, offset = 1 };
+            var min = new ProtoBuf.Message.bcl.DateTime { scale = ProtoBuf.Message.bcl.DateTime.TimeSpanScale.MINMAX, offset = -1 };
+
+            Assert.Equal<object>(DateTime.MaxValue, Call("Helper.ProtoBufHelper", "ToDateTime", max));
+            Assert.Equal<object>(DateTime.MinValue, Call("Helper.ProtoBufHelper", "ToDateTime", min));
+        }
+
         [Fact]
         public async Task JoinsThroughTheReservedMeetingController()
         {

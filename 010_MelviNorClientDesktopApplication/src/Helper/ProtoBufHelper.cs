@@ -408,15 +408,17 @@ namespace MelviNor.Client.Desktop.Application.Helper
         }
 
         /// <summary>
-        /// A missing timestamp gives null, so optional fields stay unset. Otherwise the ticks count
-        /// from 1970-01-01 and the result is shown in local time. AddTicks throws
-        /// ArgumentOutOfRangeException if the sum falls outside the DateTime range, which the
-        /// MINMAX extremes do.
+        /// A missing timestamp gives null, so optional fields stay unset. The MINMAX extremes give
+        /// DateTime.MinValue and MaxValue as they are. Otherwise the ticks count from 1970-01-01
+        /// and the result is shown in local time. AddTicks throws ArgumentOutOfRangeException if
+        /// the sum falls outside the DateTime range.
         /// </summary>
         internal static DateTime? ToDateTime(this BclDateTime p)
         {
             if (p == null) return null;
             var ticks = ReadTimeSpanTicks(p);
+            if (ticks == long.MinValue) return DateTime.MinValue;
+            if (ticks == long.MaxValue) return DateTime.MaxValue;
             var result = EpochOrigin.AddTicks(ticks);
             return result.ToLocalTime();
         }
