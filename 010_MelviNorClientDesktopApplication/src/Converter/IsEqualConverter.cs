@@ -24,9 +24,10 @@ namespace MelviNor.Client.Desktop.Application.Converter
 
         public object ConvertBack(object value, Type targetTypes, object parameter, System.Globalization.CultureInfo culture)
         {
-            // Passes a bool back unchanged; anything else becomes false.
+            // Checked gives back the parameter, unchecked leaves the source as it is; anything
+            // else becomes false.
             if(value != null && value.GetType() == typeof(bool))
-                return (bool)value;
+                return (bool)value ? parameter : Binding.DoNothing;
             return false;
         }
 
