@@ -10,15 +10,15 @@ namespace MelviNor.Client.Desktop.Application.Converter
         #region IValueConverter Members
 
         /// <summary>
-        /// Both null gives true, the same as IsEqualConverter, so this is not its plain negation.
+        /// The plain negation of IsEqualConverter: both null gives false.
         /// </summary>
         public object Convert(object value, Type t, object parameter, CultureInfo c)
         {
             if(value!=null)
                 return !value.Equals(parameter);
             else if(parameter==null)
-                return true;
-            return false;
+                return false;
+            return true;
         }
 
         public object ConvertBack(object value, Type targetTypes, object parameter, System.Globalization.CultureInfo culture)
