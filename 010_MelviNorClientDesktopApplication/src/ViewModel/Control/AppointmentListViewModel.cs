@@ -902,7 +902,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
             if (FromLibrary == false && string.IsNullOrEmpty(RoomID))
             {
                 result = await SearchMeetingsAndSortTitle(startTime:tomorrow,
-                        endTime: todayend, pageSize: this.pageSize, ascending: true, roomType: SearchRoomType.ToString(), tagIdsList: this.SearchInfo.TagIDList);
+                        endTime: todayend, pageSize: this.pageSize, pageNo: nextPage, ascending: true, roomType: SearchRoomType.ToString(), tagIdsList: this.SearchInfo.TagIDList);
             }
             else if (SearchControlViewModel is SearchLibraryMeetingListViewModel && string.IsNullOrEmpty(RoomID))
             {
@@ -945,7 +945,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
 
             AllAppointments = result.Result.Select(a => Appointment.FromMeta(a, repository.ApiService, tags: repository.TagsList));
 
-            AddRange(AllAppointments);
+            AddRange(AllAppointments, showMore: nextPage > 1);
         }
 
         public void AddRange(IEnumerable<Appointment> meetings, bool showMore = false)
