@@ -39,6 +39,19 @@ namespace NamedPipes.Tests
         }
 
         [Fact]
+        public void SameMessageSentTwiceGivesDifferentBytes()
+        {
+            GenericMessage sent = NewMessage();
+
+            byte[] first = MessageSerializers.SerializeMessage(sent);
+            byte[] second = MessageSerializers.SerializeMessage(sent);
+
+            Assert.NotEqual(first, second);
+            Assert.Equal(sent.MessageId, MessageSerializers.DeserializeMessage(first).MessageId);
+            Assert.Equal(sent.MessageId, MessageSerializers.DeserializeMessage(second).MessageId);
+        }
+
+        [Fact]
         public void TamperedOrForeignBytesGiveNoMessage()
         {
             byte[] wire = MessageSerializers.SerializeMessage(NewMessage());

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -14,7 +15,13 @@ namespace Security.EncryptionTools
 
             var saltBytes = Encoding.UTF8.GetBytes(saltString);
             var rfc2898 = new Rfc2898DeriveBytes(password, saltBytes);
-            return Encrypt(data, rfc2898.GetBytes(256 / 8), rfc2898.GetBytes(128 / 8));
+            // A fresh IV for each message travels in front of the ciphertext.
+            var iv = new byte[128 / 8];
+            using (var rng = RandomNumberGenerator.Create())
+            {
+                rng.GetBytes(iv);
+            }
+            return iv.Concat(Encrypt(data, rfc2898.GetBytes(256 / 8), iv)).ToArray();
         }
 
 
@@ -51,7 +58,7 @@ namespace Security.EncryptionTools
 
                 var saltBytes = Encoding.UTF8.GetBytes(saltString);
                 var rfc2898 = new Rfc2898DeriveBytes(password, saltBytes);
-                retval = Decrypt(data, rfc2898.GetBytes(256 / 8), rfc2898.GetBytes(128 / 8));
+                retval = Decrypt(data.Skip(128 / 8).ToArray(), rfc2898.GetBytes(256 / 8), data.Take(128 / 8).ToArray());
             }
             catch { }
             return retval;
