@@ -205,6 +205,7 @@ namespace MelviNor.Client.MeetingController
         {   
             if (e.SocketError != SocketError.Success)
             {
+                this.Disconnect();
                 return;
             }
 

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
 using System.Windows;
 using log4net;
@@ -167,6 +169,24 @@ namespace MelviNor.Client.MeetingController.Tests
             participant.LeaveMeeting();
 
             Assert.Equal(participantId, Wait(left));
+        }
+
+        [Fact]
+        public void ServerResettingTheConnectionRaisesDisconnected()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var disconnected = new TaskCompletionSource<bool>();
+            organizer.Disconnected += (s, e) => disconnected.TrySetResult(true);
+            organizer.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, organizerSession);
+
+            using (var accepted = listener.AcceptSocket())
+            {
+                accepted.LingerState = new LingerOption(true, 0);
+            }
+            listener.Stop();
+
+            Assert.True(Wait(disconnected));
         }
 
         [Fact]
