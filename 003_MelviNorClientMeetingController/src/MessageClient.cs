@@ -611,7 +611,7 @@ namespace MelviNor.Client.MeetingController
             try
             {
                 var arraySegment = new ArraySegment<byte>(data);
-                await this.clientWebSocket.SendAsync(arraySegment, WebSocketMessageType.Binary, false, CancellationToken.None);
+                await this.clientWebSocket.SendAsync(arraySegment, WebSocketMessageType.Binary, true, CancellationToken.None);
                 Console.WriteLine("ClientWebSocket state: " + clientWebSocket.State.ToString());
             }
             catch (Exception e)

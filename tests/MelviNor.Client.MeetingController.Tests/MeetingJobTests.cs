@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
 using System.Threading.Tasks;
 using System.Windows;
 using log4net;
@@ -187,6 +190,36 @@ namespace MelviNor.Client.MeetingController.Tests
             listener.Stop();
 
             Assert.True(Wait(disconnected));
+        }
+
+        [Fact]
+        public async Task WebSocketHandshakeIsSentAsACompleteMessage()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            var firstByte = Task.Run(() =>
+            {
+                using (var accepted = listener.AcceptTcpClient())
+                {
+                    var stream = accepted.GetStream();
+                    var reader = new StreamReader(stream, Encoding.ASCII);
+                    string line, key = null;
+                    while ((line = reader.ReadLine()) != "")
+                        if (line.StartsWith("Sec-WebSocket-Key:")) key = line.Substring(18).Trim();
+                    var accept = Convert.ToBase64String(SHA1.Create().ComputeHash(Encoding.ASCII.GetBytes(key + "258EAFA5-E914-47DA-95CA-C5AB0DC85B11")));
+                    var reply = Encoding.ASCII.GetBytes("HTTP/1.1 101 Switching Protocols\r\nUpgrade: websocket\r\nConnection: Upgrade\r\nSec-WebSocket-Accept: " + accept + "\r\n\r\n");
+                    stream.Write(reply, 0, reply.Length);
+                    return stream.ReadByte();
+                }
+            });
+
+            await organizer.ConnectToWebSocket("127.0.0.1", port, organizerSession, proxyURL: "ws://127.0.0.1:" + port + "/", meetingId: meetingId, encryptionkey: encryptionKey);
+
+            Assert.True(firstByte.Wait(Timeout));
+            // 0x82: a binary frame with the final-frame bit set.
+            Assert.Equal(0x82, firstByte.Result);
+            listener.Stop();
         }
 
         [Fact]
