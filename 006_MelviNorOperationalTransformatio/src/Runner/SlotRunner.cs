@@ -133,6 +133,7 @@ namespace MelviNor.Utilities.Runner
 			logger.Debug("SlotRunner obtained one");
 			if (actionQueue.TryDequeue(out retryableFunction))
 			{
+				Interlocked.Increment(ref runningNum);
 				new Thread(
 					 () => InvokeOne(retryableFunction.Function, retryableFunction.RemainingRetryCount))
 					 .Start();
@@ -188,7 +189,6 @@ namespace MelviNor.Utilities.Runner
 			bool success = false;
 			try
 			{
-				Interlocked.Increment(ref runningNum);
 				success = function.Invoke(remainingRetryCount);
 			}
 			catch (Exception e)
