@@ -198,6 +198,20 @@ namespace MelviNor.Client.RestApiClient.Tests
             Assert.Equal(new[] { true, true }, results.Select(r => !r.HasError && r.Result));
         }
 
+        /// <summary>
+        /// A user meta that deactivates the user, bars double booking and sets a zero limit
+        /// sends each of them.
+        /// </summary>
+        [Fact]
+        public void UserMetaSendsFalseAndZero()
+        {
+            string json = new AdminAPIUserMeta { Active = false, AllowDoubleBooking = false, UserMaxDevices = 0 }.ToJSON();
+
+            Assert.Contains("\"active\":false", json);
+            Assert.Contains("\"allowDoubleBooking\":false", json);
+            Assert.Contains("\"userMaxDevices\":0", json);
+        }
+
         public static IEnumerable<object[]> FailingMeetingCalls()
         {
             yield return new object[] { "400", typeof(BadRequestException) };

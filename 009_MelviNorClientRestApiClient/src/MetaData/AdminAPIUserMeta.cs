@@ -61,13 +61,13 @@ namespace MelviNor.Client.RestApiClient.MetaData
 		/// UserMaxDevices 
 		/// </summary>
 		[DataMember(Name = "userMaxDevices", IsRequired = false, EmitDefaultValue = false)]
-		public int UserMaxDevices;
+		public int? UserMaxDevices;
 
 		/// <summary>
 		/// UserMaxDiskSpace 
 		/// </summary>
 		[DataMember(Name = "userMaxDiskSpace", IsRequired = false, EmitDefaultValue = false)]
-		public int UserMaxDiskSpace;
+		public int? UserMaxDiskSpace;
 
 		/// <summary>
 		/// UserRole 
@@ -91,7 +91,7 @@ namespace MelviNor.Client.RestApiClient.MetaData
 		/// whether allow double booking or not
 		/// </summary>
 		[DataMember(Name = "allowDoubleBooking", IsRequired = false, EmitDefaultValue = false)]
-		public bool AllowDoubleBooking;
+		public bool? AllowDoubleBooking;
 
 		/// <summary>
 		/// companyId
@@ -127,7 +127,7 @@ namespace MelviNor.Client.RestApiClient.MetaData
 		/// whether user is active or not
 		/// </summary>
 		[DataMember(Name = "active", IsRequired = false, EmitDefaultValue = false)]
-		public bool Active;
+		public bool? Active;
 
 		/// <summary>
 		/// Create object from JSON
@@ -136,9 +136,9 @@ namespace MelviNor.Client.RestApiClient.MetaData
 		/// <returns>AdminAPIUserMeta</returns>
 		public static AdminAPIUserMeta FromJSON(String jsonString)
 		{
-			// Every member has EmitDefaultValue false, so null strings, 0 and false are left out
-			// when serialized; a false Active or AllowDoubleBooking, or a zero limit, is therefore
-			// never sent.
+			// Every member has EmitDefaultValue false, so null members and a false HasPasswordExpired
+			// are left out when serialized; Active, AllowDoubleBooking and the limits are nullable,
+			// so a set false or zero is sent and only an unset one is left out.
 			return BaseMetaData.FromJSON<AdminAPIUserMeta>(jsonString);
 		}
 	}
