@@ -212,6 +212,12 @@ namespace MelviNor.Client.RestApiClient.Tests
             Assert.Contains("\"userMaxDevices\":0", json);
         }
 
+        [Fact]
+        public void RefusedProfileReplyKeepsItsCause()
+        {
+            Assert.Equal("InvalidEmail", UpdateUserInfoFailedResponseMeta.FromJSON("{\"cause\":\"InvalidEmail\"}").Cause);
+        }
+
         public static IEnumerable<object[]> FailingMeetingCalls()
         {
             yield return new object[] { "400", typeof(BadRequestException) };

@@ -9,9 +9,9 @@ namespace MelviNor.Client.RestApiClient.MetaData
     public class UpdateUserInfoFailedResponseMeta : BaseMetaData
     {
         /// <summary>
-        /// Has no DataMember attribute, so it is outside the data contract and serialization
-        /// neither reads nor writes it.
+        /// Why the server refused the profile.
         /// </summary>
+        [DataMember(Name = "cause", IsRequired = false)]
         public string Cause;
 
         public UpdateUserInfoFailedResponseMeta()
