@@ -20,7 +20,7 @@ namespace mshtml
     public interface HTMLDocumentEvents2
     {
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x3ef)]
+        [DispId(0x3ff)]
         bool oncontextmenu([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
     }
 }

@@ -29,7 +29,7 @@ namespace mshtml
         /// the bool as-is.
         /// </summary>
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-        [DispId(0x3ef)]
+        [DispId(0x3ff)]
         bool oncontextmenu([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
     }
 }
