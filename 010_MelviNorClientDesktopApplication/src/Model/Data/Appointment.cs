@@ -620,16 +620,12 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
                             // implement IComparer. If it does not, BinarySearch throws and the
                             // catch below logs and skips this guest. A negative result is the
                             // bitwise complement of the insertion point, so ~index gives the slot
-                            // where the guest belongs.
+                            // where the guest belongs. A guest that is found is already in the list.
                             var index = originalMeetingParticipantsStaff.BinarySearch(item, new ParticipantBase.EqualityComparer());
                             if (index < 0)
                             {
                                 // not found, but in order, insert in right position
                                 result.Participants.Insert(~index, item.ToMeta());
-                            }
-                            else
-                            {
-                                result.Participants.Add(item.ToMeta());
                             }
                         }
                         catch (Exception e)
