@@ -266,8 +266,8 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
         }
 
         /// <summary>
-        /// The parameterless constructor leaves Parent and the event listener null, so Delete
-        /// throws on an item made this way.
+        /// The parameterless constructor leaves Parent and the event listener null; Delete then
+        /// tells no listener.
         /// </summary>
         public NoteItem()
         {
@@ -498,7 +498,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
             // remote one.
             IsDeletingFromLocalOperation = isFromLocalOperation;
 
-            eventListener.OnNoteItemDeleted(this);
+            eventListener?.OnNoteItemDeleted(this);
         }
 
         protected override void OnDispose()

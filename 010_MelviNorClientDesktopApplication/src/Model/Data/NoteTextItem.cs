@@ -219,7 +219,7 @@ namespace MelviNor.Client.Desktop.Application.Model.Data
 
         public override void Delete(bool isFromLocalOperation = true)
         {
-            eventListener.OnNoteTextItemDeleted(this);
+            eventListener?.OnNoteTextItemDeleted(this);
             base.Delete(isFromLocalOperation);
         }
 
