@@ -214,7 +214,6 @@ namespace MelviNor.Client.Desktop.Application.Model
             // This blocks the calling thread for 500 ms, presumably so the minimize takes effect
             // before the screen is grabbed.
             System.Threading.Thread.Sleep(500);
-            Exception uploadDesktopCaptureException = null;
             // desktopCount starts at 1 so a failure before the capture callback runs still reports
             // a total of one desktop.
             int desktopCount = 1, uploadedCount = 0, failedUploadCount = 0;
@@ -222,9 +221,8 @@ namespace MelviNor.Client.Desktop.Application.Model
             {
                 repository.ScreenCaptureModel.RemoteDesktopCapture(async (paths) =>
                 {
-                    // paths.Count is read before the null check below. A null list throws here,
-                    // and the remaining steps of this callback do not run.
-                    desktopCount = paths.Count;
+                    // A null list counts no desktops; the null check below answers it.
+                    desktopCount = paths?.Count ?? 0;
                     RemoteDesktopCaptureRequester = new RemoteDesktopCaptureRequester();
                     RemoteDesktopCaptureRequester.RequesterParticipant = requestorParticipant;
                     // The requester record is created pessimistically as DesktopCaptureFailed.
@@ -246,6 +244,7 @@ namespace MelviNor.Client.Desktop.Application.Model
                     }
                     UploadDesktopImage(paths, requestorParticipant.AccessToken, (async (fileBase) =>
                      {
+                         Exception uploadDesktopCaptureException = null;
                          try
                          {
                              await ShowTODWindows(true);
@@ -283,6 +282,7 @@ namespace MelviNor.Client.Desktop.Application.Model
 
                              // Any single successful upload marks the whole capture as Success.
                              RemoteDesktopCaptureRequester.DesktopCaptureResult = ProtoBuf.Message.DesktopCaptureNotificationResult.Success;
+                             uploadedCount++;
                              // Only the first upload whose file name contains
                              // remoteDesktopFileName or remoteDesktopFileName1 is recorded as the
                              // main image sent back to the requester.
@@ -290,10 +290,6 @@ namespace MelviNor.Client.Desktop.Application.Model
                              {
                                  if (fileBase.FileName.Contains(remoteDesktopFileName) || fileBase.FileName.Contains(remoteDesktopFileName1))
                                  {
-                                     // uploadedCount grows only for the main image. Successful
-                                     // secondary images never count toward the failedUploadCount +
-                                     // uploadedCount total.
-                                     uploadedCount++;
                                      RemoteDesktopCaptureRequester.MainDesktopCapturedGuid = fileBase.FileGuid; //as its main desktop image & names are synced
                                      // The file list may have come first: whichever of the two comes last answers, once.
                                      System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
@@ -303,6 +299,10 @@ namespace MelviNor.Client.Desktop.Application.Model
                                              RaiseDesktopCaptureResultSuccessNotification();
                                          }
                                      }));
+                                 }
+                                 else if (failedUploadCount + uploadedCount >= desktopCount) // the main image failed
+                                 {
+                                     RaiseDesktopCaptureResultFailedNotification(failedUploadCount, desktopCount);
                                  }
                              }
                          }
@@ -377,10 +377,15 @@ namespace MelviNor.Client.Desktop.Application.Model
 
         /// <summary>
         /// Sends the failure reply. Any failed upload upgrades the result to
-        /// UploadFailed. When none failed, the result stays as set earlier.
+        /// UploadFailed. When none failed, the result stays as set earlier. A capture that has
+        /// already been answered gets no second reply.
         /// </summary>
         public async void RaiseDesktopCaptureResultFailedNotification(int failedUpload, int desktopCount)
         {
+            if (RemoteDesktopCaptureRequester == null)
+            {
+                return;
+            }
             // The busy flag is cleared first so new requests are accepted even if sending the
             // reply fails.
             IsCurrentlyRemotelyDesktopCapture = false;
