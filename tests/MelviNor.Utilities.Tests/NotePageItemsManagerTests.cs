@@ -64,6 +64,32 @@ namespace MelviNor.Utilities.Tests
         }
 
         [Fact]
+        public void UndoOfAnInsertOverAnExistingItemBringsTheOldItemBack()
+        {
+            var manager = new NotePageItemsManager(null, 10);
+            Guid a = Guid.NewGuid(), b = Guid.NewGuid();
+            manager.DoUpdateNotePageItems(new List<NoteOperation> { Op(NoteOperation.OperationType.Insert, Text(a, "a")), Op(NoteOperation.OperationType.Insert, Text(b, "b"), 1) });
+
+            manager.DoUpdateNotePageItems(new List<NoteOperation> { Op(NoteOperation.OperationType.Insert, Text(a, "a2"), 1) });
+            Assert.Equal("a2,b", Texts(manager));
+            manager.UndoNotePageItems();
+            Assert.Equal("a,b", Texts(manager));
+        }
+
+        [Fact]
+        public void DeleteOfATextItemSentWithoutItsTextIsUndoneWithTheStoredText()
+        {
+            var manager = new NotePageItemsManager(null, 10);
+            Guid a = Guid.NewGuid();
+            manager.DoUpdateNotePageItems(new List<NoteOperation> { Op(NoteOperation.OperationType.Insert, Text(a, "a")) });
+
+            manager.DoUpdateNotePageItems(new List<NoteOperation> { Op(NoteOperation.OperationType.Delete, new NoteItem { Id = a.GetBclGuid(), Type = NoteItem.NoteItemType.Text }) });
+            Assert.Equal("", Texts(manager));
+            manager.UndoNotePageItems();
+            Assert.Equal("a", Texts(manager));
+        }
+
+        [Fact]
         public void MoveBeyondTheTopPutsTheItemLastAndUndoRestoresIt()
         {
             var manager = new NotePageItemsManager(null, 10);

@@ -276,6 +276,7 @@ namespace MelviNor.Utilities
         {
             Guid itemId = item.Id.GetSystemGuid();
             int index = NoteItemCollection.Items.FindIndex(x => x.Id.GetSystemGuid() == itemId);
+            NoteItem originalItem = index == -1 ? null : NoteItemCollection.Items[index];
             // Removal happens before the position is clamped, so the valid range is counted
             // without the old copy.
             NoteItemCollection.Items.RemoveAll(x => x.Id.GetSystemGuid() == itemId);
@@ -290,9 +291,10 @@ namespace MelviNor.Utilities
                 position = index;
             }
 
-            // The inverse of an add is always a delete of the same item, even when an existing
-            // item was replaced.
-            undo = GetUndoRedoOperation(NoteOperation.OperationType.Insert, item);
+            // The inverse of an add is a delete of the same item, or, when an existing item was
+            // replaced, a modify that puts the replaced item back.
+            undo = originalItem == null ? GetUndoRedoOperation(NoteOperation.OperationType.Insert, item)
+                : GetUndoRedoOperation(NoteOperation.OperationType.Modify, item, originalItem);
             NoteItemCollection.Items.Insert(position, item);
             return true;
         }
@@ -447,10 +449,10 @@ namespace MelviNor.Utilities
 
                     // The restored item goes back to the index it had before the delete.
                     NoteOperation op = new NoteOperation() { NoteItem = originalNoteItem, Type = NoteOperation.OperationType.Insert, ZIndex = position };
-                    if (newNoteItem.Type == NoteItem.NoteItemType.Text)
+                    if (newNoteItem.Type == NoteItem.NoteItemType.Text && newNoteItem.NoteText != null)
                     {
                         // For text items, the text sent with the delete request is written into
-                        // the restored item.
+                        // the restored item; a request without a text block keeps the stored text.
                         op.NoteItem.NoteText.Text = newNoteItem.NoteText.Text;
                     }
 
