@@ -9,8 +9,7 @@ namespace MelviNor.Client.ProductUpgrader.VersionUpgrader.Threading
 
         /// <summary>
         /// Starts the work once the watchdog is subscribed, then blocks until the handler is
-        /// invoked. If the handler is already set, no watchdog is added, so nothing can release
-        /// this wait.
+        /// invoked.
         /// </summary>
         internal static void WaitForCompletion(ref EventHandler eventhandler, Action start)
         {
@@ -24,10 +23,7 @@ namespace MelviNor.Client.ProductUpgrader.VersionUpgrader.Threading
                     waitHandle.Set();
                 };
 
-                if (eventhandler == null)
-                {
-                    eventhandler += watchdog;
-                }
+                eventhandler += watchdog;
                 start();
                 try
                 {
