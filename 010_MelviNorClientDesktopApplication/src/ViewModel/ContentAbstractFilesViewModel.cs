@@ -282,8 +282,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                     return;
                 }
 
-                // The check runs before the count request as well, so a stale search never updates
-                // paging state.
+                // The check runs before the count request and again after it, so a stale search
+                // never updates paging state.
                 if (!searchFileState.Check(searchState))
                 {
                     return;
@@ -312,6 +312,10 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
                     return;
                 }
 
+                if (!searchFileState.Check(searchState))
+                {
+                    return;
+                }
 
                 // This is set only after both requests succeed and the token check passes. A later
                 // LoadMore continues from here.
