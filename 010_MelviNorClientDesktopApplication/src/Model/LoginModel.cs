@@ -59,11 +59,12 @@ namespace MelviNor.Client.Desktop.Application.Model
                 await apiService.Login(serverName, userName, password, deviceType, credentialType);
             App.logger.Info($"Login Call Result");
 
-            // On failure the previous ActivationStatus is kept and only Error is set.
+            // On failure the previous ActivationStatus is kept and only Error is set, before
+            // LoginError so listeners of LoginError read it.
             if (result.HasError)
             {
-                LoginStatus = LoginStatusType.LoginError;
                 Error = result.Exception;
+                LoginStatus = LoginStatusType.LoginError;
                 return;
             }
 
@@ -106,8 +107,8 @@ namespace MelviNor.Client.Desktop.Application.Model
 
             if (result.HasError)
             {
-                LoginStatus = LoginStatusType.LoginError;
                 Error = result.Exception;
+                LoginStatus = LoginStatusType.LoginError;
                 return;
             }
 

@@ -568,8 +568,8 @@ namespace MelviNor.Client.Desktop.Application.Model.Repository
                 {
                     // A failure in any of these steps is turned into a login error on LoginModel
                     // instead of being thrown.
-                    LoginModel.LoginStatus = LoginStatusType.LoginError;
                     LoginModel.Error = e;
+                    LoginModel.LoginStatus = LoginStatusType.LoginError;
                 }
             }
         }
