@@ -59,7 +59,9 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
 
             FromLibrary = isFromLibrary;
 
-            SearchInfo = new SearchInfo();
+            // The first list is the default load, which the library control asks for with
+            // ToLoadMeeting.
+            SearchInfo = new SearchInfo() { ToLoadMeeting = true };
             RoomID = roomID;
             SearchRoomType = roomID != null ? SearchMeetingRoomType.SpecificRoom : SearchMeetingRoomType.WithRoom;
 
@@ -316,11 +318,11 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
                         ProgressDialogController progressController = await DialogManager.ShowProgressAsync(
                             Strings.Dialog_MeetingDelete, Strings.Deleting, false);
 
-                        // The selection is read lazily while the loop awaits each delete. Every
+                        // The selection is taken before the loop awaits each delete. Every
                         // selected meeting gets the same mail choice, and a failed delete is
                         // skipped so the others still run.
                         var selectedMeetings =
-                            appointmentCollection.Where(a => a.IsSelected);
+                            appointmentCollection.Where(a => a.IsSelected).ToList();
                         foreach (AppointmentViewModel meetingViewModel in selectedMeetings)
                         {
                             try
@@ -809,7 +811,8 @@ namespace MelviNor.Client.Desktop.Application.ViewModel.Control
                 // Must mirror the branching in DoSearch and LoadMeetings. The next page has to
                 // come from the same query that produced page 1, or pages from different result
                 // sets get mixed together.
-                if ((string.IsNullOrWhiteSpace(SearchInfo.Term) && !FromLibrary && string.IsNullOrEmpty(RoomID) && !SearchInfo.IsNewSearch) || (SearchInfo.IsNewSearch && SearchInfo.ToLoadMeeting))
+                if ((string.IsNullOrWhiteSpace(SearchInfo.Term) && !SearchInfo.IsNewSearch && !SearchInfo.StartTime.HasValue && SearchInfo.TagIDList == null && !(SearchControlViewModel is SearchLibraryMeetingListViewModel))
+                    || (SearchInfo.IsNewSearch && SearchInfo.ToLoadMeeting) || (SearchControlViewModel is SearchLibraryMeetingListViewModel && SearchInfo.ToLoadMeeting))
                 {
                     await LoadMeetings(nextPage);
                 }
