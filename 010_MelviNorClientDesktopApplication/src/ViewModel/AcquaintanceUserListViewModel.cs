@@ -221,12 +221,11 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 
 		private async void SearchControlViewModel_SearchExecuted(object sender, SearchInfo searchTerm)
 		{
-			// The failure is recorded here and the message is shown after the catch block. Only
-			// exceptions thrown before the search's first await reach this handler.
+			// The failure is recorded here and the message is shown after the catch block.
 			Exception ex = null;
 			try
 			{
-				SearchAcquaintanceUsers(searchTerm.Term);
+				await SearchAcquaintanceUsers(searchTerm.Term);
 			}
 			catch(Exception exc)
 			{
@@ -364,7 +363,7 @@ namespace MelviNor.Client.Desktop.Application.ViewModel
 		private ObservableCollection<UserSelectionViewModel> searchedUserList = new ObservableCollection<UserSelectionViewModel>();
 		private ObservableCollection<UserSelectionViewModel> userListBeforeSearch = new ObservableCollection<UserSelectionViewModel>();
 		#region Search Users
-		public async void SearchAcquaintanceUsers(string searchText)
+		public async Task SearchAcquaintanceUsers(string searchText)
 		{
 			IsExecuting = true;
 
