@@ -63,6 +63,14 @@ namespace NamedPipes.Tests
         }
 
         [Fact]
+        public void SyncSendToAnUnknownClientThrows()
+        {
+            var server = new Server();
+
+            Assert.Throws<Exception>(() => server.SendMessageSync(new List<object> { "note" }, "nobody", "customreceiver_note"));
+        }
+
+        [Fact]
         public void AnswerGivenInTimeIsNotReplacedByItsTimeout()
         {
             var answer = new NamedPipes.Message_objects.Answer(50, "id");

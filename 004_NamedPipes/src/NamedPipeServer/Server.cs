@@ -349,7 +349,7 @@ namespace NamedPipeServer
 
             if (NamedPipeExplorer.getClients(root).Where(x => x.pipeName == clientpipe).Count() != 1)
             {
-                return new Exception("No endpoint has been found");
+                throw new Exception("No endpoint has been found");
             }
 
             var aliveness = false;
