@@ -657,7 +657,13 @@ namespace MelviNor.Client.NetworkFramework
                             path += responseFileName;
                             if (fileNameCallback != null)
                                 fileNameCallback.Invoke(responseFileName);
-                            BytesArrayToFile(path, args.Result);
+                            if (!BytesArrayToFile(path, args.Result))
+                            {
+                                // The args have no public constructor; the failed write is reported
+                                // through the framework's own, as a download error would be.
+                                args = (DownloadDataCompletedEventArgs)Activator.CreateInstance(typeof(DownloadDataCompletedEventArgs), BindingFlags.Instance | BindingFlags.NonPublic, null,
+                                    new object[] { null, new IOException("Cannot write the downloaded file " + path), false, args.UserState }, null);
+                            }
                         }
                         if (callback != null) callback(args);
                     }

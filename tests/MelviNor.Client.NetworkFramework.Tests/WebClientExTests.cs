@@ -107,6 +107,10 @@ namespace MelviNor.Client.NetworkFramework.Tests
             Assert.Equal("notes.txt", name);
             Assert.Equal("text", File.ReadAllText(folder + "notes.txt"));
             Directory.Delete(folder, true);
+
+            var failed = new TaskCompletionSource<DownloadDataCompletedEventArgs>();
+            new WebClientEx(null, null).DownloadDataAsyncWithFileName(args => failed.SetResult(args), baseUrl + "file", folder);
+            Assert.IsAssignableFrom<IOException>(Wait(failed).Error);
         }
 
         [Theory]
